@@ -1,0 +1,9 @@
+namespace Obraro.Algemeen.ScenarioStarter
+{
+  /// <summary>
+  /// Has no members.
+  /// </summary>
+  class ThemaFileInvent_thema
+  {
+  }
+}

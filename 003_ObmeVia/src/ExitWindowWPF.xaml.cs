@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+using Utils;
+
+namespace ObmeVia
+{
+    /// <summary>
+    /// Interaction logic for ExitWindowWPF.xaml
+    /// </summary>
+    public partial class ExitWindowWPF : Window
+    {
+      /// <summary>
+      /// The XAML holds only an empty Grid; ExitWindowMain fills it in code.
+      /// </summary>
+      public ExitWindowWPF()
+      {
+         InitializeComponent();
+      }
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace ObmeVia {
+
+	/// <summary>
+	/// Kind of alert log.
+	/// </summary>
+	public enum enumAlertLogType { None, Standard }
+}

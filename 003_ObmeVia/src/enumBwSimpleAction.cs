@@ -1,0 +1,6 @@
+namespace ObmeVia {
+    /// <summary>
+    /// Actie die momenteel in desabled-mode kan worden ondernomen.
+    /// </summary>
+    public enum enumBwSimpleAction { ReportFailClosingMenu, PrepareExit }
+}

@@ -1,0 +1,8 @@
+namespace ObmeVia {
+	public enum enumCompareRequestStatus {
+		/// <summary>
+		/// State of a compare request.
+		/// </summary>
+		Invalid, Active, Aborted, Sleeping, Done
+	}
+}

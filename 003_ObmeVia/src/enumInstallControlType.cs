@@ -1,0 +1,8 @@
+namespace ObmeVia {
+	public enum enumInstallControlType {
+		/// <summary>
+		/// When an install is allowed to run.
+		/// </summary>
+		Unknown, StartUpOnly, AnyMoment
+	}
+}

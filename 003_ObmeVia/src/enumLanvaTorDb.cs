@@ -1,0 +1,9 @@
+namespace ObmeVia {
+
+    public enum enumLanvaTorDb {
+        /// <summary>
+        /// Holds a single member, Production.
+        /// </summary>
+        Production
+    }
+}

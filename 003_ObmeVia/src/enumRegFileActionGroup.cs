@@ -1,0 +1,11 @@
+namespace ObmeVia {
+	/// <summary>
+	/// Group a registration file falls into after processing.
+	/// </summary>
+	public enum enumRegFileActionGroup {
+		Completed,
+		NewRegFile,
+		ManualAction,
+		Error
+	}
+}

@@ -1,0 +1,8 @@
+namespace ObmeVia {
+	public enum enumSealMaskResult {
+		/// <summary>
+		/// Result of a seal mask check.
+		/// </summary>
+		geen, inclusief, exclusief
+	}
+}

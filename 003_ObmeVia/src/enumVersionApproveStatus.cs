@@ -1,0 +1,8 @@
+namespace ObmeVia {
+	/// <summary>
+	/// Approval state of a version.
+	/// </summary>
+	public enum enumVersionApproveStatus {
+		approved, overruled, cancelled, waiting, created
+	}
+}

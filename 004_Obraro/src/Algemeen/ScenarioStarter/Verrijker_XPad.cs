@@ -1,0 +1,11 @@
+using Lib.Meldingen;
+
+namespace Obraro.Algemeen.ScenarioStarter
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    class Verrijker_XPad
+    {
+    }
+}

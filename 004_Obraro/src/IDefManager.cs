@@ -1,0 +1,19 @@
+using Lib.Tics;
+using System.Windows.Controls;
+using System.Windows;
+using Lib.Controls;
+using Lib.Geometrie;
+using Lib.Tellers;
+
+namespace Obraro
+{
+    /// <summary>
+    /// Prepares definitions on each level transition and builds the level.
+    /// </summary>
+    public interface IDefManager
+    {
+        void DoeOvergang(ILevelConfig level);
+        ILevel CreateLevel(Grid parent, ILevelConfig level, TellerManager tellerManager);
+
+    }
+}

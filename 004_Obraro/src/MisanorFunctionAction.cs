@@ -1,0 +1,58 @@
+using System.Windows;
+using Microsoft.Surface.Presentation.Controls;
+
+namespace Obraro
+{
+    public delegate void fProcessFunction(double value, ScatterViewItem misanor);
+
+    /// <summary>
+    /// Calls a custom function with the tick value on a ScatterViewItem, with touch turned off
+    /// while it runs.
+    /// </summary>
+    public class MisanorFunctionAction : ActionItem
+    {
+        private bool _startIsHitTestVisible;
+        private ScatterViewItem _misanor;
+        private fProcessFunction _processFunctie;
+
+        public MisanorFunctionAction(ScatterViewItem misanor, fProcessFunction processFunctie)
+        {
+            _misanor = misanor;
+            _processFunctie = processFunctie;
+        }
+
+        // start schedulen
+        public override void StartAction(double klokSecPart)
+        {
+            _startIsHitTestVisible = _misanor.IsHitTestVisible;
+            _misanor.IsHitTestVisible = false;
+
+            base.StartAction(klokSecPart);
+        }
+
+        protected override void OnCompleted()
+        {
+            if (_misanor != null)
+            {
+                _misanor.IsHitTestVisible = _startIsHitTestVisible;
+            }
+
+            base.OnCompleted();
+        }
+
+        protected override void ProcessValue(double value)
+        {
+            if (_misanor != null && _processFunctie != null)
+            {
+                _processFunctie(value, _misanor);
+            }
+        }
+
+        public override void Close()
+        {
+            // Dropping the item makes later ticks and completion skip the element.
+            _misanor = null;
+            base.Close();
+        }
+    }
+}

@@ -1,0 +1,397 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.IO;
+using System.Net;
+using System.Text;
+
+namespace Obraro
+{
+    /// <summary>
+    /// Sends each distinct error to the remote collection service at most once per run. It appends
+    /// sent errors to a local log so that the same text is not resent in later runs. Init must be
+    /// called first.
+    /// </summary>
+    public class BugReporter
+    {
+        private static Dictionary<int, string> errorCodes;
+        private static Dictionary<int, string> errorTypes;
+        private static List<string> bugList;
+        private static List<string> logList;
+        private static string _appname;
+        private static string _prefix;
+        private static string _version;
+
+        private static string _dataPath = "";
+        public static bool BugReportAsync = true;
+
+        public static string logPath;
+
+        public static void ReportBug(int code, Exception ex)
+        {
+            ReportBug(code, "", ex, "");
+        }
+
+        /// <summary>
+        /// code must be a key in errorCodes or the lookup throws. An error is remembered in bugList
+        /// only when sending is attempted, so without internet the same error is tried again on its
+        /// next report.
+        /// </summary>
+        public static void ReportBug(int code, string extraInfo = "", Exception ex = null, string sTrace = "")
+        {
+            if (ex != null)
+            {
+                extraInfo += " (" + ex.Message + ")";
+                if (ex.InnerException != null)
+                {
+                    if (!string.IsNullOrWhiteSpace(ex.InnerException.Message))
+                    {
+                        extraInfo += " - (" + ex.InnerException.Message + ")";
+                    }
+                }
+            }
+            
+            // Strips the application folder from the extra info. With the base directory
+            // "C:\App\", path is "C:\App", so "C:\App\cfg.xml" becomes "\cfg.xml".
+            string path = Path.GetDirectoryName(_dataPath);
+            if (extraInfo.StartsWith(path))
+            {
+                extraInfo = extraInfo.Replace(path, "");                
+            }
+            
+            string bug = code + " " + errorCodes[code] + extraInfo;
+
+            if (!bugList.Contains(bug))
+            {
+                string loggedError = _prefix + " " + _version + " - " + bug;
+                if (!logList.Contains(loggedError) && WebUtils.InternetAvailability.IsInternetAvailable())
+                {
+                    bugList.Add(bug);
+                    try
+                    {
+                        // Sets the protocol for the whole process, not just this upload.
+                        ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
+
+                        var formData = new NameValueCollection
+                                           {
+                                               { "servicetag", GetServiceTag() },
+                                               { "executable", _appname },
+                                               { "path", path },
+                                               { "description", errorCodes[code] + extraInfo },
+                                               { "type", _prefix + FillString(code, 3) },
+                                               { "version", _version },
+                                               { "stacktrace",sTrace }
+                                           };
+
+                        if (errorTypes != null && errorTypes.ContainsKey(code))
+                        {
+                            formData.Add("weight", errorTypes[code].ToString());
+                        }
+
+                        SendReport(formData);
+
+                        // In async mode this runs before the upload finishes, so an upload that
+                        // later fails is still logged.
+                        AddError(loggedError);
+                    }
+                    catch
+                    {
+                        // sending internal error fails	(ignore)
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Every failure is swallowed so that reporting never throws back into the caller. In async
+        /// mode the completion handler disposes the client.
+        /// </summary>
+        private static void SendReport(NameValueCollection formData)
+        {
+            var wb = new WebClient();
+            const string URI = "https://www.reportserver.example/script/php/db_autobugreport.php";
+            try
+            {
+                if (BugReportAsync)
+                {
+                    wb.UploadValuesAsync(new Uri(URI), "POST", formData);
+                    wb.UploadValuesCompleted += WebClient_UploadValuesCompleted;
+                }
+                else
+                {
+                    byte[] response = wb.UploadValues(URI, "POST", formData);
+                    string result = Encoding.UTF8.GetString(response);
+                    Console.WriteLine(@"BugReport #" + formData.Get("type") + " response: " + result);
+                }
+            }
+            catch (WebException we)
+            {
+                if (we.Response != null)
+                {
+                    string text;
+                    using (StreamReader reader = new StreamReader(we.Response.GetResponseStream()))
+                    {
+                        text = reader.ReadToEnd();
+                    }
+                }
+            }
+            catch
+            {
+                // do nothing at this point
+            }
+        }
+
+        private static void WebClient_UploadValuesCompleted(object sender, UploadValuesCompletedEventArgs e)
+        {
+            var wb = sender as WebClient;
+
+            if (wb != null)
+            {
+                wb.Dispose();
+            }
+
+            try
+            {
+                // Result throws if the upload failed or was cancelled. That is caught below.
+                byte[] response = e.Result;
+                string result = Encoding.UTF8.GetString(response);
+                Console.WriteLine(@"Bugreport response: " + result);
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// logList is created before the server check, so it is never null after Init. It is only
+        /// filled from the file when the log path is not a server path. Date header lines are
+        /// loaded like error lines.
+        /// </summary>
+        public static void LoadErrorLog()
+        {
+            logList = new List<string>();
+            if (!CheckServer())
+            {
+                try
+                {
+                    if (File.Exists(logPath))
+                    {
+                        using (FileStream stream = new FileStream(logPath, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite))
+                        {
+                            using (StreamReader reader = new StreamReader(stream))
+                            {
+                                string line = reader.ReadLine();
+                                while (line != null)
+                                {
+                                    logList.Add(line);
+                                    line = reader.ReadLine();
+                                }
+                            }
+                        }
+                    }
+
+                }
+                catch (Exception e)
+                {
+                    ReportBug(21, e); // problem loading log
+                }
+            }
+        }
+
+        /// <summary>
+        /// The whole list is rewritten on each call, with a date header added once per day in the
+        /// current culture's long date format.
+        /// </summary>
+        private static void AddError(string error)
+        {
+            if (!CheckServer())
+            {
+                string datestr = "### " + DateTime.Now.ToLongDateString() + " ###";
+                if (!logList.Contains(datestr))
+                    logList.Add(datestr);
+
+                try
+                {
+                    logList.Add(error);
+                    using (FileStream stream = new FileStream(logPath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.ReadWrite, 1024, FileOptions.WriteThrough))
+                    {
+                        using (StreamWriter writer = new StreamWriter(stream))
+                        {
+                            foreach (string logitem in logList)
+                            {
+                                writer.WriteLine(logitem);
+                            }
+                        }
+                    }
+                }
+                catch (Exception e)
+                {
+                    // This recursion stops because ReportBug skips a text already in bugList, so a
+                    // repeated 22 failure is sent at most once per run.
+                    ReportBug(22, " (" + logPath + ")", e);
+                }
+            }
+        }
+
+        private static string TagPath()
+        {
+            string path = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            return (Path.Combine(path, "ServiceTag.txt"));
+
+        }
+
+        /// <summary>
+        /// Returns "" when the file is missing, and null when the file is empty, since ReadLine
+        /// returns null there.
+        /// </summary>
+        private static string GetServiceTag()
+        {
+            string servicetag = "";
+            try
+            {
+                if (File.Exists(TagPath()))
+                {
+                    using (StreamReader reader = new StreamReader(TagPath()))
+                    {
+                        servicetag = reader.ReadLine();
+                        reader.Close();
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                ReportBug(91, "", e); // problem loading servicetag
+            }
+            return servicetag;
+        }
+
+        /// <summary>
+        /// A log path containing "bazinga" or "10.10" (any case) counts as a server, and then the
+        /// local log is neither read nor written. A null logPath counts as not a server.
+        /// </summary>
+        public static bool CheckServer()
+        {
+            if (logPath == null)
+            {
+                return false;
+            }
+            else
+            {
+                bool isServer = false;
+                if (logPath.ToLower().Contains("bazinga"))
+                {
+                    isServer = true;
+                }
+                if (logPath.ToLower().Contains("10.10"))
+                {
+                    isServer = true;
+                }
+
+                return isServer;
+            }
+        }
+
+        /// <summary>
+        /// Left-pads with zeros. (7, 3) gives "007", while (1234, 3) stays "1234".
+        /// </summary>
+        public static string FillString(int num, int l)
+        {
+            string stnum = num.ToString();
+
+            while (stnum.Length < l)
+            {
+                stnum = "0" + stnum;
+            }
+
+            return stnum;
+        }
+
+        /// <summary>
+        /// errorCodes must exist before LoadErrorLog runs, because a load failure reports code 21.
+        /// </summary>
+        public static void Init(string appname, string prefix, string version, string datapath)
+        {
+            bugList = new List<string>();
+            _appname = appname;
+            _prefix = prefix;
+            _version = version;
+            _dataPath = datapath;
+
+            errorCodes = new Dictionary<int, string>
+                             {
+                                 { 0, "" },
+                                 { 1, "Activator not found" },
+                                 { 2, "Starting Activator failed" },
+                                 { 3, "Couldn't get volume serial" },
+                                 { 4, "Application not activated: "},
+                                 { 5, "Error initializing sound control"},
+                                 { 10, "Application failed to start" },
+                                 { 11, "Restart after crash failed" },
+                                 { 13, "Error starting application: "},
+                                 { 21, "Problem loading errorlog" },
+                                 { 22, "Problem saving error to log" },
+                                 { 51, "Processing keyboard input failed" },
+                                 { 91, "Retrieving service tag failed" },
+                                 { 99, "Obsolete code error: "},
+                                 { 111, "Error converting to boolean: "},
+                                 { 121
+                                 , "Error converting to int: "},
+                                 { 131
+                                 , "Error to convert to double: "},
+                                 { 181, "Color conversion failed for: "},
+                                 { 201, "File not found: "},
+                                 { 202, "File loading failed: "},
+                                 { 203, "File name is empty: "},
+                                 { 205, "File unpacking failed: " },
+                                 { 206, "Error loading NotFound image" },
+                                 { 211, "Error renaming file: " },
+                                 { 221, "Download failed: "},
+                                 { 231, "Error saving xml file: "},
+                                 { 232, "Error replacing xml file: "},
+                                 { 233, "Error saving temporary xml file"},
+                                 { 234, "Error reading root node from xml file "},
+                                 { 235, "Error saving xml as text file "},
+                                 { 236, "Error checking saved xml file"},
+                                 { 237, "Error saving backup config file"},
+                                 { 238, "Error reading xml string from file "},
+                                 { 239, "Error changing name of root node in "},
+
+                                 { 821, "Error loading MenuConfig.xml (probably because of invalid xml) "},
+                                 { 822, "Error loading MenuSettings.xml (probably because of invalid xml) "},
+                                 { 823, "Error loading MenuSettings_backup.xml (probably because of invalid xml) "},
+                                 { 824, "Error loading text from corrupt xml file: "},                                 
+                                 { 825, "Error loading MenuConfig.xml backup"},
+                                 { 826, "Error creating MenuSettings.xml: "},
+                                 { 827, "Error processing MenuSettings"},
+                                 { 828, "Error saving MenuSettings"},
+                                 { 829, "Error creating temp config file"},
+                                 { 830, "Error setting up config structure"},
+                                 
+                                 { 901
+                                 , "Error reading xml file: "},
+                                 { 902
+                                 , "Error reading xml attribute: "},
+                                 { 903
+                                 , "Error reading package country"},
+                                 { 904
+                                 , "Error reading translation for: "},
+                                 
+                                 { 911, "Error starting TeamViewer"},
+                                 { 912, "Error starting Explorer in: "},
+                                 
+                                 { 921, "Error checking for wifi connection"},
+                                 { 922, "Error selecting wifi connection"},
+                                 { 923, "Error connecting to access point: "},
+                                 { 924, "Error resolving authentication request: "},
+                                 
+                                 { 931, "Error updating audio settings"},
+                                 { 932, "Error reading master volume (probably because there is no audio device) "},
+                                 { 933, "Error connection to audio (probably because there is no audio device) "},
+                                 { 934, "Error setting master volume (probably because there is no audio device) "}
+                             };
+
+            logPath = Path.Combine(_dataPath, "ErrorLog.dat");
+            LoadErrorLog();
+        }
+    }
+}
