@@ -383,7 +383,7 @@ namespace TormeDex
             timer.Start();
             vtimer.Start();
             
-            Utils.FadeObj(GrdMain, 0, 1, 0.75, show: true);
+            Utils.FadeObj(GrdMain, 0, 1, 0.75, ChangeVisibility: true);
         }
 
         private void UpdateTextWindow(Object source, ElapsedEventArgs e)
