@@ -1,5 +1,6 @@
 // Stands in for the Microsoft Surface SDK 2.0 (a touch-table device SDK that no registry serves); it does no device work.
 using System;
+using System.ComponentModel;
 
 namespace Microsoft.Surface
 {
@@ -9,7 +10,7 @@ namespace Microsoft.Surface
         public static event EventHandler WindowInteractive;
         public static event EventHandler WindowNoninteractive;
         public static event EventHandler WindowUnavailable;
-        public static event EventHandler InactivityTimeoutOccurring;
+        public static event CancelEventHandler InactivityTimeoutOccurring;
     }
 
     /// <summary>Whether the device shell is present: never, here.</summary>

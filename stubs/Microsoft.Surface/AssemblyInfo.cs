@@ -7,8 +7,8 @@ using System.Windows.Markup;
 [assembly: XmlnsDefinition("http://schemas.microsoft.com/surface/2008", "Microsoft.Surface")]
 [assembly: XmlnsDefinition("http://schemas.microsoft.com/surface/2008", "Microsoft.Surface.Presentation")]
 [assembly: XmlnsDefinition("http://schemas.microsoft.com/surface/2008", "Microsoft.Surface.Presentation.Controls")]
-[assembly: XmlnsDefinition("http://schemas.microsoft.com/surface/2008", "Microsoft.Surface.Presentation.Controls.TouchVisualizations")]
 [assembly: XmlnsDefinition("http://schemas.microsoft.com/surface/2008", "Microsoft.Surface.Presentation.Generic")]
 [assembly: XmlnsDefinition("http://schemas.microsoft.com/surface/2008", "Microsoft.Surface.Presentation.Input")]
 
+// 004 names this namespace in a using line and takes nothing from it.
 namespace Microsoft.Surface.Presentation.Controls.TouchVisualizations { internal static class NamespaceHolder { } }

@@ -103,33 +103,41 @@ namespace Microsoft.Surface.Presentation.Controls
         void BringToTop()
         {
             var panel = VisualTreeHelper.GetParent(this) as Panel;
-            if (panel != null)
+            int top = panel == null ? int.MinValue : panel.Children.OfType<UIElement>().Where(child => child != this).Select(Panel.GetZIndex).DefaultIfEmpty(int.MinValue).Max();
+            if (top >= ZIndex)
             {
-                ZIndex = panel.Children.OfType<UIElement>().Max(Panel.GetZIndex) + 1;
+                ZIndex = top + 1;
             }
         }
 
-        protected override void OnTouchDown(TouchEventArgs e)
+        /// <summary>Puts the item above (Topmost) the other items of its ScatterView.</summary>
+        public void SetRelativeZIndex(RelativeScatterViewZIndex relativeZIndex)
         {
-            base.OnTouchDown(e);
-            IsContainerActive = true;
+            BringToTop();
         }
 
-        protected override void OnLostTouchCapture(TouchEventArgs e)
+        protected override void OnPreviewTouchDown(TouchEventArgs e)
         {
-            base.OnLostTouchCapture(e);
-            Deactivate();
+            base.OnPreviewTouchDown(e);
+            IsContainerActive = true;
         }
 
         protected override void OnTouchUp(TouchEventArgs e)
         {
             base.OnTouchUp(e);
-            Deactivate();
+            Deactivate(e.TouchDevice);
         }
 
-        void Deactivate()
+        protected override void OnLostTouchCapture(TouchEventArgs e)
         {
-            if (!ContainerStaysActive && !AreAnyTouchesOver && !IsMouseCaptured)
+            base.OnLostTouchCapture(e);
+            Deactivate(e.TouchDevice);
+        }
+
+        /// <summary>Ends the activation once no touch (but the one leaving) and no mouse holds the item.</summary>
+        void Deactivate(TouchDevice leaving)
+        {
+            if (!ContainerStaysActive && !IsMouseCaptured && TouchesCaptured.All(t => t == leaving))
             {
                 IsContainerActive = false;
             }
@@ -180,10 +188,10 @@ namespace Microsoft.Surface.Presentation.Controls
             RaiseEvent(new ContainerManipulationCompletedEventArgs(ContainerManipulationCompletedEvent, this));
         }
 
-        protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+        protected override void OnPreviewMouseDown(MouseButtonEventArgs e)
         {
-            base.OnMouseLeftButtonDown(e);
-            if (e.StylusDevice == null && CaptureMouse())
+            base.OnPreviewMouseDown(e);
+            if (e.ChangedButton == MouseButton.Left && e.StylusDevice == null && CaptureMouse())
             {
                 _mouseStart = e.GetPosition(VisualTreeHelper.GetParent(this) as IInputElement);
                 IsContainerActive = true;
@@ -209,7 +217,7 @@ namespace Microsoft.Surface.Presentation.Controls
             if (IsMouseCaptured && e.StylusDevice == null)
             {
                 ReleaseMouseCapture();
-                Deactivate();
+                Deactivate(null);
                 RaiseEvent(new ContainerManipulationCompletedEventArgs(ContainerManipulationCompletedEvent, this));
             }
         }
@@ -222,6 +230,11 @@ namespace Microsoft.Surface.Presentation.Controls
         {
             DefaultStyleKeyProperty.OverrideMetadata(typeof(ScatterViewItem), new FrameworkPropertyMetadata(typeof(ScatterViewItem)));
         }
+    }
+
+    public enum RelativeScatterViewZIndex
+    {
+        Topmost
     }
 
     public delegate void ContainerManipulationStartedEventHandler(object sender, ContainerManipulationStartedEventArgs e);
