@@ -52,7 +52,7 @@ namespace ObmeVia
                     if (rows == null || rows.Count == 0)
                     {
                         var report = "0 alerts found.";
-                        flag.MsgSender.SendDebugLine(report, isScriptInfo: true);
+                        flag.MsgSender.SendDebugLine(report);
                     }
                     else
                     {
@@ -78,7 +78,7 @@ namespace ObmeVia
                                 var report = "Found: ";
                                 report += " alert " + Lib.Kootjes(row.AlertType.ToString()) + " (" + row.EventCount.ToString() + " occurences). ";
                                 report += ok ? "Alert send to LanvaTor." : "Error while sending alert.";
-                                flag.MsgSender.SendDebugLine(report, isScriptInfo: true);
+                                flag.MsgSender.SendDebugLine(report);
                             }
                         }
                     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
-using Onwijs.Routines;
 
 namespace ObmeVia {
   public static class AppPars {

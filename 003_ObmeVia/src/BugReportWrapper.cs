@@ -1,5 +1,5 @@
 using Obraro;
-using AppPars;
+using static ObmeVia.AppPars;
 using System.IO;
 
 namespace ObmeVia

@@ -1,5 +1,5 @@
 using System;
-using AppPars;
+using static ObmeVia.AppPars;
 
 namespace ObmeVia
 {

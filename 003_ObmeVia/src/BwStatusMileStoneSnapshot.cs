@@ -1,4 +1,4 @@
-using AppPars;
+using static ObmeVia.AppPars;
 
 namespace ObmeVia
 {

@@ -1,4 +1,4 @@
-using AppPars;
+using static ObmeVia.AppPars;
 using System;
 using System.Collections.Generic;
 
@@ -19,7 +19,7 @@ namespace ObmeVia
         public List<string> InfoLines { get; private set; }
 
         // avs packages packages start en einde niet doorgeven. je wilt niet dat het volledige proces mislukt doet, want het is mislikt op de computer
-        public BwStatusPackageUpdateChange(IPackageUpdateKey update, int nextUpdateCount, enumUpdateTaskType taak, enumUpdateRoute route, enumUpdateTaskStatus status, bool? hasNetworkError, IEnumerable<string> infoLines)
+        public BwStatusPackageUpdateChange(IPackageUpdateKey update, int nextUpdateCount, enumUpdateTaskType taak, enumUpdateRoute route, enumUpdateTaskStatus status, bool? hasNetworkError = null, IEnumerable<string> infoLines = null)
         {
             this.Update = update;
             this.NextUpdateCount = nextUpdateCount;

@@ -3,11 +3,6 @@ using System.Collections.Generic;
 
 namespace ObmeVia
 {
-    public enum enumDirType
-    {
-        menu, app
-    }
-
     /// <summary>
     /// A node in a tree of menus and apps. GetDesc prints the whole subtree, one line per node.
     /// </summary>

@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using System.Collections.Generic;
-using Common;
 
 namespace ObmeVia
 {

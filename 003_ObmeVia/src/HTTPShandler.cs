@@ -160,7 +160,7 @@ namespace ObmeVia
                 if (sendResultWhenNotFound) // ReadOnlineFileSize() wordt ook gebruikt voor testen of bestand .encrypt bestaat, er hoeft niet altijd een bericht te komen.
                 {
                     enumUpdateResult result = enumUpdateResult.Error;
-                    _msgSender.SendDownloadAction(updateInfo, enumDownloadActie.ReadOnlineFileSize, pathOnline, -1, result, ex.Message);
+                    _msgSender.SendDownloadAction(updateInfo, enumDownloadActie.ReadOnlineFileSize, pathOnline, -1, result, new[] { ex.Message });
                     FlagBase.TestNetwork(flag);
                 }
                 size = -1;
@@ -283,18 +283,18 @@ namespace ObmeVia
                 else if (Lib.IsGelijk(relFilePath, "version.xml"))
                 {
                     string details = "Version file cannot instruct to download itself.";
-                    _msgSender.SendDownloadAction(updateInfo, enumDownloadActie.DownloadFile, relFilePath, -1, enumUpdateResult.Skipped, details);
+                    _msgSender.SendDownloadAction(updateInfo, enumDownloadActie.DownloadFile, relFilePath, -1, enumUpdateResult.Skipped, new[] { details });
                     if (versionFile != null) versionFile.SetFileToDownloaded(relFilePath, false, -1, true);
                 }
                 else if (Lib.IsGelijk(Path.GetFileName(relFilePath), "monitorconfig.xml"))
                 {
                     string details = "Version file cannot instruct to download monitorconfig. This file is installed and updated while extracting a new monitor.";
-                    _msgSender.SendDownloadAction(updateInfo, enumDownloadActie.DownloadFile, relFilePath, -1, enumUpdateResult.Skipped, details);
+                    _msgSender.SendDownloadAction(updateInfo, enumDownloadActie.DownloadFile, relFilePath, -1, enumUpdateResult.Skipped, new[] { details });
                 }
                 else if (!IsInsideDirectory(updateInfo.DownloadDir, Path.Combine(updateInfo.DownloadDir, relFilePath)))
                 {
                     string details = "Version file cannot instruct to download a file outside the download directory.";
-                    _msgSender.SendDownloadAction(updateInfo, enumDownloadActie.DownloadFile, relFilePath, -1, enumUpdateResult.Skipped, details);
+                    _msgSender.SendDownloadAction(updateInfo, enumDownloadActie.DownloadFile, relFilePath, -1, enumUpdateResult.Skipped, new[] { details });
                 }
                 else
                 {
@@ -368,7 +368,7 @@ namespace ObmeVia
                     string onlineDir = onlineFile.Substring(0, onlineFile.LastIndexOf(@"/"));
                     string logMessage = "Warning".PadRight(9, ' ');
                     logMessage += "Encrypted binary " + relFilePath + " can't be found in " + onlineDir;
-                    _msgSender.SendLogRegel(updateInfo, enumUpdateTaskType.download, updateInfo.Route, logMessage, enumLogRegelPriority.Warning);
+                    _msgSender.SendLogRegel(updateInfo, enumUpdateTaskType.download, updateInfo.Route, new[] { logMessage }, enumLogRegelPriority.Warning);
                 }
             }
             if (fileNumBytes == -1)
@@ -698,7 +698,7 @@ namespace ObmeVia
                 if (!string.IsNullOrEmpty(versionFile.VersionID))
                 {
                     string txt = "VersionID of the " + (updateInfo.Route == enumUpdateRoute.patch ? "patch" : "update") + " is '" + versionFile.VersionID + "'";
-                    flag.MsgSender.SendLogRegel(updateInfo, enumUpdateTaskType.download, updateInfo.Route, txt, enumLogRegelPriority.Normal);
+                    flag.MsgSender.SendLogRegel(updateInfo, enumUpdateTaskType.download, updateInfo.Route, new[] { txt }, enumLogRegelPriority.Normal);
                 }
                 int i = 0;
                 while (flag.CanContinue && i < 4)

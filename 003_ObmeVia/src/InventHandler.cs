@@ -103,7 +103,7 @@ namespace ObmeVia
             if (!shortVersion)
             {
                 //msg en versie tonen
-                _msgSender.SendDebugLine(GetInitReportTekst(statusMgr, versionOnw, hasInternet, isUpdatingEnabled, cCheckInstallable, msg), isScriptInfo: true);
+                _msgSender.SendDebugLine(GetInitReportTekst(statusMgr, versionOnw, hasInternet, isUpdatingEnabled, cCheckInstallable, msg));
             }
             return cCheckInstallable;
         }

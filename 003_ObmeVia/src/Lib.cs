@@ -196,7 +196,7 @@ namespace ObmeVia
             return ret;
         }
 
-        static public bool DateExceedsPeriod(string dateValue, int dayCount)
+        static public bool DateExceedsPeriod(this string dateValue, int dayCount)
         {
             bool ret;
 
@@ -266,7 +266,7 @@ namespace ObmeVia
             return ret;
         }
 
-        static public string RemoveAllWhiteSpace(string tekst)
+        static public string RemoveAllWhiteSpace(this string tekst)
         {
             string ret = null;
 
@@ -292,7 +292,7 @@ namespace ObmeVia
         /// <summary>
         /// Two nulls are not equal; comparison uses the current culture, ignoring case.
         /// </summary>
-        static public bool IsGelijk(string value1, string value2)
+        static public bool IsGelijk(this string value1, string value2)
         {
             bool ret =
                 value1 != null && value2 != null &&
@@ -322,7 +322,7 @@ namespace ObmeVia
             return ret;
         }
 
-        static public string Kootjes(string value)
+        static public string Kootjes(this string value)
         {
             string ret = value == null ? String.Empty : value;
 
@@ -408,7 +408,7 @@ namespace ObmeVia
         /// <summary>
         /// Throws when textToRemove is null; the prefix compare ignores case.
         /// </summary>
-        static public string StripBegin(string fulltext, string textToRemove)
+        static public string StripBegin(this string fulltext, string textToRemove)
         {
             string ret = fulltext;
 
@@ -428,7 +428,7 @@ namespace ObmeVia
             return ret;
         }
 
-        static public bool BegintMet(string fullText, string part)
+        static public bool BegintMet(this string fullText, string part)
         {
             bool ret = false;
 
@@ -1079,7 +1079,7 @@ namespace ObmeVia
     /// </summary>
     static public class Wisser
     {
-        static public T RuimOp<T>(T item)
+        static public T RuimOp<T>(this T item)
             where T : class, IWisbaar
         {
             if (item != null)

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Common;
 
 namespace ObmeVia
 {
@@ -24,7 +23,7 @@ namespace ObmeVia
         /// </summary>
         private void SendPatchFile(long logID, FlagBase flag)
         {
-            string patchFile = AppPars.GetPatchFilePath(_statusManager.RootObraroDirectory);
+            string patchFile = AppPars.GetPatchFilePath(_statusManager.RootOnwijsDirectory);
             XmlVersionFile patch = XmlVersionFile.Read(patchFile, true);
             if (patch != null)
             {
@@ -111,7 +110,7 @@ namespace ObmeVia
 
         private void LogsToOutbox(FlagBase flag)
         {
-            string logCurrentDir = AppPars.IO.GetLogDir(_statusManager.RootObraroDirectory, enumLogDirType.LogCurrent);
+            string logCurrentDir = AppPars.IO.GetLogDir(_statusManager.RootOnwijsDirectory, enumLogDirType.LogCurrent);
             if (Directory.Exists(logCurrentDir))
             {
                 // Only files with an .xml extension are treated as log headers. Headers that fail
@@ -126,7 +125,7 @@ namespace ObmeVia
                 {
                     i++;
                     string filePath = Lib.GetItemFromIndex(filesToArchive, i, "");
-                    XmlLogHeader header = XmlLogHeader.Read(filePath, _statusManager.RootObraroDirectory);
+                    XmlLogHeader header = XmlLogHeader.Read(filePath, _statusManager.RootOnwijsDirectory);
                     if ((header != null))
                     {
                         if ((header.IsEndOfTask))
@@ -147,7 +146,7 @@ namespace ObmeVia
         }
         private void LogsToArchive(FlagBase flag)
         {
-            string logOutboxDir = AppPars.IO.GetLogDir(_statusManager.RootObraroDirectory, enumLogDirType.LogOutbox);
+            string logOutboxDir = AppPars.IO.GetLogDir(_statusManager.RootOnwijsDirectory, enumLogDirType.LogOutbox);
             // The flag is checked once before archiving starts. After that, every archivable
             // header in the outbox is handled even if a cancel comes in meanwhile.
             if (Directory.Exists(logOutboxDir) && flag.CanContinue)
@@ -156,7 +155,7 @@ namespace ObmeVia
                 string[] filesToArchive = files.Where(x => Lib.IsGelijk(Path.GetExtension(x), ".xml")).ToArray();
                 foreach (string filePath in filesToArchive)
                 {
-                    XmlLogHeader header = XmlLogHeader.Read(filePath, _statusManager.RootObraroDirectory);
+                    XmlLogHeader header = XmlLogHeader.Read(filePath, _statusManager.RootOnwijsDirectory);
                     if ((header != null))
                     {
                         // Only headers that report CanArchive are moved. Those still waiting to be
@@ -248,13 +247,13 @@ namespace ObmeVia
         private List<XmlLogHeader> ReadSendList()
         {
             List<XmlLogHeader> sendList = new List<XmlLogHeader>();
-            string logOutboxDir = AppPars.IO.GetLogDir(_statusManager.RootObraroDirectory, enumLogDirType.LogOutbox);
+            string logOutboxDir = AppPars.IO.GetLogDir(_statusManager.RootOnwijsDirectory, enumLogDirType.LogOutbox);
             if (Directory.Exists(logOutboxDir))
             {
                 string[] files = Directory.GetFiles(logOutboxDir, "*.xml");
                 foreach (string file in files)
                 {
-                    XmlLogHeader header = XmlLogHeader.Read(file, _statusManager.RootObraroDirectory);
+                    XmlLogHeader header = XmlLogHeader.Read(file, _statusManager.RootOnwijsDirectory);
                     if ((header != null))
                     {
                         if (header.CanSendLog())

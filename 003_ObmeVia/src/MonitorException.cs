@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using AppPars;
+using static ObmeVia.AppPars;
 using Obraro;
 
 namespace ObmeVia

@@ -440,9 +440,9 @@ namespace ObmeVia
             {
                 // FILTER 99.99.99 (who invented this anyway?)
                 string text990099 = Path.GetFileName(downloadDirectory);
-                // The folder name "99.99.99" marks the family route; every other folder name goes
-                // the main route.
-                enumUpdateRoute route = (text990099 == "99.99.99") ? enumUpdateRoute.family : enumUpdateRoute.main;
+                // The folder name "99.99.99" marks the patch route; every other folder name goes
+                // the update route.
+                enumUpdateRoute route = (text990099 == "99.99.99") ? enumUpdateRoute.patch : enumUpdateRoute.update;
                 string versieNummer = Path.GetFileName(downloadDirectory);
                 // Only folders whose name parses as a version become updates; other folders give
                 // null.

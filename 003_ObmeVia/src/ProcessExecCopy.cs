@@ -78,7 +78,7 @@ namespace ObmeVia
 				var debugString = $"Status: {_statusString}";
 				StatusDispatcher.SendDebugLine(_msgSender, debugString, true, false);
 
-				debugString = $"Command = {Kootjes(temp + " " + string.Join(" ", args))}";
+				debugString = $"Command = {Lib.Kootjes(temp + " " + string.Join(" ", args))}";
 				StatusDispatcher.SendDebugLine(_msgSender, debugString, true, false);
 
 				var logMenuActions = MonitorStatusString.IsLoggingMenuMonitorInteraction(_statusString, false);

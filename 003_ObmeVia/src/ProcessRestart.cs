@@ -67,7 +67,7 @@ namespace ObmeVia {
     }
 
     private bool DoRestartMenu(string ixnoDexPath) {
-      var localObraroDirectory = AppPars.IO.GetRootObraroDirectory(this._location);
+      var localObraroDirectory = AppPars.IO.GetRootOnwijsDirectory(this._location);
       string[] args;
       // The argument order is status, root directory, this exe's path and then an optional log
       // argument. The menu reads them by position.
@@ -118,9 +118,9 @@ namespace ObmeVia {
       if (xmlConfig != null) {
         var menuExe = xmlConfig.IxnoDexExe;
         if (!string.IsNullOrEmpty(menuExe)) {
-          var rootLocation = AppPars.IO.GetRootObraroDirectory(this._location);
+          var rootLocation = AppPars.IO.GetRootOnwijsDirectory(this._location);
           var onlyName = System.IO.Path.GetFileNameWithoutExtension(menuExe);
-          resultaat = AppPars.IO.GetObraroMenExePath(rootLocation, onlyName, this._isTesting);
+          resultaat = AppPars.IO.GetOnwijsMenExePath(rootLocation, onlyName, this._isTesting);
         }
       }
 

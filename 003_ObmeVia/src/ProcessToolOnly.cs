@@ -43,7 +43,7 @@ namespace ObmeVia
 			}
 			catch (Exception e)
 			{
-				_msgSender.ReportErrorTekst($"Error creating help document: {Kootjes(e.Message)}");
+				_msgSender.ReportErrorTekst($"Error creating help document: {Lib.Kootjes(e.Message)}");
 				result = false;
 			}
 			return result;

@@ -971,7 +971,7 @@ namespace ObmeVia
       if (appList != null)
       {
         AppListItem item = appList.GetItemFromDir(dirName);
-        result = (item == null) ? enumAppListStatus.noappfound : enumAppListStatus.appfound;
+        result = (item == null) ? enumAppListStatus.notinapplist : enumAppListStatus.inapplist;
       }
       return result;
     }
@@ -1239,7 +1239,7 @@ namespace ObmeVia
       if (flag.CanContinue)
       {
         string version = GetVersionForVersionFile(targetVersion, request.PackageVersion);
-        string toptionalpackages = AppPars.GetDefaultOptionalPackages();
+        List<string> toptionalpackages = AppPars.GetDefaultOptionalPackages();
         resultFile = XmlVersionFile.Create(versionFilePath, request.PackageID, version, toptionalpackages);
         if (resultFile != null)
         {
@@ -1596,7 +1596,7 @@ namespace ObmeVia
     {
       IPackageUpdateKey key = request.UpdateKey;
       enumUpdateTaskType updateTaskType = request.UpdateTaskType();
-      enumUpdateRoute route =  (updateTaskType == enumUpdateTaskType.patch) ? enumUpdateRoute.LanvaTorUpdate : enumUpdateRoute.none;
+      enumUpdateRoute route =  (updateTaskType == enumUpdateTaskType.patch) ? enumUpdateRoute.patch : enumUpdateRoute.none;
       flag.MsgSender.SendLogRegel(key, updateTaskType, route, new string[] { msg }, priority);
     }
 

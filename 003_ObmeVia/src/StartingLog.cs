@@ -42,7 +42,7 @@ namespace ObmeVia
             regel += tekst;
             regel = Lib.ForceerEinde(regel, Environment.NewLine);
             string logPad = AppPars.IO.GetStartingLogPath();
-            Utils.WriteTekst(logPad, regel);
+            Utils.WriteTekst(logPad, regel, true);
         }
 
 

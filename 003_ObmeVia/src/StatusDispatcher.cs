@@ -106,7 +106,7 @@ namespace ObmeVia
 
 
         #endregion IBugunit
-        public StatusDispatcher(enumMonitorProcess processType, BackgroundWorker bw, ToolReport report)
+        public StatusDispatcher(enumMonitorProcess processType, BackgroundWorker bw, ToolReport report = null)
         {
             this._bw = bw;
             this._processType = processType;
@@ -131,7 +131,7 @@ namespace ObmeVia
             }
         }
 
-        public void SendShowUpdateWindow(XmlLanguageFile languageFile, bool isVisible, bool isUSBupdate)
+        public void SendShowUpdateWindow(XmlLanguageFile languageFile, bool isVisible, bool isUSBupdate = false)
         {
             if (CanSend())
             {
@@ -226,13 +226,13 @@ namespace ObmeVia
             }
         }
 
-        public void SendDownloadAction(PackageUpdateInfo update, enumDownloadActie actie, string filePad, long fileSize, enumUpdateResult resultaat, System.Collections.Generic.IEnumerable<string> infoLines)
+        public void SendDownloadAction(PackageUpdateInfo update, enumDownloadActie actie, string filePad, long fileSize, enumUpdateResult resultaat, System.Collections.Generic.IEnumerable<string> infoLines = null)
         {
             if (CanSend())
             {
                 // The download path is passed on as given, unlike the install and USB copy paths,
                 // which are stripped.
-                var statusObj = new BwStatusMileStoneDowload(update, actie, filePad, fileSize, resultaat, infoLines.ToArray());
+                var statusObj = new BwStatusMileStoneDowload(update, actie, filePad, fileSize, resultaat, infoLines?.ToArray());
                 this._bw.ReportProgress(-1, statusObj);
             }
         }
@@ -292,7 +292,7 @@ namespace ObmeVia
             }
         }
 
-        public void SendIxnoDexProcess(string processNaam, bool isActief, bool isKilled)
+        public void SendIxnoDexProcess(string processNaam, bool isActief, bool isKilled = false)
         {
             if (CanSend())
             {
@@ -310,7 +310,7 @@ namespace ObmeVia
             }
         }
 
-        public void SendPackageUpdateChange(IPackageUpdateKey update, int nextUpdateCount, enumUpdateTaskType taak, enumUpdateRoute route, enumUpdateTaskStatus newStatus, bool? networkError, System.Collections.Generic.IEnumerable<string> infoLines=null)
+        public void SendPackageUpdateChange(IPackageUpdateKey update, int nextUpdateCount, enumUpdateTaskType taak, enumUpdateRoute route, enumUpdateTaskStatus newStatus, bool? networkError = null, System.Collections.Generic.IEnumerable<string> infoLines=null)
         {
             if (CanSend())
             {

@@ -25,7 +25,7 @@ namespace ObmeVia
                     bool isIxnoDexActief = IsIxnoDexActief();
                     enumBackgroundWork backgroundWork = enumBackgroundWork.installation;
                     enumInstallControlType infoInstallControlType = RootInstallControlType;
-                    StuurVlag flag = StuurVlag.Create(backgroundWork, _packages, isPatchBlockingInstalling, infoInstallControlType, isUpdateEnabled, isIxnoDexActief, rootOnwijsDirectory);
+                    StuurVlag flag = StuurVlag.Create(backgroundWork, _packages, isPatchBlockingInstalling, infoInstallControlType, isUpdateEnabled, isIxnoDexActief, rootOnwijsDirectory, false, string.Empty);
                     if (flag != null)
                     {
                         // Stays false when no flag can be built.
@@ -122,7 +122,7 @@ namespace ObmeVia
                 else
                 {
                     errMsg = "Could not find file: monitorconfig.xml";
-                    StatusDispatcher.SendBug(flag, enumBugCode.XmlMonitorConfig, errMsg);
+                    StatusDispatcher.SendBug(flag, enumBugCode.XmlMonitorConfig, errMsg, null);
                 }
             }
 

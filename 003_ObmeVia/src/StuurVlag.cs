@@ -1,4 +1,4 @@
-using AppPars;
+using static ObmeVia.AppPars;
 using Obraro;
 using System;
 using System.Collections.Generic;
@@ -89,7 +89,7 @@ namespace ObmeVia
             return isInstallAll &&                                                                                     // altijd doorgaan in dit geval, dat is het punt.
                    curVlag != null &&                                                                                  // je bent er nog
                    (isRestartVoltooid || (prevVlag != null && prevVlag.CurrentWork == enumBackgroundWork.installation)) && // als het onze taak is, dan bedoel ik ook de eventuele restart die we ermee hebben veroorzaakt. Dan hoef je de final update (patch) niet 2 keer te doen
-                   curVlag.CurrentWork == enumBackgroundWork.none &&                                                   // er wordt niks anders gedaan op dit moment
+                   curVlag.CurrentWork == enumBackgroundWork.idle &&                                                   // er wordt niks anders gedaan op dit moment
                    CanStartInstall(curVlag, false);                                                                    // kan installen dus, niet meer waiten
         }
 
@@ -100,7 +100,7 @@ namespace ObmeVia
             return isInstallAll &&                                                                                     // altijd doorgaan in dit geval, dat is het punt.
                    curVlag != null &&                                                                                  // je bent er nog
                    prevVlag != null && prevVlag.CurrentWork == enumBackgroundWork.installation &&                      // de vorige package werd geinstalleerd
-                   curVlag.CurrentWork == enumBackgroundWork.none &&                                                   // er wordt niks anders gedaan op dit moment
+                   curVlag.CurrentWork == enumBackgroundWork.idle &&                                                   // er wordt niks anders gedaan op dit moment
                    CanStartRestart(curVlag);                                                                    // kan installen dus, niet meer waiten
         }
 	}

@@ -47,9 +47,8 @@ namespace ObmeVia
 				// null, so slot 2 must always hold a boolean text.
 				bool isTesting = bool.Parse(Lib.GetItemFromIndex<object>(e.Argument as object[], 2, "false") as string);
 
-				// Arguments and switches are split by a leading "/"; the same string array feeds
-				// both filters, so a value that starts with "/" is treated as a switch, never as
-				// an argument.
+				// Arguments and switches are split by IsSwitch; the same string array feeds both
+				// filters.
 				var args = this.DoFilterArgs(e.Argument);
 				var switches = this.DoFilterSwitches(e.Argument);
 				// Switch texts are applied to every registered switch; each ToolSwitch decides
@@ -119,14 +118,14 @@ namespace ObmeVia
 		#region Methoden
 		public void Exit()
 		{
-			Monitor.Lib.Utils.Shutdown();
+			Utils.Shutdown();
 		}
 
 		public static String[] GetCommandLineArgs()
 		{
 			// The exe path is prepended once and cached in _args; later changes to CommandlineArgs
 			// are not seen. CommandlineArgs must be set before the first call.
-			return _args ?? (_args = new[] { Monitor.Lib.Utils.GetExePath() }.Concat(CommandlineArgs).ToArray());
+			return _args ?? (_args = new[] { Utils.GetExePath() }.Concat(CommandlineArgs).ToArray());
 		}
 
 		/// <summary>
@@ -161,7 +160,7 @@ namespace ObmeVia
 		}
 
 		/// <summary>
-		/// The first command-line argument selects the tool, compared through Lib.IsGelijk. An
+		/// The first tool_ keyword, in any position, selects the tool, compared through Lib.IsGelijk. An
 		/// unknown keyword or empty argument list returns null, and the caller must handle that.
 		/// </summary>
 		public static ToolLogicBase GetToolLogic(ToolWindowMain main, string serviceTag, string monitorConfigPath)
@@ -172,7 +171,7 @@ namespace ObmeVia
 			var isTesting = Utils.IsStubTesting(monitorConfigPath);
 			if (CommandlineArgs?.Length > 0)
 			{
-				var cmdKey = CommandlineArgs[0];
+				var cmdKey = CommandlineArgs.FirstOrDefault(a => Lib.BegintMet(a, "tool_")) ?? CommandlineArgs[0];
 				if (Lib.IsGelijk("tool_snapshot", cmdKey))
 				{
 					logic = new ToolSnapshot(main, serviceTag, monitorConfigPath, isTesting, CommandlineArgs);
@@ -247,9 +246,18 @@ namespace ObmeVia
 			var cmd = cmdLine as string[];
 			if(cmd != null)
 			{
-				args = cmd.Where(t => !Lib.BegintMet(t, "/")).ToArray();
+				args = cmd.Where(t => !IsSwitch(t)).ToArray();
 			}
 			return args;
+		}
+
+		/// <summary>
+		/// A switch has the form /letter=value; other arguments, absolute paths among them, are
+		/// arguments.
+		/// </summary>
+		private static bool IsSwitch(string t)
+		{
+			return t != null && System.Text.RegularExpressions.Regex.IsMatch(t, @"^/[A-Za-z]+=");
 		}
 
 		private string[] DoFilterSwitches(object cmdLine)
@@ -258,7 +266,7 @@ namespace ObmeVia
 			var cmd = cmdLine as string[];
 			if (cmd != null)
 			{
-				switches = cmd.Where(t => Lib.BegintMet(t, "/")).ToArray();
+				switches = cmd.Where(t => IsSwitch(t)).ToArray();
 			}
 			return switches;
 		}
@@ -309,12 +317,12 @@ namespace ObmeVia
 				this.IsManual = false;
 
 				this.RootOnwijsDirectory = AppPars.IO.GetRootOnwijsDirectory(monitorConfigPad);
-				this.IxnoDexExePad = Monitor.Lib.Utils.GetIxnoDexPath(monitorConfigPad, this.IsTesting);
+				this.IxnoDexExePad = Utils.GetIxnoDexPath(monitorConfigPad, this.IsTesting);
 				this.IsMonitorLogging = Lib.LijstBevatString(args, AppPars.cmdLogMonitorStarter);
 
 				// Reads the monitor config before the bug reporter is built; the reporter receives
 				// whatever Read returns.
-				var monitorConfig = XmlMonitorConfig.Read(monitorConfigPad);
+				var monitorConfig = XmlMonitorConfig.Read(monitorConfigPad, true);
 				this._bugReporter = new BugReportWrapper(monitorConfig, this.RootOnwijsDirectory, this.ServiceTag);
 
 				// The logger and windows take this instance, so the path and flag properties above
@@ -510,7 +518,7 @@ namespace ObmeVia
 
 			if(!string.IsNullOrEmpty(argData))
 			{
-				result = System.IO.Path.Combine(Monitor.Lib.Utils.GetExeDirectory(), argData);
+				result = System.IO.Path.Combine(Utils.GetExeDirectory(), argData);
 			}
 
 			return result;
@@ -527,7 +535,7 @@ namespace ObmeVia
 			{ 
 				if (e.UserState is BwStatusBugReport)
 				{
-					UpdateCore.ReportBug(this, e.UserState as BwStatusBugReport);
+					UpdateCore.ReportBug(this, e.UserState as BwStatusBugReport, true);
 				}
 				else if (e.UserState is BwStatusCounter)
 				{
@@ -542,37 +550,37 @@ namespace ObmeVia
 				}
 				else if (e.UserState is BwStatusException)
 				{
-					UpdateCore.SchrijfExceptionToLog(this, e.UserState as BwStatusException);
+					UpdateCore.SchrijfExceptionToLog(this, e.UserState as BwStatusException, true);
 				}
 				else if (e.UserState is BwStatusInitResult)
 				{
 				}
 				else if (e.UserState is BwStatusMileStoneInstall)
 				{
-					UpdateCore.SchrijfLogRegelToLog(this, e.UserState as BwStatusMileStoneInstall);
+					UpdateCore.SchrijfLogRegelToLog(this, e.UserState as BwStatusMileStoneInstall, true);
 				}
 				else if (e.UserState is BwStatusMileStoneLogRegel)
 				{
-					UpdateCore.SchrijfLogRegelToLog(this, e.UserState as BwStatusMileStoneLogRegel);
+					UpdateCore.SchrijfLogRegelToLog(this, e.UserState as BwStatusMileStoneLogRegel, true);
 				}
 				else if (e.UserState is BwStatusMileStoneDowload)
 				{
-					UpdateCore.SchrijfLogRegelToLog(this, e.UserState as BwStatusMileStoneDowload);
+					UpdateCore.SchrijfLogRegelToLog(this, e.UserState as BwStatusMileStoneDowload, true);
 				}
 				else if (e.UserState is BwStatusMileStoneSnapshot)
 				{
-					UpdateCore.SchrijfLogRegelToLog(this, e.UserState as BwStatusMileStoneSnapshot);
+					UpdateCore.SchrijfLogRegelToLog(this, e.UserState as BwStatusMileStoneSnapshot, true);
 				}
 				else if (e.UserState is BwStatusMileStoneUSBcopy)
 				{
-					UpdateCore.SchrijfLogRegelToLog(this, e.UserState as BwStatusMileStoneUSBcopy);
+					UpdateCore.SchrijfLogRegelToLog(this, e.UserState as BwStatusMileStoneUSBcopy, true);
 				}
 				else if (e.UserState is BwStatusIxnoDexProcess)
 				{
 				}
 				else if (e.UserState is BwStatusPackageUpdateChange)
 				{
-					UpdateCore.PackageUpdateChange(this, e.UserState as BwStatusPackageUpdateChange);
+					UpdateCore.PackageUpdateChange(this, e.UserState as BwStatusPackageUpdateChange, true);
 				}
 				else if (e.UserState is BwStatusProgressBar)
 				{
@@ -592,7 +600,7 @@ namespace ObmeVia
 				}
 				else if (e.UserState is BwStatusVersionFile)
 				{
-					UpdateCore.SchrijfVersionFileInfoToLog(this, e.UserState as BwStatusVersionFile);
+					UpdateCore.SchrijfVersionFileInfoToLog(this, e.UserState as BwStatusVersionFile, true);
 				}
 			}
 		}

@@ -47,7 +47,7 @@ namespace ObmeVia
 		{
 			this.Taak = taak;
 			this.RootOnwijsDirectory = rootOnwijsDirectory;
-			this.ReleaseKey = XmlVersionFile.GetReleaseKeyFromOnwijsRoot(rootOnwijsDirectory);
+			this.ReleaseKey = XmlVersionFile.GetReleaseKeyFromObraroRoot(rootOnwijsDirectory);
 			this.ErrorTekst = String.Empty;
 			this.IncludeSummary = true;
 		}
@@ -176,12 +176,12 @@ namespace ObmeVia
 
 		public static String DefaultLogPath()
 		{
-			return Path.Combine(Monitor.Lib.Utils.GetExeDirectory(), cLogFileName);
+			return Path.Combine(Utils.GetExeDirectory(), cLogFileName);
 		}
 
 		public static String DefaultResultPath()
 		{
-			return Path.Combine(Monitor.Lib.Utils.GetExeDirectory(), cResultFileName);
+			return Path.Combine(Utils.GetExeDirectory(), cResultFileName);
 		}
 
 		/// <summary>
@@ -196,7 +196,7 @@ namespace ObmeVia
 				if (Directory.Exists(dir))
 				{
 					this.FilePath = filePath;
-					Monitor.Lib.Utils.WriteTekst(filePath, GetFullText());
+					Utils.WriteTekst(filePath, GetFullText(), false);
 				}
 			}
 		}
@@ -204,7 +204,7 @@ namespace ObmeVia
 		public void SaveSumTo(string filePath)
 		{
 			var summary = DoComposeSummary();
-			Monitor.Lib.Utils.WriteTekst(filePath, summary);
+			Utils.WriteTekst(filePath, summary, false);
 		}
 
 		/// <summary>
@@ -363,7 +363,7 @@ namespace ObmeVia
 				var s = "File " + Lib.Kootjes("monitorconfig.xml") + " niet gevonden." + Environment.NewLine + "  " + monitorConfigPath;
 				this.AddErrorTekst(s);
 			}
-			else if (XmlMonitorConfig.Read(monitorConfigPath) == null)
+			else if (XmlMonitorConfig.Read(monitorConfigPath, true) == null)
 			{
 				var s = "Kan bestand " + Lib.Kootjes("monitorconfig.xml") + " niet lezen." + Environment.NewLine + "  " + monitorConfigPath;
 				this.AddErrorTekst(s);

@@ -4,7 +4,7 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Windows.Threading;
-using AppPars;
+using static ObmeVia.AppPars;
 
 namespace ObmeVia
 {

@@ -185,7 +185,7 @@ namespace ObmeVia
         //===================================================================================
         {
             List<string> lijst = new List<string>();
-            string myObraroPad = _statusManager.RootObraroDirectory;
+            string myObraroPad = _statusManager.RootOnwijsDirectory;
             FileInfo myObraroFileInfo = new FileInfo(myObraroPad);
             string myObraroVolumeStamp = Path.GetPathRoot(myObraroFileInfo.FullName);
 
@@ -266,7 +266,7 @@ namespace ObmeVia
                 }
                 else
                 {
-                    result = (update.Status < enumUpdateTaskStatus.finished);
+                    result = (update.Status < enumVersionStatus.finished);
                 }
                 
             }

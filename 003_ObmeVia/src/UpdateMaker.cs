@@ -6,9 +6,6 @@ using System.Windows;
 using System.Security;
 using System.Xml.Linq;
 
-using RemoteDataLib;
-using Updating;
-using Lib;
 
 namespace ObmeVia
 {
@@ -880,7 +877,7 @@ namespace ObmeVia
         bool useRootKey = !PackageInfo.IsPackageKey(releaseKey);
         if (useRootKey)
         {
-          string rootReleaseKey = XmlMenuConfig.GetReleaseKeyFromOnwijsRoot(rootOnwijsDirectory);
+          string rootReleaseKey = XmlMenuConfig.GetReleaseKeyFromObraroRoot(rootOnwijsDirectory);
           packageID = PackageInfo.GetPackageIDfromRleaseKey(rootReleaseKey);
           countryCode = PackageInfo.GetLanguageCodeFromReleaseKey(rootReleaseKey);
           // The empty version asks the service for the latest snapshot instead of a fixed version.

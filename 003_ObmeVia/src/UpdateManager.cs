@@ -1,4 +1,3 @@
-using ObmeVia.Xml;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -402,7 +401,7 @@ namespace ObmeVia
         private void DoStartInstallation(StuurVlag initResult)
         {
             if (
-                StuurVlag.CanStartInstall(initResult) && // .. start install
+                StuurVlag.CanStartInstall(initResult, false) && // .. start install
                 (!this.IsInstallationDone) // .. but not already!
                 )
             {
@@ -548,7 +547,7 @@ namespace ObmeVia
                 bool resetAlot = bool.Parse(Lib.GetItemFromIndex<object>(e.Argument as object[], 3, "false") as string);
 
                 ProcessInvent process = new ProcessInvent(bw, serviceTag, configPath, testing);
-                process.StartInventarisatie(isHistorieRead: true, forceResetAlot: true); // nu altijd true!
+                process.StartInventarisatie(isOffLine: true, isShortVersion: true); // nu altijd true!
                 process.RuimOp();
             }
         }
@@ -764,7 +763,7 @@ namespace ObmeVia
             var versionFile = XmlVersionFile.Read(filePath, true);
             if (versionFile != null)
             {
-                versionFile.SetPriorityFlag(2);
+                versionFile.SetPriorityFlag(2, true);
             }
             this.SchrijfDebugRegel(" - - - - - - - - - - - - - -", true);
             this.SchrijfDebugRegel("Skip restart: ", true);
@@ -887,7 +886,7 @@ namespace ObmeVia
             // re-read instead of assumed.
             if (!isActive)
             {
-                Utils.StartProcess(this.IxnoDexExePad, new string[] { });
+                Utils.StartProcess(this.IxnoDexExePad, new string[] { }, this);
                 this.IsIxnoDexIsActive = Utils.CheckProcessIsActive(name);
                 string message = (this.IsIxnoDexIsActive == true) ? "IxnoDex started." : "Unable to start IxnoDex.";
                 this.SchrijfDebugRegel(message, true);                
@@ -901,7 +900,7 @@ namespace ObmeVia
             // true and is reported as such.
             if (isActive)
             {
-                Utils.KillProcess(name);
+                Utils.KillProcess(name, this);
                 this.IsIxnoDexIsActive = Utils.CheckProcessIsActive(name);
 
                 string message = (this.IsIxnoDexIsActive == true) ? "Unable to kill process: " : "Process killed: ";
@@ -1121,12 +1120,12 @@ namespace ObmeVia
                 }
 
 
-                if (CtrlFlag.MustContinueInstalling(prev, pendingIxnoDexStopped, this.IsInstallAllSelected))
+                if (StuurVlag.MustContinueInstalling(CtrlFlag, prev, pendingIxnoDexStopped, this.IsInstallAllSelected))
                 {
                     StartInstall(false);
                 }
 
-                else if (CtrlFlag.MustContinueRestart(prev, this.IsInstallAllSelected))
+                else if (StuurVlag.MustContinueRestart(CtrlFlag, prev, this.IsInstallAllSelected))
                 {
                     // The menu is asked to close on restart unless it is known to be active.
                     Restart(this.IsIxnoDexIsActive != true);
@@ -1276,7 +1275,7 @@ namespace ObmeVia
                 bool succesReset = versionFile.RegisterInterruptedRestart(true); // true = verhoogd
                 if (succesReset)
                 {
-                    PackageUpdateKey key = PackageUpdateKey.Create(rootOnwijsDirectory);
+                    PackageUpdateKey key = PackageUpdateKey.Create(rootOnwijsDirectory, this);
                     UpdateCore.PackageUpdateChange(this, new BwStatusPackageUpdateChange(key, -1, enumUpdateTaskType.restart, enumUpdateRoute.none, enumUpdateTaskStatus.start), true);
                     UpdateCore.SchrijfExceptionToLog(this, new BwStatusException("Endless restart loop detected and interrupted.", false, enumLogRegelPriority.Error), true);
                     UpdateCore.PackageUpdateChange(this, new BwStatusPackageUpdateChange(key, -1, enumUpdateTaskType.restart, enumUpdateRoute.none, enumUpdateTaskStatus.error), true);
@@ -1320,7 +1319,7 @@ namespace ObmeVia
                 bool testing = bool.Parse(Lib.GetItemFromIndex<object>(e.Argument as object[], 2, "false") as string);
 
                 ProcessInstall process = new ProcessInstall(bw, serviceTag, configPath, IsTesting);
-                e.Result = process.StartInstallatie(isMudget: 1, isServerSideLog: false);
+                e.Result = process.StartInstallatie(maxCount: 1, ignorePriority: false);
                 process.RuimOp();
             }
         }

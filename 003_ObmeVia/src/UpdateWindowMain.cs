@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Utils;
 
 namespace ObmeVia
 {
@@ -180,7 +179,7 @@ namespace ObmeVia
          UpdateWindowMain result = null;
          if (core != null)
          {
-            UpdateWindowWPF wnd = new UpdateWindowWPF ( core.ServiceTag, core.MonitorConfigPad, isStubTesting:false );
+            UpdateWindowWPF wnd = new UpdateWindowWPF ( core.ServiceTag, core.MonitorConfigPad, isStartWindow:false );
             result = wnd.Main;     
             result._core = core;
             result.HideWindow();

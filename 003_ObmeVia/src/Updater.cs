@@ -63,7 +63,7 @@ namespace ObmeVia
       }
       catch (Exception ex)
       {
-        StatusDispatcher.SendBug(MsgSender, enumBugCode.SystemInfoLogUnexpected,etx:ex);
+        StatusDispatcher.SendBug(MsgSender, enumBugCode.SystemInfoLogUnexpected, string.Empty, ex);
       }
     }
 
@@ -79,7 +79,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.UpdateLogUnexpected, etx:ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.UpdateLogUnexpected, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of sending alerts and logs.", true);
       }
@@ -110,7 +110,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.CreatePackageUpdate, etx:ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.CreatePackageUpdate, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of creating package update.", true);
       }
@@ -127,7 +127,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.UploadPackageUpdate, etx:ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.UploadPackageUpdate, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of uploading package update.", true);
       }
@@ -173,7 +173,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotUnexpected, etx:ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotUnexpected, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of checking server for snapshot requests.", true);
       }
@@ -187,7 +187,7 @@ namespace ObmeVia
       {
         // get patch file from file system
         string rootDir = _statusManager.RootOnwijsDirectory;
-        XmlVersionFile xmlPatch = XmlVersionFile.GetPatchFileFromOnwijsRoot(rootDir);
+        XmlVersionFile xmlPatch = XmlVersionFile.GetPatchFileFromObraroRoot(rootDir);
         if (xmlPatch != null)
         {
           MsgSender.SendDebugLine("Patch found. Start evaluating status.", true, true);
@@ -209,7 +209,7 @@ namespace ObmeVia
       }
       catch (Exception ex)
       {
-        StatusDispatcher.SendBug(MsgSender, enumBugCode.PatchCheckApproval, etx:ex);
+        StatusDispatcher.SendBug(MsgSender, enumBugCode.PatchCheckApproval, string.Empty, ex);
       }
       return retVal;
     }
@@ -225,7 +225,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotPatchRequest, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotPatchRequest, string.Empty, ex);
         }
     }
 
@@ -240,7 +240,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotCompareRequest, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotCompareRequest, string.Empty, ex);
         }
     }
 
@@ -255,7 +255,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotBackBoneRequest,etx:ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotBackBoneRequest, string.Empty, ex);
         }
     }
 
@@ -285,7 +285,7 @@ namespace ObmeVia
       }
       catch (Exception ex)
       {
-        StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotUnexpected, etx: ex);
+        StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotUnexpected, string.Empty, ex);
       }
       MsgSender.SendDebugLine("End of processing standard snapshot compare request.", true);
     }
@@ -314,7 +314,7 @@ namespace ObmeVia
       catch (Exception ex)
       {
         retVal = false;
-        StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotPatchUnexpected, etx: ex);
+        StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotPatchUnexpected, string.Empty, ex);
       }
       MsgSender.SendDebugLine("End of processing patch request.", true);
       return retVal;
@@ -344,7 +344,7 @@ namespace ObmeVia
       catch (Exception ex)
       {
         retVal = false;
-        StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotBackBone, etx: ex);
+        StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotBackBone, string.Empty, ex);
       }
       MsgSender.SendDebugLine("End of processing backbone request.", true);
       return retVal;
@@ -369,7 +369,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotCompare, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotCompare, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of comparing snapshots.", true);
       }
@@ -397,7 +397,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapShotAppCompare, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapShotAppCompare, string.Empty, ex);
           retVal = string.Empty;
         }
         MsgSender.SendDebugLine("End of comparing applications.", true);
@@ -439,7 +439,7 @@ namespace ObmeVia
         catch (Exception ex)
         {
           xmlVersion = null;
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotVersionFile, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotVersionFile, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of creating version file.", true);
       }
@@ -533,7 +533,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.MergeAppRegFiles, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.MergeAppRegFiles, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of adding registration files for application merge.", true);
       }
@@ -568,7 +568,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.RegistrationFiles, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.RegistrationFiles, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of creating registration files.", true);
       }
@@ -587,7 +587,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.CorrectAppVersion, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.CorrectAppVersion, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of correcting application version of registration files.", true);
       }
@@ -605,7 +605,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.UploadReleaseSnapshot, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.UploadReleaseSnapshot, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of uploading release snapshot.", true);
       }
@@ -730,7 +730,7 @@ namespace ObmeVia
         catch (Exception ex)
         {
           snapshot = null;
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotUnexpected, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotUnexpected, string.Empty, ex);
         }
 
         
@@ -840,7 +840,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.VersionCheck, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.VersionCheck, string.Empty, ex);
         }
 
         string msg = flag.IsCancelled?"Checking version cancelled.":"End of version checking.";
@@ -960,7 +960,7 @@ namespace ObmeVia
       }
       catch (Exception ex)
       {
-        StatusDispatcher.SendBug(MsgSender, enumBugCode.InventUnexpected, etx: ex);
+        StatusDispatcher.SendBug(MsgSender, enumBugCode.InventUnexpected, string.Empty, ex);
         retVal = false;
       }
       return retVal;
@@ -982,7 +982,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.DownloadUnexpected, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.DownloadUnexpected, string.Empty, ex);
         }
       }
       MsgSender.SendDebugLine("End of downloading updates.", true);
@@ -1006,7 +1006,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.USBunexpected, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.USBunexpected, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of USB-copy.", true);
       }
@@ -1026,7 +1026,7 @@ namespace ObmeVia
       string ixnoDexProcessName = _statusManager.NameIxnoDexProcess;
       // IxnoDex is stopped before installing, so the installer can work on files the running
       // menu would otherwise hold.
-      bool procesDeactivated = Utils.KillProcess(ixnoDexProcessName);
+      bool procesDeactivated = Utils.KillProcess(ixnoDexProcessName, MsgSender);
       bool procesIsActive = Utils.CheckProcessIsActive(_statusManager.NameIxnoDexProcess);
       if (MsgSender != null)
       {
@@ -1142,7 +1142,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotExcludeList, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.SnapshotExcludeList, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of exporting exclude list.", true);
 
@@ -1200,7 +1200,7 @@ namespace ObmeVia
         }
         catch (Exception ex)
         {
-          StatusDispatcher.SendBug(MsgSender, enumBugCode.SilentCheckUnexpected, etx: ex);
+          StatusDispatcher.SendBug(MsgSender, enumBugCode.SilentCheckUnexpected, string.Empty, ex);
         }
         MsgSender.SendDebugLine("End of executing silent check.", true);
       }

@@ -678,7 +678,7 @@ namespace ObmeVia
           if (logID < 0)
           {
             string bugText = "Server response indicates the log " + log.LogKey.Kootjes() + " is not processed correct.";
-            StatusDispatcher.SendBug(msgSender, enumBugCode.WebQuerySendUpdateLog, bugText);
+            StatusDispatcher.SendBug(msgSender, enumBugCode.WebQuerySendUpdateLog, bugText, null);
           }
         }
       }
@@ -717,7 +717,7 @@ namespace ObmeVia
           if (!isValid)
           {
             string bugText = "Server response indicates the patchfile is not uploaded correct.";
-            StatusDispatcher.SendBug(flag, enumBugCode.WebQueryUploadPatchFile, bugText);
+            StatusDispatcher.SendBug(flag, enumBugCode.WebQueryUploadPatchFile, bugText, null);
           }
         }
       }
@@ -755,7 +755,7 @@ namespace ObmeVia
           if (qryResult == null)
           {
             string bugText = "Could not retrieve patch file status.";
-            StatusDispatcher.SendBug(flag, enumBugCode.WebQueryCheckPatchFileStatus, bugText);
+            StatusDispatcher.SendBug(flag, enumBugCode.WebQueryCheckPatchFileStatus, bugText, null);
           }
         }
       }

@@ -50,17 +50,17 @@ namespace ObmeVia
 			var appNodes = RootNode.Elements(ndApplication);
 			foreach (var appNode in appNodes)
 			{
-				int productAppStatusID = GetIntAttribute(appNode, attProductAppStatusID);
+				int productAppStatusID = GetIntAttribute(appNode, attProductAppStatusID, -1);
 
 				//  er is, hoogstens, een MergeInstruction
 				XElement mergeInstructionNode = appNode.Element( ndMergeInstruction );
 				if (mergeInstructionNode != null)
 				{
-					string appCode     = GetStringAttribute(mergeInstructionNode, attAppCode);
-					string countryCode = GetStringAttribute(mergeInstructionNode, attAppCountryCode);
-					string appVersion  = GetStringAttribute(mergeInstructionNode, attAppVersion);
-					string appName     = GetStringAttribute(mergeInstructionNode, attName);
-					string targetPath  = GetStringAttribute(mergeInstructionNode, attTargetPath);
+					string appCode     = GetStringAttribute(mergeInstructionNode, attAppCode, string.Empty);
+					string countryCode = GetStringAttribute(mergeInstructionNode, attAppCountryCode, string.Empty);
+					string appVersion  = GetStringAttribute(mergeInstructionNode, attAppVersion, string.Empty);
+					string appName     = GetStringAttribute(mergeInstructionNode, attName, string.Empty);
+					string targetPath  = GetStringAttribute(mergeInstructionNode, attTargetPath, string.Empty);
 
 					AppMergeInstruction instruction = new AppMergeInstruction(productAppStatusID, appCode, countryCode, appVersion, appName, targetPath);
 					instructionList.Add(instruction);

@@ -1,4 +1,4 @@
-using AppPars;
+using static ObmeVia.AppPars;
 using System;
 using System.IO;
 using System.Linq;

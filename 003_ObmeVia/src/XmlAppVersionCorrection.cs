@@ -79,13 +79,13 @@ namespace ObmeVia
 			var correctionNodes = RootNode.Elements(ndCorrection);
 			foreach (var node in correctionNodes)
 			{
-				int index           = GetIntAttribute(node, attIndex);
-				string appKey       = GetStringAttribute(node, attKey);
-				string appName      = GetStringAttribute(node, attName);
-				string curVersion   = GetStringAttribute(node, attCurVersion);
-				string newVersion   = GetStringAttribute(node, attNewVersion);
-				string minVersion   = GetStringAttribute(node, attMinVersion);
-				string targetPath   = GetStringAttribute(node, attTargetPath);
+				int index           = GetIntAttribute(node, attIndex, -1);
+				string appKey       = GetStringAttribute(node, attKey, string.Empty);
+				string appName      = GetStringAttribute(node, attName, string.Empty);
+				string curVersion   = GetStringAttribute(node, attCurVersion, string.Empty);
+				string newVersion   = GetStringAttribute(node, attNewVersion, string.Empty);
+				string minVersion   = GetStringAttribute(node, attMinVersion, string.Empty);
+				string targetPath   = GetStringAttribute(node, attTargetPath, string.Empty);
 
 				AppVersionCorrection correction = new AppVersionCorrection(index, appKey, appName, curVersion, newVersion, minVersion, targetPath);
 				correctionList.Add(correction);

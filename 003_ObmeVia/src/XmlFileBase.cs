@@ -160,7 +160,7 @@ namespace ObmeVia {
         }
         else {
           const string tekst = "Cannot create config object when XDocument = null.";
-          StatusDispatcher.SendBug(bugUnit, enumBugCode.XmlCreateConfigObjFromXDoc, tekst);
+          StatusDispatcher.SendBug(bugUnit, enumBugCode.XmlCreateConfigObjFromXDoc, tekst, null);
         }
       }
       catch (Exception e) {

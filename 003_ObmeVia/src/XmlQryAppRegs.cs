@@ -1,4 +1,4 @@
-using AppPars;
+using static ObmeVia.AppPars;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -2,11 +2,9 @@ using System;
 using System.Xml.Linq;
 using System.IO;
 using System.Linq;
-using Lib = OnwijsLib.Lib;
-using IBugUnit = OnwijsLib.IBugUnit;
-using BugReport = OnwijsLib.BugReport;
-using BugLevel = OnwijsLib.BugLevel;
-using BugUnit = OnwijsLib.BugUnit;
+using Lib = ObmeVia.Lib;
+using IBugUnit = ObmeVia.IBugUnit;
+using BugUnit = ObmeVia.BugUnit;
 
 namespace ObmeVia
 {

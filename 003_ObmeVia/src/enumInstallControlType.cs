@@ -3,6 +3,6 @@ namespace ObmeVia {
 		/// <summary>
 		/// When an install is allowed to run.
 		/// </summary>
-		Unknown, StartUpOnly, AnyMoment
+		Unknown, StartUpOnly, AnyMoment, Automatically, Tablet, Phone
 	}
 }

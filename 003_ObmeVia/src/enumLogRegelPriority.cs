@@ -2,5 +2,5 @@ namespace ObmeVia {
     /// <summary>
     /// Severity of a log line.
     /// </summary>
-    public enum enumLogRegelPriority { Normal, Warning, Error }
+    public enum enumLogRegelPriority { Normal, Warning, Error, Information }
 }

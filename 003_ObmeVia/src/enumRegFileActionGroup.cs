@@ -3,6 +3,7 @@ namespace ObmeVia {
 	/// Group a registration file falls into after processing.
 	/// </summary>
 	public enum enumRegFileActionGroup {
+		None,
 		Completed,
 		NewRegFile,
 		ManualAction,

@@ -36,7 +36,7 @@ namespace BriteMex
             // Stored for the windows to read, and stored again with the substituted arguments when
             // running in Visual Studio.
             ToolLogicBase.CommandlineArgs = args;
-            string uriString = @"Monitor\UIthread\UserInterface\UpdateWindowWPF.xaml";
+            string uriString = @"src/UpdateWindowWPF.xaml";
             // Any one of these tool keywords starts the tool window; otherwise the update window
             // is used.
             if (
@@ -57,7 +57,7 @@ namespace BriteMex
                     Lib.LijstBevatString(args, @"tool_URS")
                 )
             {
-                uriString = @"Tools\ToolWindowWPF.xaml";
+                uriString = @"src/ToolWindowWPF.xaml";
             }
             return uriString;
         }
