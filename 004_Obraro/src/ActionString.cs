@@ -198,7 +198,7 @@ namespace Obraro
         /// <summary>
         /// Neemt eerst het begindeelt, verdere items worden toegveoegd
         /// </summary>
-        public static string AddActie<T>(string actieString, T key, string[] parLijst) where T : struct, IConvertible
+        public static string AddActie<T>(string actieString, T key, string[] parLijst = null) where T : struct, IConvertible
         {
             string itemString = GetItemString(key, parLijst);
             string resultActieString = actieString + 

@@ -370,9 +370,9 @@ namespace Obraro
 
 		private static void ReadBitmaps(Bellen bellen, string imageDir)
 		{
-			if (OnwijsDirectory.Exists(imageDir))
+			if (ObraroDirectory.Exists(imageDir))
 			{
-				foreach (String bestandsPad in OnwijsDirectory.GetFiles(imageDir, true))
+				foreach (String bestandsPad in ObraroDirectory.GetFiles(imageDir, true))
 				{
 					if (Lib.Images.IsPlaatje(bestandsPad))
 					{

@@ -30,19 +30,19 @@ namespace Obraro
       Onverwacht = false;
 
       if (soort == enumCheckPadSoort.file)
-        FysiekAanwezig = OnwijsFile.Exists(pad);
+        FysiekAanwezig = ObraroFile.Exists(pad);
       else if (soort == enumCheckPadSoort.dir)
-        FysiekAanwezig = OnwijsDirectory.Exists(pad);
+        FysiekAanwezig = ObraroDirectory.Exists(pad);
       else if (soort == enumCheckPadSoort.onbekend)
       {
         // An unknown kind is checked as a directory first, so a path that exists as a directory is
         // always treated as dir.
-        if (OnwijsDirectory.Exists(pad))
+        if (ObraroDirectory.Exists(pad))
         {
           FysiekAanwezig = true;
           Soort = enumCheckPadSoort.dir;
         }
-        else if (OnwijsFile.Exists(pad))
+        else if (ObraroFile.Exists(pad))
         {
           FysiekAanwezig = true;
           Soort = enumCheckPadSoort.file;

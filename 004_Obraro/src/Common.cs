@@ -607,7 +607,7 @@ namespace Obraro
             // Evt. gedefinieerde te vervangen waarden invullen en toevoegen
             if (def.TekstCtrlFeeder!=null)
             {
-                var tekstLabel = new OnwijsTextControl(def.TekstCtrlFeeder, newWidth, newHeight);
+                var tekstLabel = new ObraroTextControl(def.TekstCtrlFeeder, newWidth, newHeight);
                 Lib.Controls.SetCenter(tekstLabel, def.Center);
                 canvas.Children.Add(tekstLabel);
             }
@@ -736,7 +736,7 @@ namespace Obraro
             if (img != null) Lib.Images.ImageToCanvas(label, img);
             if (def.TekstCtrlFeeder != null)
             {
-                var tekstLabel = new OnwijsTextControl(def.TekstCtrlFeeder, def.Breedte, def.Hoogte);
+                var tekstLabel = new ObraroTextControl(def.TekstCtrlFeeder, def.Breedte, def.Hoogte);
                 Lib.Controls.SetCenter(tekstLabel, new Point(0.5 * def.Breedte, 0.5 * def.Hoogte));
                 label.Children.Add(tekstLabel);
             }

@@ -2886,7 +2886,7 @@ namespace Obraro
     private static void SchrijfConfigVersieEvaluatie(CheckData data, StreamWriter writer)
     {
       writer.WriteLine("Config-versie:");
-      if (data.LaatsteConversie != enumMigratieConversies.Initial)
+      if (data.LaatsteConversie != enumConversieSoort.geen)
       {
         string info = "   Laatste conversie: " + data.LaatsteConversie.ToString();
         if (data.LaatsteConversieDatum != string.Empty)

@@ -1,11 +1,10 @@
-using Lib;
+using static Obraro.Lib;
 using System;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml;
 
-using WpfLib;
 
 namespace Obraro
 {

@@ -66,7 +66,7 @@ namespace Obraro
         public double Hoogte { get; private set; }
         public string Achtergrond { get; private set; }
         public int ShiftIndex { get; private set; }
-        public OnwijsTextControlFeeder TekstCtrlFeeder { get; private set; }
+        public ObraroTextControlFeeder TekstCtrlFeeder { get; private set; }
         #endregion
 
         #region algemene constanten en members
@@ -97,7 +97,7 @@ namespace Obraro
                 if (!XmlHelper.HasAttribute(node, attRelRegelHoogte))
                     XmlHelper.SetAttribute(node, attRelRegelHoogte, 100.0);
                 // -------------------------------------
-                TekstCtrlFeeder = new OnwijsTextControlFeeder(Tekst, node, 0);
+                TekstCtrlFeeder = new ObraroTextControlFeeder(Tekst, node, 0);
             }
         }
 

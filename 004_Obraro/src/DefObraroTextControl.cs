@@ -7,7 +7,7 @@ namespace Obraro
     /// Holds the same settings as the feeder, plus an optional explicit FontSize. Reading starts
     /// from the current values, so missing attributes keep what Init or an earlier Read set.
     /// </summary>
-    public class DefObraroTextControl : IDefObraroTextControl
+    public class DefObraroTextControl : IDefOnwijsTextControl
     {
         public const string cDefaultFontFace = "Times New Roman";
         public const string cDefaultFontKleur = "#FFFFFF";
@@ -85,7 +85,7 @@ namespace Obraro
         /// Each attribute falls back to the value def already holds, so Read can layer one XML node
         /// over another on the same object.
         /// </summary>
-        public static void Read(IDefObraroTextControl def, XmlNode node, int pipeNumber)
+        public static void Read(IDefOnwijsTextControl def, XmlNode node, int pipeNumber)
         {
             def.FontFace = GetPipeValue<string>(XmlHelper.GetStringAttribute(node, attFontFace, def.FontFace),
                 pipeNumber, def.FontFace);
@@ -125,13 +125,13 @@ namespace Obraro
 
         }
 
-        public static void Read(IDefObraroTextControl def, XmlNode node)
+        public static void Read(IDefOnwijsTextControl def, XmlNode node)
         {
             // Pipe index 0 selects the first of any '|' values.
             Read(def, node, 0);
         }
 
-        public static void Init(IDefObraroTextControl def)
+        public static void Init(IDefOnwijsTextControl def)
         {
             def.FontFace = cDefaultFontFace;
             def.FontKleur = cDefaultFontKleur;

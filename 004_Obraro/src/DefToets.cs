@@ -104,7 +104,7 @@ namespace Obraro
         public double CenterY { get; private set; }
         public double Breedte { get; private set; }
         public double Orientatie { get; private set; }
-        public OnwijsTextControlFeeder TekstCtrlFeeder { get; private set; }
+        public ObraroTextControlFeeder TekstCtrlFeeder { get; private set; }
         #endregion
 
         public DefToets(XmlNode node, DefToetsen parent)
@@ -140,7 +140,7 @@ namespace Obraro
                         nodeEl.SetAttribute(attRelTekstBreedte, "100");
                 }
                 // -------------------------------------
-                TekstCtrlFeeder = new OnwijsTextControlFeeder(Tekst, node, 0);
+                TekstCtrlFeeder = new ObraroTextControlFeeder(Tekst, node, 0);
             }
             // Nooit mooi maar wel goed:
             if (parent != null)

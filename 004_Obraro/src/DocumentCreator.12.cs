@@ -6,7 +6,6 @@ using System.Xml;
 namespace Obraro {
   public static partial class DocumentCreator {
 
-    public static SpelUitlegManager SpelUitleg;
 
     /// <summary>
     /// Schrijf hoofdstuk Spel Speltellers

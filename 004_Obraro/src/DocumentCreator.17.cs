@@ -34,14 +34,14 @@ namespace Obraro
             HtmlHelper.AddLineBreak(voorwerpen);
 
             HtmlHelper.AddTekst(voorwerpen, "Een voorwerp is een plaatje waar - afhankelijk van zijn configuratie - functionaliteit aan toegevoegd wordt:", true);
-            // The link text and the target attribute are the same Lib.ndVoorwerp constant. The
+            // The link text and the target attribute are the same VoorwerpDef constant. The
             // label therefore always matches the attribute name, and renaming the constant changes
             // both.
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) De attributen "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.CanMove, "ndVoorwerp", Lib.ndVoorwerp.CanMove); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.CanRotate, "ndVoorwerp", Lib.ndVoorwerp.CanRotate); HtmlHelper.AddTekst(voorwerpen, " en "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.CanScale, "ndVoorwerp", Lib.ndVoorwerp.CanScale); HtmlHelper.AddTekst(voorwerpen, " bepalen of het voorwerp manipuleerbaar (slepen, roteren, schalen) is.", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) De attributen "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attCanMove, "ndVoorwerp", VoorwerpDef.attCanMove); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attCanRotate, "ndVoorwerp", VoorwerpDef.attCanRotate); HtmlHelper.AddTekst(voorwerpen, " en "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attCanScale, "ndVoorwerp", VoorwerpDef.attCanScale); HtmlHelper.AddTekst(voorwerpen, " bepalen of het voorwerp manipuleerbaar (slepen, roteren, schalen) is.", true);
 
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) M.b.v. het attribuut "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.Omlooptijd, "ndVoorwerp", Lib.ndVoorwerp.Omlooptijd); HtmlHelper.AddTekst(voorwerpen, " kan een constante rotatie om zijn eigen as toegevoegd worden.", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) M.b.v. het attribuut "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attOmlooptijd, "ndVoorwerp", VoorwerpDef.attOmlooptijd); HtmlHelper.AddTekst(voorwerpen, " kan een constante rotatie om zijn eigen as toegevoegd worden.", true);
 
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) M.b.v. de attributen "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.KnopTrigger, "ndVoorwerp", Lib.ndVoorwerp.KnopTrigger); HtmlHelper.AddTekst(voorwerpen, " en "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.KnopActie, "ndVoorwerp", Lib.ndVoorwerp.KnopActie); HtmlHelper.AddTekst(voorwerpen, " kan van het voorwerp een knop gemaakt worden.", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) M.b.v. de attributen "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attKnopTrigger, "ndVoorwerp", VoorwerpDef.attKnopTrigger); HtmlHelper.AddTekst(voorwerpen, " en "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attKnopActie, "ndVoorwerp", VoorwerpDef.attKnopActie); HtmlHelper.AddTekst(voorwerpen, " kan van het voorwerp een knop gemaakt worden.", true);
 
 
             // This links forward to the Animaties section, which is started further down. The link
@@ -53,7 +53,7 @@ namespace Obraro
             StartVoorwerpParagraaf(voorwerpen, enumMetaParVoorwerpen.LayOut);
             HtmlHelper.AddTekst(voorwerpen, "Voor het defininieren van specifieke toepassingen moet soms een set complexe attributen gevuld worden.", true);
             HtmlHelper.AddTekst(voorwerpen, "Om niet al deze attributen en hun onderlinge samenhang te hoeven definieren en/of kennen/begrijpen/doorgronden is het attribuut ");
-            AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.Layout, "ndVoorwerp", Lib.ndVoorwerp.Layout); HtmlHelper.AddTekst(voorwerpen, " toegevoegd.", true);
+            AddLinkToAttribuut(voorwerpen, VoorwerpDef.attLayout, "ndVoorwerp", VoorwerpDef.attLayout); HtmlHelper.AddTekst(voorwerpen, " toegevoegd.", true);
             HtmlHelper.AddLineBreak(voorwerpen);
             HtmlHelper.AddTekst(voorwerpen, "Het layout attribuut definieert m.b.v. een "); AddLinkToSectie(voorwerpen, "ActionString", enumMetaSectie.ActionStrings); HtmlHelper.AddTekst(voorwerpen, " een set defaults.", true);
             HtmlHelper.AddTekst(voorwerpen, "Via de 'gewone' voorwerp attributen kan deze set definities uitgebreid en aangepast worden.", true);
@@ -69,12 +69,12 @@ namespace Obraro
             HtmlHelper.AddLineBreak(voorwerpen);
             // SoortID is inserted raw here but through Lib.Kootjes in the warning below, so the
             // two mentions of the same name are formatted differently.
-            HtmlHelper.AddTekst(voorwerpen, "Het layout-attribuut is de opvolger van het obsolete attribuut: " + Lib.ndVoorwerp.SoortID); HtmlHelper.AddTekst(voorwerpen, ".", true);
+            HtmlHelper.AddTekst(voorwerpen, "Het layout-attribuut is de opvolger van het obsolete attribuut: " + VoorwerpDef.attSoortID); HtmlHelper.AddTekst(voorwerpen, ".", true);
             // The warning box is a child element of the div. The two sentences after this are
             // written into the box and not into voorwerpen, and the flow switches back to
             // voorwerpen at the next line break.
             XmlElement bericht = HtmlHelper.WrsStart(voorwerpen); 
-            HtmlHelper.AddTekst(bericht, "Gebruik van het attribuut " + Lib.Kootjes(Lib.ndVoorwerp.SoortID) + " wordt sterk afgeraden.", true);
+            HtmlHelper.AddTekst(bericht, "Gebruik van het attribuut " + Lib.Kootjes(VoorwerpDef.attSoortID) + " wordt sterk afgeraden.", true);
             HtmlHelper.AddTekst(bericht, "Bij geautomatiseerde migraties wordt dit attribuut zelfs automatisch verwijderd!!!", true);
 
             HtmlHelper.AddLineBreak(voorwerpen);
@@ -172,7 +172,7 @@ namespace Obraro
             // Both the action name and the type are given as literal strings, so a rename of
             // EindeLevel in the AppActies definitions will not be caught by the compiler here.
             HtmlHelper.AddTekst(voorwerpen, "Zodra de eindwaarde bereikt wordt, wordt default de knopactie "); AddLinkToActionStringKeyWord(voorwerpen, "EindeLevel", "AppActies", "EindeLevel"); HtmlHelper.AddTekst(voorwerpen, " uitgevoerd.", true);
-            HtmlHelper.AddTekst(voorwerpen, "Dit kan gewijzigd worden in elke gewenste actie (of set acties) m.b.v. het voorwerp attribuut " + Lib.Kootjes(Lib.ndVoorwerp.KnopActie) + ".", true);
+            HtmlHelper.AddTekst(voorwerpen, "Dit kan gewijzigd worden in elke gewenste actie (of set acties) m.b.v. het voorwerp attribuut " + Lib.Kootjes(VoorwerpDef.attKnopActie) + ".", true);
             HtmlHelper.AddLineBreak(voorwerpen);
 
             HtmlHelper.AddTekst(voorwerpen, "Er is default geen visuele component die de voortgang van het tellen toont.", true);
@@ -189,8 +189,8 @@ namespace Obraro
             HtmlHelper.AddTekst(voorwerpen, "Omdat deze tellerID niet bekend is, moet i.g.v. een xaml-control gebruikt gemaakt worden van een van de volgende "); AddLinkToParagraaf(voorwerpen, "commentaar commando's", enumMetaXamlParagraaf.CommentCommandos); HtmlHelper.AddTekst(voorwerpen, ":", true);
             // Both bullets name TellerSoort in brackets, although the first describes the voorwerp
             // counter and the second the start values. Only the keyword after the colon differs.
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) Bij gebruik van de voorwerp-teller (attribuut: " + Lib.Kootjes(Lib.ndVoorwerp.TellerSoort) + "): ReplaceDefaultTeller.", true);
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) Bij gebruik van de startwaarden (attribuut: " + Lib.Kootjes(Lib.ndVoorwerp.TellerSoort) + "): ReplaceStartValue.", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) Bij gebruik van de voorwerp-teller (attribuut: " + Lib.Kootjes(VoorwerpDef.attTellerSoort) + "): ReplaceDefaultTeller.", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) Bij gebruik van de startwaarden (attribuut: " + Lib.Kootjes(VoorwerpDef.attTellerSoort) + "): ReplaceStartValue.", true);
             HtmlHelper.AddTekst(voorwerpen, "De layout " + Lib.Kootjes("AftelKlok") + " zorgt dat beiden (attributen) met het verborgen tellerID gevuld worden.", true);
             HtmlHelper.AddLineBreak(voorwerpen);
 
@@ -258,11 +258,11 @@ namespace Obraro
             // AddLinkToVoorwerpAttribuut takes only the attribute constant, while elsewhere
             // AddLinkToAttribuut is given label, node name and attribute separately. Both link to
             // ndVoorwerp attributes.
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) Plaats ("); AddLinkToVoorwerpAttribuut(voorwerpen, Lib.ndVoorwerp.CenterX); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToVoorwerpAttribuut(voorwerpen, Lib.ndVoorwerp.CenterY); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToVoorwerpAttribuut(voorwerpen, Lib.ndVoorwerp.DeltaX); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToVoorwerpAttribuut(voorwerpen, Lib.ndVoorwerp.DeltaY); HtmlHelper.AddTekst(voorwerpen, ")", true);
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) Afmeting ("); AddLinkToVoorwerpAttribuut(voorwerpen, Lib.ndVoorwerp.Breedte); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToVoorwerpAttribuut(voorwerpen, Lib.ndVoorwerp.Hoogte); HtmlHelper.AddTekst(voorwerpen, ")", true);
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) (start)Orientatie en rotatie ("); AddLinkToVoorwerpAttribuut(voorwerpen, Lib.ndVoorwerp.Orientatie); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToVoorwerpAttribuut(voorwerpen, Lib.ndVoorwerp.Omlooptijd); HtmlHelper.AddTekst(voorwerpen, ")", true);
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) Doorzichtigheid ("); AddLinkToVoorwerpAttribuut(voorwerpen, Lib.ndVoorwerp.Opacity); HtmlHelper.AddTekst(voorwerpen, ")", true);
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) Z-hoogte ("); AddLinkToVoorwerpAttribuut(voorwerpen, Lib.ndVoorwerp.LaagIndex); HtmlHelper.AddTekst(voorwerpen, ")", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) Plaats ("); AddLinkToVoorwerpAttribuut(voorwerpen, VoorwerpDef.attVoorwerpCenterX); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToVoorwerpAttribuut(voorwerpen, VoorwerpDef.attVoorwerpCenterY); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToVoorwerpAttribuut(voorwerpen, VoorwerpDef.attVoorwerpDeltaX); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToVoorwerpAttribuut(voorwerpen, VoorwerpDef.attVoorwerpDeltaY); HtmlHelper.AddTekst(voorwerpen, ")", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) Afmeting ("); AddLinkToVoorwerpAttribuut(voorwerpen, VoorwerpDef.attVoorwerpBreedte); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToVoorwerpAttribuut(voorwerpen, VoorwerpDef.attVoorwerpHoogte); HtmlHelper.AddTekst(voorwerpen, ")", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) (start)Orientatie en rotatie ("); AddLinkToVoorwerpAttribuut(voorwerpen, VoorwerpDef.attOrientatie); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToVoorwerpAttribuut(voorwerpen, VoorwerpDef.attOmlooptijd); HtmlHelper.AddTekst(voorwerpen, ")", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) Doorzichtigheid ("); AddLinkToVoorwerpAttribuut(voorwerpen, VoorwerpDef.attVoorwerpOpacity); HtmlHelper.AddTekst(voorwerpen, ")", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) Z-hoogte ("); AddLinkToVoorwerpAttribuut(voorwerpen, VoorwerpDef.attLaagIndex); HtmlHelper.AddTekst(voorwerpen, ")", true);
 
             HtmlHelper.AddLineBreak(voorwerpen);
             // The rule is that setting either dimension negative scales the item to the image. The
@@ -284,15 +284,15 @@ namespace Obraro
             // A line break is written in the middle of this sentence, before the link, so the
             // rendered sentence wraps at that point.
             HtmlHelper.AddTekst(voorwerpen, "Let op: deze default kan NIET m.b.v. een "); HtmlHelper.AddLineBreak(voorwerpen); AddLinkToSectie(voorwerpen, "root-node-attribuut", enumMetaSectie.RootDefinedDirs); HtmlHelper.AddTekst(voorwerpen, " gewijzigd worden.", true);
-            HtmlHelper.AddTekst(voorwerpen, "Wel kan m.b.v. het voorwerp attribuut "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.PlaatjesDir, "ndVoorwerp", Lib.ndVoorwerp.PlaatjesDir); HtmlHelper.AddTekst(voorwerpen, " 'op voorwerpniveau' een alternatieve directory ingesteld worden.", true);
+            HtmlHelper.AddTekst(voorwerpen, "Wel kan m.b.v. het voorwerp attribuut "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attVoorwerpPlaatjesDir, "ndVoorwerp", VoorwerpDef.attVoorwerpPlaatjesDir); HtmlHelper.AddTekst(voorwerpen, " 'op voorwerpniveau' een alternatieve directory ingesteld worden.", true);
 
             HtmlHelper.AddLineBreak(voorwerpen);
             HtmlHelper.AddLineBreak(voorwerpen);
 
             StartVoorwerpParagraaf(voorwerpen, enumMetaParVoorwerpen.Knoppen);
             HtmlHelper.AddTekst(voorwerpen, "Een voorwerp wordt een knop door het vullen van de attributen:", true);
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "1) "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.KnopTrigger, "ndVoorwerp", Lib.ndVoorwerp.KnopTrigger); HtmlHelper.AddTekst(voorwerpen, ".", true);
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "2) "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.KnopActie, "ndVoorwerp", Lib.ndVoorwerp.KnopActie); HtmlHelper.AddTekst(voorwerpen, ".", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "1) "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attKnopTrigger, "ndVoorwerp", VoorwerpDef.attKnopTrigger); HtmlHelper.AddTekst(voorwerpen, ".", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "2) "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attKnopActie, "ndVoorwerp", VoorwerpDef.attKnopActie); HtmlHelper.AddTekst(voorwerpen, ".", true);
             HtmlHelper.AddLineBreak(voorwerpen);
 
             HtmlHelper.AddBoldTekst(voorwerpen, "Knoptrigger", true);
@@ -307,7 +307,7 @@ namespace Obraro
 
             // The table rows come from appInfo for the KnopTrigger attribute of ndVoorwerp, so
             // this table follows the trigger options without edits to this text.
-            WriteAttribOptionTable(voorwerpen, "Knoptrigger", "ndVoorwerp", Lib.ndVoorwerp.KnopTrigger, appInfo);
+            WriteAttribOptionTable(voorwerpen, "Knoptrigger", "ndVoorwerp", VoorwerpDef.attKnopTrigger, appInfo);
 
             HtmlHelper.AddLineBreak(voorwerpen);
 
@@ -340,7 +340,7 @@ namespace Obraro
             HtmlHelper.AddLineBreak(voorwerpen);
 
             StartVoorwerpParagraaf(voorwerpen, enumMetaParVoorwerpen.Tellers);
-            HtmlHelper.AddTekst(voorwerpen, "Via het attribuut: "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.TellerSoort, "ndVoorwerp", Lib.ndVoorwerp.TellerSoort); HtmlHelper.AddTekst(voorwerpen, " kan aan een voorwerp een teller gekoppeld worden.", true);
+            HtmlHelper.AddTekst(voorwerpen, "Via het attribuut: "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attTellerSoort, "ndVoorwerp", VoorwerpDef.attTellerSoort); HtmlHelper.AddTekst(voorwerpen, " kan aan een voorwerp een teller gekoppeld worden.", true);
             HtmlHelper.AddTekst(voorwerpen, "Let op: de naam TellerSoort is misleidend. Dit heeft een historische achtergrond. \"TellerID\" zou een betere naam zijn.", true);
             HtmlHelper.AddLineBreak(voorwerpen);
             HtmlHelper.AddTekst(voorwerpen, "Bij de creatie van het voorwerp wordt geevalueerd of dit een nieuw teller ID is.", true);
@@ -367,7 +367,7 @@ namespace Obraro
             StartVoorwerpParagraaf(voorwerpen, enumMetaParVoorwerpen.Invoerpad);
             HtmlHelper.AddBoldItalicTekst(voorwerpen, "Invoerpad - Gebruik", true);
             HtmlHelper.AddTekst(voorwerpen, "Een voorwerp kan gebruikt worden als toetsenbord.", true);
-            HtmlHelper.AddTekst(voorwerpen, "Hiertoe moet het attribuut "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.InvoerPadID, "ndVoorwerp", Lib.ndVoorwerp.InvoerPadID); HtmlHelper.AddTekst(voorwerpen, " gevuld worden met het ID van het te tonen invoerpad.", true);
+            HtmlHelper.AddTekst(voorwerpen, "Hiertoe moet het attribuut "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attInvoerPadID, "ndVoorwerp", VoorwerpDef.attInvoerPadID); HtmlHelper.AddTekst(voorwerpen, " gevuld worden met het ID van het te tonen invoerpad.", true);
             HtmlHelper.AddTekst(voorwerpen, "Met een invoerpad kunnen behalve toetsenborden ook formulieren of keuzelijsten gemaakt worden.", true);
             HtmlHelper.AddTekst(voorwerpen, "Hoe dat in zijn werk gaat staat "); AddLinkToSectie(voorwerpen, "hier", enumMetaSectie.InvoerPad); HtmlHelper.AddTekst(voorwerpen, ".", true);
             HtmlHelper.AddLineBreak(voorwerpen);
@@ -381,13 +381,13 @@ namespace Obraro
             // Two different AddLinkTo* helpers appear in one sentence: the attribute link points
             // to the attribute entry and the actionstring link points to the InvoerPadSource type.
             // The target bullet below mirrors this.
-            HtmlHelper.AddTekst(voorwerpen, "*) Het invoerpad wordt gevuld (geinitialiseerd) vanuit een bron(source). Zie het attribuut "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.InvoerpadSource, "ndVoorwerp", Lib.ndVoorwerp.InvoerpadSource); HtmlHelper.AddTekst(voorwerpen, " die gevuld wordt met de "); AddLinkToActionStringName(voorwerpen, "hier", "InvoerPadSource"); HtmlHelper.AddTekst(voorwerpen, " beschreven actionstring.", true);
-            HtmlHelper.AddTekst(voorwerpen, "*) De invoer wordt - na indrukken van de ok-knop - geschreven naar een doel(target). Zie het attribuut "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.InvoerpadTarget, "ndVoorwerp", Lib.ndVoorwerp.InvoerpadTarget); HtmlHelper.AddTekst(voorwerpen, " die gevuld wordt met de "); AddLinkToActionStringName(voorwerpen, "hier", "InvoerPadTarget"); HtmlHelper.AddTekst(voorwerpen, " beschreven actionstring.", true);
+            HtmlHelper.AddTekst(voorwerpen, "*) Het invoerpad wordt gevuld (geinitialiseerd) vanuit een bron(source). Zie het attribuut "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attInvoerPadSource, "ndVoorwerp", VoorwerpDef.attInvoerPadSource); HtmlHelper.AddTekst(voorwerpen, " die gevuld wordt met de "); AddLinkToActionStringName(voorwerpen, "hier", "InvoerPadSource"); HtmlHelper.AddTekst(voorwerpen, " beschreven actionstring.", true);
+            HtmlHelper.AddTekst(voorwerpen, "*) De invoer wordt - na indrukken van de ok-knop - geschreven naar een doel(target). Zie het attribuut "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attInvoerPadTarget, "ndVoorwerp", VoorwerpDef.attInvoerPadTarget); HtmlHelper.AddTekst(voorwerpen, " die gevuld wordt met de "); AddLinkToActionStringName(voorwerpen, "hier", "InvoerPadTarget"); HtmlHelper.AddTekst(voorwerpen, " beschreven actionstring.", true);
             HtmlHelper.AddLineBreak(voorwerpen);
 
-            HtmlHelper.AddTekst(voorwerpen, "Voor versie 4.2 diende het attribuut "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.TellerSoort, "ndVoorwerp", Lib.ndVoorwerp.TellerSoort); HtmlHelper.AddTekst(voorwerpen, " om de teller te definieren waarvan de waarde samen met de ingevoerde naam naar de scorelijst geschreven moest worden.", true);
+            HtmlHelper.AddTekst(voorwerpen, "Voor versie 4.2 diende het attribuut "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attTellerSoort, "ndVoorwerp", VoorwerpDef.attTellerSoort); HtmlHelper.AddTekst(voorwerpen, " om de teller te definieren waarvan de waarde samen met de ingevoerde naam naar de scorelijst geschreven moest worden.", true);
             HtmlHelper.AddTekst(voorwerpen, "I.v.m. backward compatability is dit nog steeds de default.", true);
-            HtmlHelper.AddTekst(voorwerpen, "Het advies is echter om ook in het geval van een ranglijst gebruik te maken van het attribuut "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.InvoerpadTarget, "ndVoorwerp", Lib.ndVoorwerp.InvoerpadTarget); HtmlHelper.AddTekst(voorwerpen, " die het standaard (voorwerp) tellerID overruled.", true);
+            HtmlHelper.AddTekst(voorwerpen, "Het advies is echter om ook in het geval van een ranglijst gebruik te maken van het attribuut "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attInvoerPadTarget, "ndVoorwerp", VoorwerpDef.attInvoerPadTarget); HtmlHelper.AddTekst(voorwerpen, " die het standaard (voorwerp) tellerID overruled.", true);
 
             HtmlHelper.AddLineBreak(voorwerpen);
             HtmlHelper.AddTekst(voorwerpen, "Verder is vanaf 4.2 is de volgende wijziging toegevoegd:", true);
@@ -395,7 +395,7 @@ namespace Obraro
             // The link labels here differ from the attribute names (geluid goes to
             // KnopActieGeluidCode, verdwijnen goes to IsVerdwijnknop). This is why the label is
             // passed separately from the attribute.
-            HtmlHelper.AddTekst(voorwerpen, "Denk hierbij aan toepassingen als "); AddLinkToAttribuut(voorwerpen, "geluid", "ndVoorwerp", Lib.ndVoorwerp.KnopActieGeluidCode); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToAttribuut(voorwerpen, "knop-acties", "ndVoorwerp", Lib.ndVoorwerp.KnopActie); HtmlHelper.AddTekst(voorwerpen, " en "); AddLinkToAttribuut(voorwerpen, "verdwijnen", "ndVoorwerp", Lib.ndVoorwerp.IsVerdwijnknop); HtmlHelper.AddTekst(voorwerpen, " bij het accepteren/verwerken van de invoer.", true);
+            HtmlHelper.AddTekst(voorwerpen, "Denk hierbij aan toepassingen als "); AddLinkToAttribuut(voorwerpen, "geluid", "ndVoorwerp", VoorwerpDef.attKnopActieGeluidCode); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToAttribuut(voorwerpen, "knop-acties", "ndVoorwerp", VoorwerpDef.attKnopActie); HtmlHelper.AddTekst(voorwerpen, " en "); AddLinkToAttribuut(voorwerpen, "verdwijnen", "ndVoorwerp", VoorwerpDef.attIsVerdwijnknop); HtmlHelper.AddTekst(voorwerpen, " bij het accepteren/verwerken van de invoer.", true);
             HtmlHelper.AddLineBreak(voorwerpen);
             HtmlHelper.AddLineBreak(voorwerpen);
 
@@ -403,15 +403,15 @@ namespace Obraro
             HtmlHelper.AddTekst(voorwerpen, "Een voorwerp kan geanimeerd worden.", true);
             HtmlHelper.AddTekst(voorwerpen, "Alle animatie functionaliteit wordt gedefinieerd op de voorwerpnode m.b.v. de attributen die beginnen met 'Ani'.", true);
             HtmlHelper.AddLineBreak(voorwerpen);
-            HtmlHelper.AddTekst(voorwerpen, "De animatie van het voorwerp wordt beschreven door zijn "); AddLinkToAttribuut(voorwerpen, "duur", "ndVoorwerp", Lib.ndVoorwerp.AniDuur); HtmlHelper.AddTekst(voorwerpen, " en:", true);
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) startpositie ("); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniStartCenterX, "ndVoorwerp", Lib.ndVoorwerp.AniStartCenterX); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniStartDeltaX, "ndVoorwerp", Lib.ndVoorwerp.AniStartDeltaX); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniStartCenterY, "ndVoorwerp", Lib.ndVoorwerp.AniStartCenterY); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniStartDeltaY, "ndVoorwerp", Lib.ndVoorwerp.AniStartDeltaY); HtmlHelper.AddTekst(voorwerpen, ")", true);
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) start dimensies ("); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniStartBreedte, "ndVoorwerp", Lib.ndVoorwerp.AniStartBreedte); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniStartHoogte, "ndVoorwerp", Lib.ndVoorwerp.AniStartHoogte); HtmlHelper.AddTekst(voorwerpen, ")", true);
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) start orientatie ("); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniStartOrientatie, "ndVoorwerp", Lib.ndVoorwerp.AniStartOrientatie); HtmlHelper.AddTekst(voorwerpen, ")", true);
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) start opacitity ("); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniStartOpacity, "ndVoorwerp", Lib.ndVoorwerp.AniStartOpacity); HtmlHelper.AddTekst(voorwerpen, ")", true);
+            HtmlHelper.AddTekst(voorwerpen, "De animatie van het voorwerp wordt beschreven door zijn "); AddLinkToAttribuut(voorwerpen, "duur", "ndVoorwerp", VoorwerpDef.attAniDuur); HtmlHelper.AddTekst(voorwerpen, " en:", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) startpositie ("); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniStartCenterX, "ndVoorwerp", VoorwerpDef.attAniStartCenterX); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniStartDeltaX, "ndVoorwerp", VoorwerpDef.attAniStartDeltaX); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniStartCenterY, "ndVoorwerp", VoorwerpDef.attAniStartCenterY); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniStartDeltaY, "ndVoorwerp", VoorwerpDef.attAniStartDeltaY); HtmlHelper.AddTekst(voorwerpen, ")", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) start dimensies ("); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniStartBreedte, "ndVoorwerp", VoorwerpDef.attAniStartBreedte); HtmlHelper.AddTekst(voorwerpen, ", "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniStartHoogte, "ndVoorwerp", VoorwerpDef.attAniStartHoogte); HtmlHelper.AddTekst(voorwerpen, ")", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) start orientatie ("); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniStartOrientation, "ndVoorwerp", VoorwerpDef.attAniStartOrientation); HtmlHelper.AddTekst(voorwerpen, ")", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "*) start opacitity ("); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniStartOpacity, "ndVoorwerp", VoorwerpDef.attAniStartOpacity); HtmlHelper.AddTekst(voorwerpen, ")", true);
 
             HtmlHelper.AddLineBreak(voorwerpen);
             HtmlHelper.AddTekst(voorwerpen, "De animtatie kan op twee manieren starten.", true);
-            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "1) Via op het voorwerp gedefinieerde triggers. Ziet attributen: "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniTrigger, "ndVoorwerp", Lib.ndVoorwerp.AniTrigger); HtmlHelper.AddTekst(voorwerpen, " en "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniReverseTrigger, "ndVoorwerp", Lib.ndVoorwerp.AniReverseTrigger); HtmlHelper.AddTekst(voorwerpen, ".", true);
+            AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "1) Via op het voorwerp gedefinieerde triggers. Ziet attributen: "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniTrigger, "ndVoorwerp", VoorwerpDef.attAniTrigger); HtmlHelper.AddTekst(voorwerpen, " en "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniReverseTrigger, "ndVoorwerp", VoorwerpDef.attAniReverseTrigger); HtmlHelper.AddTekst(voorwerpen, ".", true);
             // The link label is the enum member's ToString(), so it always matches the
             // StartVoorwerpAnimatie name that the example config below uses.
             AddTab(voorwerpen, 1); HtmlHelper.AddTekst(voorwerpen, "2) Via de knopactie: "); AddLinkToKnopActie(voorwerpen, enumAppActie.StartVoorwerpAnimatie.ToString(), enumAppActie.StartVoorwerpAnimatie); HtmlHelper.AddTekst(voorwerpen, ".", true);
@@ -441,8 +441,8 @@ namespace Obraro
             // AniCode is used.
             HtmlHelper.AddTableRow(tabelAniTrigger, new string[] { enumAniTrigger.knop.ToString(), "AniCode", "Start animatie bij indrukken knop. Let op: AniCode is optioneel. Default is AniCode van het voorwerp." });
 
-            HtmlHelper.AddTekst(voorwerpen, "Als animaties aan elkaar gekoppeld worden, dan wordt als parameter de "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniCode, "ndVoorwerp", Lib.ndVoorwerp.AniCode); HtmlHelper.AddTekst(voorwerpen, " gebruikt.", true);
-            HtmlHelper.AddTekst(voorwerpen, "In dat geval kan m.b.v. de attributen "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniZichtbaarVoorStart, "ndVoorwerp", Lib.ndVoorwerp.AniZichtbaarVoorStart); HtmlHelper.AddTekst(voorwerpen, " en "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.AniZichtbaarNaEinde, "ndVoorwerp", Lib.ndVoorwerp.AniZichtbaarNaEinde); HtmlHelper.AddTekst(voorwerpen, " de schijn gewekt worden dat slechts 1 voorwerp geanimeerd wordt.", true);
+            HtmlHelper.AddTekst(voorwerpen, "Als animaties aan elkaar gekoppeld worden, dan wordt als parameter de "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniCode, "ndVoorwerp", VoorwerpDef.attAniCode); HtmlHelper.AddTekst(voorwerpen, " gebruikt.", true);
+            HtmlHelper.AddTekst(voorwerpen, "In dat geval kan m.b.v. de attributen "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniZichtbaarVoorStart, "ndVoorwerp", VoorwerpDef.attAniZichtbaarVoorStart); HtmlHelper.AddTekst(voorwerpen, " en "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attAniZichtbaarNaEinde, "ndVoorwerp", VoorwerpDef.attAniZichtbaarNaEinde); HtmlHelper.AddTekst(voorwerpen, " de schijn gewekt worden dat slechts 1 voorwerp geanimeerd wordt.", true);
             HtmlHelper.AddLineBreak(voorwerpen);
             HtmlHelper.AddLineBreak(voorwerpen);
 
@@ -480,11 +480,11 @@ namespace Obraro
             HtmlHelper.AddLineBreak(voorwerpen);
             StartVoorwerpParagraaf(voorwerpen, enumMetaParVoorwerpen.Xaml);
             HtmlHelper.AddTekst(voorwerpen, "Een voorwerp kan gevuld worden met een "); AddLinkToSectie(voorwerpen, "xaml-control", enumMetaSectie.XamlFiles); HtmlHelper.AddTekst(voorwerpen, ".", true);
-            HtmlHelper.AddTekst(voorwerpen, "Hiertoe moet de property "); AddLinkToAttribuut(voorwerpen, Lib.ndVoorwerp.XamlControlFile, "ndVoorwerp", Lib.ndVoorwerp.XamlControlFile); HtmlHelper.AddTekst(voorwerpen, " gevuld worden.", true);
+            HtmlHelper.AddTekst(voorwerpen, "Hiertoe moet de property "); AddLinkToAttribuut(voorwerpen, VoorwerpDef.attXamlControlFile, "ndVoorwerp", VoorwerpDef.attXamlControlFile); HtmlHelper.AddTekst(voorwerpen, " gevuld worden.", true);
             HtmlHelper.AddLineBreak(voorwerpen);
             // This link is the only one whose label is wrapped in Lib.Kootjes, so its text is
             // formatted differently from the other attribute links.
-            HtmlHelper.AddTekst(voorwerpen, "Eventuele startwaarden worden opgegeven in het attribuut "); AddLinkToAttribuut(voorwerpen, Lib.Kootjes(Lib.ndVoorwerp.XamlStartWaarden), "ndVoorwerp", Lib.ndVoorwerp.XamlStartWaarden); HtmlHelper.AddTekst(voorwerpen, ".", true);
+            HtmlHelper.AddTekst(voorwerpen, "Eventuele startwaarden worden opgegeven in het attribuut "); AddLinkToAttribuut(voorwerpen, Lib.Kootjes(VoorwerpDef.attXamlStartWaarden), "ndVoorwerp", VoorwerpDef.attXamlStartWaarden); HtmlHelper.AddTekst(voorwerpen, ".", true);
             HtmlHelper.AddLineBreak(voorwerpen);
             XmlElement vbXaml = StartVoorbeeld(voorwerpen, enumMetaVoorbeeld.PlaatsNaamBord);
             HtmlHelper.VbTitle(vbXaml, "Voorbeeld naambord.");

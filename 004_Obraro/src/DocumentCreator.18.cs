@@ -4,7 +4,6 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Documents;
 using System.Xml;
-using GamesConfigurator.Helpers;
 using Microsoft.Win32;
 
 namespace Obraro

@@ -489,7 +489,7 @@ namespace Obraro
         }
 
 
-        public static XmlElement AddTab(XmlNode parent, int level)
+        public static XmlElement AddTab(XmlNode parent, int level = 1)
         {
             // The element name carries the level, for example level 2 gives "tab2". The stylesheet
             // has to define each level that is used.

@@ -151,7 +151,7 @@ namespace Obraro
 
             // Knopacties are ActionStrings of type AppActies, so their locations are found by the
             // action string name rather than by attribute data type.
-            LeesAttribsFromActionString(atnNodes, appInfo.ConfigRoot, enumActionStringName.AppActies.ToString());
+            LeesAttribsFromActionString(atnNodes, appInfo.ConfigRoot, "AppActies");
 
 
             XmlElement div = HtmlHelper.AddDiv(parentHoofdStuk);
@@ -162,7 +162,7 @@ namespace Obraro
             HtmlHelper.AddTekst(div, "Knopacties zijn geimplementeerd als ");
             AddLinkToSectie(div, "actionstrings", enumMetaSectie.ActionStrings);
             HtmlHelper.AddTekst(div, " van het type ");
-            AddLinkToActionStringName(div, enumActionStringName.AppActies.ToString(), enumActionStringName.AppActies.ToString());
+            AddLinkToActionStringName(div, "AppActies", "AppActies");
             HtmlHelper.AddTekst(div, ".", true);
             HtmlHelper.AddLineBreak(div);
 
@@ -192,7 +192,7 @@ namespace Obraro
                 HtmlHelper.AddTekst(div, "*) ");
                 // The keyword link needs both the action string name and the keyword; here the
                 // shown text and the keyword are the same enum name.
-                AddLinkToActionStringKeyWord(div, tekst, enumActionStringName.AppActies.ToString(), tekst);
+                AddLinkToActionStringKeyWord(div, tekst, "AppActies", tekst);
                 HtmlHelper.AddTekst(div, ".", true);
             } //end loop
 
@@ -385,7 +385,7 @@ namespace Obraro
             HtmlHelper.AddTekst(xCell, "PopUpImages zijn het meest flexibel wat lagen betreft.", true);
             HtmlHelper.AddTekst(xCell, "Zij kunnen in bellagen, voorwerplagen en itemlagen met key geplaatst worden.", true);
             HtmlHelper.AddTekst(xCell, "Daarom moet niet alleen de LaagIndex opgegeven worden, maar ook het ");
-            AddLinkToAttribuut(xCell, "laagtype", enumMAO_PopUpImage.ndPopUpImage.ToString(), enumPopUpImageAttribuut.LaagSoort.ToString());
+            AddLinkToAttribuut(xCell, "laagtype", nameof(DefPopUpImage.ndPopUpImage), DefPopUpImage.attLaagSoort);
 
             HtmlHelper.AddTekst(xCell, ".", true);
 

@@ -270,11 +270,11 @@ namespace Obraro
             HtmlHelper.AddTekst(div, "Er zijn twee mechanismen waarmee de herhalingvolgorde kan worden beinvloed:", true);
             AddTab(div, 1);
             HtmlHelper.AddTekst(div, "1) ");
-            AddLinkToAttribuut(div, attrNaam: "Moeilijkheidsgraad", node: "ndHerhaling", attr: "Moeilijkheidsgraad");
+            AddLinkToAttribuut(div, tekst: "Moeilijkheidsgraad", tagName: "ndHerhaling", attribuutName: "Moeilijkheidsgraad");
             HtmlHelper.AddTekst(div, ".", true);
             AddTab(div, 1);
             HtmlHelper.AddTekst(div, "2) Door het opgeven van het: ");
-            AddLinkToAttribuut(div, attrNaam: "volgende-level-ID", node: "ndHerhaling", attr: "ID");
+            AddLinkToAttribuut(div, tekst: "volgende-level-ID", tagName: "ndHerhaling", attribuutName: "ID");
             HtmlHelper.AddTekst(div, ".", true);
             HtmlHelper.AddLineBreak(div);
             HtmlHelper.AddTekst(div, "Van deze twee wordt de tweede het meest gebruikt.", true);
@@ -430,7 +430,7 @@ namespace Obraro
                 string keywordAnchor = GetAnchorNameFromActionStringKeyWord(actionString.Naam, keyword.NameOfEnumField);
                 // The anchor goes in before the table, so a jump to the keyword lands at the top
                 // of its table.
-                HtmlHelper.AddAncherPoint(parent, anchor: keywordAnchor);
+                HtmlHelper.AddAncherPoint(parent, name: keywordAnchor);
                 //
                 // open de tabel
                 //
@@ -450,7 +450,7 @@ namespace Obraro
                 var tr = HtmlHelper.AddTableRow(table);
                 // The title row spans all four columns so the keyword name sits alone across the
                 // full width of the table.
-                HtmlHelper.AddTableCell(tr, content: keyword.NameOfEnumField, colspan: 4);
+                HtmlHelper.AddTableCell(tr, tekst: keyword.NameOfEnumField, colSpan: 4);
                 tr.SetAttribute("bgcolor", "#ADD8E6");
                 var tr1 = HtmlHelper.AddTableRow(table);
                 // This second row also spans all four columns and collects the explanation, the
@@ -509,7 +509,7 @@ namespace Obraro
                         // Path information is added for every parameter whose PadSoort is not
                         // Geen, independent of the data type, so one cell can hold both list
                         // options and path info.
-                        if (parameter.PadSoort != enumActionStringPadSoort.Geen)
+                        if (parameter.PadSoort != enumPadSoort.Geen)
                         {
                             SchrijfPadInfo(paraUitleg, parameter);
                         }

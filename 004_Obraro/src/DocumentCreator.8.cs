@@ -8,7 +8,6 @@ using System.Xml.Serialization;
 using System.Linq;
 using System.Windows;
 using System.Windows.Documents;
-using Obraro.PopUpImages;
 
 namespace Obraro
 {

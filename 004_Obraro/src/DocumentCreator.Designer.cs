@@ -11,7 +11,7 @@ namespace Obraro {
 			XmlElement div = HtmlHelper.AddDiv(parentHoofdStuk);
             HtmlHelper.AddBoldTekst(div,"Inleiding.", true);
 			HtmlHelper.AddTekst(div, "Via het configattribuut ");
-			AddLinkToAttribuut(div,enumMetaAttribuutNames.Variant.ToString(), enumMetaNodeTypeNames.ndRoot.ToString() ,enumMetaAttribuutNames.Variant.ToString());
+			AddLinkToAttribuut(div,XmlHelper.attVariant, "ndRoot" ,XmlHelper.attVariant);
 			HtmlHelper.AddTekst(div," op de root-node kunnen varianten gedefinieerd worden.", true);
 			HtmlHelper.AddTekst(div,"Bij een variant wordt standaard (spel) functionaliteit uitgezet of gewijzigd.", true);
 
@@ -138,7 +138,7 @@ namespace Obraro {
 			HtmlHelper.AddLineBreak(div);
 
 			HtmlHelper.AddTekst(div,"De oplossing voor dit probleem is het voorwerp attribuut: ");
-			AddLinkToAttribuut(div, enumMetaAttribuutNames.VariantAfhankelijkheid.ToString(), enumMetaNodeTypeNames.ndVoorwerp.ToString(), enumMetaAttribuutNames.VariantAfhankelijkheid.ToString());
+			AddLinkToAttribuut(div, VoorwerpDef.attVariantAfhankelijkheid, "ndVoorwerp", VoorwerpDef.attVariantAfhankelijkheid);
 			HtmlHelper.AddTekst(div,".", true);
 
 			HtmlHelper.AddLineBreak(div);
@@ -155,7 +155,7 @@ namespace Obraro {
 
 			HtmlHelper.AddLineBreak(div);
 
-			HtmlHelper.AddTekst(div, "Het vullen van de voorwerp-vlag " + Lib.Kootjes(enumMetaAttribuutNames.VariantAfhankelijkheid.ToString()) + " kan ondersteund worden m.b.v. het tool: ");
+			HtmlHelper.AddTekst(div, "Het vullen van de voorwerp-vlag " + Lib.Kootjes(VoorwerpDef.attVariantAfhankelijkheid) + " kan ondersteund worden m.b.v. het tool: ");
 			AddLinkToParagraaf(div, "Scan" , enumMetaParTools.Scan);
 			HtmlHelper.AddTekst(div, ".", true);
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Automation.Peers;
-using Lib.Tijd;
 
 namespace Obraro
 {

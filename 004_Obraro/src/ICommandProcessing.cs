@@ -1,4 +1,3 @@
-using Lib.Tellers;
 
 namespace Obraro
 {

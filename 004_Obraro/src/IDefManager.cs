@@ -1,9 +1,5 @@
-using Lib.Tics;
 using System.Windows.Controls;
 using System.Windows;
-using Lib.Controls;
-using Lib.Geometrie;
-using Lib.Tellers;
 
 namespace Obraro
 {

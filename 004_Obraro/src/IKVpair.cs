@@ -1,4 +1,3 @@
-using Lib.Controls.ScatterViewHelper;
 
 namespace Obraro
 {

@@ -1,10 +1,5 @@
 using System;
-using Lib.Controls.ScatterViewHelper;
-using Lib.Controls;
-using Lib.MoveToContainer;
-using Lib.Onwijs;
 using System.Windows.Controls;
-using Lib.Tellers;
 using System.Windows;
 
 namespace Obraro

@@ -1,18 +1,10 @@
+using static Obraro.Lib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using System.Windows;
 using Microsoft.Surface.Presentation.Controls;
-using Lib.Controls.ScatterViewHelper;
-using Lib.Kern;
-using Lib.Tics;
-using Lib.Tellers;
-using Lib.Controls;
-using Lib.Geometrie;
-using Lib;
-using Obraro.Algemeen.Kern;
-using Lib.Tijd;
 
 namespace Obraro
 {
@@ -373,7 +365,7 @@ namespace Obraro
                 double curWachtTijd = RandomFuncs.RandomValue( 1 );
                 tegelMax = Math.Max( tegelMax, curWachtTijd + tegelDelay );
 
-                CtrlVerplaats va = AniStarter.CtrlNaar( t.MISANOR, veld, t.StartOrientatie, lengte, 1, curWachtTijd, tegelDelay );
+                CtrlVerplaats va = AniStarter.CtrlNaar( t.MISANOR, veld, t.StartOrientatie, lengte, 1, curWachtTijd, tegelDelay, null );
                 _beginAnimatieItems.Add( va );
             }
 

@@ -1,9 +1,7 @@
+using static Obraro.Lib;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
-using Lib;
-using Lib.Kern;
-using Lib.Tellers;
 using Obraro.Sound;
 
 namespace Obraro

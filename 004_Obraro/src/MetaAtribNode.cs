@@ -297,7 +297,7 @@ namespace Obraro
 						result = "<geen>";
 					else if (AttribuutType == enumAttType.SpelTellerBasisID)
 						result = "<geen>";
-					else if (AttribuutType == enumAttType.Tekst && !Verplicht)
+					else if (AttribuutType == enumAttType.String && !Verplicht)
 						result = "<leeg>";
 					else if (AttribuutType == enumAttType.TekstControlValue && !Verplicht)
 						result = "<leeg>";

@@ -2067,7 +2067,7 @@ namespace Obraro
           enumVoorwerpLayoutZijde zijde = VoorwerpDef.GetLayoutZijde(centerX, centerY, orientatie);
           // A slider in the middle has no side to express, so its coordinates stay as explicit
           // attributes.
-          if (zijde != enumVoorwerpLayoutZijde.midden)
+          if (zijde != enumVoorwerpLayoutZijde.geen)
           {
             string schuifKnopPlaatje = XmlHelper.GetStringAttribute(voorwerpNode, "SchuifPlaatjeBoven", "Schuif.png");
             string schuifKnop2Plaatje = XmlHelper.GetStringAttribute(voorwerpNode, "SchuifPlaatjeOnder", "Schuif2.png");

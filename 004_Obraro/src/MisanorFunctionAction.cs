@@ -3,7 +3,6 @@ using Microsoft.Surface.Presentation.Controls;
 
 namespace Obraro
 {
-    public delegate void fProcessFunction(double value, ScatterViewItem misanor);
 
     /// <summary>
     /// Calls a custom function with the tick value on a ScatterViewItem, with touch turned off

@@ -98,7 +98,7 @@ namespace Obraro
     {
       string path = string.Empty;
       string filePath = Path.Combine(curDir, fileName);
-      if (OnwijsFile.Exists(filePath))
+      if (ObraroFile.Exists(filePath))
       {
         path = filePath;
       }
@@ -273,7 +273,7 @@ namespace Obraro
     /// </summary>
     /// <param name="value"></param>
     /// <returns></returns>
-    public static bool IsNonEmptyString(string value) { return value != null && value != String.Empty; }
+    public static bool IsNonEmptyString(this string value) { return value != null && value != String.Empty; }
     /// <summary>
     /// F.Strings
     /// </summary>
@@ -286,7 +286,7 @@ namespace Obraro
     /// <param name="value1"></param>
     /// <param name="value2"></param>
     /// <returns></returns>
-    public static bool IsGelijk(string value1, string value2) { return string.Equals(value1, value2, StringComparison.CurrentCultureIgnoreCase); }
+    public static bool IsGelijk(this string value1, string value2) { return string.Equals(value1, value2, StringComparison.CurrentCultureIgnoreCase); }
 
     /// <summary>
     /// F.Strings
@@ -342,7 +342,7 @@ namespace Obraro
     /// <param name="lijst"></param>
     /// <param name="gezochteString"></param>
     /// <returns></returns>
-    public static bool BevatString(IEnumerable<string> lijst, string gezochteString)
+    public static bool BevatString(this IEnumerable<string> lijst, string gezochteString)
     {
       bool bevat = false;
       // This is a case-insensitive invariant-culture match. A null list gives false.
@@ -355,7 +355,7 @@ namespace Obraro
     /// </summary>
     /// <param name="value"></param>
     /// <returns></returns>
-    public static string Kootjes(string value) { return "\"" + value + "\""; }
+    public static string Kootjes(this string value) { return "\"" + value + "\""; }
     #endregion
 
     #region F.Lijsten
@@ -441,7 +441,7 @@ namespace Obraro
     /// <param name="index"></param>
     /// <param name="defaultItem"></param>
     /// <returns></returns>
-    public static T GetItemFromIndex<T>(List<T> lijst, int index, T defaultItem)
+    public static T GetItemFromIndex<T>(this List<T> lijst, int index, T defaultItem = default(T))
     {
       T item = defaultItem;
       // An index out of range, negative included, gives the default rather than an exception.
@@ -457,7 +457,7 @@ namespace Obraro
     /// <param name="index"></param>
     /// <param name="defaultItem"></param>
     /// <returns></returns>
-    public static T GetItemFromIndex<T>(T[] lijst, int index, T defaultItem)
+    public static T GetItemFromIndex<T>(this T[] lijst, int index, T defaultItem = default(T))
     {
       T item = defaultItem;
       if (lijst != null) { if (index > -1 && index < lijst.Count()) { item = lijst[index]; } }
@@ -1391,9 +1391,9 @@ namespace Obraro
       /// <param name="plaatjePad"></param>
       public static void SetBackgroud(Panel pnl, string plaatjePad)
       {
-        // A null path passes the empty check and reaches OnwijsFile.Exists. Decoding errors are
+        // A null path passes the empty check and reaches ObraroFile.Exists. Decoding errors are
         // swallowed and the background is left unchanged.
-        if (plaatjePad != string.Empty && OnwijsFile.Exists(plaatjePad))
+        if (plaatjePad != string.Empty && ObraroFile.Exists(plaatjePad))
         {
           try 
           {
@@ -1902,7 +1902,7 @@ namespace Obraro
       {
         double hw = -1;
 
-        if (OnwijsFile.Exists(filePad))
+        if (ObraroFile.Exists(filePad))
         {
           BitmapImage bmp = LeesBitmapImage(filePad);
           if (bmp != null)
@@ -2009,7 +2009,7 @@ namespace Obraro
       {
         List<BitmapSource> images = new List<BitmapSource>();
 
-        if (OnwijsFile.Exists(pad))
+        if (ObraroFile.Exists(pad))
         {
           try 
           { 
@@ -2021,9 +2021,9 @@ namespace Obraro
           }
           catch { }
         }
-        else if (OnwijsDirectory.Exists(pad))
+        else if (ObraroDirectory.Exists(pad))
         {
-          string[] filePaden = OnwijsDirectory.GetFiles(pad);
+          string[] filePaden = ObraroDirectory.GetFiles(pad);
           foreach (string filePad in filePaden) 
           { 
             try
@@ -2304,7 +2304,7 @@ namespace Obraro
         if (plaatjePad == string.Empty || plaatjePad == null) {}
         else if (IsPlaatje(plaatjePad))
         {
-          if (OnwijsFile.Exists(plaatjePad))
+          if (ObraroFile.Exists(plaatjePad))
           { 
             bitmap = DoRead(plaatjePad, grootte, grootteIsBreedte, caching);
           }
@@ -2320,9 +2320,9 @@ namespace Obraro
         } // if
         else
         {
-          if (OnwijsDirectory.Exists(plaatjePad))
+          if (ObraroDirectory.Exists(plaatjePad))
           {
-            IEnumerable<string> files = OnwijsDirectory.GetFiles(plaatjePad).Where(x => IsPlaatje(x));
+            IEnumerable<string> files = ObraroDirectory.GetFiles(plaatjePad).Where(x => IsPlaatje(x));
             if (files.Count() > 0)
             {
               List<string> lijst = files.ToList();
@@ -2354,14 +2354,14 @@ namespace Obraro
         string plaatjePad = VariantManager.CorrectPlaatjePad(pad);
         List<BitmapSource> images = new List<BitmapSource>();
 
-        if (OnwijsFile.Exists(plaatjePad))
+        if (ObraroFile.Exists(plaatjePad))
         {
           BitmapImage image = LeesBitmapImage(plaatjePad, breedte);
           images.Add(image);
         }
-        else if (OnwijsDirectory.Exists(plaatjePad))
+        else if (ObraroDirectory.Exists(plaatjePad))
         {
-          string[] filePaden = OnwijsDirectory.GetFiles(plaatjePad);
+          string[] filePaden = ObraroDirectory.GetFiles(plaatjePad);
           foreach (string filePad in filePaden)
           {
             BitmapImage image = LeesBitmapImage(filePad, breedte);
@@ -2432,15 +2432,15 @@ namespace Obraro
         if (ext == ".jpg" || ext == ".jpeg")
         {
           pad = Path.ChangeExtension(pad, ".png");
-          if (OnwijsFile.Exists(pad)) { bestand = pad; }
+          if (ObraroFile.Exists(pad)) { bestand = pad; }
         } // if
         else if (ext == ".png")
         {
           // ChangeExtension adds the dot itself, so "jpg" and ".jpg" give the same result.
           string jpg = Path.ChangeExtension(pad, "jpg");
           string jpeg = Path.ChangeExtension(pad, "jpeg");
-          if (OnwijsFile.Exists(jpg)) { bestand = jpg; }
-          else if (OnwijsFile.Exists(jpeg)) { bestand = jpeg; }
+          if (ObraroFile.Exists(jpg)) { bestand = jpg; }
+          else if (ObraroFile.Exists(jpeg)) { bestand = jpeg; }
         } // else if
 
         return bestand;
@@ -2897,7 +2897,7 @@ namespace Obraro
         List<string> relPaden = new List<string>();
 
         List<string> lijstPaden = new List<string>();
-        foreach (string pad in OnwijsDirectory.GetFiles(dir))
+        foreach (string pad in ObraroDirectory.GetFiles(dir))
         {
           lijstPaden.Add(pad);
         } // foreach
@@ -2932,7 +2932,7 @@ namespace Obraro
         string extensieGezocht = Path.GetExtension(fileNaamOfeerste);
 
         List<string> fileNamen = new List<string>();
-        string[] filePaden = OnwijsDirectory.GetFiles(dir);
+        string[] filePaden = ObraroDirectory.GetFiles(dir);
         foreach (string filePad in filePaden)
         {
           string fileNaam = Path.GetFileName(filePad);
@@ -2970,10 +2970,10 @@ namespace Obraro
       {
         bool bevat = false;
 
-        bool bestaat = OnwijsFile.Exists(filePad);
+        bool bestaat = ObraroFile.Exists(filePad);
         if (bestaat) 
         { 
-          string fileTekst = OnwijsFile.ReadAllTextInUTF8(filePad);
+          string fileTekst = ObraroFile.ReadAllTextInUTF8(filePad);
           // U+FFFD is the replacement character that shows up when bytes were not valid UTF-8, so
           // its presence means the file was not stored as UTF-8.
           bevat = fileTekst.Contains("�");

@@ -284,8 +284,8 @@ namespace Obraro {
 
         private void DoProcessTrigger(List<RegPopUpImage> regs, int triggerEvent, string[] itemKeys) {
             // The incoming int is cast to the enum, so callers must pass the numeric value of an
-            // enumPopUpImageTriggerEvent member.
-            var triggers = regs.Where(x => x.Template.Definition.TriggerEvent == (enumPopUpImageTriggerEvent)triggerEvent); //triggernaam
+            // enumPopUpImageEvent member.
+            var triggers = regs.Where(x => x.Template.Definition.TriggerEvent == (enumPopUpImageEvent)triggerEvent); //triggernaam
             foreach (var reg in triggers) {
                 DefPopUpImage def = reg.Template.Definition;
                 if (def.EvalProcessFilter(itemKeys, reg.VereisteItemKeys)) {
@@ -480,7 +480,7 @@ namespace Obraro {
                 // Children are removed from the end so the loop ends once the count reaches zero.
                 while (Ctrl.Children.Count > 0) {
                     var idx = Ctrl.Children.Count - 1;
-                    var txt = Ctrl.Children[idx] as OnwijsTextControl;
+                    var txt = Ctrl.Children[idx] as ObraroTextControl;
                     Lib.Controls.Remove(txt);
                 }
                 Lib.Controls.Remove(Ctrl);
@@ -497,7 +497,7 @@ namespace Obraro {
             };
             Lib.Controls.SetCenter(Ctrl, def.Center(tekenBreedte, hw));
             if (def.TekstDef != null) {
-                var txt = new OnwijsTextControl(def.TekstDef, w, h);
+                var txt = new ObraroTextControl(def.TekstDef, w, h);
                 txt.Fill(def.Text);
                 // The text is centred in the panel's own coordinates; for example, a 200 by 100
                 // panel gives the point (100, 50).

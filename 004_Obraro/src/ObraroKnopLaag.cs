@@ -37,7 +37,7 @@ namespace Obraro
     /// <summary>
     /// De interface van het usercontrol
     /// </summary>
-    public class ObraroKnopLaag : Canvas, IObraroKnopLaag, IWisbaar
+    public class ObraroKnopLaag : Canvas, IOnwijsKnopLaag, IWisbaar
     {
         #region fields
         /// <summary>
@@ -108,7 +108,7 @@ namespace Obraro
                     image = new TouchImage(this);
                     Lib.Images.VulEnSchaalImage(image, bi, breedte);
                     Lib.Controls.SetCenter(image, new Point(centerX, centerY));
-                    image.ObraroActivated += knop_ObraroActivated;
+                    image.OnwijsActivated += knop_ObraroActivated;
                     _knopLijst.Add(key, image);
                 }
             }

@@ -467,7 +467,7 @@ namespace Obraro
             return new Size(formattedText.Width, formattedText.Height);
         }
 
-        public ObraroTextControl(IObraroTextControlFeeder feeder, double breedte, double hoogte)
+        public ObraroTextControl(IOnwijsTextControlFeeder feeder, double breedte, double hoogte)
         {
             this.DefineTekstVlak(feeder, breedte, hoogte);
             DefineTekstFont(feeder, hoogte);
@@ -481,7 +481,7 @@ namespace Obraro
                 regelAlign,  totalAlign);
         }
 
-        public ObraroTextControl(IObraroTextControlFormat format, double breedte, double hoogte)
+        public ObraroTextControl(IOnwijsTextControlFormat format, double breedte, double hoogte)
         {
             this.Width = breedte;
             this.Height = hoogte;
@@ -502,7 +502,7 @@ namespace Obraro
 
         }
 
-        public ObraroTextControl(IDefObraroTextControl def, double breedte, double hoogte)
+        public ObraroTextControl(IDefOnwijsTextControl def, double breedte, double hoogte)
         {
             this.Width = breedte;
             this.Height = hoogte;
@@ -547,7 +547,7 @@ namespace Obraro
 
         }
 
-        private void DefineTekstFont(IObraroTextControlFeeder feeder, double controlHoogte)
+        private void DefineTekstFont(IOnwijsTextControlFeeder feeder, double controlHoogte)
         {
             double fontSize = controlHoogte * feeder.RelRegelHoogte / 100.0;
 
@@ -559,7 +559,7 @@ namespace Obraro
             DefineTekstFont(src.FontName, src.FontSize, src.FontKleur, src.IsFontSizeExplicit);
         }
 
-        private void DefineTekstFont(IDefObraroTextControl def)
+        private void DefineTekstFont(IDefOnwijsTextControl def)
         {
             // Def FontSize values of 1 or less, including the default -1, mean the size is derived
             // from RelRegelHoogte.
@@ -585,7 +585,7 @@ namespace Obraro
             this.TekstVlakCenterY = tekstVlakCenterY;
         }
 
-        private void DefineTekstVlak(IObraroTextControlFeeder feeder, double breedte, double hoogte)
+        private void DefineTekstVlak(IOnwijsTextControlFeeder feeder, double breedte, double hoogte)
         {
             this.Width = breedte;
             this.Height = hoogte;
@@ -611,7 +611,7 @@ namespace Obraro
                 src.RegelAlign, src.TotalAlign);
         }
 
-        private void DefineTekstVlak(IDefObraroTextControl def, double breedte, double hoogte)
+        private void DefineTekstVlak(IDefOnwijsTextControl def, double breedte, double hoogte)
         {
             this.Width = breedte;
             this.Height = hoogte;

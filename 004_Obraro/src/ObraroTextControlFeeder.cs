@@ -7,7 +7,7 @@ namespace Obraro
     /// Reads text layout settings from XML attributes. Each attribute may hold "a|b" values, chosen
     /// by pipeNumber.
     /// </summary>
-    public class ObraroTextControlFeeder : IObraroTextControlFeeder
+    public class ObraroTextControlFeeder : IOnwijsTextControlFeeder
     {
         public string Tekst { get; private set; }
 

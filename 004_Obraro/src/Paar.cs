@@ -1,11 +1,4 @@
-using Lib;
-using Lib.Animaties;
-using Lib.Controles.Base;
-using Lib.Geluiden;
-using Lib.Levels;
-using Lib.PopUpImages;
-using Lib.SpelBellen;
-using Lib.Voorwerpen;
+using static Obraro.Lib;
 using Microsoft.Surface.Presentation.Controls;
 using System;
 using System.Windows;
@@ -369,8 +362,8 @@ namespace Obraro
             TekenTegelImage(canvas, tegelLinks, tegelSize, false);
             TekenTegelImage(canvas, tegelRechts, tegelSize, true);
 
-            OnwijsTextControl matchtekstLinks = tegelLinks.GetMatchTextControl(true);
-            OnwijsTextControl matchtekstRechts = tegelRechts.GetMatchTextControl(false);
+            ObraroTextControl matchtekstLinks = tegelLinks.GetMatchTextControl(true);
+            ObraroTextControl matchtekstRechts = tegelRechts.GetMatchTextControl(false);
             if (matchtekstLinks != null)
             {
                 misanor.MainCanvas.Children.Add(matchtekstLinks);

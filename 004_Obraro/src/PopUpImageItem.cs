@@ -9,7 +9,6 @@ namespace Obraro
     using System.Windows.Media;
     using System.Windows.Media.Imaging;
     using Microsoft.Surface.Presentation.Controls;
-    using ExtensionMethods;
 
     public class PopUpImageItem : IWisbaar
     {

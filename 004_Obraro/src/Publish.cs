@@ -10,7 +10,7 @@ namespace Obraro
     /// </summary>
     public static class Publish
     {
-        [Nd(nameof(XmlHelper.ndMutatieLog), "Registratie van publiceeractie. Wijzigen van attributen bij deze node heeft geen wijzigingen in de spellogica tot gevolg.", enumKardinaliteit.Onbepaald)]
+        [Nd(nameof(Conversie.ndMutatieLog), "Registratie van publiceeractie. Wijzigen van attributen bij deze node heeft geen wijzigingen in de spellogica tot gevolg.", enumKardinaliteit.Onbepaald)]
         public const string ndPublicatie = "Publicatie";
 
         [AttStd(nameof(ndPublicatie), "Projectnaam van de exe.", enumAttType.String)]

@@ -109,7 +109,7 @@ namespace Obraro
             // The count starts with the new scores and grows by one for each valid line in the
             // file. New scores are not in the file yet, since they are only written when named.
             this.TotalScoreCount = NewScores.Count;
-            if (OnwijsFile.Exists(SourceFilePad))
+            if (ObraroFile.Exists(SourceFilePad))
             {
                 using (StreamReader reader = new StreamReader(this.SourceFilePad))
                 {
@@ -285,7 +285,7 @@ namespace Obraro
         {
             // Sorts the scores in the file, best first (lowest first when reversed), and opens the
             // result in Notepad. Lines whose first field is not an integer are left out.
-            if (srcFile != string.Empty && OnwijsFile.Exists(srcFile))
+            if (srcFile != string.Empty && ObraroFile.Exists(srcFile))
             {
                 List<RegelInfo> infos;
                 // Lees bestand en pak alle regels, met het eerste woord als score.

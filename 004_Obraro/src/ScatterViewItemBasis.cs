@@ -316,7 +316,7 @@ namespace Obraro
             BitmapImage img = null;
             try
             {
-                if (OnwijsFile.Exists(filePad))
+                if (ObraroFile.Exists(filePad))
                 {
                     img = Lib.Images.LeesBitmapImage(filePad, breedte);
                 }

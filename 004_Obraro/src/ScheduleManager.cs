@@ -12,7 +12,6 @@ namespace Obraro
     /// Callback for a single scheduled action; the argument is whatever object was given with the
     /// action, and may be null.
     /// </summary>
-    public delegate void fSingleAction(object arg);
 
     // argumenten voor scheduled actions
     public class SchedularTickEventArgs : EventArgs

@@ -11,7 +11,7 @@ namespace Obraro
         public virtual void WriteUitleg(XmlElement parent, MetaAppInfo appInfo)
         {
             parent.AddBoldTekst( "Nog geen toelichting voor " 
-				+ appInfo.WerkNaam + " toegevoegd.");
+				+ appInfo.WerkNaam + " toegevoegd.", false);
             parent.AddLineBreak();
         }
     }

@@ -157,9 +157,9 @@ namespace Obraro
         /// still image.
         /// </summary>
         public void DoProcessPad(string pad, double targetSize) {
-            if (OnwijsDirectory.Exists(pad))
+            if (ObraroDirectory.Exists(pad))
             {
-                string[] files = OnwijsDirectory.GetFiles(pad);
+                string[] files = ObraroDirectory.GetFiles(pad);
 
                 if (files.Count() == 0) { SetSingleSource("", targetSize); }
                 else if (files.Count() == 1) { SetSingleSource(files[0], targetSize); }

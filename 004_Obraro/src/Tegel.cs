@@ -1,16 +1,9 @@
+using static Obraro.Lib;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 
-using Lib;
-using Lib.Action;
-using Lib.Animaties;
-using Lib.Controles.Base;
-using Lib.Geluiden;
-using Lib.LinqUtilities;
-using Lib.Patterns;
-using Lib.Voorwerpen;
 using Microsoft.Surface.Presentation.Controls;
 
 namespace Obraro
@@ -31,7 +24,7 @@ namespace Obraro
         // niet-persistent:
         public Level Parent { get; private set; }           // Va. load
         public ScatterViewItemBasis MISANOR;                    // Va. Level.InitLevel
-        public OnwijsTextControl TekstCtrl;                 // Va. Teken
+        public ObraroTextControl TekstCtrl;                 // Va. Teken
 
         // van Definitie-objecten, dus niet-persistent
         private DefItem _defItem;                           // Va. InitDefs = Definitie.cs
@@ -161,10 +154,10 @@ namespace Obraro
             // kopieer eventuele tekst
             foreach (UIElement child in MISANOR.MainCanvas.Children)
             {
-                OnwijsTextControl tekstControl = child as OnwijsTextControl;
+                ObraroTextControl tekstControl = child as ObraroTextControl;
                 if (tekstControl != null)
                 {
-                    OnwijsTextControl tekstClone = OnwijsTextControl.Clone(tekstControl);                    
+                    ObraroTextControl tekstClone = ObraroTextControl.Clone(tekstControl);                    
                     schaduw.Children.Add(tekstClone);
                 }
             }
@@ -173,12 +166,12 @@ namespace Obraro
         }       
             
 
-        public OnwijsTextControl GetMatchTextControl(bool isLinks)
+        public ObraroTextControl GetMatchTextControl(bool isLinks)
         {
-            OnwijsTextControl tekstCtrl = null;
+            ObraroTextControl tekstCtrl = null;
             if (_defItem.HasTekst)
             {
-                OnwijsTextControlFeeder feeder = _defItem.MatchTekstFeeder.Clone();
+                ObraroTextControlFeeder feeder = _defItem.MatchTekstFeeder.Clone();
                 if (!isLinks)
                 {
                     // The text position is given in percent of one tile; for the right half it is
@@ -188,7 +181,7 @@ namespace Obraro
 
                 double controlW = MISANOR.MainCanvas.Width;
                 double controlH = MISANOR.MainCanvas.Height;
-                tekstCtrl = new OnwijsTextControl(feeder, controlW, controlH);
+                tekstCtrl = new ObraroTextControl(feeder, controlW, controlH);
             }
             return tekstCtrl;
         }
@@ -213,7 +206,7 @@ namespace Obraro
             {
                 double controlW = MISANOR.MainCanvas.Width;
                 double controlH = MISANOR.MainCanvas.Height;
-                TekstCtrl = new OnwijsTextControl(_defItem.TekstFeeder, controlW, controlH);
+                TekstCtrl = new ObraroTextControl(_defItem.TekstFeeder, controlW, controlH);
                 MISANOR.MainCanvas.Children.Add(TekstCtrl);
             }
 
@@ -341,7 +334,7 @@ namespace Obraro
             CtrlVerplaatsFeeder feeder = new CtrlVerplaatsFeeder(misanor);
             feeder.TargetOrientatie = hoek;
             feeder.RoteerOverKleinsteHoek = false;
-            _eindAnimatieItem = Lib.Animaties.AniStarter.CtrlNaar(feeder, beginTijd, _eindAnimatieDuur, Stap2EindAnimatie);
+            _eindAnimatieItem = AniStarter.CtrlNaar(feeder, beginTijd, _eindAnimatieDuur, Stap2EindAnimatie);
         }
 
         private void Stap2EindAnimatie()
@@ -351,7 +344,7 @@ namespace Obraro
             double hoek = 390;
             ScatterViewItemBasis misanor = MISANOR;
             Point positie = Lib.Locaties.PuntRadiaalUitVeld(misanor.Center, 2 * misanor.Width);
-            _eindAnimatieItem = Lib.Animaties.AniStarter.CtrlNaar(misanor, positie, misanor.Orientation + hoek, misanor.Width, misanor.Opacity, 0.0, _eindAnimatieDuur, null);
+            _eindAnimatieItem = AniStarter.CtrlNaar(misanor, positie, misanor.Orientation + hoek, misanor.Width, misanor.Opacity, 0.0, _eindAnimatieDuur, null);
         }
 
         // event-handlers

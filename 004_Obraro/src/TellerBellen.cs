@@ -48,10 +48,10 @@ namespace Obraro
             string xmlPad = Path.ChangeExtension(pad, ".xml");
             if (pad != null)
             {
-                if (OnwijsDirectory.Exists(pad))
+                if (ObraroDirectory.Exists(pad))
                 {
                     result = new TellerBellen(pad);
-                    foreach (string subPad in OnwijsDirectory.GetDirectories(pad))
+                    foreach (string subPad in ObraroDirectory.GetDirectories(pad))
                     {
                         string hoofdMapNaam = Path.GetFileName(subPad);
                         var code = XmlHelper.GetIntValue(hoofdMapNaam, int.MaxValue);

@@ -5,9 +5,9 @@ namespace Obraro
         /// <summary>
         /// Builds a text control of the given size and fills it with the text before returning it.
         /// </summary>
-        public static OnwijsTextControl Create(IDefOnwijsTextControl def, string tekst, double breedte, double hoogte) 
+        public static ObraroTextControl Create(IDefOnwijsTextControl def, string tekst, double breedte, double hoogte) 
         {
-            OnwijsTextControl ctrlNaamplaatje = new OnwijsTextControl(def, breedte, hoogte);
+            ObraroTextControl ctrlNaamplaatje = new ObraroTextControl(def, breedte, hoogte);
             ctrlNaamplaatje.Fill(tekst);
             return ctrlNaamplaatje;
         }

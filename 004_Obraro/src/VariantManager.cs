@@ -325,7 +325,7 @@ namespace Obraro
                     string alternatiefPad = GetAlternatiefPad(pad);
                     if (!string.IsNullOrEmpty(alternatiefPad))
                     {
-                        if (OnwijsFile.Exists(alternatiefPad) || OnwijsDirectory.Exists(alternatiefPad))
+                        if (ObraroFile.Exists(alternatiefPad) || ObraroDirectory.Exists(alternatiefPad))
                         {
                             result = alternatiefPad;
                         }
@@ -385,9 +385,9 @@ namespace Obraro
                     string alternatiefPad = GetAlternatiefPad(plaatjesDir);
                     if (!string.IsNullOrEmpty(alternatiefPad))
                     {
-                        if (OnwijsDirectory.Exists(alternatiefPad))
+                        if (ObraroDirectory.Exists(alternatiefPad))
                         {
-                            string[] alternatiefFiles = OnwijsDirectory.GetFiles(alternatiefPad);
+                            string[] alternatiefFiles = ObraroDirectory.GetFiles(alternatiefPad);
                             if (alternatiefFiles.FirstOrDefault(x => Lib.Images.IsPlaatje(x)) != null)
                             {
                                 result = alternatiefPad;

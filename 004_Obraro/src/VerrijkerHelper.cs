@@ -108,7 +108,7 @@ namespace Obraro
             XmlElement vBasisNode = ReadVerrijkerRoot(xmlPad);
 
             // Niet gelukt om bestand te lezen of het was niet gevuld.
-            if (vBasisNode == null && !OnwijsFile.Exists(xmlPad))
+            if (vBasisNode == null && !ObraroFile.Exists(xmlPad))
             {
                 // Maak XmlDocument met daarin minimaal volgende structuur:
                 // <Verrijker>
@@ -154,7 +154,7 @@ namespace Obraro
 
             // Het bestaan van de file wordt controlleerd, want het maken van een XmlDocument op een niet bestaand bestand
             // gaat een exception opleveren. 
-            if (OnwijsFile.Exists(xmlPad))
+            if (ObraroFile.Exists(xmlPad))
             {
                 try
                 {

@@ -7,7 +7,7 @@ namespace Obraro
     using System.Windows.Media.Imaging;
     using System.Xml;
     using System.Collections.Generic;
-    using Lib;
+    using static Lib;
 
     public class VoorwerpDef
     {

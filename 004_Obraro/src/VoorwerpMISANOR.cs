@@ -12,7 +12,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using Microsoft.Surface.Presentation;
 using Microsoft.Surface.Presentation.Controls;
-using ExtraExtensions;
 
 namespace Obraro {
     /// <summary>
@@ -259,7 +258,7 @@ namespace Obraro {
                         ext = ext == string.Empty ? ".png" : ext;
                         var fileName = _def.TellerPrefix + tellerWaarde.ToString() + ext;
                         var path = Path.Combine(_def.PlaatjesDir, fileName);
-                        TouchPlaatjeControl.DoProcessPad(path);
+                        TouchPlaatjeControl.DoProcessPad(path, -1);
                     }
                 }
                 // The end is reached when the value leaves the open range (TellerMin, TellerMax)
@@ -1262,7 +1261,7 @@ namespace Obraro {
 
                 var canvas = new Canvas { Width = bx, Height = by };
                 foreach (VoorwerpTekstDef def_ in _def.Teksten) {
-                    var tekst = new OnwijsTextControl(def_, bx, by);
+                    var tekst = new ObraroTextControl(def_, bx, by);
                     canvas.Children.Add(tekst);
                 }
                 _tekstContainer.Child = canvas;

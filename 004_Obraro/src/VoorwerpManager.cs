@@ -1,10 +1,10 @@
+using static Obraro.Lib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 
-using Lib;
 using System.Xml;
 using System.IO;
 using System.Diagnostics;

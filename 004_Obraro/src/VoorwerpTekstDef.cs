@@ -10,7 +10,7 @@ namespace Obraro
     /// Settings for one text on an object, read once from its XML node; every property is fixed
     /// after construction.
     /// </summary>
-    public class VoorwerpTekstDef : DefBase, IObraroTextControlFeeder
+    public class VoorwerpTekstDef : DefBase, IOnwijsTextControlFeeder
     {
         [Nd("ndVoorwerp", "Tekst op een voorwerp.", enumKardinaliteit.Onbepaald)]
         public const string ndVoorwerpTekst = "Tekst";

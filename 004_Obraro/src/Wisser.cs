@@ -11,7 +11,7 @@ namespace Obraro
 		/// not stop the rest. Always returns null so callers can clear their field in one
 		/// assignment.
 		/// </summary>
-		public static List<T> RuimopLijst<T>(List<T> lijst)
+		public static List<T> RuimopLijst<T>(this List<T> lijst)
 		{
 			if (lijst != null)
 			{
@@ -42,7 +42,7 @@ namespace Obraro
 		/// <summary>
 		/// Walks from the back and sets every slot to default, but the array keeps its length.
 		/// </summary>
-		public static T[] RuimopLijst<T>(T[] lijst)
+		public static T[] RuimopLijst<T>(this T[] lijst)
 		{
 			if (lijst != null)
 			{
@@ -99,7 +99,7 @@ namespace Obraro
 			return null;
 		}
 
-		public static T RuimOp<T>(T item) where T: class, IWisbaar
+		public static T RuimOp<T>(this T item) where T: class, IWisbaar
 		{
 			if (item != null)
 			{

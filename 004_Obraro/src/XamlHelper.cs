@@ -25,7 +25,7 @@ namespace Obraro
 
 			try
 			{
-				result = OnwijsFile.ReadAllTextInUTF8(filePad);
+				result = ObraroFile.ReadAllTextInUTF8(filePad);
 			}
 			catch
 			{

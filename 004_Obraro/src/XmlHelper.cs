@@ -1,6 +1,6 @@
 namespace Obraro
 {
-    using Lib;
+    using static Lib;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -482,7 +482,7 @@ ndSectie + "[" + sectieNr.ToString() + "]/" +
         /// <summary>
         /// Leest een string-attribuut, waarbij (tenzij geannuleerd) de waarde-operaties (constanten en berekeningen) uitgevoerd worden.
         /// </summary>
-        public static string GetStringAttribute(XmlNode node, string attributeName, string defaultValue, bool cancelValueOperations)
+        public static string GetStringAttribute(this XmlNode node, string attributeName, string defaultValue, bool cancelValueOperations)
         {
             string result = ReadStringFromXmlElement( node as XmlElement, attributeName, defaultValue);
             if (!cancelValueOperations)
@@ -492,7 +492,7 @@ ndSectie + "[" + sectieNr.ToString() + "]/" +
             return result;
         }
 
-        public static string GetStringAttribute(XmlNode node, string attributeName, string defaultValue)
+        public static string GetStringAttribute(this XmlNode node, string attributeName, string defaultValue)
         {
             return GetStringAttribute(node, attributeName, defaultValue, false);
         }
@@ -626,7 +626,7 @@ ndSectie + "[" + sectieNr.ToString() + "]/" +
             return result;
         }
 
-        public static int GetIntAttributeValue(XmlNode node, string attributeName, int defaultValue)
+        public static int GetIntAttributeValue(this XmlNode node, string attributeName, int defaultValue)
         {
             string value = GetStringAttribute(node as XmlElement, attributeName, defaultValue.ToString());
             return GetIntValue(value, defaultValue);
@@ -635,7 +635,7 @@ ndSectie + "[" + sectieNr.ToString() + "]/" +
         /// A value equal to the unknown marker's text skips parsing; the default must be unique for
         /// this to hold.
         /// </summary>
-        public static int GetIntValue(string value, int unknownValue)
+        public static int GetIntValue(this string value, int unknownValue)
         {
             int result = unknownValue;
             if (value != unknownValue.ToString())
@@ -1426,7 +1426,7 @@ ndSectie + "[" + sectieNr.ToString() + "]/" +
         #endregion
 
         #region nodes
-        public static List<T> CreateDefLijst<T>(XmlNode parentNode, string nodeTag) where T : class
+        public static List<T> CreateDefLijst<T>(this XmlNode parentNode, string nodeTag) where T : class
         {
             List<T> result = new List<T>();
             if (parentNode != null)
@@ -2102,7 +2102,7 @@ ndSectie + "[" + sectieNr.ToString() + "]/" +
         /// </summary>
         public static void ReadTemplates(XmlElement root)
         {
-            XmlElement node = Inventor.GetConfigRoot();
+            MetaConfigNode node = Inventor.GetConfigRoot();
             if (root != null)
             {
                 _templates.Clear();

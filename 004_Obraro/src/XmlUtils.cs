@@ -144,7 +144,7 @@ public static class HtmlHelper
     /// One td is added per value, in array order. An empty array gives an empty row, and a null
     /// array throws.
     /// </summary>
-    public static XmlElement AddTableRow(XmlElement table, String[] values)
+    public static XmlElement AddTableRow(XmlElement table, params String[] values)
     {
         XmlElement row = AddTableRow(table);
         foreach (string colVal in values)
@@ -291,7 +291,7 @@ public static class HtmlHelper
         return result;
     }
 
-    public static XmlElement AddBoldTekst(XmlNode parent, string tekst, bool addNewLine)
+    public static XmlElement AddBoldTekst(this XmlNode parent, string tekst, bool addNewLine)
     {
         XmlElement result = parent.OwnerDocument.CreateElement("b");
         AddTekst(result, tekst);
@@ -341,12 +341,12 @@ public static class HtmlHelper
         return AddColorTekst(parent, tekst, colorDesc, false);
     }
 
-    public static XmlText AddTekst(XmlNode parent, string tekst)
+    public static XmlText AddTekst(this XmlNode parent, string tekst)
     {
         return AddTekst(parent, tekst, false); ;
     }
 
-    public static XmlText AddTekst(XmlNode parent, String tekst, bool addNewLine)
+    public static XmlText AddTekst(this XmlNode parent, String tekst, bool addNewLine)
     {
         // A text node is escaped when the document is serialised, so "<" or "&" in tekst shows up
         // literally and is never parsed as markup.
@@ -373,7 +373,7 @@ public static class HtmlHelper
         return result;
     }
 
-    public static XmlElement AddLineBreak(XmlNode parent)
+    public static XmlElement AddLineBreak(this XmlNode parent)
     {
         return AddElement(parent, "br");
     }
@@ -468,7 +468,7 @@ public static class HtmlHelper
     /// The headers go into the table's first row as th cells. A null array throws after the table
     /// has already been added.
     /// </summary>
-    public static XmlElement TabStart(XmlNode div, String[] headers)
+    public static XmlElement TabStart(XmlNode div, params String[] headers)
     {
         XmlElement tabel = TabStart(div);
         XmlElement row = TabRij(tabel);
@@ -505,7 +505,7 @@ public static class HtmlHelper
         return AddElement(rij, "td");            
     }
 
-    public static XmlElement TabValueRij(XmlNode tabel, String[] values)
+    public static XmlElement TabValueRij(XmlNode tabel, params String[] values)
     {
         XmlElement row = TabRij(tabel);
 
@@ -518,7 +518,7 @@ public static class HtmlHelper
     }
 
 
-    public static XmlElement TabHeaderRij(XmlNode tabel, String[] values)
+    public static XmlElement TabHeaderRij(XmlNode tabel, params String[] values)
     {
         XmlElement row = TabRij(tabel);
 
@@ -569,7 +569,7 @@ public static class HtmlHelper
     /// Despite the name, this builds the same styled #tab table as TabStart(div, headers), not the
     /// attribute-styled table from AddTable(parent).
     /// </summary>
-    public static XmlElement AddTable(XmlElement parent, String[] headers)
+    public static XmlElement AddTable(XmlElement parent, params String[] headers)
     {
         XmlElement tabel = TabStart((XmlNode)parent);
         XmlElement row = TabRij(tabel);

@@ -1,14 +1,10 @@
+using static Obraro.Lib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using Lib;
-using Lib.Kern;
 using System.IO;
 using System.Windows.Controls;
-using Lib.Meldingen;
-using Lib.Properties;
-using Lib.Controls;
 
 namespace Obraro.Sound
 {

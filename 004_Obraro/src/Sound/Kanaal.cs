@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 using System.Windows;
-using Lib.Meldingen;
-using Lib.Controls;
 
 namespace Obraro.Sound
 {

@@ -1,4 +1,3 @@
-using Lib.Meldingen;
 
 namespace Obraro.Algemeen.ScenarioStarter
 {
