@@ -42,7 +42,6 @@ namespace Microsoft.Surface.Presentation.Controls
         public static readonly RoutedEvent ContainerActivatedEvent = EventManager.RegisterRoutedEvent("ContainerActivated", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(ScatterContentControlBase));
         public static readonly RoutedEvent ContainerDeactivatedEvent = EventManager.RegisterRoutedEvent("ContainerDeactivated", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(ScatterContentControlBase));
         public static readonly RoutedEvent ContainerManipulationStartedEvent = EventManager.RegisterRoutedEvent("ContainerManipulationStarted", RoutingStrategy.Bubble, typeof(ContainerManipulationStartedEventHandler), typeof(ScatterContentControlBase));
-        public static readonly RoutedEvent ContainerManipulationDeltaEvent = EventManager.RegisterRoutedEvent("ContainerManipulationDelta", RoutingStrategy.Bubble, typeof(ContainerManipulationDeltaEventHandler), typeof(ScatterContentControlBase));
         public static readonly RoutedEvent ContainerManipulationCompletedEvent = EventManager.RegisterRoutedEvent("ContainerManipulationCompleted", RoutingStrategy.Bubble, typeof(ContainerManipulationCompletedEventHandler), typeof(ScatterContentControlBase));
 
         readonly RotateTransform _rotation = new RotateTransform();
@@ -70,10 +69,15 @@ namespace Microsoft.Surface.Presentation.Controls
         public bool ShowsActivationEffects { get { return (bool)GetValue(ShowsActivationEffectsProperty); } set { SetValue(ShowsActivationEffectsProperty, value); } }
         public int ZIndex { get { return (int)GetValue(ZIndexProperty); } set { SetValue(ZIndexProperty, value); } }
 
+        /// <summary>Center once set, else where the ScatterView placed the item.</summary>
+        Point CurrentCenter
+        {
+            get { return double.IsNaN(Center.X) ? ActualCenter : Center; }
+        }
+
         public event RoutedEventHandler ContainerActivated { add { AddHandler(ContainerActivatedEvent, value); } remove { RemoveHandler(ContainerActivatedEvent, value); } }
         public event RoutedEventHandler ContainerDeactivated { add { AddHandler(ContainerDeactivatedEvent, value); } remove { RemoveHandler(ContainerDeactivatedEvent, value); } }
         public event ContainerManipulationStartedEventHandler ContainerManipulationStarted { add { AddHandler(ContainerManipulationStartedEvent, value); } remove { RemoveHandler(ContainerManipulationStartedEvent, value); } }
-        public event ContainerManipulationDeltaEventHandler ContainerManipulationDelta { add { AddHandler(ContainerManipulationDeltaEvent, value); } remove { RemoveHandler(ContainerManipulationDeltaEvent, value); } }
         public event ContainerManipulationCompletedEventHandler ContainerManipulationCompleted { add { AddHandler(ContainerManipulationCompletedEvent, value); } remove { RemoveHandler(ContainerManipulationCompletedEvent, value); } }
 
         static void OnOrientationChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
@@ -163,14 +167,13 @@ namespace Microsoft.Surface.Presentation.Controls
         {
             base.OnManipulationDelta(e);
             ManipulationDelta delta = e.DeltaManipulation;
-            Center = ActualCenter + delta.Translation;
+            Center = CurrentCenter + delta.Translation;
             Orientation += delta.Rotation;
             if (delta.Scale.X != 1)
             {
                 Width = ActualWidth * delta.Scale.X;
                 Height = ActualHeight * delta.Scale.X;
             }
-            RaiseEvent(new ContainerManipulationDeltaEventArgs(ContainerManipulationDeltaEvent, this));
             e.Handled = true;
         }
 
@@ -205,9 +208,8 @@ namespace Microsoft.Surface.Presentation.Controls
             if (IsMouseCaptured && e.StylusDevice == null && CanMove)
             {
                 Point position = e.GetPosition(VisualTreeHelper.GetParent(this) as IInputElement);
-                Center = ActualCenter + (position - _mouseStart);
+                Center = CurrentCenter + (position - _mouseStart);
                 _mouseStart = position;
-                RaiseEvent(new ContainerManipulationDeltaEventArgs(ContainerManipulationDeltaEvent, this));
             }
         }
 
@@ -217,9 +219,14 @@ namespace Microsoft.Surface.Presentation.Controls
             if (IsMouseCaptured && e.StylusDevice == null)
             {
                 ReleaseMouseCapture();
-                Deactivate(null);
-                RaiseEvent(new ContainerManipulationCompletedEventArgs(ContainerManipulationCompletedEvent, this));
             }
+        }
+
+        protected override void OnLostMouseCapture(MouseEventArgs e)
+        {
+            base.OnLostMouseCapture(e);
+            Deactivate(null);
+            RaiseEvent(new ContainerManipulationCompletedEventArgs(ContainerManipulationCompletedEvent, this));
         }
     }
 
@@ -238,7 +245,6 @@ namespace Microsoft.Surface.Presentation.Controls
     }
 
     public delegate void ContainerManipulationStartedEventHandler(object sender, ContainerManipulationStartedEventArgs e);
-    public delegate void ContainerManipulationDeltaEventHandler(object sender, ContainerManipulationDeltaEventArgs e);
     public delegate void ContainerManipulationCompletedEventHandler(object sender, ContainerManipulationCompletedEventArgs e);
 
     public class ContainerManipulationStartedEventArgs : RoutedEventArgs
@@ -248,16 +254,6 @@ namespace Microsoft.Surface.Presentation.Controls
         protected override void InvokeEventHandler(Delegate genericHandler, object genericTarget)
         {
             ((ContainerManipulationStartedEventHandler)genericHandler)(genericTarget, this);
-        }
-    }
-
-    public class ContainerManipulationDeltaEventArgs : RoutedEventArgs
-    {
-        public ContainerManipulationDeltaEventArgs(RoutedEvent routedEvent, object source) : base(routedEvent, source) { }
-
-        protected override void InvokeEventHandler(Delegate genericHandler, object genericTarget)
-        {
-            ((ContainerManipulationDeltaEventHandler)genericHandler)(genericTarget, this);
         }
     }
 

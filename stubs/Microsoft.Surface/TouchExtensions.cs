@@ -39,27 +39,23 @@ namespace Microsoft.Surface.Presentation.Input
         public static EllipseData GetEllipseData(this TouchDevice touchDevice, IInputElement relativeTo)
         {
             Rect bounds = touchDevice.GetTouchPoint(relativeTo).Bounds;
-            return new EllipseData(System.Math.Max(bounds.Width, bounds.Height), System.Math.Min(bounds.Width, bounds.Height), 0);
+            return new EllipseData(System.Math.Max(bounds.Width, bounds.Height));
         }
     }
 
     public struct TagData
     {
-        public long Value { get; set; }
+        public long Value { get; private set; }
     }
 
     public class EllipseData
     {
-        public EllipseData(double majorAxis, double minorAxis, double orientation)
+        public EllipseData(double majorAxis)
         {
             MajorAxis = majorAxis;
-            MinorAxis = minorAxis;
-            Orientation = orientation;
         }
 
         public double MajorAxis { get; private set; }
-        public double MinorAxis { get; private set; }
-        public double Orientation { get; private set; }
     }
 
     public static class InteractiveSurface
