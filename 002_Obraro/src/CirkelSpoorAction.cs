@@ -2,9 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Lib;
 
-using Lib.NumberScanner;
 
 namespace Obraro
 {

@@ -8,7 +8,6 @@ using System.Windows.Media.Imaging;
 using Obraro;
 
 namespace Obraro {
-    using Lib = ObraroLib;
 
     /// <summary>
     /// Builds the content panel of one player. Each Update draws a fresh canvas and fades it in
@@ -284,7 +283,7 @@ namespace Obraro {
                 // A null result leaves the answer background without an image.
                 bool? isOk = vrg.BesteAntwoord(gekozenOptie);
                 _imgBgAntwoord.Source = GetAntwoordBackGround(isOk);
-                Tuple<string, IDefObraroTextControl> txtDef = GetAntwoordvulling(Definition.StatusUitleg.AntwoordType, vrg, gekozenOptie);
+                Tuple<string, IDefOnwijsTextControl> txtDef = GetAntwoordvulling(Definition.StatusUitleg.AntwoordType, vrg, gekozenOptie);
                 // An empty answer text removes the old answer control instead of drawing a new
                 // one.
                 if (txtDef.Item1 != string.Empty) {
@@ -467,8 +466,8 @@ namespace Obraro {
         /// joined: values 1, 3, 3, 0 give the texts of the second and third option joined by " / ",
         /// with the feeder of the second.
         /// </summary>
-        private Tuple<string, IDefObraroTextControl> GetAntwoordvulling(enumAntwoordTekst antwoordType, Vraag vrg, int optieIndex) {
-            var result = new Tuple<string, IDefObraroTextControl>(string.Empty, null);
+        private Tuple<string, IDefOnwijsTextControl> GetAntwoordvulling(enumAntwoordTekst antwoordType, Vraag vrg, int optieIndex) {
+            var result = new Tuple<string, IDefOnwijsTextControl>(string.Empty, null);
             // geen uitleg
             if (antwoordType == enumAntwoordTekst.Blanco) {
                 // niks te doen
@@ -477,13 +476,13 @@ namespace Obraro {
             if (antwoordType == enumAntwoordTekst.GekozenOptie) {
                 if (optieIndex > -1 && optieIndex < vrg.Opties.Count()) {
                     DefOptie optie = vrg.Opties[optieIndex];
-                    result = new Tuple<string, IDefObraroTextControl>(optie.OptieTekst, optie.OptieFeeder);
+                    result = new Tuple<string, IDefOnwijsTextControl>(optie.OptieTekst, optie.OptieFeeder);
                 }
             }
             if (antwoordType == enumAntwoordTekst.BesteOptie) {
                 if (optieIndex > -1 && optieIndex < vrg.Opties.Count()) {
                     string waardeTxt = string.Empty;
-                    IDefObraroTextControl optieFeeder = null;
+                    IDefOnwijsTextControl optieFeeder = null;
                     // The range check above guarantees at least one option, so Max never runs on
                     // an empty sequence.
                     double max = vrg.Opties.Select(x => x.OptieWaarde).Max();
@@ -494,7 +493,7 @@ namespace Obraro {
                             if (optieFeeder == null) { optieFeeder = opt.OptieFeeder; }
                         }
                     }
-                    result = new Tuple<string, IDefObraroTextControl>(waardeTxt, optieFeeder);
+                    result = new Tuple<string, IDefOnwijsTextControl>(waardeTxt, optieFeeder);
 
                 }
             }
@@ -506,7 +505,7 @@ namespace Obraro {
         /// must store the result. layout holds center x, center y, width and height and needs all
         /// four entries.
         /// </summary>
-        private ObraroTextControl TekenTekstControl(ObraroTextControl curCtrl, string tekst, IDefObraroTextControl def, double schaalFactor, double[] layout) {
+        private ObraroTextControl TekenTekstControl(ObraroTextControl curCtrl, string tekst, IDefOnwijsTextControl def, double schaalFactor, double[] layout) {
             ObraroTextControl result = null;
             Lib.Controls.Remove(curCtrl);
             if (tekst != null && tekst != string.Empty) {

@@ -123,15 +123,15 @@ namespace Obraro
       public string[] PopUpImageIDs { get; set; }
 
       public string VraagTekst { get; private set; }
-      public IDefObraroTextControl VraagFeeder { get; private set; }
+      public IDefOnwijsTextControl VraagFeeder { get; private set; }
       public double[] VraagMaatArray { get; private set; }
 
       public string UitlegTekst { get; private set; }
-      public IDefObraroTextControl UitlegFeeder { get; private set; }
+      public IDefOnwijsTextControl UitlegFeeder { get; private set; }
       public double[] UitlegMaatArray { get; private set; }
 
       public string AntwoordTekst { get; private set; }
-      public IDefObraroTextControl AntwoordFeeder { get; private set; }
+      public IDefOnwijsTextControl AntwoordFeeder { get; private set; }
       public double[] AntwoordMaatArray { get; private set; }
 
       public double LeesTijd { get; private set; }
@@ -297,7 +297,7 @@ namespace Obraro
       /// </summary>
       /// <param name="node"></param>
       /// <returns></returns>
-      public static IDefObraroTextControl GetFeeder(XmlNode node)
+      public static IDefOnwijsTextControl GetFeeder(XmlNode node)
       {
          // These values match the DefaultValue entries on the attribute constants above (C, L,
          // Verdana, White, 40, 47, 80, 90, 100), so keep both in step. FontSize is scaled, so a

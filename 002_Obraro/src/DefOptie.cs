@@ -63,7 +63,7 @@ namespace Obraro
 
       #region Public properties
       public string OptieTekst { get; private set; }
-      public IDefObraroTextControl OptieFeeder { get; private set; }
+      public IDefOnwijsTextControl OptieFeeder { get; private set; }
       public double[] OptieMaatArray { get; set; }
       public double OptieWaarde { get; private set; }
       public string OptiePlaatje { get; private set; }
@@ -156,7 +156,7 @@ namespace Obraro
       /// <param name="fontFace"></param>
       /// <param name="fontSize"></param>
       /// <returns></returns>
-      public static IDefObraroTextControl GetFeeder(XmlNode node, string tekst, string kleur, string fontFace, double fontSize)
+      public static IDefOnwijsTextControl GetFeeder(XmlNode node, string tekst, string kleur, string fontFace, double fontSize)
       {
          var r = new DefObraroTextControl(null) { IsSingleLine = false, RegelAlignment = enumAlign.Left, TotalAlignment = enumAlign.Center, FontKleur = kleur, FontFace = fontFace, FontSize = fontSize };
          // This overrides the Left from the initializer, so option lines are centred. CenterY 45

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using Obraro.Xg.Definitions;
 
 namespace Obraro
 {
@@ -16,11 +15,11 @@ namespace Obraro
 		/// </summary>
 		public const string nkSpelTeller = "ndSpelTeller";
 
-		[Nd(nameof(DefVKI.ndRoot), "Deze node bevat alle speltellers op rootniveau.", enumKardinaliteit.NulOfEen)]
+		[Nd("ndRoot", "Deze node bevat alle speltellers op rootniveau.", enumKardinaliteit.NulOfEen)]
 		public const string ndSpelTellers = "SpelTellers";
 
 		[Nd(nameof(ndSpelTellers), "Definitie van 1 of meer (spel-specifieke) tellers.", enumKardinaliteit.Onbepaald)]
-		[Nd(nameof(DefSectie.ndSectie), "Definitie van 1 of meer (spel-specifieke) tellers.", enumKardinaliteit.Onbepaald)]
+		[Nd("ndSectie", "Definitie van 1 of meer (spel-specifieke) tellers.", enumKardinaliteit.Onbepaald)]
 		public const string ndSpelTeller = "SpelTeller";
 
 		//

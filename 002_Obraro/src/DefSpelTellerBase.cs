@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using Obraro.Xg.Definitions;
 
 namespace Obraro
 {

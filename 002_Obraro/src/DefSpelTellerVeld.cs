@@ -1,5 +1,4 @@
 using System.Xml;
-using Obraro.Xg.Definitions;
 
 namespace Obraro
 {

@@ -1,7 +1,6 @@
 namespace Obraro {
    using System.Xml;
    using System.Windows;
-   using Lib;
 
    /// <summary>
    /// Position, width, orientation and opacity of one player's panel in one state, read from the

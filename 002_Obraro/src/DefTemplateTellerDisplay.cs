@@ -79,7 +79,7 @@ namespace Obraro
     public double CenterY { get; private set; }
     public string ImageDir { get; private set; }
     public bool ToonTekst { get; private set; }
-    public IDefObraroTextControl TekstFeeder { get; private set; }
+    public IDefOnwijsTextControl TekstFeeder { get; private set; }
     public string[] SpelBelCodes { get; private set; }
     public bool SpecialiseerNaarSpeler { get; private set; }
 
@@ -168,7 +168,7 @@ namespace Obraro
     /// The defaults are assigned before Read is called with node. Anything Read assigns therefore
     /// wins over them, and swapping the order would discard it.
     /// </summary>
-    public static IDefObraroTextControl GetFeeder(XmlNode node, string tekst)
+    public static IDefOnwijsTextControl GetFeeder(XmlNode node, string tekst)
     {
       var feeder = new DefObraroTextControl((XmlNode)null);
       feeder.IsSingleLine = true;

@@ -1,7 +1,6 @@
 namespace Obraro {
    using System.Windows;
    using System.Xml;
-   using Lib;
 
    /// <summary>
    /// The wheel: image, positioning mode, center, radius, speeds and child definitions. Children

@@ -2,7 +2,6 @@ namespace Obraro {
    using System;
    using System.Windows;
    using System.Xml;
-   using Lib;
 
    /// <summary>
    /// Area on a stack where questions, options, answers and explanation go. Values stay in

@@ -1,7 +1,6 @@
 namespace Obraro {
    using System.Windows;
    using System.Xml;
-   using Lib;
 
    /// <summary>
    /// Stack images for heights 0, 1 and N, plus the stack size. Breedte is the shown width, and

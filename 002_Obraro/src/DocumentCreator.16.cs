@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml;
 using System.Linq;
 using System.Windows;
-using OnwijsControls;
 
 namespace Obraro
 {

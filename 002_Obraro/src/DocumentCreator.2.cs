@@ -19,14 +19,14 @@ namespace Obraro
             HtmlHelper.AddLineBreak(div);
             // The opening paragraph links forward to the SettingsFile, CommandLineArgs, AppMode
             // and AppInitialisatie paragraphs, which are written further down in this method.
-            StartAppStartParagraaf(div, DocumentCreator.enumMetaParAppStart.Inleiding);
+            StartAppStartParagraaf(div, enumMetaParAppStart.Inleiding);
             HtmlHelper.AddTekst(div, @"De applicatie wordt gestart door de executable te starten.", true);
             HtmlHelper.AddTekst(div, "Default start de applicatie in de spel-modus.", true);
             HtmlHelper.AddLineBreak(div);
             HtmlHelper.AddTekst(div, "M.b.v. de ");
-            AddLinkToParagraaf(div, "settingsfile", DocumentCreator.enumMetaParAppStart.SettingsFile);
+            AddLinkToParagraaf(div, "settingsfile", enumMetaParAppStart.SettingsFile);
             HtmlHelper.AddTekst(div, " of ");
-            AddLinkToParagraaf(div, "commandline arguments", DocumentCreator.enumMetaParAppStart.CommandLineArgs);
+            AddLinkToParagraaf(div, "commandline arguments", enumMetaParAppStart.CommandLineArgs);
             HtmlHelper.AddTekst(div, " kan de applicatie in een andere-mode gestart worden.", true);
 
             HtmlHelper.AddTekst(div, "In dat geval wordt functionaliteit gestart die ondersteunend is bij het ontwikkel- of vulproces.", true);
@@ -35,7 +35,7 @@ namespace Obraro
             HtmlHelper.AddTekst(div, "De applicatie starten in een andere modus, dan de spelmodus, is dus hetzelfde als 'een tool starten' ... ", true);
             
             HtmlHelper.AddTekst(div, "De modus waarin de applicatie gestart wordt, wordt de ");
-            AddLinkToParagraaf(div, "AppMode", DocumentCreator.enumMetaParAppStart.AppMode);
+            AddLinkToParagraaf(div, "AppMode", enumMetaParAppStart.AppMode);
             HtmlHelper.AddTekst(div, " genoemd.", true);
 
             HtmlHelper.AddLineBreak(div);
@@ -44,7 +44,7 @@ namespace Obraro
 
             HtmlHelper.AddLineBreak(div);
             HtmlHelper.AddTekst(div, "De applicatie initialisatie - zoals beschreven in de  ");
-            AddLinkToParagraaf(div, "applicatie initialisatie", DocumentCreator.enumMetaParAppStart.AppInitialisatie);
+            AddLinkToParagraaf(div, "applicatie initialisatie", enumMetaParAppStart.AppInitialisatie);
             HtmlHelper.AddTekst(div, ", volgende paragraaf - licht dit verder toe.", true);
 
             HtmlHelper.AddLineBreak(div);
@@ -59,7 +59,7 @@ namespace Obraro
             HtmlHelper.AddLineBreak(div);
             HtmlHelper.AddLineBreak(div);
 
-            StartAppStartParagraaf(div, DocumentCreator.enumMetaParAppStart.AppInitialisatie);
+            StartAppStartParagraaf(div, enumMetaParAppStart.AppInitialisatie);
             HtmlHelper.AddTekst(div, @"Onderstaand overzicht toont de acties die bij de verschillende opstart mogelijkheden uitgevoerd worden.", true);
 
             // The initialisation overview comes from SchrijfAppInitTabel. The note after it about
@@ -72,7 +72,7 @@ namespace Obraro
             HtmlHelper.AddLineBreak(div);
             HtmlHelper.AddLineBreak(div);
 
-            StartAppStartParagraaf(div, DocumentCreator.enumMetaParAppStart.LocatieContent);
+            StartAppStartParagraaf(div, enumMetaParAppStart.LocatieContent);
             HtmlHelper.AddTekst(div, "Bij het opstarten van de applicatie bepaalt de applicatie logica de locatie van de config.xml.", true);
             HtmlHelper.AddTekst(div, "Hierbij wordt onderstaande lijst van boven naar beneden geevalueerd totdat de configfile");
             HtmlHelper.AddItalicTekst(div, " - voor het eerst - ", false);
@@ -100,7 +100,7 @@ namespace Obraro
 
             HtmlHelper.AddLineBreak(div);
 
-            StartAppStartParagraaf(div, DocumentCreator.enumMetaParAppStart.ToolOutput);
+            StartAppStartParagraaf(div, enumMetaParAppStart.ToolOutput);
             HtmlHelper.AddTekst(div, "Tools produceren output.", true);
             HtmlHelper.AddTekst(div, "Deze output wordt geschreven naar de tools-(sub)directory in de output directory.", true);
 
@@ -120,9 +120,9 @@ namespace Obraro
 
             HtmlHelper.AddLineBreak(div);
             HtmlHelper.AddTekst(div, "D.m.v. ");
-            AddLinkToParagraaf(div, "commandline arguments", DocumentCreator.enumMetaParAppStart.CommandLineArgs);
+            AddLinkToParagraaf(div, "commandline arguments", enumMetaParAppStart.CommandLineArgs);
             HtmlHelper.AddTekst(div, " of de ");
-            AddLinkToParagraaf(div, "settingsfile", DocumentCreator.enumMetaParAppStart.SettingsFile);
+            AddLinkToParagraaf(div, "settingsfile", enumMetaParAppStart.SettingsFile);
             HtmlHelper.AddTekst(div, " kan de output directory verlegd worden.", true);
             HtmlHelper.AddTekst(div, "Voorwaarde hierbij is: de opgegeven output directory moet bestaan.", true);
             HtmlHelper.AddTekst(div, "Bestaat deze niet, dan wordt automatisch teruggevallen op de default Exe-dir.", true);
@@ -167,7 +167,7 @@ namespace Obraro
             HtmlHelper.AddLineBreak(div);
             HtmlHelper.AddLineBreak(div);
 
-            StartAppStartParagraaf(div, DocumentCreator.enumMetaParAppStart.CommandLineArgs);
+            StartAppStartParagraaf(div, enumMetaParAppStart.CommandLineArgs);
             HtmlHelper.AddTekst(div, "Commandline arguments zijn de parameterwaarden die bij het starten van de applicatie worden meeegegeven.", true);
 
             HtmlHelper.AddLineBreak(div);
@@ -207,12 +207,12 @@ namespace Obraro
             HtmlHelper.AddLineBreak(div);
             HtmlHelper.AddLineBreak(div);
 
-            StartAppStartParagraaf(div, DocumentCreator.enumMetaParAppStart.SettingsFile);
+            StartAppStartParagraaf(div, enumMetaParAppStart.SettingsFile);
             HtmlHelper.AddBoldTekst(div, "Omschrijving.", true);
             HtmlHelper.AddTekst(div, "De ");
             // Unlike the other settingsfile links in this chapter, this one targets
             // enumMetaParFileSystem.SettingsFile, not enumMetaParAppStart.SettingsFile.
-            AddLinkToParagraaf(div, "settingsfile", DocumentCreator.enumMetaParFileSystem.SettingsFile);
+            AddLinkToParagraaf(div, "settingsfile", enumMetaParFileSystem.SettingsFile);
             HtmlHelper.AddTekst(div, " is een xml hulpfile voor het ontwikkel- en vulproces.", true);
 
             HtmlHelper.AddLineBreak(div);
@@ -340,7 +340,7 @@ namespace Obraro
 
             // The AppMode paragraph comes last, but earlier text already links to it through
             // enumMetaParAppStart.AppMode.
-            StartAppStartParagraaf(div, DocumentCreator.enumMetaParAppStart.AppMode);
+            StartAppStartParagraaf(div, enumMetaParAppStart.AppMode);
             HtmlHelper.AddTekst(div, "Deze tabel geeft een overzicht van alle AppMode's (tools):", true);
             // appInfo is used only for the executable name in the command-line column.
             SchrijfAppModeTabel(div, appInfo);

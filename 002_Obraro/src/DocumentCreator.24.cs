@@ -386,7 +386,7 @@ namespace Obraro
         /// Creates an empty element named "tab" plus the level, so level 1 gives "tab1" and level 3
         /// gives "tab3". The element is returned so that callers can put content inside it.
         /// </summary>
-        public static XmlElement AddTab(XmlNode parent, int level)
+        public static XmlElement AddTab(XmlNode parent, int level = 1)
         {
             string naam = "tab" + level.ToString();
             return HtmlHelper.AddElement(parent, naam);

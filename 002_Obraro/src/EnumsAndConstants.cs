@@ -1096,6 +1096,49 @@ namespace Obraro
 	}
 
 	/// <summary>
+	/// Status of one player within a round (SpelerManager.Status).
+	/// </summary>
+	public enum SpelerStatus
+	{
+		Inactief,
+		Blanco,
+		AntwoordGegeven,
+		Animatie,
+		WachtOpAntwoord,
+		ToonVraag,
+		ToonUitleg,
+		EindStand,
+	}
+
+	/// <summary>
+	/// Colour of a lamp animation; the value is the index of its picture in LampPlaatjes (wit|groen|rood).
+	/// </summary>
+	public enum LampKleur
+	{
+		Groen = 1,
+		Rood = 2,
+	}
+
+	/// <summary>
+	/// Stretch of the level background (attribute AchtergrondSchaling).
+	/// </summary>
+	public enum enumAchtergrondSchaling
+	{
+		Fill,
+		UniformToFill,
+	}
+
+	/// <summary>
+	/// Which answer text the content panel shows in the explanation (attribute AntwoordType).
+	/// </summary>
+	public enum enumAntwoordTekst
+	{
+		GekozenOptie,
+		Blanco,
+		BesteOptie,
+	}
+
+	/// <summary>
 	/// [11-10-2020]: De events van de teller-velden.
 	/// </summary>
 	public enum enumSpelTellerEvent

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Xml;
 using System.Collections.Generic;
-using Lib;
 
 namespace Obraro
 {

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Xml;
-using Lib;
 using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;

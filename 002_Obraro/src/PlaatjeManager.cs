@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Controls;
 
-using Lib = OnwijsApp.LibWPFSL.LibWPFSL;
 
 namespace Obraro
 {

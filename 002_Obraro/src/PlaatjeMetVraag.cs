@@ -1,4 +1,3 @@
-using dranolin_lib;
 using System;
 using System.Linq;
 using System.Windows.Media;

@@ -1,6 +1,5 @@
 using Microsoft.Win32;
 using Obraro.Sound;
-using Obraro.VideoQuiz;
 using TortaRio;
 using System;
 using System.Windows;

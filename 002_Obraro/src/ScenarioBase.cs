@@ -104,7 +104,7 @@ namespace Obraro
         /// The file is taken from an embedded resource when neither the input dir nor the theme
         /// provides it.
         /// </summary>
-        protected void RegisterEmbeddedResource(string fileNaam, string themaPad, string embeddedPad, string omschrijving, string dirNaam, IEnumerable<string> templates)
+        protected void RegisterEmbeddedResource(string fileNaam, string themaPad, string embeddedPad, string omschrijving, string dirNaam, params string[] templates)
         {
             var bestand = new ScenarioBestand(fileNaam, dirNaam, themaPad, embeddedPad, omschrijving, templates);
             ScenarioBestanden.Add(bestand);
@@ -128,7 +128,7 @@ namespace Obraro
         /// <summary>
         /// A directory with an empty name is ignored without a message.
         /// </summary>
-        protected void RegisterScenarioDir(string subDirName, string inputDirRelPad, string themaFileEindPad, IEnumerable<string> internalNames, IEnumerable<Color> placeHolderColors)
+        protected void RegisterScenarioDir(string subDirName, string inputDirRelPad, string themaFileEindPad, IEnumerable<string> internalNames, IEnumerable<Color> placeHolderColors = null)
         {
             if (!string.IsNullOrEmpty(subDirName))
             {
@@ -1869,7 +1869,7 @@ namespace Obraro
         }
 
         // hulp methoden
-        protected ScenarioTemplate RegisterTemplate(string naam, string tekst, IEnumerable<string> recordTokenKeys)
+        protected ScenarioTemplate RegisterTemplate(string naam, string tekst, params string[] recordTokenKeys)
         {
             // Registration order is the order of TemplateNames.
             var template = new ScenarioTemplate(naam, tekst, recordTokenKeys);
@@ -2227,7 +2227,7 @@ namespace Obraro
         private static System.Xml.XmlElement ReadOrCreateVerrijkerRoot(string xmlPad)
         {
             System.Xml.XmlElement result = ReadVerrijkerRoot(xmlPad);
-            if (result == null && !OnwijsFile.Exists(xmlPad))
+            if (result == null && !ObraroFile.Exists(xmlPad))
             {
                 try
                 {
@@ -2252,7 +2252,7 @@ namespace Obraro
         private static System.Xml.XmlElement ReadVerrijkerRoot(string xmlPad)
         {
             System.Xml.XmlElement result = null;
-            if (!string.IsNullOrEmpty(xmlPad) && OnwijsFile.Exists(xmlPad))
+            if (!string.IsNullOrEmpty(xmlPad) && ObraroFile.Exists(xmlPad))
             {
                 try
                 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows;
 using TortaRio;
 using System.Windows.Media.Animation;
-using Lib;
 
 namespace Obraro
 {

@@ -1,4 +1,3 @@
-using Obraro.IO;
 using TortaRio;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System;
-using Lib;
 
 namespace Obraro
 {

@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using TortaRio;
-using Lib;    
 
 namespace Obraro
 {

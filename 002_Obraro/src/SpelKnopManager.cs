@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Lib = OnwijsApp.LibWPFSL.LibWPFSL;
 
 using Canvas = System.Windows.Controls.Canvas;
 using System.Windows;

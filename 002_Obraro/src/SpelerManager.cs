@@ -5,7 +5,6 @@ using System.Windows;
 
 using ScatterView = TortaRio.ScatterView;
 using ScatterViewItem = TortaRio.ScatterViewItem;
-using Lib = OnwijsApp.LibWPFSL.LibWPFSL;
 
 using System.Windows.Controls;
 using System.Windows.Media;

@@ -556,7 +556,7 @@ namespace Obraro
             bool result = false;
 
             string shortCutFilePad = Path.Combine(ExeDir, mcConfigShortCut);
-            if (OnwijsFile.Exists(shortCutFilePad))
+            if (ObraroFile.Exists(shortCutFilePad))
             {
                 string pad = string.Empty;
                 try
@@ -587,12 +587,12 @@ namespace Obraro
         public static bool CheckPadForConfig(string pad)
         {
             bool result = false;
-            if (OnwijsFile.Exists(pad) && Path.GetExtension(pad).ToUpper() == ".XML")
+            if (ObraroFile.Exists(pad) && Path.GetExtension(pad).ToUpper() == ".XML")
             {
                 result = ProcessConfigFilePad(pad);
             }
 
-            if (OnwijsFile.Exists(Path.Combine(pad, ConfigFileNameQualified())))
+            if (ObraroFile.Exists(Path.Combine(pad, ConfigFileNameQualified())))
             {
                 ProcessConfigFilePad(Path.Combine(pad, StartupPars.ConfigFileNameQualified()));
                 result = true;
@@ -603,7 +603,7 @@ namespace Obraro
                 ProcessConfigFilePad(configPad);
                 result = true;
             }
-            else if (OnwijsFile.Exists(Path.Combine(pad, StartupPars.mcConfig)))
+            else if (ObraroFile.Exists(Path.Combine(pad, StartupPars.mcConfig)))
             {
                 ProcessConfigFilePad(Path.Combine(pad, StartupPars.mcConfig));
                 result = true;
@@ -853,7 +853,7 @@ namespace Obraro
         {
             XmlElement settingsRoot = GetSettingsRoot();
 
-            if (settingsRoot == null && !OnwijsFile.Exists(SettingsPad))
+            if (settingsRoot == null && !ObraroFile.Exists(SettingsPad))
             {
                 // bestand niet gevonden: maak defaults.
                 try
@@ -915,7 +915,7 @@ namespace Obraro
         private static XmlElement GetSettingsRoot()
         {
             XmlElement result = null;
-            if (OnwijsFile.Exists(SettingsPad))
+            if (ObraroFile.Exists(SettingsPad))
             {
                 try
                 {
@@ -964,7 +964,7 @@ namespace Obraro
         {
             DefSettings result = null;
             string settingsPad = StartupPars.SettingsPad;
-            if (OnwijsFile.Exists(settingsPad))
+            if (ObraroFile.Exists(settingsPad))
             {
                 try
                 {

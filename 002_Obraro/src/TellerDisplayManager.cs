@@ -19,7 +19,7 @@ namespace Obraro
 		public Level ParentLevel { get; private set; }
 		public string TellerID { get; private set; }
 
-		private OnwijsTextControl _tekst = null;
+		private ObraroTextControl _tekst = null;
 		private int _curValue = 0;
 		private List<BitmapImage> _bmps = new List<BitmapImage>();
 
@@ -110,7 +110,7 @@ namespace Obraro
 			if (Definition != null)
 			{
 				string imgDir = Definition.ImageDir;
-				if (imgDir != string.Empty && OnwijsDirectory.Exists(imgDir))
+				if (imgDir != string.Empty && ObraroDirectory.Exists(imgDir))
 				{
 					// Image n stands for count n, so file names must sort in count order. "10.png"
 					// sorts before "2.png", so pad numbers, e.g. "02.png".
@@ -132,7 +132,7 @@ namespace Obraro
 		private List<string> GetSortedFileList(string dir)
 		{
 			List<string> files = new List<string>();
-			foreach (string file in OnwijsDirectory.GetFiles(dir))
+			foreach (string file in ObraroDirectory.GetFiles(dir))
 			{
 				files.Add(file);
 			}
@@ -170,7 +170,7 @@ namespace Obraro
 				_tekst = Lib.Controls.Remove(_tekst);
 				if (Definition.ToonTekst)
 				{
-					_tekst = new OnwijsTextControl(Definition.TekstFeeder, w, h);
+					_tekst = new ObraroTextControl(Definition.TekstFeeder, w, h);
 					Lib.Controls.SetCenter(_tekst, new Point(w * 0.5, h * 0.5));
 					_tekst.IsHitTestVisible = false;
 

@@ -56,7 +56,7 @@ namespace Obraro
             // The merge starts at depth 0 with an empty path.
             return GetTekst(merger.RootTemplateNaam, 0, new int[] { }, merger._templates, merger._recordTokenKeys, merger._records, data);
         }
-        public void AddRecord(string templateNaam, string[] velden, int[] afdeling)
+        public void AddRecord(string templateNaam, string[] velden, int[] afdeling = null)
         {
             if (velden != null)
             {

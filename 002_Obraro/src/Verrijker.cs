@@ -226,7 +226,7 @@ namespace Obraro
             // A missing file or any load error gives null, so callers get no Verrijker instead of
             // an exception.
             XmlElement rootNode = null;
-            if (!string.IsNullOrEmpty(xmlPad) && OnwijsFile.Exists(xmlPad))
+            if (!string.IsNullOrEmpty(xmlPad) && ObraroFile.Exists(xmlPad))
             {
                 //lees XML-bestand
                 try

@@ -117,7 +117,7 @@ namespace Obraro
         {
             // A missing file or any load error gives null.
             XmlElement rootNode = null;
-            if (!string.IsNullOrEmpty(xmlPad) && OnwijsFile.Exists(xmlPad))
+            if (!string.IsNullOrEmpty(xmlPad) && ObraroFile.Exists(xmlPad))
             {
                 //lees XML-bestand
                 try
@@ -136,54 +136,5 @@ namespace Obraro
             return rootNode;
         }
         #endregion
-    }
-    /************************************************************************************************************************/
-    /// <summary>
-    /// Soorten filters voor verrijkingen die van toepassing zijn als extra
-    /// filter op atributen binnen de node.
-    /// </summary>
-    public enum enumVerrijkingNodeFilter
-    {
-        /// <summary>
-        /// De verrijking wordt alleen wordt toegepast waaneer element - attribuut voldoet. 
-        /// @Select(component,@nameraw,BasisAttr_Wat)
-        /// @Select(opdeler,@nameraw,Pad)
-        /// </summary>
-        Select,
-        /// <summary>
-        /// De verrijking wordt alleen wordt toegepast waaneer de bestandspad - parameters voldoet. 
-        /// @FileNaam(Deel,ComponentWithFilter,Attribuut,Vergelijker,Value)
-        /// (curFile,"component","@bestandsnaamcamelcase",gelijk,Waarde)
-        /// </summary>
-        FileNaam,
-        /// <summary>
-        /// De verrijking wordt alleen wordt toegepast waaneer de index voldoet .
-        /// @Index(0,gelijk)).
-        /// </summary>
-        Index
-    }
-    /// <summary>
-    /// Soorten functies voor verrijkingen.
-    /// </summary>
-    public enum enumVerrijkingWaardeFunctie
-    {
-        /// <summary>
-        /// Geef huidige bestandspad terug.
-        /// @CurFile().
-        /// </summary>
-        FileNaam,
-        /// <summary>
-        /// Breidt bestandspad uit met een tekst.
-        /// @Tekst(
-        /// </summary>
-        Tekst,
-        /// <summary>
-        /// Copies the value of another attribute of the same element.
-        /// </summary>
-        Attribuut,
-        /// <summary>
-        /// De huidige index in het geval van een proces met meerdere files.
-        /// </summary>
-        Index
     }
 }

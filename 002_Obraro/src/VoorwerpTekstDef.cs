@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Xml;
-using Obraro.Utils;
 
 namespace Obraro
 {
@@ -9,7 +8,7 @@ namespace Obraro
     /// missing one falls back to the default in the constructor, which repeats the DefaultValue
     /// declared above, so change both together.
     /// </summary>
-    public class VoorwerpTekstDef : DefBase, IObraroTextControlFeeder
+    public class VoorwerpTekstDef : DefBase, IOnwijsTextControlFeeder
     {
         #region node "Tekst"
         [Nd("ndVoorwerp", "Tekst op een voorwerp.", enumKardinaliteit.Onbepaald)]

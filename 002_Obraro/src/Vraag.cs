@@ -17,9 +17,9 @@ namespace Obraro
     public double LeesTijd { get; private set; }
     public double WachtTijdGeluid { get; private set; }
     public bool GeluidInSync { get; private set; }
-    public IDefObraroTextControl VraagFeeder { get; private set; }
+    public IDefOnwijsTextControl VraagFeeder { get; private set; }
     public double[] VraagMaatArray { get; private set; }
-    public IDefObraroTextControl UitlegFeeder { get; private set; }
+    public IDefOnwijsTextControl UitlegFeeder { get; private set; }
     public double[] UitlegMaatArray { get; private set; }
     public double[] AntwoordMaatArray { get; private set; }
     public List<DefOptie> Opties = new List<DefOptie>();

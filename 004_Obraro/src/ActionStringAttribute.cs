@@ -26,5 +26,12 @@ namespace Obraro
 			Uitleg = uitleg;
 			HasSingleKeyWord = hasSingleKeyWord;
 		}
+
+		/// <summary>
+		/// An action string that may hold several keywords (Kwis writes its action strings this way).
+		/// </summary>
+		public ActionStringAttribute(string naam, string uitleg) : this(naam, uitleg, false)
+		{
+		}
 	}
 }

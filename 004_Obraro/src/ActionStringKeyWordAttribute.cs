@@ -24,5 +24,12 @@ namespace Obraro
 			Uitleg = uitleg;
 			MinAantalPars = minAantalPars;
 		}
+
+		/// <summary>
+		/// A keyword without required parameters (Kwis writes its keywords this way).
+		/// </summary>
+		public ActionStringKeyWordAttribute(string uitleg) : this(uitleg, 0)
+		{
+		}
 	}
 }

@@ -16,6 +16,7 @@ using System.Windows.Media.Media3D;
 
 namespace Obraro
 {
+#if !KWIS // Kwis (002) builds its own copy of ScaleHelper
 	public static class ScaleHelper
 	{
 		#region velden
@@ -168,6 +169,8 @@ namespace Obraro
 
 		#endregion
 	}
+
+#endif
 
 	public static class SplashManager
 	{

@@ -88,6 +88,7 @@ namespace Obraro
 	/// Events that can start an animation. Value 0, startLevel, is the default.
 	/// </summary>
 	public enum enumAniTrigger { startLevel , levelCompleted , knop , eindeAnimatie }; 
+#if !KWIS // Kwis (002) builds its own copy of the enums below
 	/// <summary>
 	/// The name "AppActies" given here is the one the datatype notes refer to with
 	/// [ActionStringAttribute("AppActies")]. Every keyword in this list is documented and checked
@@ -860,4 +861,5 @@ namespace Obraro
 		Surface10					, 
 		Sur40						, 
 	}; 
+#endif
 }

@@ -1,4 +1,3 @@
-using Obraro.VideoQuiz;
 using System;
 using System.Windows;
 

@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
 
-namespace Obraro.TortaRio
+namespace TortaRio
 {
 	/// <summary>
 	/// Presents the mouse as a touch device, so controls that respond only to touch also react to

@@ -34,7 +34,7 @@ namespace TortaRio
 
             if (_isMouseEnabled)
             {
-                Obraro.TortaRio.MouseTouchDevice.RegisterEvents(this);
+                MouseTouchDevice.RegisterEvents(this);
             }
         }
 
