@@ -73,7 +73,7 @@ namespace WebP
         [DllImport("libwebp32.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern VP8StatusCode WebPGetFeaturesInternal(
            IntPtr rawWebP,
-           UInt32 data_size,
+           UIntPtr data_size,
            ref WebPBitstreamFeatures features,
            int WEBP_DECODER_ABI_VERSION);
         
@@ -119,7 +119,7 @@ namespace WebP
         [DllImport("libwebp32.dll",CallingConvention = CallingConvention.Cdecl)]
         public static extern int WebPGetInfo(
             IntPtr data,
-            uint data_size,
+            UIntPtr data_size,
             out int width,
             out int height
             );
@@ -129,11 +129,11 @@ namespace WebP
         /// 921600.
         /// </summary>
         [DllImport("libwebp32.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int WebPDecodeBGRInto(
+        public static extern IntPtr WebPDecodeBGRInto(
             IntPtr data,
-            UInt32 data_size,
+            UIntPtr data_size,
             IntPtr output_buffer,
-            int output_buffer_size,
+            UIntPtr output_buffer_size,
             int output_stride);
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace WebP
         /// natively and must be released with WebPFree.
         /// </summary>
         [DllImport("libwebp32.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int WebPEncodeBGR(
+        public static extern UIntPtr WebPEncodeBGR(
             IntPtr bgr,
             int width,
             int height,
@@ -151,7 +151,7 @@ namespace WebP
             );
 
         [DllImport("libwebp32.dll",  CallingConvention = CallingConvention.Cdecl)]
-        public static extern int WebPEncodeLosslessBGR(
+        public static extern UIntPtr WebPEncodeLosslessBGR(
             IntPtr rgb,
             int width,
             int height,

@@ -23,6 +23,7 @@ using Microsoft.Surface.Presentation.Controls;
 using Microsoft.Surface.Presentation.Input;
 using Microsoft.Surface.Presentation.Generic;
 using ZentaTra.Properties;
+using Obraro;
 using System.Windows.Markup;
 
 namespace ZentaTra

@@ -1,12 +1,14 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using System.Windows.Media.Animation;
+using System.Windows.Media.Imaging;
 using System.Windows.Input;
 using System.Timers;
 using System.Threading;
 
-namespace ZentaTra
+namespace Obraro
 {
     /// <summary>
     /// Interaction logic for TwoButtonCornerButton.xaml
@@ -37,6 +39,21 @@ namespace ZentaTra
             {
                 SetSize(value);
             }
+        }
+
+        /// <summary>
+        /// The corner button shows btnSource, the slide-out button sldSource.
+        /// </summary>
+        public void ImageSources(BitmapImage btnSource, BitmapImage sldSource)
+        {
+            SetButtonImage(Button, btnSource);
+            SetButtonImage(SlideButton, sldSource);
+        }
+
+        private static void SetButtonImage(Button button, ImageSource source)
+        {
+            button.ApplyTemplate();
+            ((Image)button.Template.FindName("ButImg", button)).Source = source;
         }
 
         private void SetSize(int value)

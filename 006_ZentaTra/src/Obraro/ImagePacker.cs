@@ -1,0 +1,17 @@
+using System.Windows.Media.Imaging;
+
+namespace Obraro
+{
+    /// <summary>
+    /// Packed files (.jpx and .pnx images). The packing is the maker's own and is not rebuilt
+    /// here: unpacking reports the file and gives no image, so the caller's own fallback runs.
+    /// </summary>
+    public static class ImagePacker
+    {
+        public static BitmapImage UnpackFile(string path)
+        {
+            BugReporter.ReportBug(205, path);
+            return null;
+        }
+    }
+}
