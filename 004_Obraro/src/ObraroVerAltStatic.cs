@@ -590,13 +590,13 @@ namespace Obraro
 					object[] objArray = t.GetCustomAttributes(true);
 					foreach (object o in objArray)
 					{
-						// Attributes are matched by type name only, and the fields are read by
-						// reflection, so any attribute class named MdAttribute qualifies.
-						if (o.GetType().Name == "MdAttribute")
+						// The version attributes of the game part and the base part; their fields
+						// are read by reflection.
+						if (o is VersieSpelDeelAttribute || o is VersieBasisDeelAttribute)
 						{
 							string versie = GetParValue(t, o, "Versie");
 							string datum = GetParValue(t, o, "Datum");
-							string toelichting = GetParValue(t, o, "Toelichting");
+							string toelichting = GetParValue(t, o, "Omschrijving");
 
 							regels.Add(t.Name + ":  " + versie + "   (" + datum + ")    " + toelichting);
 						}

@@ -84,7 +84,7 @@ namespace Obraro
     public static int Moeilijkheidsgraad { get; private set; }
 
     /// <summary>
-    /// Checks each argument in turn: first as an app mode name, then as an integer difficulty, then
+    /// Checks each argument in turn: first as an integer difficulty, then as an app mode name, then
     /// as an existing folder for output. If it is none of these, it is kept only if it ends in
     /// .xml. Only the first .xml argument is returned, and a later mode or number overwrites an
     /// earlier one. For example, "check 3 game.xml other.xml" sets mode check, difficulty 3 and
@@ -96,14 +96,15 @@ namespace Obraro
       int result = 0;
       foreach (string commandLineArg in commandLineArgs)
       {
+        // A number is a difficulty: the enum lookup would take it as an app mode.
         enumAppMode enumValueFromString = Lib.GetEnumValueFromString<enumAppMode>(commandLineArg, enumAppMode.geen);
-        if (enumValueFromString != enumAppMode.geen)
-        {
-          StartupPars.Settings.AppMode = enumValueFromString;
-        }
-        else if (int.TryParse(commandLineArg, out result))
+        if (int.TryParse(commandLineArg, out result))
         {
           StartupPars.Moeilijkheidsgraad = result;
+        }
+        else if (enumValueFromString != enumAppMode.geen)
+        {
+          StartupPars.Settings.AppMode = enumValueFromString;
         }
         else if (StartupPars.IsBestaandeDirectory(commandLineArg))
         {
@@ -226,11 +227,12 @@ namespace Obraro
       }
       catch (Exception ex)
       {
-        // On failure the method returns without calling Shutdown itself. In silent mode nothing is
-        // reported and the application keeps running.
+        // In silent mode nothing is reported, and the application shuts down all the same.
         string message = ex.Message;
         if (!isSilent)
           StartupPars.ReportFout(message);
+        else
+          Application.Current.Shutdown();
 
       }
     }

@@ -26,17 +26,17 @@ namespace Obraro
 
         private void _window_Loaded(object sender, System.Windows.RoutedEventArgs e)
         {
+            // listen to the Surface events while the window is there
+            ApplicationServices.WindowInteractive += OnWindowInteractive;
+            ApplicationServices.WindowNoninteractive += OnWindowNoninteractive;
+            ApplicationServices.WindowUnavailable += OnWindowUnavailable;
+        }
+        private void _window_Closed(object sender, EventArgs e)
+        {
             //remove the Surface events, because they keep looking for storyboards...
             ApplicationServices.WindowInteractive -= OnWindowInteractive;
             ApplicationServices.WindowNoninteractive -= OnWindowNoninteractive;
             ApplicationServices.WindowUnavailable -= OnWindowUnavailable;
-        }
-        private void _window_Closed(object sender, EventArgs e)
-        {
-            //replace the removed events
-            ApplicationServices.WindowInteractive += OnWindowInteractive;
-            ApplicationServices.WindowNoninteractive += OnWindowNoninteractive;
-            ApplicationServices.WindowUnavailable += OnWindowUnavailable;
 
             _window = null;
         }
