@@ -387,7 +387,35 @@ namespace Obraro
                                  { 931, "Error updating audio settings"},
                                  { 932, "Error reading master volume (probably because there is no audio device) "},
                                  { 933, "Error connection to audio (probably because there is no audio device) "},
-                                 { 934, "Error setting master volume (probably because there is no audio device) "}
+                                 { 934, "Error setting master volume (probably because there is no audio device) "},
+
+                                 { 31, "Error checking config file after crash"},
+                                 { 41, "Error ending process after crash"},
+                                 { 61, "Error reading registry key: "},
+                                 { 62, "Error writing registry key: "},
+                                 { 63, "Error deleting registry key: "},
+                                 { 64, "Error counting registry sub keys: "},
+                                 { 204, "Error loading resource: "},
+                                 { 208, "Image path has no extension: "},
+                                 { 209, "Image file not found: "},
+                                 { 611, "Error animating close button"},
+                                 { 801, "Error downloading image: "},
+                                 { 802, "Error reading tag file"},
+                                 { 803, "Error reading doc media file: "},
+                                 { 804, "Error removing flip item template parts"},
+                                 { 806, "Error checking executable version"},
+                                 { 807, "Error parsing latest version: "},
+                                 { 808, "Error reading settings.dat"},
+                                 { 811, "Error writing input to config"},
+                                 { 812, "Config file not found: "},
+                                 { 813, "Config path rewritten: "},
+                                 { 841, "Error removing tile template parts"},
+                                 { 842, "Error moving tile to top"},
+                                 { 843, "Error moving tile to bottom"},
+                                 { 844, "Error passing touch to tile"},
+                                 { 845, "Error passing mouse to tile"},
+                                 { 846, "Item is not a tile"},
+                                 { 847, "Error reading image size: "}
                              };
 
             logPath = Path.Combine(_dataPath, "ErrorLog.dat");
