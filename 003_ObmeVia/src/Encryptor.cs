@@ -4,11 +4,19 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text; 
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Suite.Tests")]
+
 namespace ObmeVia
 {
     // https://msdn.microsoft.com/en-us/library/system.security.cryptography.aes(v=vs.110).aspx
+    // The key, IV and password come from the program's settings (appSettings EncryptorKey,
+    // EncryptorIV and EncryptorPassword in ObmeVia.exe.config); none is held in the program.
     static internal class Encryptor
     {
+        internal static string Base64Key = System.Configuration.ConfigurationManager.AppSettings["EncryptorKey"];
+        internal static string Base64IV = System.Configuration.ConfigurationManager.AppSettings["EncryptorIV"];
+        internal static string Password = System.Configuration.ConfigurationManager.AppSettings["EncryptorPassword"];
+
         private static byte[] EncryptStringToBytes(string plainText, byte[] Key, byte[] IV)
         {
             // Check arguments.
@@ -98,8 +106,8 @@ namespace ObmeVia
 
         public static string decryptText(string text)
         {
-            byte[] key = System.Convert.FromBase64String("<BASE64_KEY>");
-            byte[] IV = System.Convert.FromBase64String("<BASE64_IV>"); // Normally this wouldn't be a static string, but a random string stored along with the cipher text which is not sensitive
+            byte[] key = System.Convert.FromBase64String(Base64Key);
+            byte[] IV = System.Convert.FromBase64String(Base64IV); // Normally this wouldn't be a static string, but a random string stored along with the cipher text which is not sensitive
 
 
             var textbyte = System.Convert.FromBase64String(text);
@@ -112,9 +120,9 @@ namespace ObmeVia
         public static void encryptTextFile(string path)
         {
 
-            byte[] key = System.Convert.FromBase64String("<BASE64_KEY>");
+            byte[] key = System.Convert.FromBase64String(Base64Key);
 
-            byte[] IV = System.Convert.FromBase64String("<BASE64_IV>"); // Normally this wouldn't be a static string, but a random string stored along with the cipher text which is not sensitive
+            byte[] IV = System.Convert.FromBase64String(Base64IV); // Normally this wouldn't be a static string, but a random string stored along with the cipher text which is not sensitive
 
             string line;
             List<byte[]> holder = new List<byte[]>();
@@ -142,7 +150,7 @@ namespace ObmeVia
             bool vlag = false;
             try
             {
-                string password = @"<PASSWORD>"; // Your Key Here
+                string password = Password;
 
                 UnicodeEncoding UE = new UnicodeEncoding();
                 byte[] key = UE.GetBytes(password);
@@ -180,7 +188,7 @@ namespace ObmeVia
             bool vlag = false;
             try
             {
-                string password = @"<PASSWORD>"; // Your Key Here
+                string password = Password;
 
                 UnicodeEncoding UE = new UnicodeEncoding();
                 byte[] key = UE.GetBytes(password);

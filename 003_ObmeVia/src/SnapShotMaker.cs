@@ -1055,7 +1055,7 @@ namespace ObmeVia
         string xml = doc.ToString();
         xml = StripActivation(xml);
         string fileName = Path.GetFileName(filePath);
-        if (Lib.IsGelijk(fileName, "*config*.xml"))
+        if (PatternMatcher.StrictMatchPattern("*config*.xml", fileName.ToLower()))
         {
           string fileDir = Path.GetDirectoryName(filePath);
           xml += GetIncludeHashes(doc.Root, fileDir);

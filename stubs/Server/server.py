@@ -1,0 +1,154 @@
+#!/usr/bin/env python3
+"""Stand-in web server for the suite (stubs/Server), on 127.0.0.1 only.
+
+It stands in for the servers the programs call: 003's update server (POST to
+/script/php/<name>.php and /script/<name>.php) and its file server (GET /files/..., the
+monitor's HTTPAddress). It works from the folder it is given (--root):
+
+  files/<packageID>/<version>/...   the published updates, served by GET with Content-Length
+  replies/<name>.xml                the answer of endpoint <name> when no handler computes it
+  posted/<name>/<n>.txt             every request that was posted, as it came (kept)
+
+An endpoint is one function in ENDPOINTS: name -> handler(server, form, files) returning
+(status, body bytes). Add an endpoint by adding one function and one line there.
+
+  python3 stubs/Server/server.py --root <folder> [--port 8443] [--http]
+
+With TLS (the default) a certificate for 127.0.0.1 is made on this machine with openssl into
+<root>/cert the first time.
+"""
+import argparse, email.parser, email.policy, html, json, os, ssl, subprocess, sys, threading, urllib.parse
+from http.server import HTTPServer, BaseHTTPRequestHandler
+from socketserver import ThreadingMixIn
+
+
+def reply_file(server, name):
+    path = os.path.join(server.root, "replies", name + ".xml")
+    if os.path.isfile(path):
+        with open(path, "rb") as f:
+            return 200, f.read()
+    return 404, b"not found"
+
+
+def package_versions(server, form, files):
+    """mon_packages_versions: the versions under files/<packageID>/, with their size in bytes."""
+    out = ["<packages>"]
+    for pid in [p for p in form.get("p", "").split(",") if p]:
+        out.append('<package package_id="%s">' % html.escape(pid))
+        pdir = os.path.join(server.root, "files", pid)
+        for version in sorted(os.listdir(pdir)) if os.path.isdir(pdir) else []:
+            vdir = os.path.join(pdir, version)
+            size = sum(os.path.getsize(os.path.join(d, f)) for d, _, fs in os.walk(vdir) for f in fs)
+            out.append('<versionNr size="%d">%s</versionNr>' % (size, html.escape(version)))
+        out.append("</package>")
+    out.append("</packages>")
+    return 200, "".join(out).encode()
+
+
+def upload_update_file(server, form, files):
+    """mon_upload_update_file: stores the file under files/<packageid>/<packageversion>/<pathfromroot>."""
+    rel = form.get("pathfromroot", "").replace("\\", "/").strip("/")
+    target = os.path.normpath(os.path.join(server.root, "files", form.get("packageid", ""), form.get("packageversion", ""), rel))
+    if not rel or not target.startswith(os.path.join(server.root, "files")) or not files:
+        return 200, b"<result_upload><result>error</result><message>no file or path</message></result_upload>"
+    os.makedirs(os.path.dirname(target), exist_ok=True)
+    with open(target, "wb") as f:
+        f.write(next(iter(files.values())))
+    return 200, b"<result_upload><result>success</result><message>stored</message></result_upload>"
+
+
+ENDPOINTS = {
+    "mon_packages_versions": package_versions,
+    "mon_upload_update_file": upload_update_file,
+}
+
+
+class Handler(BaseHTTPRequestHandler):
+    def send(self, status, body, ctype="text/xml; charset=utf-8"):
+        self.send_response(status)
+        self.send_header("Content-Type", ctype)
+        self.send_header("Content-Length", str(len(body)))
+        self.end_headers()
+        if self.command != "HEAD":
+            self.wfile.write(body)
+
+    def do_GET(self):
+        path = urllib.parse.unquote(urllib.parse.urlparse(self.path).path)
+        if not path.startswith("/files/"):
+            return self.send(404, b"not found")
+        local = os.path.normpath(os.path.join(self.server.root, path.lstrip("/")))
+        if not local.startswith(os.path.join(self.server.root, "files")) or not os.path.isfile(local):
+            return self.send(404, b"not found")
+        with open(local, "rb") as f:
+            self.send(200, f.read(), "application/octet-stream")
+
+    do_HEAD = do_GET
+
+    def do_POST(self):
+        url = urllib.parse.urlparse(self.path)
+        name = os.path.splitext(os.path.basename(url.path))[0]
+        form = {k: v[0] for k, v in urllib.parse.parse_qs(url.query).items()}
+        files = {}
+        length = int(self.headers.get("Content-Length") or 0)
+        raw = self.rfile.read(length)
+        ctype = self.headers.get("Content-Type", "")
+        if ctype.startswith("multipart/form-data"):
+            msg = email.parser.BytesParser(policy=email.policy.HTTP).parsebytes(b"Content-Type: " + ctype.encode() + b"\r\n\r\n" + raw)
+            for part in msg.iter_parts():
+                if part.get_filename():
+                    files[part.get_filename()] = part.get_payload(decode=True)
+                else:
+                    form[part.get_param("name", header="content-disposition")] = part.get_payload(decode=True).decode("utf-8", "replace")
+        else:
+            form.update({k: v[0] for k, v in urllib.parse.parse_qs(raw.decode("utf-8", "replace"), keep_blank_values=True).items()})
+        self.keep(name, form, files)
+        handler = ENDPOINTS.get(name)
+        status, body = handler(self.server, form, files) if handler else reply_file(self.server, name)
+        self.send(status, body)
+
+    def keep(self, name, form, files):
+        with self.server.lock:
+            folder = os.path.join(self.server.root, "posted", name)
+            os.makedirs(folder, exist_ok=True)
+            n = len(os.listdir(folder)) + 1
+            with open(os.path.join(folder, "%04d.txt" % n), "w") as f:
+                json.dump({"path": self.path, "form": form, "files": {k: len(v) for k, v in files.items()}}, f, indent=1)
+
+    def log_message(self, fmt, *args):
+        sys.stderr.write("server: " + fmt % args + "\n")
+
+
+class Server(ThreadingMixIn, HTTPServer):
+    daemon_threads = True
+
+
+def make_cert(root):
+    folder = os.path.join(root, "cert")
+    cert, key = os.path.join(folder, "cert.pem"), os.path.join(folder, "key.pem")
+    if not os.path.isfile(cert):
+        os.makedirs(folder, exist_ok=True)
+        subprocess.run(["openssl", "req", "-x509", "-newkey", "rsa:2048", "-nodes", "-days", "365", "-subj", "/CN=127.0.0.1",
+                        "-addext", "subjectAltName=IP:127.0.0.1", "-keyout", key, "-out", cert], check=True, capture_output=True)
+    return cert, key
+
+
+def main():
+    ap = argparse.ArgumentParser()
+    ap.add_argument("--root", required=True)
+    ap.add_argument("--port", type=int, default=8443)
+    ap.add_argument("--http", action="store_true", help="plain HTTP instead of TLS")
+    a = ap.parse_args()
+    server = Server(("127.0.0.1", a.port), Handler)
+    server.root = os.path.abspath(a.root)
+    server.lock = threading.Lock()
+    os.makedirs(os.path.join(server.root, "files"), exist_ok=True)
+    if not a.http:
+        ctx = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
+        ctx.load_cert_chain(*make_cert(server.root))
+        server.socket = ctx.wrap_socket(server.socket, server_side=True)
+    print("serving %s on %s://127.0.0.1:%d" % (server.root, "http" if a.http else "https", a.port), flush=True)
+    server.serve_forever()
+
+
+if __name__ == "__main__":
+    main()
