@@ -40,12 +40,14 @@ namespace Suite.Tests.TormeDex
             BugReporter.ReportBug(912, "c:\\");
             BugReporter.ReportBug(912, "c:\\");
             BugReporter.Init("TormeDex.exe", "OA", AppVersion.ver, _dir + Path.DirectorySeparatorChar);
+            BugReporter.ReportBug(911);
             BugReporter.ReportBug(912, "c:\\");
 
             string[] log = Log();
-            Assert.Equal(2, log.Length);
+            Assert.Equal(3, log.Length);
             Assert.StartsWith("### ", log[0]);
             Assert.Equal("OA v2.0.9 - 912 Error starting Explorer in: c:\\", log[1]);
+            Assert.Equal("OA v2.0.9 - 911 Error starting TeamViewer", log[2]);
         }
 
         [Fact]
