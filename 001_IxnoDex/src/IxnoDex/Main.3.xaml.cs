@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Media.Animation;
 using System.Diagnostics;
-using IxnoDex.WindowsAPI;
 using Obraro;
 
 namespace IxnoDex

@@ -9,13 +9,11 @@ using System.Runtime.CompilerServices;
 using System.ComponentModel;
 using System.Management;
 using System.Windows.Controls;
-using AudioSwitcher.AudioApi.CoreAudio;
-using AudioSwitcher.AudioApi;
 using System.Xml;
 using Obraro;
 using System.Windows.Forms;
 using System.Windows.Media;
-using Obraro.WebUtils;
+using static Obraro.WebUtils;
 
 namespace IxnoDex
 {

@@ -9,7 +9,6 @@ using System.IO;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
 using System.Windows.Shapes;
-using AudioSwitcher.AudioApi.CoreAudio;
 using Obraro;
 using System.ComponentModel;
 using System.Windows.Threading;

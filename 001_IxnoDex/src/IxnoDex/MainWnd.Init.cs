@@ -7,21 +7,15 @@ using Obraro;
 using System.Windows.Media;
 using Microsoft.Win32;
 using System.Windows.Controls;
-using Microsoft.PointOfService;
 using System.Linq;
-using AudioSwitcher.AudioApi.CoreAudio;
 using System.Security.Cryptography;
 using System.ComponentModel;
 using System.Management;
 using System.Windows.Threading;
-using Joystick;
-using System.Web;
 using System.Diagnostics;
 using System.Windows.Media.Animation;
 using System.Windows.Interop;
 using System.Windows.Media.Imaging;
-using IxnoDexBG;
-using WindowsInput;
 
 
 namespace IxnoDex

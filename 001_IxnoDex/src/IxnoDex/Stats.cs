@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using Obraro;
-using Onwijs.WebUtils;
+using static Obraro.WebUtils;
 
 namespace IxnoDex
 {
