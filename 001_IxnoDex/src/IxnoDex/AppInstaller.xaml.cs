@@ -1485,7 +1485,7 @@ namespace IxnoDex
                         Margin = new Thickness(0, -4, 0, -4)
                     });
 
-                    item.ListItem = LvApps.Items[LvApps.Items.Count - 1];
+                    item.ListItem = (UIElement)LvApps.Items[LvApps.Items.Count - 1];
                     LstNewApps.Add(item);
                 }
             }
@@ -1505,7 +1505,7 @@ namespace IxnoDex
                 Margin = new Thickness(0, -4, 0, -4)
             });
 
-            item.ListItem = LvApps.Items[LvApps.Items.Count - 1];
+            item.ListItem = (UIElement)LvApps.Items[LvApps.Items.Count - 1];
             LstNewApps.Add(item);
         }
         private void AddMenuOptionToList()
@@ -1523,7 +1523,7 @@ namespace IxnoDex
                 Margin = new Thickness(0, -4, 0, -4)
             });
 
-            item.ListItem = LvApps.Items[LvApps.Items.Count - 1];
+            item.ListItem = (UIElement)LvApps.Items[LvApps.Items.Count - 1];
             LstNewApps.Add(item);
         }
 

@@ -301,7 +301,7 @@ public partial class Main : System.Windows.Window
     /// </summary>
     public void ReActivate()
     {
-        this.AddAppLog(this.BrowserPath, "stopped");
+        AddAppLog(this.BrowserPath, "stopped");
         mWindow.Topmost = true;
         this.IsHitTestVisible = true;
         this.Activate();

@@ -1,9 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
+using System.Xml;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Input;
 using System.Windows.Media;
+using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using Obraro;
@@ -31,18 +35,21 @@ namespace IxnoDex
         private const string strWebKey32 = @"SOFTWARE\Microsoft\EdgeUpdate\Clients\{F3017226-FE2A-4295-8BDF-00C3A9A7E4C5}";
         // The licence test mode is never switched on by the code.
         private const bool TestMode = false;
+        // The window handler that StartWindowHandler exports from Resources; the code leaves its
+        // name open.
+        private const string whAppName = "WindowHandler.exe";
 
         public static Main mWindow;
         public static Settings SetScreen;
         public static string ServiceTag;
 
         public ConfigReader config;
-        private LanguageReader lReader;
-        private string _dataDir;
-        private string AppLogPath;
+        private static LanguageReader lReader;
+        private static string _dataDir;
+        private static string AppLogPath;
         private string BrowserPath;
         private string UrlToStart;
-        private string EditLevel;
+        public static string EditLevel;
         private string BGAppName;
         private string curMode;
         private string resultMode;
@@ -50,23 +57,24 @@ namespace IxnoDex
         private string DemoDayDate;
         private int DemoDayNum;
         private DateTime DateLastChecked;
+        private DateTime curDate;
         private bool isFirstTime = true;
         private bool MetroKiller;
         private bool IconTimerEnabled;
         private bool UpdateSuccessful;
         private bool nfcConnect;
-        private bool AvailableUpdate;
+        private string AvailableUpdate;
         private IntPtr curHandle;
-        private Grid grdBlock;
+        public static Grid grdBlock;
         private Process AppProc;
-        private Process whProc;
+        private static Process whProc;
         private NFC nfc;
         private KeyboardListener kbListener;
-        private SoundControl sControl;
+        private static SoundControl sControl;
         private bool AudioEnabled => sControl != null && sControl.Enabled;
-        private double configVolume;
-        private Stats totalStats;
-        private Stats dailyStats;
+        private static double configVolume;
+        public Stats totalStats;
+        public Stats dailyStats;
 
         private DispatcherTimer appTicker;
         private DispatcherTimer vTicker;
@@ -74,17 +82,19 @@ namespace IxnoDex
         private DispatcherTimer nfcTicker;
         private DispatcherTimer IconTicker;
         private DispatcherTimer ElratraTimer;
-        private DispatcherTimer screensaverTimer;
+        public DispatcherTimer screensaverTimer;
         private DispatcherTimer uTimer;
         private int vTickCount;
         private int uTimerCount;
         private int tryCount;
         private int ElratraCount;
-        private int IconCounterMax;
-        private int ResetIconCounter;
+        public static int IconCounterMax;
+        public static int ResetIconCounter;
         private System.Windows.Forms.PowerStatus pStatus;
 
         // The app lists: the shown apps, and every app of the menu for the editor.
+        public static AppReader appReader;
+        private static string appXmlPath;
         private List<string> AllAppLists;
         private List<string> appNameList;
         private List<string> appPathList;
@@ -102,7 +112,7 @@ namespace IxnoDex
         private MenuItem curItem;
         private MenuItem ScreensaverItem;
         private System.Windows.Controls.Image waitImage;
-        private MediaElement curVideo;
+        public static MediaElement curVideo;
 
         // Layout state.
         private double screenWidth;
@@ -124,5 +134,121 @@ namespace IxnoDex
         private int numItemsPerPage;
         private int curPageIndex;
         private Brush BackBrush = Brushes.Transparent;
+    
+        /// <summary>
+        /// The Scroller and PageScroller layouts: rows of icons that fill the screen width, on one
+        /// horizontally scrolling canvas, or on pages that the arrow buttons slide in.
+        /// </summary>
+        private void CreateScroller()
+        {
+            AppGrid.Background = Brushes.Transparent;
+            numRow = config.NumRow > 0 ? config.NumRow : 2;
+            iconSize = Math.Min(iconSize, screenHeight * relSize / numRow);
+            numCol = Math.Max(1, Math.Floor(screenWidth * relSize / iconSize));
+            numItemsPerPage = (int)(numRow * numCol);
+            numScrollPages = Math.Max(1, (int)Math.Ceiling(_itemcount / numItemsPerPage));
+            curPageIndex = 0;
+            GrdScroll.Children.Clear();
+            LstScrollPages = new List<Canvas>();
+            LstScrollItems = new List<MenuItem>();
+            bool paged = config.ScreenLayout == "PageScroller";
+            for (int i = 0; i < (paged ? numScrollPages : 1); i++)
+            {
+                var page = new Canvas
+                {
+                    Width = paged ? numCol * iconSize : Math.Ceiling(_itemcount / numRow) * iconSize,
+                    Height = numRow * iconSize,
+                    Margin = new Thickness(i == 0 ? 0 : screenWidth, 0, 0, 0)
+                };
+                LstScrollPages.Add(page);
+                if (paged) GrdScroll.Children.Add(page);
+                else GrdScroll.Children.Add(new ScrollViewer
+                {
+                    HorizontalScrollBarVisibility = ScrollBarVisibility.Hidden,
+                    VerticalScrollBarVisibility = ScrollBarVisibility.Disabled,
+                    PanningMode = PanningMode.HorizontalOnly,
+                    VerticalAlignment = VerticalAlignment.Center,
+                    Content = page
+                });
+            }
+            imgLeft1.Visibility = imgLeft2.Visibility = imgRight1.Visibility = imgRight2.Visibility = paged && numScrollPages > 1 ? Visibility.Visible : Visibility.Collapsed;
+            if (paged) AddScrollIndicators();
+        }
+
+        private void PutItemInScroller(MenuItem wItem, int index)
+        {
+            wItem.Width = wItem.Height = iconSize;
+            double mm = iconSize * config.RelItemMargin;
+            wItem.vb.Margin = new Thickness(mm);
+            SetItemImageSize(wItem, iconSize - (mm * 2));
+            wItem.Index = index;
+            LstScrollItems.Add(wItem);
+            if (!config.AppModeIsUp)
+            {
+                if (index % 2 == 0) wItem.rT.Angle = 180;
+                RotateItem(wItem);
+            }
+            LstScrollPages[0].Children.Add(wItem);
+            Canvas.SetLeft(wItem, (index / (int)numRow) * iconSize);
+            Canvas.SetTop(wItem, (index % (int)numRow) * iconSize);
+        }
+
+        private void ImgScroll_PreviewMouseUp(object sender, MouseButtonEventArgs e)
+        {
+            if (!imgLeft1.IsEnabled) return;
+            PageScroll(sender == imgLeft1 || sender == imgLeft2 ? 1 : -1);
+        }
+
+        /// <summary>
+        /// Turns a scroller tile half a turn and back, again and again, so that it faces both
+        /// sides of the table.
+        /// </summary>
+        private void RotateItem(MenuItem wItem)
+        {
+            wItem.rT.BeginAnimation(RotateTransform.AngleProperty, new DoubleAnimation
+            {
+                From = wItem.rT.Angle,
+                To = wItem.rT.Angle + 180,
+                Duration = TimeSpan.FromSeconds(Math.Max(1, config.RoundTextAnimationTime)),
+                AutoReverse = true,
+                RepeatBehavior = RepeatBehavior.Forever
+            });
+        }
+
+        /// <summary>
+        /// true: the apps are deactivated (the demo has run out); false: they are activated again.
+        /// </summary>
+        private void DeactivateApps(bool deactivate)
+        {
+            if (deactivate) DeactivateAllApplications();
+            else ActivateAllApplications();
+        }
+
+        /// <summary>
+        /// The reverse of ActivateApp: the protection code is removed from each config file of
+        /// the app, so the app no longer starts.
+        /// </summary>
+        private string DeactivateApp(string xmlPath)
+        {
+            if (!File.Exists(xmlPath)) return "(file not found)";
+            try
+            {
+                var files = new DirectoryInfo(System.IO.Path.GetDirectoryName(xmlPath)).GetFiles(System.IO.Path.GetFileNameWithoutExtension(xmlPath) + "*.xml");
+                foreach (FileInfo file in files)
+                {
+                    if (!file.FullName.ToLower().Contains("config")) continue;
+                    var xmlDoc = new XmlDocument();
+                    xmlDoc.Load(file.FullName);
+                    xmlDoc.DocumentElement?.RemoveAttribute("ProtectionCode");
+                    Utils.SaveXML(xmlDoc, file.FullName, true);
+                }
+                return "OK";
+            }
+            catch (Exception e)
+            {
+                BugReporter.ReportBug(922, xmlPath, e);
+                return "failed";
+            }
+        }
     }
 }

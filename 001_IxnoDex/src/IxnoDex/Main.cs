@@ -102,8 +102,8 @@ public partial class Main : Window, IDisposable, IComponentConnector
 		// here.
 		if (Utils.menuChanged)
 		{
-			Settings.Default.IsRestarting = true;
-			Settings.Default.Save();
+			Properties.Settings.Default.IsRestarting = true;
+			Properties.Settings.Default.Save();
 			// IsRestarting is saved before the new process starts so that the new instance can
 			// read it.
 			Process.Start(Application.ResourceAssembly.Location);
@@ -797,7 +797,7 @@ public partial class Main : Window, IDisposable, IComponentConnector
 
 	private void ExportDefaultBackground()
 	{
-		ExportFile("background_default.jpg", "");
+		ExportFile("background_default.jpg", "", false);
 	}
 
 	private void InitBackgroundApp()

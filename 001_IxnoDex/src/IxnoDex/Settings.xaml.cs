@@ -1244,7 +1244,7 @@ namespace IxnoDex
                     // would still throw on s[3], and the outer catch would report it.
                     if (s.Length > 2)
                     {
-                        Main.appReader.CreateApp(name: s[0], path: s[1], exe: s[2], icon: s[3]);
+                        Main.appReader.CreateApp(appName: s[0], appPath: s[1], appExe: s[2], iconPath: s[3]);
                         Main.appReader.SaveXML();
                     }
                 }
