@@ -524,9 +524,10 @@ namespace IxnoDex
             string iconPath = Path.Combine(_dataDir, "defaultIcon.png");
             // Known app types get their own icon packed in the application, named after the
             // executable.
-            if (AppTypes.TypeList.Contains<string>(newItem.ExeName, StringComparer.CurrentCultureIgnoreCase))
+            string exeType = Path.GetFileNameWithoutExtension(newItem.ExeName);
+            if (AppTypes.TypeList.Contains<string>(exeType, StringComparer.CurrentCultureIgnoreCase))
             {
-                string defaultIconFile = "icon_" + newItem.ExeName + ".png";
+                string defaultIconFile = "icon_" + exeType + ".png";
 
                 iconPath = "pack://application:,,,/Resources/AppMaker/" + defaultIconFile;
                 Uri iconUri = new Uri(iconPath, UriKind.Absolute);
