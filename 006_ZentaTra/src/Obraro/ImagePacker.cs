@@ -13,5 +13,15 @@ namespace Obraro
             BugReporter.ReportBug(205, path);
             return null;
         }
+
+        /// <summary>
+        /// The packed download of an app's exe or dll: it is not unpacked either, and the error
+        /// sends the caller to its fallback, the plain download.
+        /// </summary>
+        public static void UnpackFile(string path, string targetPath)
+        {
+            BugReporter.ReportBug(205, path);
+            throw new System.IO.IOException("Packed file not unpacked: " + path);
+        }
     }
 }
