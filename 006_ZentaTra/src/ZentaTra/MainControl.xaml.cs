@@ -441,6 +441,8 @@ namespace ZentaTra
             ItemToolbox.listScaler = 1.6;
             if (ItemToolbox.maxSize == 0) ItemToolbox.maxSize = Math.Max(screenWidth, screenHeight);
             ItemToolbox.scaleFactor = Math.Min(screenWidth / 1024, screenHeight / 768);
+            // Example: a FontSize of 16 with scaleFactor 1 gives a textSize of 12.
+            ZentaTraToolbox.textSize = config.FontSize * 0.75 * ItemToolbox.scaleFactor;
             screenCenter = new Point(screenWidth / 2, screenHeight / 2);
             // For example, a scale factor of 1.406 gives a default margin of 11.25.
             ZentaTraToolbox.defMarg = 8 * ItemToolbox.scaleFactor;
@@ -2302,18 +2304,18 @@ namespace ZentaTra
         {
             int selNum = randGen.Next(0, spotNum);
             int bc = 0;
-            // Jukebox branch. It draws from 0..Jukebox.Count-1, never draws the same number twice
+            // Jukebox branch. It draws a jukebox tile (numbers from 1, so minus one), never draws the same one twice
             // in a row, and skips open, just-moved, last-idled, recently opened, non-animating and
             // hidden tiles.
             if (JukeboxRunning)
             {
-                selNum = randGen.Next(0, Jukebox.Count);
+                selNum = Jukebox[randGen.Next(0, Jukebox.Count)] - 1;
                 bool doLoop = false;
                 int oom = -1;
                 while (!doLoop)
                 {
-                    selNum = randGen.Next(0, Jukebox.Count);
-                    while (selNum == oom) selNum = randGen.Next(0, Jukebox.Count);
+                    selNum = Jukebox[randGen.Next(0, Jukebox.Count)] - 1;
+                    while (selNum == oom) selNum = Jukebox[randGen.Next(0, Jukebox.Count)] - 1;
                     oom = selNum;
                     doLoop = true;
                     bc++;
@@ -3940,7 +3942,7 @@ namespace ZentaTra
                 //got a tag
                 int tValue = (int)Microsoft.Surface.Presentation.Input.TouchExtensions.GetTagData(c.TouchDevice).Value;
                 tValue--;
-                if (tValue > 0 && tValue <= tileNum)
+                if (tValue >= 0 && tValue < tileNum)
                 {
                     TileItem wItem = tileList[tValue];
                     if (!wItem.isItemOpen)
@@ -4009,7 +4011,7 @@ namespace ZentaTra
                     //got a tag
                     int tValue = (int)Microsoft.Surface.Presentation.Input.TouchExtensions.GetTagData(e.TouchDevice).Value;
                     tValue--;
-                    if (tValue > 0 && tValue <= tileNum)
+                    if (tValue >= 0 && tValue < tileNum)
                     {
                         TileItem wItem = tileList[tValue];
                         if (!wItem.isItemOpen)
@@ -4044,7 +4046,7 @@ namespace ZentaTra
             {
                 int tValue = (int)Microsoft.Surface.Presentation.Input.TouchExtensions.GetTagData(e.TouchDevice).Value;
                 tValue--;
-                if (tValue > 0 && tValue <= spotNum)
+                if (tValue >= 0 && tValue < spotNum)
                 {
                     TileItem wItem = tileList[tValue];
                     wItem.ZIndex = lastZIndex + 1;
@@ -4074,7 +4076,7 @@ namespace ZentaTra
             {
                 int tValue = (int)Microsoft.Surface.Presentation.Input.TouchExtensions.GetTagData(e.TouchDevice).Value;
                 tValue--;
-                if (tValue > 0 && tValue <= spotNum)
+                if (tValue >= 0 && tValue < spotNum)
                 {
                     e.Handled = true;
                 }

@@ -1676,7 +1676,7 @@ namespace ZentaTra
                 targetData.Angle=MainControl.randGen.Next(-5,5);
                 double zf=2;
                 if (openOptions=="Presentation") zf=3;
-                if (_config.RelOpenSize>0) zf=_config.RelOpenSize/100;
+                if (_config.RelOpenSize>0) zf=_config.RelOpenSize/100.0;
                 targetData.Width*=zf; targetData.Height*=zf;
                 // This clamps the size to 90 percent of the screen and keeps the aspect ratio.
                 // Example on a 1920 by 1080 screen with a 1200 by 1200 target: f = min(1.6, 0.9) *
@@ -3462,10 +3462,10 @@ namespace ZentaTra
         private void ListEnterClick(object sender, RoutedEventArgs e)
         {
             string lPath = _config.GetDataPath(ID);
-            // Each save appends one record to the data file under the public users folder. A
+            // Each save appends one record to the data file. A
             // record holds each label with its indented value, then "Selectie:" with the indented
             // choices, then a line of ######## between blank lines.
-            using (StreamWriter tw = new StreamWriter("C:\\Users\\Public\\"+lPath, true))
+            using (StreamWriter tw = new StreamWriter(lPath, true))
             {
                 for (int j=0; j<_propNum; j++)
                 {

@@ -450,8 +450,6 @@ namespace ZentaTra
             ItemToolbox.maxSize = config.MaxSize;
             openTime = config.OpenTime;
             textType = config.GetTextType;
-            // Example: a FontSize of 16 with scaleFactor 1 gives a textSize of 12.
-            textSize = config.FontSize * 0.75 * ItemToolbox.scaleFactor;
             textFont = config.FontName;
             textFontWeight = config.FontWeight;
             textBack = config.TextBack;
@@ -536,7 +534,7 @@ namespace ZentaTra
             int HorSpacing = config.HorSpacing;
             int VertSpacing = config.VertSpacing;
             double hSize = screenWidth - (config.MarginLeft + config.MarginRight) - HorSpacing * (xNum - 1);
-            double vSize = screenHeight - (config.MarginLeft + config.MarginRight) - VertSpacing * (yNum - 1);
+            double vSize = screenHeight - (config.MarginTop + config.MarginBottom) - VertSpacing * (yNum - 1);
             // Tiles are square and limited by the tighter axis. At 1920×1080 with margins summing
             // to 40, spacing 10 and a 4×3 grid: (1920-40-30)/4 = 462.5 and (1080-40-20)/3 = 340,
             // so the tile is 340.
