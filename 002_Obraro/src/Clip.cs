@@ -64,7 +64,7 @@ namespace Obraro
             // Only the background takes touches. Because the content image is not hit-test
             // visible, a touch on the content reaches the background beneath it.
             _imgBack.IsHitTestVisible = true;
-            _imgBack.ObraroActivated += _imgBack_ObraroActivated;
+            _imgBack.OnwijsActivated += _imgBack_ObraroActivated;
             _imgContent.IsHitTestVisible = false;
 
             Panel.SetZIndex(_cnvBasis, 1);

@@ -51,7 +51,7 @@ namespace Obraro
                 Lib.Controls.SetCenter(_imgKnop, Definition.Center);
                 Lib.Controls.SetOrientation(_imgKnop, Definition.Orientatie);
                 _imgKnop.IsHitTestVisible = true;
-                _imgKnop.ObraroActivated += _imgKnop_ObraroActivated;
+                _imgKnop.OnwijsActivated += _imgKnop_ObraroActivated;
                 laag.Children.Add(_imgKnop);
                 // This must come after SetOrientation, because the spin starts from the
                 // orientation already set on the image.

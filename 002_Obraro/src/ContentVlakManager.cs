@@ -137,7 +137,7 @@ namespace Obraro {
                 Stretch = Stretch.Fill,
                 Opacity = 0.9
             };
-            result.ObraroActivated += ImgReplay_Activated;
+            result.OnwijsActivated += ImgReplay_Activated;
             result.Source = GetReplayBackground(false);
             // Stays untouchable until EnableReplayKnop turns it on.
             result.IsHitTestVisible = false;  // default niet aktief
@@ -164,7 +164,7 @@ namespace Obraro {
                 IsHitTestVisible = true,
                 Opacity = 0.9
             };
-            result.ObraroActivated += BgroundOptie_ObraroActivated;
+            result.OnwijsActivated += BgroundOptie_ObraroActivated;
             targetCanvas.Children.Add(result);
             return result;
         }

@@ -21,12 +21,12 @@ namespace Obraro
 
                 HtmlHelper.AddTekst(div, "In deze documentatie wordt de volgende definitie gehanteerd: ", true);
 
-                // Text added to tab is nested in the element that AdvStart returns. The next lines
+                // Text added to adv is nested in the element that AdvStart returns. The next lines
                 // write to div again, so the definition stands apart from the explanation after
                 // it.
-                XmlElement tab = HtmlHelper.AdvStart(div);
-                HtmlHelper.AddTekst(tab, "Xaml-files zijn bestanden met de extensie '.xaml' die xaml-code bevatten.", true);
-                HtmlHelper.AddTekst(tab, "Deze xaml-code definieert een externe component die tijdens het runnen van de applicatie wordt geparsed.", true);
+                XmlElement adv = HtmlHelper.AdvStart(div);
+                HtmlHelper.AddTekst(adv, "Xaml-files zijn bestanden met de extensie '.xaml' die xaml-code bevatten.", true);
+                HtmlHelper.AddTekst(adv, "Deze xaml-code definieert een externe component die tijdens het runnen van de applicatie wordt geparsed.", true);
 
                 HtmlHelper.AddTekst(div, "'Extern' betekent hier dus: 'Buiten de executable'. De opmaak is losgekoppeld van de C#-code.", true);
                 HtmlHelper.AddTekst(div, "Net als afbeeldingen, zijn Xaml definities contentbestanden waarvan het ");

@@ -69,7 +69,7 @@ namespace Obraro
             HtmlHelper.AddTekst(div, "Hierbij moet het keyword ");
             // nameof keeps the displayed keyword equal to the enum member name, so renaming
             // EindeLevel updates the help text instead of leaving a stale keyword.
-            AddLinkToActionStringKeyWord(div, nameof(enumMetaAction.EindeLevel), "AppActies", nameof(enumMetaAction.EindeLevel));
+            AddLinkToActionStringKeyWord(div, nameof(enumAppActie.EindeLevel), "AppActies", nameof(enumAppActie.EindeLevel));
             HtmlHelper.AddTekst(div, " gebruikt worden.", true);
             HtmlHelper.AddLineBreak(div);
             AddLinkToVoorbeeld(div, "Hier", enumMetaVoorbeeld.AftelKlokViaLayout);
@@ -166,9 +166,9 @@ namespace Obraro
 ");
             HtmlHelper.AddTekst(vbLevelEindeOplossing1, "M.b.v. de SysteemTeller-IDs");
             HtmlHelper.AddTekst(vbLevelEindeOplossing1, " (SpelerScore1, SpelerScore2) wordt op basis van de spelerscore een level-einde gedefinieerd.", true);
-            // nameof ties the attribute name in this sentence to the AppVoorwerp property, so a
+            // nameof ties the attribute name in this sentence to the VoorwerpDef property, so a
             // rename of TellerMax shows up here as well.
-            HtmlHelper.AddTekst(vbLevelEindeOplossing1, "M.b.v. het attribuut " + Lib.Kootjes(nameof(AppVoorwerp.TellerMax)) + " wordt de eindscore op de waarde 10 ingesteld.", true);
+            HtmlHelper.AddTekst(vbLevelEindeOplossing1, "M.b.v. het attribuut " + Lib.Kootjes(nameof(VoorwerpDef.TellerMax)) + " wordt de eindscore op de waarde 10 ingesteld.", true);
             HtmlHelper.AddLineBreak(div);
 
             HtmlHelper.AddLineBreak(div);

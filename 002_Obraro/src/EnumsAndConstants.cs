@@ -910,7 +910,13 @@ namespace Obraro
 		/// <summary>
 		/// [XX-08-2019]: String
 		/// </summary>
-		tekstType
+		tekstType,
+
+		/// <summary>
+		/// The names the engine's ScenarioArg (004_Obraro) checks values by.
+		/// </summary>
+		integer = integerType,
+		tekst = tekstType,
 	}
 
 	/// <summary>
@@ -1030,6 +1036,12 @@ namespace Obraro
 		Geen,
 
 		/// <summary>
+		/// The engine's default for a SpelBellen node without Event (DefSpelBellen, linked from
+		/// 004_Obraro); Kwis itself raises no Match trigger.
+		/// </summary>
+		Match = 1,
+
+		/// <summary>
 		/// [14-10-2020]: Als voor de eerste keer het besteantwoord uit de spelerVoorwerpLijst geselecteerd wordt.
 		/// </summary>
 		BesteAntwoord=2,
@@ -1108,6 +1120,42 @@ namespace Obraro
 		ToonVraag,
 		ToonUitleg,
 		EindStand,
+	}
+
+	/// <summary>
+	/// Event values of the game counters a player raises (SpelTellerManager.IncreaseTeller): the
+	/// SpelTellers whose Event matches are increased.
+	/// </summary>
+	public static class TellerID
+	{
+		public const int SpelerTotaalpunten = (int)enumSpelTellerEvent.ScoreBehaald;
+		public const int SpelerGoed = (int)enumSpelTellerEvent.VraagGoedBeantwoord;
+		public const int Antwoord = (int)enumSpelTellerEvent.VraagBeantwoord;
+	}
+
+	/// <summary>
+	/// Trigger values a player passes to SpelBelManager.ProcessTrigger (the SpelBellen Event).
+	/// </summary>
+	public static class EnumSpelBelEffect
+	{
+		public const int Speler_VraagGroepGoed = (int)enumSpelBellenEvent.BesteAntwoord;
+		public const int Speler_IsWinnaar = (int)enumSpelBellenEvent.Winnaar;
+	}
+
+	/// <summary>
+	/// Trigger value a player passes to PopUpImageManager.ProcessTrigger (the PopUpImage Event).
+	/// </summary>
+	public static class EnumPopUpEffect
+	{
+		public const int Speler_VraagGroepGoed = (int)enumPopUpImageEvent.BesteAntwoord;
+	}
+
+	/// <summary>
+	/// Trigger value the level passes to PopUpImageManager.ProcessTrigger when it is completed.
+	/// </summary>
+	public static class enumEventTrigger
+	{
+		public const int LevelVoltooid = (int)enumPopUpImageEvent.LevelVoltooid;
 	}
 
 	/// <summary>

@@ -137,8 +137,8 @@ namespace Obraro
 
             _tellerManager.ReadSpelTellerDefinities(_levelConfig);
 
-            _tellerManager.SetTellerWaarde("LevelNr", _levelConfig.VoltooideLevels, true);
-            _tellerManager.SetTellerWaarde("CurMoeilijkheidsgraad", _levelConfig.CurMoeilijkheidsgraad, true);
+            _tellerManager.SetTellerWaarde("LevelNr", _levelConfig.VoltooideLevels, true, -1);
+            _tellerManager.SetTellerWaarde("CurMoeilijkheidsgraad", _levelConfig.CurMoeilijkheidsgraad, true, -1);
 
             _tellerManager.CreateSystemTellers();
             _tellerManager.CreateCustomSystemTellers();

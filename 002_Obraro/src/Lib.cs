@@ -227,7 +227,7 @@ namespace Obraro
 
             return result;
         }
-        public static bool IsNonEmptyString(string value)
+        public static bool IsNonEmptyString(this string value)
         {
             return (value != null) && (value != string.Empty);
         }
@@ -312,7 +312,7 @@ namespace Obraro
 
             return bResult;
         }
-        public static bool BevatString(IEnumerable<string> lijst, string gezochteString)
+        public static bool BevatString(this IEnumerable<string> lijst, string gezochteString)
         {
             bool bResult = false;
 
@@ -325,7 +325,7 @@ namespace Obraro
             return bResult;
         }
 
-        public static string Kootjes(string value)
+        public static string Kootjes(this string value)
         {
             // Inner quotes are not escaped. Null gives just the two quote characters.
             return "\"" + value + "\"";
@@ -348,7 +348,7 @@ namespace Obraro
 
         }
 
-        public static string Padding(string value, string teken, int lengte, bool isRechts)
+        public static string Padding(this string value, string teken, int lengte, bool isRechts)
         {
             string result = value;
 
@@ -486,7 +486,7 @@ namespace Obraro
             }
         }
 
-        public static T GetItemFromIndex<T>(List<T> lijst, int index, T defaultItem)
+        public static T GetItemFromIndex<T>(this List<T> lijst, int index, T defaultItem = default(T))
         {
             T result = defaultItem;
 
@@ -503,7 +503,7 @@ namespace Obraro
 
         }
 
-        public static T GetItemFromIndex<T>(T[] lijst, int index, T defaultItem)
+        public static T GetItemFromIndex<T>(this T[] lijst, int index, T defaultItem = default(T))
         {
             T result = defaultItem;
 

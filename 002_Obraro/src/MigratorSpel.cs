@@ -223,16 +223,16 @@ namespace Obraro
                         // of Spelers, including the moved one.
                         string tekst = spelersNode.InnerXml;
                         string verwijder = "<" + DefSpeler.mcTemplateNaamObsolete;
-                        string invul = "<" + DefSpeler.mcTemplateNaam;
+                        string invul = "<" + DefSpeler.mcTemplateNaamObsolete;
                         tekst = tekst.Replace(verwijder, invul);
                         verwijder = DefSpeler.mcTemplateNaamObsolete + ">";
-                        invul = DefSpeler.mcTemplateNaam + ">";
+                        invul = DefSpeler.mcTemplateNaamObsolete + ">";
                         tekst = tekst.Replace(verwijder, invul);
                         spelersNode.InnerXml = tekst;
                     }
                 }
                 bool bCreated;
-                XmlHelper.CreateChildNodeIfNotExists(spelersNode, DefSpeler.mcTemplateNaam, out bCreated);
+                XmlHelper.CreateChildNodeIfNotExists(spelersNode, DefSpeler.mcTemplateNaamObsolete, out bCreated);
                 if (bCreated)
                 {
                     data.RegisterNodeComment(sectieNode, "Default Spelers/SpelerTemplate-node toegevoegd.");
@@ -256,7 +256,7 @@ namespace Obraro
         private void UpdateSpelerTemplates(XmlNode root, MigratorData data, bool nieuweTemplates)
         {
             data.RegisterSection("Update SpelerTemplate nodes. (Sectie/Spelers/SpelerTemplate)");
-            string xPad = "//" + DefSpeler.mcTemplateNaam;
+            string xPad = "//" + DefSpeler.mcTemplateNaamObsolete;
             XmlNodeList nl = root.SelectNodes(xPad);
             bool bDisplaysToegevoegd = false;
             foreach (XmlNode node in nl)
@@ -502,7 +502,7 @@ namespace Obraro
         {
             data.RegisterSection("Verwijder tekenbreedte.");
             int makeAantalBreedteAanpassingen = 0;
-            string xPad = "//" + DefSpeler.mcTemplateNaam;
+            string xPad = "//" + DefSpeler.mcTemplateNaamObsolete;
             XmlNodeList nl = root.SelectNodes(xPad);
             foreach (XmlNode node in nl)
             {
@@ -597,7 +597,7 @@ namespace Obraro
                     if (spelTellerNode == null)
                     {
                         // The new SpelTeller becomes the first child of the Sectie.
-                        spelTellerNode = XmlHelper.CreateChildNodeAtPos(sectieNode, DefSpelTeller.mcNaam, 0) as XmlElement;
+                        spelTellerNode = XmlHelper.CreateChildNodeAtPos(sectieNode, DefSpelTeller.ndSpelTeller, 0) as XmlElement;
                         spelTellerNode.SetAttribute("BasisID", basisId);
                         spelTellerNode.SetAttribute("Event", enumSpelTellerEvent.ScoreBehaald.ToString());
                         spelTellerNode.SetAttribute("GroepNaam", "Speler");

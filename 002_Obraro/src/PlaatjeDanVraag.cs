@@ -216,7 +216,7 @@ namespace Obraro
                         // medianaam, plaatje, vraag, optie0 to optie3. Opties and Waarden must
                         // each hold at least four entries, or the indexing throws before this
                         // item's row is added.
-                        var data = new[]{   
+                        var itemData = new[]{   
                             item.MediaNaam,
                             item.Plaatje,
                             item.Vraag,
@@ -228,7 +228,7 @@ namespace Obraro
                         // These item rows are passed with it so they go with that group and fill
                         // its _{ITEMREGELS}_ slot. The group record must therefore be added before
                         // its items.
-                        merger.AddRecord(cNameItemRegels, data, new int[]{ nGroep });
+                        merger.AddRecord(cNameItemRegels, itemData, new int[]{ nGroep });
                     }
                 }
             }

@@ -122,7 +122,7 @@ namespace Obraro
         /// </summary>
         protected void RegisterVoorwerpFile(string fileNaam, string omschrijving, IEnumerable<string> templates)
         {
-            RegisterEmbeddedResource(fileNaam, "", fileNaam, omschrijving, "Voorwerpen", templates);
+            RegisterEmbeddedResource(fileNaam, "", fileNaam, omschrijving, "Voorwerpen", templates.ToArray());
         }
 
         /// <summary>
@@ -1084,7 +1084,7 @@ namespace Obraro
                 var schema = Path.GetFileName(StartupPars.SettingsSchemaPad);
                 var file = Path.Combine(data.ScenarioRootPad, filePath);
                 var schemaPad = Path.Combine(data.ScenarioRootPad, schema);
-                SchemaCreator.CreateSchema(enumXmlType.Settings, schemaPad, XmlHelper.DefaultNameSpace);
+                SchemaCreator.CreateSchema(enumXmlType.Settings, schemaPad, XmlHelper.DefaultNameSpace, string.Empty);
                 data.ExecMelding("");
                 data.ExecMelding("Settings schema gecreeerd: ");
                 data.ExecMelding(1, schemaPad);
@@ -2205,7 +2205,7 @@ namespace Obraro
 
             // creeer het schema
             data.ExecMelding(1, "Template: " + Lib.Kootjes(templateName));
-            SchemaCreator.CreateSchema(enumXmlType.Verrijker, schemaFileName, XmlHelper.DefaultNameSpace);
+            SchemaCreator.CreateSchema(enumXmlType.Verrijker, schemaFileName, XmlHelper.DefaultNameSpace, string.Empty);
             data.ExecMelding(3, "Schema " + (schemaBestond ? "overschreven: " : "geschreven naar ") + schemaFileName);
             var xmlRoot = ReadOrCreateVerrijkerRoot(verrijkFile);
             if (xmlRoot != null)

@@ -182,7 +182,7 @@ namespace Obraro
             return result;
         }
 
-        public static string GetNewHiddenTellerID(string systemTellerID, string key)
+        public static string GetNewHiddenTellerID(string systemTellerID, string key = null)
         {
             // Incremented on every call, even when a cached ID is returned, so suffixes can skip
             // numbers. For example: key "a" gives "$X$1x", key "a" again returns "$X$1x", and the

@@ -310,7 +310,7 @@ namespace Obraro
                         string[] itemParams = { item.MediaNaam, item.Vraag, item.Opties[0], item.Opties[1], item.Opties[2], item.Opties[3], item.Uitleg };
 
                         // Merger toevoegen.
-                        merger.AddRecord(cNameItemRegels, itemParams, paramIndex);
+                        merger.AddRecord(cNameItemRegels, itemParams, new int[] { paramIndex });
                     }
                 }
             }

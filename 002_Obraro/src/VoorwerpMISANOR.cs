@@ -267,7 +267,7 @@ namespace Obraro
                     string newPad = Path.Combine(_def.PlaatjesDir, _def.TellerPrefix + tellerWaarde.ToString() + curExt);
 
                     // dan redetermineren
-                    TouchPlaatjeControl.DoProcessPad(newPad);
+                    TouchPlaatjeControl.DoProcessPad(newPad, -1);
                 }
             }
 
@@ -852,7 +852,7 @@ namespace Obraro
                         string insert = string.Empty;
                         if (!string.IsNullOrEmpty(tellerString))
                         {
-                            insert = _parent.GetTellerVeldTekst(tellerString);
+                            insert = _parent.GetTellerVeldTekst(tellerString, string.Empty);
                         }
                         _invoerPadStartTekst = AddToPipeDelimString(_invoerPadStartTekst, insert, i);
                     }
@@ -955,7 +955,7 @@ namespace Obraro
             List<string> tellerStrings = tellerString.Split(';').ToList();
             foreach (var tellerVeld in tellerStrings)
             {
-                string inVeldTekst = _parent.GetTellerVeldTekst(tellerVeld);
+                string inVeldTekst = _parent.GetTellerVeldTekst(tellerVeld, string.Empty);
                 if (tellerStringOut.Length > 0)
                 {
                     tellerStringOut += "|";

@@ -1836,7 +1836,7 @@ namespace Obraro
 
             foreach (var voorwerp in this.Voorwerpen)
             {
-                voorwerp.ProcessAnimatieTrigger(this, enumAniTrigger.startLevel);
+                voorwerp.ProcessAnimatieTrigger(this, enumAniTrigger.startLevel, new object[] { }, null);
             }
 
             // SpeelTijdInMs is global, so StatusToLevelEinde adds each level's duration to one
@@ -1916,7 +1916,7 @@ namespace Obraro
 
                 foreach (var voorwerp in this.Voorwerpen)
                 {
-                    voorwerp.ProcessAnimatieTrigger(this, enumAniTrigger.levelCompleted);
+                    voorwerp.ProcessAnimatieTrigger(this, enumAniTrigger.levelCompleted, new object[] { }, null);
                 }
 
                 // Operator precedence makes this (WachtOpKnop or (WachtOpKnopAlsLevelLeeg and a

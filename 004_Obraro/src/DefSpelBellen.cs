@@ -648,6 +648,16 @@ namespace Obraro
 		/// A negative pair ID gives an empty key, which EvalProcessFilter treats as "no
 		/// requirement".
 		/// </summary>
+		/// <summary>
+		/// Kwis filters its bells by player and item group (its SpelBellenTriggerFilter speler,
+		/// itemgroep); a negative player index gives an empty key.
+		/// </summary>
+		public static string[] ItemKeys(int spelerIndex, string itemGroep)
+		{
+			string spelerKey = spelerIndex < 0 ? string.Empty : spelerIndex.ToString();
+			return new string[] { spelerKey, itemGroep };
+		}
+
 		public static string[] ItemKeys(int paarID)
 		{
 			string pIndex = paarID < 0 ? string.Empty : paarID.ToString();

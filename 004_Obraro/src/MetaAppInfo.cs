@@ -24,6 +24,21 @@ namespace Obraro
 
 		private List<MetaVersie> _versies;
 
+		private ScenarioManager _scenarios;
+
+		/// <summary>
+		/// The scenarios the game registers (tool mode scenariostart), made on first use.
+		/// </summary>
+		public ScenarioManager Scenarios
+		{
+			get
+			{
+				if (_scenarios == null)
+					_scenarios = new ScenarioManager();
+				return _scenarios;
+			}
+		}
+
 		/// <summary>
 		/// Builds everything in one pass over the executing assembly's types. Class attributes fill
 		/// WerkNaam, HelpDocs and Lagen, class properties fill RootDefinedDirs, and enums fill

@@ -18,6 +18,20 @@ namespace Obraro
             DataType = dt;
         }
 
+        /// <summary>
+        /// Kwis registers each argument with whether it must be given and the value used when not.
+        /// </summary>
+        public ScenarioArg(string naam, string omschrijving, enumScenarioArgType dt, int index, bool isVerplicht, string standaardWaarde)
+            : this(naam, omschrijving, dt, index)
+        {
+            IsVerplicht = isVerplicht;
+            StandaardWaarde = standaardWaarde;
+        }
+
+        public bool IsVerplicht { get; private set; } = true;
+
+        public string StandaardWaarde { get; private set; } = string.Empty;
+
         /// EIGENSCHAPPEN
 
         public int Index { get; private set; }

@@ -331,6 +331,14 @@ namespace Obraro
             return result;
         }
 
+        /// <summary>
+        /// The value of a system counter; defaultValue when there is no such counter.
+        /// </summary>
+        public int GetSystemValueFor(string tellerID, int defaultValue)
+        {
+            return GetTellerWaarde(tellerID, defaultValue);
+        }
+
         public void SetSystemValueFor(string tellerID, int value)
         {
             TellerStatus teller = GetStatus(tellerID);

@@ -70,6 +70,38 @@ namespace Obraro
 			return ReplaceTokenByValue(text, fulltoken, value);
 		}
 
+		/// <summary>
+		/// The keys of all tokens "_{key}_" in the text, each once, in order of first appearance.
+		/// </summary>
+		public static List<string> GetTokenKeysFromTemplate(string text)
+		{
+			List<string> result = new List<string>();
+			string res = NullToEmpty(text);
+			int start = res.IndexOf(cTokenStart);
+			while (start >= 0)
+			{
+				int eind = res.IndexOf(cTokenEnd, start + cTokenStart.Length);
+				if (eind < 0)
+					break;
+				string key = res.Substring(start + cTokenStart.Length, eind - start - cTokenStart.Length);
+				if (key != string.Empty && !result.Contains(key))
+					result.Add(key);
+				start = res.IndexOf(cTokenStart, eind + cTokenEnd.Length);
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// A full token "_{key}_" gives its key; any other text is already a key.
+		/// </summary>
+		public static string TokenToKey(string token)
+		{
+			string res = NullToEmpty(token);
+			if (res.Length >= cTokenStart.Length + cTokenEnd.Length && res.StartsWith(cTokenStart) && res.EndsWith(cTokenEnd))
+				res = res.Substring(cTokenStart.Length, res.Length - cTokenStart.Length - cTokenEnd.Length);
+			return res;
+		}
+
 		private static string NullToEmpty(string text)
 		{
 			return string.IsNullOrEmpty(text) ? string.Empty : text;

@@ -233,7 +233,7 @@ namespace Obraro
         /// <summary>
         /// Haalt de ouder-sectie node op van een node (gebruikt deze functie niet bij de preprocessing van de configfile).
         /// </summary>
-        public static XmlElement GetSectieNode(XmlNode curNode)
+        public static XmlElement GetSectieNode(this XmlNode curNode)
         {
             XmlElement result = null;
             if (curNode != null)
@@ -355,6 +355,11 @@ ndSectie + "[" + sectieNr.ToString() + "]/" +
         {
             XmlElement node = GetHerhalingNode(sectieNr, herhalingNr);
             return XmlHelper.GetStringAttribute( node, XmlHelper.attID, string.Empty);
+        }
+
+        public static string GetHerhalingID(XmlNode herhaling)
+        {
+            return XmlHelper.GetStringAttribute(herhaling, XmlHelper.attID, string.Empty);
         }
 
         public static int GetHerhalingVolgNr(XmlNode herhaling)
@@ -479,6 +484,14 @@ ndSectie + "[" + sectieNr.ToString() + "]/" +
 
 
         #region Read attr
+        /// <summary>
+        /// Kwis reads string attributes without a default: a missing attribute gives an empty string.
+        /// </summary>
+        public static string GetStringAttribute(XmlNode node, string attributeName)
+        {
+            return GetStringAttribute(node, attributeName, string.Empty);
+        }
+
         /// <summary>
         /// Leest een string-attribuut, waarbij (tenzij geannuleerd) de waarde-operaties (constanten en berekeningen) uitgevoerd worden.
         /// </summary>

@@ -321,6 +321,11 @@ public static class HtmlHelper
         return result;
     }
 
+    public static XmlElement AddBoldItalicTekst(XmlNode parent, string tekst)
+    {
+        return AddBoldItalicTekst(parent, tekst, false);
+    }
+
     public static XmlElement AddColorTekst(XmlNode parent, String tekst, string colorDesc, bool addNewLine)
     {
         // The color string goes into the legacy font color attribute unchecked, so names and
@@ -442,6 +447,7 @@ public static class HtmlHelper
     #scenario td { border: none; padding: 8px;  text-align: left; font-family: 'Arial'; font-size: 16; color: black; background-color: Turquoise; }        
 
     #oms { margin: 4px 4px; display:inline-block; padding: 4px; }
+    #kader td { border: 1px solid black; padding: 8px; }
         
     td { vertical-align: top; }
 
@@ -626,6 +632,18 @@ public static class HtmlHelper
         return col;
     }
 
+
+    /// <summary>
+    /// A framed block (Kwis): a one-cell table with id "kader"; the td is returned for content.
+    /// </summary>
+    public static XmlElement KaderStart(XmlNode div)
+    {
+        XmlElement tabel = AddElement(div, "table");
+        tabel.SetAttribute("id", "kader");
+        XmlElement row = AddElement(tabel, "tr");
+        XmlElement col = AddElement(row, "td");
+        return col;
+    }
 
     public static XmlElement AdvStart(XmlNode div)
     {
