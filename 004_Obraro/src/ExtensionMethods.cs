@@ -8,7 +8,7 @@ namespace Obraro
     /// Extension-method forwarders to helpers in nested or non-static classes (Lib.Controls, Lib.Images,
     /// Lib.IO, ScoreIO) that the code calls as extension methods.
     /// </summary>
-    public static class ExtensionMethods
+    public static partial class ExtensionMethods
     {
         public static bool IsPadInList(this IEnumerable<string> lijst, string pad) { return Lib.IO.IsPadInList(lijst, pad); }
         public static BitmapImage LeesBitmapImage(this string pad) { return Lib.Images.LeesBitmapImage(pad); }
