@@ -242,7 +242,9 @@ namespace IxnoDex
 			{
 				// Only the first match is returned, which is enough because CheckApps and
 				// CreateApp keep names unique.
-				string xPath = ndRoot + "//" + ndAppData + "[@AppName='" + appName + "']";
+				// A name with a single quote is put between double quotes in the XPath filter.
+				string quote = appName.Contains("'") ? "\"" : "'";
+				string xPath = ndRoot + "//" + ndAppData + "[@AppName=" + quote + appName + quote + "]";
 				node = _doc.SelectSingleNode(xPath);
 			}
 			return node;

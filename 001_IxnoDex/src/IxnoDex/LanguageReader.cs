@@ -297,6 +297,8 @@ namespace IxnoDex
       {"CreatingDirectories", "Mappen worden gemaakt"},
       {"DownloadingApp", "De app wordt gedownload"},
       {"ReadingExtra", "Extra informatie wordt opgehaald"},
+      {"ReadingExtraFiles", "Extra bestanden worden opgehaald"},
+      {"ReadingContentFiles", "Inhoud wordt opgehaald"},
       {"DownloadingFiles", "Bestanden worden gedownload"},
       {"InstallationComplete", "Klaar!"},
       {"ShowAppList", "Naar App Overzicht"},

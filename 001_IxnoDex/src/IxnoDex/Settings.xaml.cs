@@ -1187,21 +1187,20 @@ namespace IxnoDex
             {
                 // Scan for version or _1, _2 etc.
                 int i = 1;
-                // The probe looks for "_1", "_2" and so on as subfolders inside tmppath, while
-                // RemoveApp makes suffixed siblings such as "Name_1", so this loop only finds
-                // folders that sit inside the parked folder itself.
-                string tmppath2 = Path.Combine(tmppath, "_" + i);
+                // The probe looks for the suffixed siblings "Name_1", "Name_2" and so on that
+                // RemoveApp makes.
+                string tmppath2 = tmppath + "_" + i;
                 while (Directory.Exists(tmppath2))
                 {
                     i++;
-                    tmppath2 = Path.Combine(tmppath, "_" + i);
+                    tmppath2 = tmppath + "_" + i;
                 }
 
                 // Steps back to the last index that existed. With "_1" and "_2" present the loop
                 // stops at i = 3 and this picks "_2"; with none present i becomes 0 and tmppath
                 // stays the unsuffixed folder.
                 i--;
-                tmppath2 = Path.Combine(tmppath, "_" + i);
+                tmppath2 = tmppath + "_" + i;
                 if (i > 0)
                 {
                     tmppath = tmppath2;

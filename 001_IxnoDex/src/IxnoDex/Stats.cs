@@ -258,12 +258,17 @@ namespace IxnoDex
             bool isValid;
             string fName = Path.GetFileNameWithoutExtension(sPath);
 
-            string fCut = fName.Replace("0", "");
+            // The date of a daily file, as in "stats20201010", holds no backup counter, so its
+            // 0s and 1s are not counted.
+            string fCounted = fName;
+            if (fName.Length >= 13 && DateTime.TryParseExact(fName.Substring(5, 8), "yyyyMMdd", null, System.Globalization.DateTimeStyles.None, out _))
+                fCounted = fName.Remove(5, 8);
+            string fCut = fCounted.Replace("0", "");
             fCut = fCut.Replace("1", "");
 
             // More than five 0/1 characters, from repeated backup counters, or a name over 13
             // characters marks a stray copy. For example, "stats000000" has six and is removed.
-            if (fName.Length - fCut.Length > 5 || fName.Length > 13)
+            if (fCounted.Length - fCut.Length > 5 || fName.Length > 13)
                 isValid = false;
             else
                 isValid = true;

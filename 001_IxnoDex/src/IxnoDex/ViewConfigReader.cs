@@ -54,6 +54,7 @@ namespace IxnoDex
             {
                 //bestaand bestand laden
                 _viewDoc.Load(LoadPath);
+                ConfigValid = _viewDoc.DocumentElement != null;
             }
             else
             {

@@ -64,6 +64,7 @@ namespace IxnoDex
             {
                 //bestaand bestand laden
                 _ttDoc.Load(LoadPath);
+                ConfigValid = _ttDoc.DocumentElement != null;
             }
             else
             {
@@ -214,10 +215,10 @@ namespace IxnoDex
             //bevat attName een scheidingsteken voor alternatieve namen?
             var attArray = attName.Split('|', ',');
             if (attArray.Length <= 0) return;
-            // Writes only the first name; an alternative already present later in the list still
-            // wins on the next read.
+            // Writes the first name and drops the alternatives, so the next read takes this value.
             var att = attArray[0];
             el.SetAttribute(att, Value);
+            foreach (var alt in attArray.Skip(1)) el.RemoveAttribute(alt);
         }
 
         private string GetString(string attName, string defValue)
