@@ -81,12 +81,12 @@ namespace Obraro
 	{
 
 		// WPF opens the window named by StartupUri only after OnStartup returns, so the value
-		// assigned here replaces MainWindow.xaml from App.xaml.
+		// assigned here replaces MainWindowWPF.xaml from App.xaml.
 		protected override void OnStartup(StartupEventArgs e)
 		{
 			// The command-line arguments are passed on whole, and only the returned URI decides
 			// which window opens.
-			StartupUri = StartupPars.Init(e.Args, "MainWindowWPF.xaml", "MainWindow.xaml");
+			StartupUri = StartupPars.Init(e.Args, "MainWindowWPF.xaml", "MainWindowWPF.xaml");
 		}
 	}
 }

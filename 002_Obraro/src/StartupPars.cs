@@ -106,7 +106,7 @@ namespace Obraro
 
             if (uriType == enumStartupUri.scenawizard)
             {
-                uri = new Uri(@"Algemeen\ScenaWiz\ScenaWizWindow.xaml", UriKind.RelativeOrAbsolute);
+                uri = new Uri("ScenaWizWindow.xaml", UriKind.RelativeOrAbsolute);
             }
             else
             {
