@@ -1,0 +1,69 @@
+extern alias KlikSpel;
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
+using KlikSpel::Obraro;
+using Xunit;
+
+namespace Suite.Tests.KlikSpel
+{
+    /// <summary>
+    /// The start below the window: argument rules, config lookup and the game branch of
+    /// EvalApplicationMode on the shipped example game. The settings object is made without its
+    /// constructor, which reads the screen size from WPF.
+    /// </summary>
+    [Collection("KlikSpel")]
+    public class StartupTests
+    {
+        internal static string CopyExampleGame()
+        {
+            string src = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "004_Obraro", "Resources");
+            string dir = Path.Combine(Path.GetTempPath(), "klikspel_" + Guid.NewGuid().ToString("N"));
+            foreach (string file in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(dir, file.Substring(src.Length + 1));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            return dir;
+        }
+
+        internal static void SetSettings()
+        {
+            typeof(StartupPars).GetProperty("Settings").SetValue(null, FormatterServices.GetUninitializedObject(typeof(DefSettings)));
+        }
+
+        static object Call(string name, params object[] args)
+        {
+            return typeof(StartupPars).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+        }
+
+        [Fact]
+        public void ANumberIsTheDifficultyAWordTheModeAndTheFirstXmlTheConfig()
+        {
+            SetSettings();
+            string config = (string)Call("ProcessArguments", new object[] { new[] { "3", "scan", "a.xml", "b.xml" } });
+            Assert.Equal(3, StartupPars.Moeilijkheidsgraad);
+            Assert.Equal(enumAppMode.scan, StartupPars.Settings.AppMode);
+            Assert.Equal("a.xml", config);
+        }
+
+        [Fact]
+        public void TheGameStartReadsTheConfigGivenOnTheCommandLineAndSelectsItsLevel()
+        {
+            SetSettings();
+            string dir = CopyExampleGame();
+            Call("BepaalPadConfigFile", Path.Combine(dir, "Config.xml"));
+            Assert.True(StartupPars.IsConfigFromCommandLine);
+            Assert.Equal(dir, StartupPars.DataDir);
+
+            Call("EvalApplicationMode");
+            var levels = new LevelConfig(0);
+            levels.SelectNextLevel(StartupPars.StartHerhalingID, -1);
+            Assert.Equal("Level1", XmlHelper.GetStringAttribute(levels.NextHerhalingNode, XmlHelper.attID, ""));
+            levels.AcceptNextLevel();
+            Assert.Equal(2, DefGroep.GroepNodes(levels.CurrentSectieNode).Count);
+        }
+    }
+}
