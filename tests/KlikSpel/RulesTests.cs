@@ -90,6 +90,17 @@ namespace Suite.Tests.KlikSpel
         }
 
         [Fact]
+        public void CounterFunctionsAreCompiledFromTheirScriptFile()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "using System.Collections.Generic; public class Calc { public static int F(Dictionary<string, int> t) { return t[\"a\"] + t[\"b\"]; } }");
+            var f = TellerFunctie.Create(file);
+            Assert.Equal(5, (int)f.Invoke(null, new object[] { new Dictionary<string, int> { { "a", 2 }, { "b", 3 } } }));
+            File.WriteAllText(file, "public class Calc { fout }");
+            Assert.Null(TellerFunctie.Create(file));
+        }
+
+        [Fact]
         public void ScoresAreRankedWithTheFileAndStartValuesComeFromCommands()
         {
             string file = Path.GetTempFileName();
