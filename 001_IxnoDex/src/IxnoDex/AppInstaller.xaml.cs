@@ -1653,7 +1653,7 @@ namespace IxnoDex
             {
                 using (var client = new WebClient())
                 {
-                    var responseBytes = client.UploadValues(BaseUrl, "POST", formData);
+                    var responseBytes = client.UploadValues(Utils.ServerUrl(BaseUrl), "POST", formData);
                     string responseString = Encoding.UTF8.GetString(responseBytes);
                     return responseString;
                 }

@@ -54,7 +54,7 @@ namespace IxnoDex
                     // TLS 1.2 is forced on the process-wide ServicePointManager before the
                     // request, so it also applies to every later request from this process.
                     ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                    string wUri = "https://www.menuregistry.example/script/php/db_setversion.php";
+                    string wUri = Utils.ServerUrl("https://www.menuregistry.example/script/php/db_setversion.php");
                     WebClient wc = new WebClient();
                     var data = new System.Collections.Specialized.NameValueCollection
                     {

@@ -329,9 +329,9 @@ namespace IxnoDex
                         {
                             //set up a wbStats
                             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                            string url = "https://stats.example/script/php/db_setstats.php";
+                            string url = Utils.ServerUrl("https://stats.example/script/php/db_setstats.php");
                             if (_isDaily)
-                                url = "https://stats.example/script/php/db_setdailystats.php";
+                                url = Utils.ServerUrl("https://stats.example/script/php/db_setdailystats.php");
 
                             wbStats = new WebClient();
                             NameValueCollection vals = new NameValueCollection

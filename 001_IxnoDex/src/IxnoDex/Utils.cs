@@ -1388,6 +1388,17 @@ namespace IxnoDex
 
         public static ConfigReader mConfig;
 
+        /// <summary>
+        /// With ServerAddress set in the menu config (e.g. "http://127.0.0.1:8443"), the scheme and
+        /// host of a server url are replaced by it, so that a server on this machine answers.
+        /// </summary>
+        public static string ServerUrl(string url)
+        {
+            string address = mConfig?.ServerAddress;
+            if (string.IsNullOrWhiteSpace(address)) return url;
+            return address.TrimEnd('/') + new Uri(url).PathAndQuery;
+        }
+
         public static void Init()
         {
             LoadColorNames();

@@ -143,6 +143,7 @@ namespace Obraro
         public double RoundTextAnimationTime { get => GetDouble("RoundTextAnimationTime", 10); set => SetValue("RoundTextAnimationTime", value); }
         public bool SaveStats { get => GetBool("SaveStats", true); set => SetValue("SaveStats", value); }
         public string ScreenBackgroundColor { get => GetString("ScreenBackgroundColor", "#00000000"); set => SetValue("ScreenBackgroundColor", value); }
+        public string ServerAddress { get => GetString("ServerAddress", ""); set => SetValue("ServerAddress", value); }
         public string ScreenLayout { get => GetString("ScreenLayout", "Empty"); set => SetValue("ScreenLayout", value); }
         public string ScreensaverApp { get => GetString("ScreensaverApp", ""); set => SetValue("ScreensaverApp", value); }
         public int ScreensaverTime { get => GetInt("ScreensaverTime", 0); set => SetValue("ScreensaverTime", value); }

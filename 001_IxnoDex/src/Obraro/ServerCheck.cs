@@ -43,7 +43,7 @@ namespace Obraro
                         { "key", Key },
                         { "serial", CodeReader.GetSerial() }
                     };
-                    return Encoding.UTF8.GetString(wc.UploadValues(Url, "POST", formData));
+                    return Encoding.UTF8.GetString(wc.UploadValues(IxnoDex.Utils.ServerUrl(Url), "POST", formData));
                 }
             }
             catch (Exception ex)
