@@ -57,9 +57,25 @@ def upload_update_file(server, form, files):
     return 200, b"<result_upload><result>success</result><message>stored</message></result_upload>"
 
 
+def stats_stored(server, form, files):
+    """db_setstats, db_setdailystats (001): the posted stats are kept under posted/; the reply
+    says they arrived."""
+    return 200, b"success"
+
+
+def licence_refused(server, form, files):
+    """db_setversion, db_activate (001's licence and activation checks): a licence server
+    stand-in always refuses."""
+    return 200, b"invalid"
+
+
 ENDPOINTS = {
     "mon_packages_versions": package_versions,
     "mon_upload_update_file": upload_update_file,
+    "db_setstats": stats_stored,
+    "db_setdailystats": stats_stored,
+    "db_setversion": licence_refused,
+    "db_activate": licence_refused,
 }
 
 
