@@ -130,7 +130,7 @@ namespace Obraro
             RegisterEmbeddedResource("wiel.png",                  "wiel.png",                     "wiel.png",                     "Plaatje voor het wiel waar de stapels op/aan geplaatst worden.", DefSpeler.SystemDir, RootTemplateName);
             RegisterEmbeddedResource("spaken.png",                "spaken.png",                   "spaken.png",                   "Plaatje voor de spaken die de stapels aan het wiel verbinden.", DefSpeler.SystemDir, RootTemplateName);
             RegisterEmbeddedResource("stapel.png",                "stapel.png",                   "stapel.png",                   "Plaatje voor de achtergrond/container van de stapels.", DefSpeler.SystemDir, RootTemplateName);
-            RegisterEmbeddedResource("spelknop.png",              "spelknop.png",                 "SpelKnop.",                    "Spelknop", DefSpeler.SystemDir, RootTemplateName);
+            RegisterEmbeddedResource("spelknop.png",              "spelknop.png",                 "SpelKnop.png",                  "Spelknop", DefSpeler.SystemDir, RootTemplateName);
             RegisterEmbeddedResource("NextLevel.png",             "NextLevel.png",                "NextLevel.png",                "Volgende level knop.", "Voorwerpen", RootTemplateName );
 
             RegisterEmbeddedResource("spelerachterkant.png",      "spelerachterkant.png",         "spelerachterkant.png",         "Basisplaatje voor de speler. Deze bepaalt de touchgevoeligheid.", DefSpeler.SystemDir, RootTemplateName);

@@ -192,7 +192,7 @@ namespace Obraro
 
             RegisterEmbeddedResource("kader_klein_goed.png", "kader_klein_goed.png", @"kader_klein_goed.png", "(Klein) tekstkader voor goede optie.", DefSpeler.SystemDir, new[] { cNameSpelers });
             RegisterEmbeddedResource("kader_klein_fout.png", "kader_klein_fout.png", @"kader_klein_fout.png", "(Klein) tekstkader voor foute optie.", DefSpeler.SystemDir, new[] { cNameSpelers });
-            RegisterEmbeddedResource("kader_klein_geselecteerd.png", "kader_klein_geselecteerd.png", @"(Klein) tekstkader voor geselecteerde tekst (optie).", "Plaatje achter de optie als deze geselecteerd is.", DefSpeler.SystemDir, new[] { cNameSpelers });
+            RegisterEmbeddedResource("kader_klein_geselecteerd.png", "kader_klein_geselecteerd.png", @"kader_klein_geselecteerd.png", "(Klein) tekstkader voor geselecteerde tekst (optie).", DefSpeler.SystemDir, new[] { cNameSpelers });
 
             RegisterEmbeddedResource("kader_klein.png", "kader_klein.png", @"kader_klein.png", "Standaard (klein) tekstkader.", DefSpeler.SystemDir, new[] { cNameSpelers });
             RegisterEmbeddedResource("kader_groot.png", "kader_groot.png", @"kader_groot.png", "Standaard (groot) tekstkader.", DefSpeler.SystemDir, new[] { cNameSpelers });
