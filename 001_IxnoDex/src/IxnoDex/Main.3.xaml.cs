@@ -960,7 +960,6 @@ namespace IxnoDex
             MainGrid.ManipulationBoundaryFeedback += MainGrid_ManipulationBoundaryFeedback;
 
             Settings.sMain = this;
-            Utils.refMain = this;
             SetScreen = setScreen;
             SetScreen.MenuConfigPath = config.ConfigPath();
             AppInstaller.aMain = this;

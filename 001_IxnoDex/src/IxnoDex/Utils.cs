@@ -1384,8 +1384,6 @@ namespace IxnoDex
 
         public static List<string> colNames;
 
-        public static Main refMain;
-
         public static ConfigReader mConfig;
 
         /// <summary>
