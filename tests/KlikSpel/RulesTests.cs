@@ -90,6 +90,21 @@ namespace Suite.Tests.KlikSpel
         }
 
         [Fact]
+        public void TheScoresModeRanksEachScoreListOfTheConfigWithSharedRanksForTies()
+        {
+            StartupTests.SetSettings();
+            StartupPars.DataDir = StartupTests.CopyExampleGame();
+            File.WriteAllLines(Path.Combine(StartupPars.DataDir, "scorelist.txt"), new[] { "7|Bob", "9|Ann", "geen", "9|Cor" });
+            var start = System.DateTime.Now.AddSeconds(-1);
+            // The ranked list is opened with notepad.exe, which only Windows has.
+            Assert.Throws<System.ComponentModel.Win32Exception>(() => XmlHelper.MaakScoreLijst(Path.Combine(StartupPars.DataDir, "Config.xml")));
+            string[] ranked = new DirectoryInfo(Path.GetTempPath()).GetFiles("*.txt").Where(f => f.LastWriteTime >= start)
+                .Select(f => File.ReadAllLines(f.FullName)).First(lines => lines.Any(l => l.EndsWith("|9|Ann")));
+            Assert.Equal(new[] { "1", "1", "2" }, ranked.Select(l => l.Split('|')[0]));
+            Assert.EndsWith("|7|Bob", ranked[2]);
+        }
+
+        [Fact]
         public void CounterFunctionsAreCompiledFromTheirScriptFile()
         {
             string file = Path.GetTempFileName();
