@@ -126,7 +126,7 @@ namespace Obraro
         public static int Moeilijkheidsgraad { get; private set; }
 
         /// <summary>
-        /// Each argument is matched in a fixed order: mode name, integer, existing directory, then
+        /// Each argument is matched in a fixed order: integer, mode name, existing directory, then
         /// a name ending in .xml. The first match wins and anything else is ignored. A later mode
         /// or integer overrides an earlier one, but only the first .xml is kept. Example: "check 3
         /// quiz Config.xml" gives AppMode check, Moeilijkheidsgraad 3, output dir "quiz" and path
@@ -140,18 +140,19 @@ namespace Obraro
             for (int i = 0; i < commandLineArgs.Length; i++)
             {
                 string arg = commandLineArgs[i];
+                // A number is a difficulty: the enum lookup would take it as an app mode.
+                if (int.TryParse(arg, out tijd))
+                {
+                    Moeilijkheidsgraad = tijd;
+                    continue;
+                }
+
                 // An argument "geen" cannot be told apart from the default, so it never sets the
                 // mode and falls through to the next checks.
                 enumAppMode appMode = Lib.GetEnumValueFromString<enumAppMode>(arg, enumAppMode.geen);
                 if (appMode != enumAppMode.geen)
                 {
                     Settings.AppMode = appMode;
-                    continue;
-                }
-
-                if (int.TryParse(arg, out tijd))
-                {
-                    Moeilijkheidsgraad = tijd;
                     continue;
                 }
                 if (IsBestaandeDirectory(arg))
