@@ -33,5 +33,19 @@ namespace Suite.Tests.Kwis
             Assert.Equal(4, XamlCommentComands.ParCount("replacedatapadscore"));
             Assert.Equal(-1, XamlCommentComands.ParCount("Onbekend"));
         }
+
+        [Fact]
+        public void LevelEndsWhenEveryOrAnyCounterOfTheSetReachesTheLimit()
+        {
+            var alle = new LevelEindeCheck(new DefLevelEinde(Config("<LevelEinde SpelTellerBasisID=\"goed\" GrensWaarde=\"2\" Vergelijker=\"GroterOfGelijk\" Hoeveelheid=\"AlleBijEenVolgnummer\" />")), "Speler");
+            alle.Vul(new[] { "goed0", "goed1" });
+            Assert.True(alle.IsContinue("goed0", 2));
+            Assert.False(alle.IsContinue("goed1", 3));
+
+            var een = new LevelEindeCheck(new DefLevelEinde(Config("<LevelEinde SpelTellerBasisID=\"goed\" GrensWaarde=\"1\" Vergelijker=\"Gelijk\" />")), "Speler");
+            een.Vul(new[] { "goed0", "goed1" });
+            Assert.True(een.IsContinue("goed0", 2));
+            Assert.False(een.IsContinue("goed1", 1));
+        }
     }
 }
