@@ -47,5 +47,14 @@ namespace Suite.Tests.Kwis
             Assert.True(een.IsContinue("goed0", 2));
             Assert.False(een.IsContinue("goed1", 1));
         }
+
+        [Fact]
+        public void WizardProjectsWithoutANameGetTheFirstFreeDefaultName()
+        {
+            var projecten = DefScenaProject.CreateList(Config("<Settings><ScenarioStart ProjectName=\"&lt;nieuw 1&gt;\" ProjectCode=\"kw1\" /><ScenarioStart /><Overig /></Settings>"));
+            Assert.Equal(2, projecten.Count);
+            Assert.Equal("kw1", projecten[0].ProjectCode);
+            Assert.Equal("<nieuw 2>", projecten[1].ProjectName);
+        }
     }
 }
