@@ -50,6 +50,8 @@ namespace Obraro
             get => GetString(attPackageCountry, defPackageCountry);
         }
 
+        // The defaults follow their callers; where the code leaves one open, the PIN codes have
+        // none (no touch code works until the config names it) and sizes and colours are plain.
         public bool AddMenuEnabled { get => GetBool("AddMenuEnabled", false); set => SetValue("AddMenuEnabled", value); }
         public string AnimationType { get => GetString("AnimationType", "Rotate"); set => SetValue("AnimationType", value); }
         public double AppAreaCornerRadius { get => GetDouble("AppAreaCornerRadius", 0); set => SetValue("AppAreaCornerRadius", value); }
