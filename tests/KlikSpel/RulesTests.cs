@@ -105,6 +105,16 @@ namespace Suite.Tests.KlikSpel
         }
 
         [Fact]
+        public void PublishRefusesItsOwnDataFolderAsSource()
+        {
+            StartupTests.SetSettings();
+            StartupPars.DataDir = Path.Combine(Publish.WerkDir, "resources");
+            Assert.True(Publish.WerkDirIsSourceDir());
+            StartupPars.DataDir = StartupTests.CopyExampleGame();
+            Assert.False(Publish.WerkDirIsSourceDir());
+        }
+
+        [Fact]
         public void CounterFunctionsAreCompiledFromTheirScriptFile()
         {
             string file = Path.GetTempFileName();

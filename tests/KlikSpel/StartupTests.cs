@@ -31,7 +31,9 @@ namespace Suite.Tests.KlikSpel
 
         internal static void SetSettings()
         {
-            typeof(StartupPars).GetProperty("Settings").SetValue(null, FormatterServices.GetUninitializedObject(typeof(DefSettings)));
+            var settings = (DefSettings)FormatterServices.GetUninitializedObject(typeof(DefSettings));
+            settings.SetOutputDir(string.Empty);
+            typeof(StartupPars).GetProperty("Settings").SetValue(null, settings);
         }
 
         static object Call(string name, params object[] args)
@@ -64,6 +66,25 @@ namespace Suite.Tests.KlikSpel
             Assert.Equal("Level1", XmlHelper.GetStringAttribute(levels.NextHerhalingNode, XmlHelper.attID, ""));
             levels.AcceptNextLevel();
             Assert.Equal(2, DefGroep.GroepNodes(levels.CurrentSectieNode).Count);
+        }
+
+        [Fact]
+        public void TheTestingModeWritesTheOptimizedConfigAndAnEmptyCounterLogThenReadsTheGame()
+        {
+            SetSettings();
+            StartupPars.Settings.AppMode = enumAppMode.testing;
+            Call("BepaalPadConfigFile", Path.Combine(CopyExampleGame(), "Config.xml"));
+            Call("EvalApplicationMode");
+            Assert.Equal("Level1", XmlHelper.GetHerhalingID(1, 1));
+            Assert.Contains("Level1", File.ReadAllText(Testing.FilePadConfigOptimized));
+            Assert.Equal("", File.ReadAllText(Testing.FilePadTellerLog));
+        }
+
+        [Fact]
+        public void TheVersieModeFindsItsEmbeddedVersionHistory()
+        {
+            using (var versie = typeof(StartupPars).Assembly.GetManifestResourceStream("Obraro.Versie.txt"))
+                Assert.Contains("V4.3.05", new StreamReader(versie).ReadToEnd());
         }
     }
 }
