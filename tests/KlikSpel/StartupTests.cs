@@ -56,6 +56,9 @@ namespace Suite.Tests.KlikSpel
         {
             SetSettings();
             string dir = CopyExampleGame();
+            // A config path that does not exist falls back to Resources beside the exe.
+            Call("BepaalPadConfigFile", Path.Combine(dir, "Ontbreekt.xml"));
+            Assert.Equal(Path.Combine(StartupPars.ExeDir, "Resources"), StartupPars.DataDir);
             Call("BepaalPadConfigFile", Path.Combine(dir, "Config.xml"));
             Assert.True(StartupPars.IsConfigFromCommandLine);
             Assert.Equal(dir, StartupPars.DataDir);
