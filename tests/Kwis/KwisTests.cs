@@ -56,5 +56,14 @@ namespace Suite.Tests.Kwis
             Assert.Equal("kw1", projecten[0].ProjectCode);
             Assert.Equal("<nieuw 2>", projecten[1].ProjectName);
         }
+
+        [Fact]
+        public void TemplateTokensSplitIntoSubTemplatesAndRecordFields()
+        {
+            string tekst = "<Groep Plaatje=\"_{plaatje}_\" Naam=\"_{naam}_\">_{ITEMREGELS}_</Groep>_{HEADER}_";
+            var namen = new[] { "HEADER", "ItemRegels" };
+            Assert.Equal(new[] { "plaatje", "naam" }, TemplateMerger.GetTokenKeysFromTekst(tekst, namen, TemplateMerger.enumScenarioTokenFilter.AlleenRecordTokens));
+            Assert.Equal(new[] { "ITEMREGELS", "HEADER" }, TemplateMerger.GetTokenKeysFromTekst(tekst, namen, TemplateMerger.enumScenarioTokenFilter.AlleenTemplateTokens));
+        }
     }
 }
