@@ -430,7 +430,7 @@ namespace ObmeVia
             List<string> targetPaths= request.GetSnapshotPaths();
             _snapshotMaker.ProcessSnapshotRequest(request, false, flag);
             xmlVersion=_snapshotMaker.CreateVersionFile(request,
-                                      targetPaths, excludeListPath, resultPath, targetVersion,
+                                      targetPaths, resultPath, excludeListPath, targetVersion,
                                       refSnapshotPath, snapshotPath, createUpdateType, flag);
           }
           // Skipped when an exception is thrown, which leaves the temporary compare result behind.

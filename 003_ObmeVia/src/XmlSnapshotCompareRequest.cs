@@ -851,7 +851,7 @@ namespace ObmeVia
         }
 
         /// <summary>
-        /// Paths are stored relative to PackagePath with the leading backslash removed. For
+        /// Paths are stored relative to PackagePath with the leading separator removed. For
         /// example, PackagePath "C:\pkg" and path "C:\pkg\bin\a.dll" give "bin\a.dll". Sizes of -1
         /// mean unknown and are left out. Nothing is added, and null is returned, when the
         /// CompareResults node is missing.
@@ -865,7 +865,7 @@ namespace ObmeVia
                 string resultDesc = AppPars.Txt.GetSnapshotCompareDesc(resultCode); 
 
                 string path2 = Lib.StripBegin(path, PackagePath);
-                path2 = Lib.StripBegin(path2, @"\");
+                path2 = Lib.StripBegin(path2, System.IO.Path.DirectorySeparatorChar.ToString());
                 resultNode = new XElement(ndCompareResult);
                 // Both the numeric code and the enum name are written. GetSnapshotDiffLijst reads
                 // back the name from Result, not the number.
