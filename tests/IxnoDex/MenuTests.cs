@@ -219,6 +219,15 @@ namespace Suite.Tests.IxnoDex
         }
     }
 
+    /// <summary>
+    /// The config search reads data.txt from the working folder, so these run alone.
+    /// </summary>
+    [CollectionDefinition("Working folder", DisableParallelization = true)]
+    public class WorkingFolderCollection
+    {
+    }
+
+    [Collection("Working folder")]
     public class MenuStartTests : MenuTestBase
     {
         [Fact]
