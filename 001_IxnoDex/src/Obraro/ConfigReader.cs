@@ -10,7 +10,7 @@ namespace Obraro
     /// <summary>
     /// The menu's configuration file, MenuConfig.xml, with the root node Menu. Each member reads the
     /// root attribute of its own name and gives its default when the file or the attribute is
-    /// missing.
+    /// missing; the members of a logo, layout image or layout item read their own child node.
     /// </summary>
     public class ConfigReader
     {
