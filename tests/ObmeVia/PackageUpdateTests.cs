@@ -16,7 +16,7 @@ namespace Suite.Tests.ObmeVia
         /// A snapshot of the package root as SnapShotMaker writes it: one menu directory with the
         /// root's files (the walk itself pumps a WPF dispatcher, which Mono lacks).
         /// </summary>
-        private static string WriteSnapshot(string root, string path, params string[] files)
+        internal static string WriteSnapshot(string root, string path, params string[] files)
         {
             var snapshot = XmlSnapshot.Create(path, "TESTTAG", "wk_NL", "1.0.0.0", root, null);
             var dir = XmlSnapshotCompareRequest.AddDirectory(snapshot.Root, Path.GetFileName(root), "wk_NL");
