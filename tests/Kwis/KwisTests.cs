@@ -65,5 +65,16 @@ namespace Suite.Tests.Kwis
             Assert.Equal(new[] { "plaatje", "naam" }, TemplateMerger.GetTokenKeysFromTekst(tekst, namen, TemplateMerger.enumScenarioTokenFilter.AlleenRecordTokens));
             Assert.Equal(new[] { "ITEMREGELS", "HEADER" }, TemplateMerger.GetTokenKeysFromTekst(tekst, namen, TemplateMerger.enumScenarioTokenFilter.AlleenTemplateTokens));
         }
+
+        [Fact]
+        public void PopUpImageDefaultsFillParsAndSubsts()
+        {
+            var root = Config("<Oefening><PopUpImage ID=\"p\" Plaatje=\"_{dier}_.png\" Tekst=\"_{zin}_\"><Par Key=\"dier\" DefaultValue=\"kat\" /><Subst Key=\"zin\" Value=\"de _{dier}_ _{geluid}_\" /><Subst Key=\"geluid\" Value=\"miauwt\" /></PopUpImage></Oefening>");
+            DefPopUpImage.SubstDefaultsInPopUpImageNodes(root);
+            var node = (XmlElement)root.SelectSingleNode("PopUpImage");
+            Assert.Equal("kat.png", node.GetAttribute("Plaatje"));
+            Assert.Equal("de kat miauwt", node.GetAttribute("Tekst"));
+        }
+
     }
 }
