@@ -6,6 +6,7 @@ It stands in for the servers the programs call: 003's update server (POST to
 monitor's HTTPAddress). It works from the folder it is given (--root):
 
   files/<packageID>/<version>/...   the published updates, served by GET with Content-Length
+  snapshots/<storage>/<key>.xml     the snapshots posted by the monitor, for mon_download_xml
   replies/<name>.xml                the answer of endpoint <name> when no handler computes it
   posted/<name>/<n>.txt             every request that was posted, as it came (kept)
 
@@ -69,9 +70,39 @@ def licence_refused(server, form, files):
     return 200, b"invalid"
 
 
+def snapshot_path(server, form, storage):
+    name = "%s_%s[%s].xml" % (form.get("package", ""), form.get("language", ""), form.get("version", ""))
+    return os.path.join(server.root, "snapshots", storage, os.path.basename(name))
+
+
+def upload_snapshot(storage):
+    """mon_upload_snapshot_update/_release: keeps the posted snapshot for mon_download_xml."""
+    def handler(server, form, files):
+        if not form.get("snapshot"):
+            return 200, b"<data><item><result_code>error</result_code><result_text>no snapshot</result_text></item></data>"
+        path = snapshot_path(server, form, storage)
+        os.makedirs(os.path.dirname(path), exist_ok=True)
+        with open(path, "w", encoding="utf-8") as f:
+            f.write(form["snapshot"])
+        return 200, b"<data><item><result_code>success</result_code><result_text>stored</result_text></item></data>"
+    return handler
+
+
+def download_xml(server, form, files):
+    """mon_download_xml: the snapshot stored for package, language and version (action = storage)."""
+    path = snapshot_path(server, form, form.get("action", ""))
+    if not form.get("action") or not os.path.isfile(path):
+        return 200, b"<data><result>empty</result></data>"
+    with open(path, "rb") as f:
+        return 200, f.read()
+
+
 ENDPOINTS = {
     "mon_packages_versions": package_versions,
     "mon_upload_update_file": upload_update_file,
+    "mon_upload_snapshot_update": upload_snapshot("UpdateSnapshot"),
+    "mon_upload_snapshot_release": upload_snapshot("ReleaseSnapshot"),
+    "mon_download_xml": download_xml,
     "db_setstats": stats_stored,
     "db_setdailystats": stats_stored,
     "db_setversion": licence_refused,
