@@ -948,6 +948,15 @@ namespace IxnoDex
             {
                 success = false;
             }
+            // The shell's volume control runs on NAudio's core audio, which goes beside it.
+            if (!ExportFile("NAudio.Core.dll", "TormeDex", false))
+            {
+                success = false;
+            }
+            if (!ExportFile("NAudio.Wasapi.dll", "TormeDex", false))
+            {
+                success = false;
+            }
             if (!ExportFile("ShellConfig.xml", "TormeDex", true))
             {
                 success = false;
