@@ -7,6 +7,8 @@ using Xunit;
 
 namespace Suite.Tests.ObmeVia
 {
+    // Encryptor's key is one static setting: the tests that set it run one at a time.
+    [Collection("ObmeVia Encryptor")]
     public class EncryptorTests
     {
         // The test's own random secrets, in place of those of ObmeVia.exe.config.

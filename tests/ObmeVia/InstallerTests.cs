@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Suite.Tests.ObmeVia
 {
+    [Collection("ObmeVia Encryptor")]
     public class InstallerTests
     {
         /// <summary>

@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Suite.Tests.ObmeVia
 {
+    [Collection("ObmeVia Encryptor")]
     public class PackageUpdateTests
     {
         /// <summary>

@@ -8,6 +8,7 @@ using Xunit;
 
 namespace Suite.Tests.ObmeVia
 {
+    [Collection("ObmeVia Encryptor")]
     public class SnapshotAndScriptTests
     {
         [Fact]
