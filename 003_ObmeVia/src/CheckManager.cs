@@ -45,7 +45,7 @@ namespace ObmeVia
             var master = XmlCheckMasterFile.Create(Path.Combine(outputDir, cFileNameCheckSummary));
             // The monitor, its installer copy and the menu are no apps with a check mode.
             var skip = new[] { Path.GetFileName(Utils.GetExePath()), AppPars.cFileNameMonitorInstallerExe, _statusManager.NameIxnoDexProcess + ".exe" };
-            var exes = _statusManager.CreatePackageList()
+            var exes = StatusManager.GetPackages(_statusManager.RootOnwijsDirectory)
                 .Where(p => Directory.Exists(p.PackagePath))
                 .SelectMany(p => Directory.GetFiles(p.PackagePath, "*.exe", SearchOption.AllDirectories))
                 .Where(x => !x.Split(Path.DirectorySeparatorChar, '\\').Any(d => Lib.IsGelijk(d, AppPars.cDirDownload)))

@@ -37,6 +37,38 @@ namespace Suite.Tests.ObmeVia
         }
 
         [Fact]
+        public void ConfigHashCoversItsIncludesButNotItsProtectionCode()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            var config = Path.Combine(dir, "MenuConfig_NL.xml");
+            File.WriteAllText(config, "<Menu><Include File=\"part.xml\" /></Menu>");
+            File.WriteAllText(Path.Combine(dir, "part.xml"), "<Part a=\"1\" />");
+            var before = SnapShotMaker.GetHash(config);
+            File.WriteAllText(Path.Combine(dir, "part.xml"), "<Part a=\"2\" />");
+            Assert.NotEqual(before, SnapShotMaker.GetHash(config));
+            var hash = SnapShotMaker.GetHash(config);
+            File.WriteAllText(config, "<Menu ProtectionCode=\"x\"><Include File=\"part.xml\" /></Menu>");
+            Assert.Equal(hash, SnapShotMaker.GetHash(config));
+        }
+
+        [Fact]
+        public void SilentCheckListsEachAppExeOfThePackageInTheSummary()
+        {
+            var root = InstallerTests.CreateRoot("1.0.0.0", "https://127.0.0.1:9/");
+            Directory.CreateDirectory(Path.Combine(root, "Quiz"));
+            File.WriteAllText(Path.Combine(root, "Quiz", "Quiz.exe"), "not a program");
+            Directory.CreateDirectory(Path.Combine(root, "Download", "1.1.0.0"));
+            File.WriteAllText(Path.Combine(root, "Download", "1.1.0.0", "New.exe"), "downloaded");
+            var output = Path.Combine(root, "checks");
+
+            new ProcessSnapshot(null, "TESTTAG", Path.Combine(root, "data", "monitorconfig.xml"), true).StartSilentCheck(output, false);
+
+            var summary = System.Xml.Linq.XDocument.Load(Path.Combine(output, "CheckSummary.xml")).Root.Elements("Executable").ToList();
+            Assert.Equal("Quiz.exe", summary.Single().Attribute("FileName").Value);
+            Assert.Equal(string.Empty, summary.Single().Attribute("CheckDirName").Value);
+        }
+
+        [Fact]
         public void ReleaseKeysSplitIntoPackageCountryAndVersion()
         {
             var key = PackageInfo.GetPackageKey("wk_NL", "1.2.0.0");
