@@ -97,8 +97,17 @@ def download_xml(server, form, files):
         return 200, f.read()
 
 
+def update_log(name):
+    """mon_setupdatelog(_dev): the log is kept under posted/; its number there is its updates_id."""
+    def handler(server, form, files):
+        return 200, b"<data><updates_id>%d</updates_id></data>" % len(os.listdir(os.path.join(server.root, "posted", name)))
+    return handler
+
+
 ENDPOINTS = {
     "mon_packages_versions": package_versions,
+    "mon_setupdatelog": update_log("mon_setupdatelog"),
+    "mon_setupdatelog_dev": update_log("mon_setupdatelog_dev"),
     "mon_upload_update_file": upload_update_file,
     "mon_upload_snapshot_update": upload_snapshot("UpdateSnapshot"),
     "mon_upload_snapshot_release": upload_snapshot("ReleaseSnapshot"),
