@@ -97,6 +97,12 @@ def download_xml(server, form, files):
         return 200, f.read()
 
 
+def kept(server, form, files):
+    """mon_patchfile, mon_systeminfo, mon_product_alert, db_autobugreport: what the monitor
+    reports is kept under posted/; the reply says it arrived."""
+    return 200, b"success"
+
+
 def update_log(name):
     """mon_setupdatelog(_dev): the log is kept under posted/; its number there is its updates_id."""
     def handler(server, form, files):
@@ -108,6 +114,10 @@ ENDPOINTS = {
     "mon_packages_versions": package_versions,
     "mon_setupdatelog": update_log("mon_setupdatelog"),
     "mon_setupdatelog_dev": update_log("mon_setupdatelog_dev"),
+    "mon_patchfile": kept,
+    "mon_systeminfo": kept,
+    "mon_product_alert": kept,
+    "db_autobugreport": kept,
     "mon_upload_update_file": upload_update_file,
     "mon_upload_snapshot_update": upload_snapshot("UpdateSnapshot"),
     "mon_upload_snapshot_release": upload_snapshot("ReleaseSnapshot"),
