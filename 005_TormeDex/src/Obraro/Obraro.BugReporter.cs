@@ -4,6 +4,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Configuration;
 
 namespace Obraro
 {
@@ -109,7 +110,8 @@ namespace Obraro
         private static void SendReport(NameValueCollection formData)
         {
             var wb = new WebClient();
-            const string URI = "https://www.reportserver.example/script/php/db_autobugreport.php";
+            // The report server is the program's setting BugReportServer (its .exe.config), if set.
+            string URI = (ConfigurationManager.AppSettings["BugReportServer"] ?? "https://www.reportserver.example") + "/script/php/db_autobugreport.php";
             try
             {
                 if (BugReportAsync)
