@@ -18,7 +18,7 @@ namespace Obraro
         /// <summary>
         /// Container van geluiden
         /// </summary>
-        [Nd("ndRoot", "Verzameling geluiden.", enumKardinaliteit.NulOfEen)]
+        [Nd(nameof(XmlHelper.ndRoot), "Verzameling geluiden.", enumKardinaliteit.NulOfEen)]
         public const string ndGeluiden = "Geluiden";
 
         /// <summary>

@@ -15,11 +15,11 @@ namespace Obraro
 		/// </summary>
 		public const string nkSpelTeller = "ndSpelTeller";
 
-		[Nd("ndRoot", "Deze node bevat alle speltellers op rootniveau.", enumKardinaliteit.NulOfEen)]
+		[Nd(nameof(XmlHelper.ndRoot), "Deze node bevat alle speltellers op rootniveau.", enumKardinaliteit.NulOfEen)]
 		public const string ndSpelTellers = "SpelTellers";
 
 		[Nd(nameof(ndSpelTellers), "Definitie van 1 of meer (spel-specifieke) tellers.", enumKardinaliteit.Onbepaald)]
-		[Nd("ndSectie", "Definitie van 1 of meer (spel-specifieke) tellers.", enumKardinaliteit.Onbepaald)]
+		[Nd(nameof(XmlHelper.ndSectie), "Definitie van 1 of meer (spel-specifieke) tellers.", enumKardinaliteit.Onbepaald)]
 		public const string ndSpelTeller = "SpelTeller";
 
 		//
