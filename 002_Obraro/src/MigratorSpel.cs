@@ -223,16 +223,16 @@ namespace Obraro
                         // of Spelers, including the moved one.
                         string tekst = spelersNode.InnerXml;
                         string verwijder = "<" + DefSpeler.mcTemplateNaamObsolete;
-                        string invul = "<" + DefSpeler.mcTemplateNaamObsolete;
+                        string invul = "<" + DefSpeler.ndSpelerTemplate;
                         tekst = tekst.Replace(verwijder, invul);
                         verwijder = DefSpeler.mcTemplateNaamObsolete + ">";
-                        invul = DefSpeler.mcTemplateNaamObsolete + ">";
+                        invul = DefSpeler.ndSpelerTemplate + ">";
                         tekst = tekst.Replace(verwijder, invul);
                         spelersNode.InnerXml = tekst;
                     }
                 }
                 bool bCreated;
-                XmlHelper.CreateChildNodeIfNotExists(spelersNode, DefSpeler.mcTemplateNaamObsolete, out bCreated);
+                XmlHelper.CreateChildNodeIfNotExists(spelersNode, DefSpeler.ndSpelerTemplate, out bCreated);
                 if (bCreated)
                 {
                     data.RegisterNodeComment(sectieNode, "Default Spelers/SpelerTemplate-node toegevoegd.");
@@ -256,7 +256,7 @@ namespace Obraro
         private void UpdateSpelerTemplates(XmlNode root, MigratorData data, bool nieuweTemplates)
         {
             data.RegisterSection("Update SpelerTemplate nodes. (Sectie/Spelers/SpelerTemplate)");
-            string xPad = "//" + DefSpeler.mcTemplateNaamObsolete;
+            string xPad = "//" + DefSpeler.ndSpelerTemplate;
             XmlNodeList nl = root.SelectNodes(xPad);
             bool bDisplaysToegevoegd = false;
             foreach (XmlNode node in nl)
@@ -502,7 +502,7 @@ namespace Obraro
         {
             data.RegisterSection("Verwijder tekenbreedte.");
             int makeAantalBreedteAanpassingen = 0;
-            string xPad = "//" + DefSpeler.mcTemplateNaamObsolete;
+            string xPad = "//" + DefSpeler.ndSpelerTemplate;
             XmlNodeList nl = root.SelectNodes(xPad);
             foreach (XmlNode node in nl)
             {
