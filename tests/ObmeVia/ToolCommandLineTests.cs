@@ -27,6 +27,16 @@ namespace Suite.Tests.ObmeVia
         }
 
         [Fact]
+        public void ToolKeywordIsFoundInAnyPosition()
+        {
+            // The chosen tool's constructor is reached, where it stops at its windows here.
+            ToolLogicBase.CommandlineArgs = new[] { "/m=db_update", "istesting", "tool_help" };
+            var ex = Record.Exception(() => ToolLogicBase.GetToolLogic(null, "TAG", "none.xml"));
+            ToolLogicBase.CommandlineArgs = null;
+            Assert.Contains("ToolHelp..ctor", ex?.StackTrace);
+        }
+
+        [Fact]
         public void SwitchTakesOnlyAKnownValueForItsLetter()
         {
             var sw = new ToolSwitch("m", (int)enumSnapshotSourceType.localfiles, typeof(enumSnapshotSourceType));
