@@ -3,7 +3,7 @@
 
 It stands in for the servers the programs call: 003's update server (POST to
 /script/php/<name>.php and /script/<name>.php) and its file server (GET /files/..., the
-monitor's HTTPAddress). It works from the folder it is given (--root):
+monitor's HTTPAddress), and answers the programs' internet probe (GET /generate_204, 204). It works from the folder it is given (--root):
 
   files/<packageID>/<version>/...   the published updates, served by GET with Content-Length
   snapshots/<storage>/<key>.xml     the snapshots posted by the monitor, for mon_download_xml
@@ -140,6 +140,8 @@ class Handler(BaseHTTPRequestHandler):
 
     def do_GET(self):
         path = urllib.parse.unquote(urllib.parse.urlparse(self.path).path)
+        if path == "/generate_204":  # the programs' internet probe (InternetCheckUrl)
+            return self.send(204, b"")
         if not path.startswith("/files/"):
             return self.send(404, b"not found")
         local = os.path.normpath(os.path.join(self.server.root, path.lstrip("/")))
