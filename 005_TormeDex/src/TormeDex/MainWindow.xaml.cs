@@ -548,9 +548,8 @@ namespace TormeDex
             else
             {
                 XElement consoleWindow = root.Element("enableConsolewindow");
-                // The new value is based on shellconfig.EnableConsoleWindow, not on the value
-                // currently in the monitor file.
-                if (shellconfig.EnableConsoleWindow == "1")
+                // The new value is the opposite of the value currently in the monitor file.
+                if (consoleWindow.Value == "1")
                 {
                     shellconfig.Translate(TbDebugger, "ConsoleOffButton");
                     consoleWindow.SetValue("0");
