@@ -564,6 +564,17 @@ public static class HtmlHelper
         return AddElement(parent, "tr");
     }
 
+    // Without these the params overloads would take a lone XmlElement (AddTableRow calling itself).
+    public static XmlElement AddTable(XmlElement parent)
+    {
+        return AddTable((XmlNode)parent);
+    }
+
+    public static XmlElement AddTableRow(XmlElement table)
+    {
+        return AddTableRow((XmlNode)table);
+    }
+
     public static XmlElement AddTableHeader(XmlNode parent, String tekst)
     {
         XmlElement result = AddElement(parent, "th");

@@ -115,6 +115,16 @@ namespace Suite.Tests.KlikSpel
         }
 
         [Fact]
+        public void TheManualsTablesKeepTheirStyleAndTheirRowsTheirValues()
+        {
+            XmlElement div = Xml("<div/>");
+            KlikSpel::HtmlHelper.AddTableRow(KlikSpel::HtmlHelper.AddTable(div), "a", "b");
+            KlikSpel::HtmlHelper.AddTableRow(KlikSpel::HtmlHelper.AddTable(div, "h"));
+            Assert.Equal("<table border=\"1\" cellspacing=\"0\" cellpadding=\"5\" style=\"border-collapse:collapse;\"><tr><td>a</td><td>b</td></tr></table>"
+                + "<table id=\"tab\"><tr><th>h</th></tr><tr /></table>", div.InnerXml);
+        }
+
+        [Fact]
         public void CounterFunctionsAreCompiledFromTheirScriptFile()
         {
             string file = Path.GetTempFileName();
