@@ -26,7 +26,7 @@ namespace IxnoDex
     {
         #region Variables and Properties
 
-        readonly string sourcePath = "https://www.appvendor.example/appmaker/download/";
+        string sourcePath => Utils.ServerUrl("https://www.appvendor.example/appmaker/download/");
 
         private ViewConfigReader viewDataFile;
         private bool _OverwriteConfirmed = false;
