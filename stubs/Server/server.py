@@ -21,6 +21,7 @@ With TLS (the default) a certificate for 127.0.0.1 is made on this machine with 
 import argparse, email.parser, email.policy, html, json, os, ssl, subprocess, sys, threading, urllib.parse
 from http.server import HTTPServer, BaseHTTPRequestHandler
 from socketserver import ThreadingMixIn
+import hashlib, xml.etree.ElementTree as ET
 
 
 def reply_file(server, name):
@@ -58,10 +59,49 @@ def upload_update_file(server, form, files):
     return 200, b"<result_upload><result>success</result><message>stored</message></result_upload>"
 
 
-def stats_stored(server, form, files):
-    """db_setstats, db_setdailystats (001): the posted stats are kept under posted/; the reply
-    says they arrived."""
-    return 200, b"success"
+def plain_name(name):
+    """A name that stays one file or folder below where it is joined."""
+    return name not in ("", ".", "..") and os.path.basename(name) == name
+
+
+def stats_stored(name):
+    """db_setstats, db_setdailystats (001): the posted Stats document is stored as
+    stats/<name>/<servicetag>/<date>.xml; the reply is created for a new record, success for an
+    update, an error text otherwise."""
+    def handler(server, form, files):
+        tag, date, data = form.get("servicetag", ""), form.get("date", ""), form.get("data", "")
+        try:
+            ok = ET.fromstring(data).tag == "Stats"
+        except (ET.ParseError, ValueError):
+            ok = False
+        if not ok or not plain_name(tag) or not plain_name(date):
+            return 200, b"error: no service tag, date or Stats document"
+        path = os.path.join(server.root, "stats", name, tag, date + ".xml")
+        new = not os.path.isfile(path)
+        os.makedirs(os.path.dirname(path), exist_ok=True)
+        with open(path, "w", encoding="utf-8") as f:
+            f.write(data)
+        return 200, b"created" if new else b"success"
+    return handler
+
+
+def check_user(server, form, files):
+    """checkUser (001's AppMaker login): the user u is users/<u>/password under the root, the
+    key h is md5(salt + p + reverse(u)) with the server's --salt; the reply is #<message> on
+    failure, else the user's app list users/<u>/apps.xml."""
+    u, p, h = form.get("u", ""), form.get("p", ""), form.get("h", "")
+    folder = os.path.join(server.root, "users", u)
+    if not plain_name(u) or not os.path.isfile(os.path.join(folder, "password")):
+        return 200, b"#unknown user"
+    with open(os.path.join(folder, "password"), encoding="utf-8") as f:
+        if f.read().rstrip("\r\n") != p:
+            return 200, b"#wrong password"
+    if hashlib.md5((server.salt + p + u[::-1]).encode("utf-8")).hexdigest() != h.lower():
+        return 200, b"#wrong key"
+    if not os.path.isfile(os.path.join(folder, "apps.xml")):
+        return 200, b"#no app list"
+    with open(os.path.join(folder, "apps.xml"), "rb") as f:
+        return 200, f.read()
 
 
 def licence_refused(server, form, files):
@@ -122,8 +162,9 @@ ENDPOINTS = {
     "mon_upload_snapshot_update": upload_snapshot("UpdateSnapshot"),
     "mon_upload_snapshot_release": upload_snapshot("ReleaseSnapshot"),
     "mon_download_xml": download_xml,
-    "db_setstats": stats_stored,
-    "db_setdailystats": stats_stored,
+    "db_setstats": stats_stored("db_setstats"),
+    "db_setdailystats": stats_stored("db_setdailystats"),
+    "checkUser": check_user,
     "db_setversion": licence_refused,
     "db_activate": licence_refused,
 }
@@ -205,10 +246,12 @@ def main():
     ap.add_argument("--root", required=True)
     ap.add_argument("--port", type=int, default=8443)
     ap.add_argument("--http", action="store_true", help="plain HTTP instead of TLS")
+    ap.add_argument("--salt", default="", help="the salt of checkUser's key h")
     a = ap.parse_args()
     server = Server(("127.0.0.1", a.port), Handler)
     server.root = os.path.abspath(a.root)
     server.lock = threading.Lock()
+    server.salt = a.salt
     os.makedirs(os.path.join(server.root, "files"), exist_ok=True)
     if not a.http:
         ctx = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)
