@@ -3,9 +3,12 @@
 
 It stands in for the servers the programs call: 003's update server (POST to
 /script/php/<name>.php and /script/<name>.php) and its file server (GET /files/..., the
-monitor's HTTPAddress), and answers the programs' internet probe (GET /generate_204, 204). It works from the folder it is given (--root):
+monitor's HTTPAddress), and answers the programs' internet probe (GET /generate_204, 204).
+It works from the folder it is given (--root):
 
   files/<packageID>/<version>/...   the published updates, served by GET with Content-Length
+  appmaker/download/...             001's AppMaker app files, served by GET
+  stats/<endpoint>/<tag>/<date>.xml 001's statistics, users/<name>/ its AppMaker users
   snapshots/<storage>/<key>.xml     the snapshots posted by the monitor, for mon_download_xml
   replies/<name>.xml                the answer of endpoint <name> when no handler computes it
   posted/<name>/<n>.txt             every request that was posted, as it came (kept)
@@ -183,10 +186,11 @@ class Handler(BaseHTTPRequestHandler):
         path = urllib.parse.unquote(urllib.parse.urlparse(self.path).path)
         if path == "/generate_204":  # the programs' internet probe (InternetCheckUrl)
             return self.send(204, b"")
-        if not path.startswith("/files/"):
+        top = path.lstrip("/").split("/")[0]
+        if top not in ("files", "appmaker"):  # the update files, 001's AppMaker downloads
             return self.send(404, b"not found")
         local = os.path.normpath(os.path.join(self.server.root, path.lstrip("/")))
-        if not local.startswith(os.path.join(self.server.root, "files")) or not os.path.isfile(local):
+        if not local.startswith(os.path.join(self.server.root, top) + os.sep) or not os.path.isfile(local):
             return self.send(404, b"not found")
         with open(local, "rb") as f:
             self.send(200, f.read(), "application/octet-stream")
