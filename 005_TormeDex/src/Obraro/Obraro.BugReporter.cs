@@ -554,7 +554,8 @@ namespace Obraro
                                  { 993, "Licence invalid: " },
                                  { 994, "Showing licence message failed" },
                                  { 995, "Licence check: " },
-                                 { 999, "Removing pre-licence content failed: " }
+                                 { 999, "Removing pre-licence content failed: " },
+                                 { 1001, "Unhandled exception in the menu window: " }
                              };
 
             logPath = Path.Combine(_dataPath, "ErrorLog.dat");
