@@ -5,7 +5,8 @@ using System.IO;
 namespace Obraro
 {
     /// <summary>
-    /// Starts another program from its own folder. A failed start is reported, not thrown.
+    /// Starts another program from its own folder and waits until it exits. A failed start is
+    /// reported, not thrown.
     /// </summary>
     public static class ExeLoader
     {
@@ -14,7 +15,7 @@ namespace Obraro
             try
             {
                 var info = new ProcessStartInfo(path, arguments) { WorkingDirectory = Path.GetDirectoryName(path) };
-                Process.Start(info);
+                using (Process p = Process.Start(info)) p?.WaitForExit();
             }
             catch (Exception e)
             {
