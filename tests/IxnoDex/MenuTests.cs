@@ -45,7 +45,7 @@ namespace Suite.Tests.IxnoDex
 
             config.PackageID = "P1demo";
             config.ShowDate = true;
-            config.Volume = 42.5f;
+            config.Volume = 0.425f;
             config.AddHiddenApp("Quiz", true);
 
             var read = new ConfigReader(PathOf("MenuConfig.xml"), false);

@@ -216,12 +216,13 @@ namespace IxnoDex
         }
 
         /// <summary>
-        /// true: the apps are deactivated (the demo has run out); false: they are activated again.
+        /// Deactivates the apps, whatever the flag: true when the demo check finds no demo
+        /// (CheckPreviewStatus), false when the demo is ended (DeactivateDemo). What the flag was
+        /// meant to tell apart the code leaves open; it never activates.
         /// </summary>
         private void DeactivateApps(bool deactivate)
         {
-            if (deactivate) DeactivateAllApplications();
-            else ActivateAllApplications();
+            DeactivateAllApplications();
         }
 
         /// <summary>

@@ -63,14 +63,14 @@ namespace Obraro
         public bool AppModeIsUp { get => GetBool("AppModeIsUp", false); set => SetValue("AppModeIsUp", value); }
         public bool ApplistEnabled { get => GetBool("ApplistEnabled", true); set => SetValue("ApplistEnabled", value); }
         public bool AutoClose { get => GetBool("AutoClose", false); set => SetValue("AutoClose", value); }
-        public string BackGroundImageFileName { get => GetString("BackGroundImageFileName", ""); set => SetValue("BackGroundImageFileName", value); }
-        public string BackGroundImageLocation { get => GetString("BackGroundImageLocation", ""); set => SetValue("BackGroundImageLocation", value); }
+        public string BackGroundImageFileName { get => GetString("BackGroundImageFileName", "background_default.jpg"); set => SetValue("BackGroundImageFileName", value); }
+        public string BackGroundImageLocation => Path.Combine(Path.GetDirectoryName(FilePath), BackGroundImageFileName);
         public string BackgroundApp { get => GetString("BackgroundApp", ""); set => SetValue("BackgroundApp", value); }
         public string BackgroundAppPath { get => GetString("BackgroundAppPath", ""); set => SetValue("BackgroundAppPath", value); }
         public string BackgroundColor { get => GetString("BackgroundColor", "#80000000"); set => SetValue("BackgroundColor", value); }
         public string BrowserPath { get => GetString("BrowserPath", ""); set => SetValue("BrowserPath", value); }
         public Color ButtonBackgroundColor { get => GetColor("ButtonBackgroundColor", "#80000000"); set => SetValue("ButtonBackgroundColor", value); }
-        public string Camera { get => GetString("Camera", "False"); set => SetValue("Camera", value); }
+        public string Camera { get => GetString("Camera", ""); set => SetValue("Camera", value); }
         public bool CenterItems { get => GetBool("CenterItems", false); set => SetValue("CenterItems", value); }
         public bool CheckForUpdate { get => GetBool("CheckForUpdate", false); set => SetValue("CheckForUpdate", value); }
         public bool CheckWeb { get => GetBool("CheckWeb", false); set => SetValue("CheckWeb", value); }
@@ -193,7 +193,8 @@ namespace Obraro
         public bool UseCamera { get => GetBool("UseCamera", false); set => SetValue("UseCamera", value); }
         public bool UseTranquilMode { get => GetBool("UseTranquilMode", false); set => SetValue("UseTranquilMode", value); }
         public bool ViewMakerEnabled { get => GetBool("ViewMakerEnabled", false); set => SetValue("ViewMakerEnabled", value); }
-        public float Volume { get => GetFloat("Volume", 50f); set => SetValue("Volume", value); }
+        // Volume is set on the sound device's scale 0..1 and read on the slider's scale 0..100.
+        public float Volume { get => GetFloat("Volume", 50f); set => SetValue("Volume", value * 100); }
         public Color VolumeBackgroundColor { get => GetColor("VolumeBackgroundColor", "#80000000"); set => SetValue("VolumeBackgroundColor", value); }
         public string VolumePinCode { get => GetString("VolumePinCode", ""); set => SetValue("VolumePinCode", value); }
         public bool VolumeVisible { get => GetBool("VolumeVisible", false); set => SetValue("VolumeVisible", value); }

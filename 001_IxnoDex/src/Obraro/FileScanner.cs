@@ -1,14 +1,15 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Windows.Controls;
 
 namespace Obraro
 {
     /// <summary>
     /// Searches a folder tree for files, at most MaxSearchLevel folders deep. With stopAtMatch a
-    /// folder that holds a match is not searched further down, so the files of an app's own data
-    /// folders are not taken for apps.
+    /// folder below the top one that holds a match is not searched further down, so the files of
+    /// an app's own data folders are not taken for apps.
     /// </summary>
     public class FileScanner
     {
@@ -16,7 +17,7 @@ namespace Obraro
 
         /// <summary>
         /// The matches keyed by the name of the folder that holds them; the first match of a
-        /// folder name is kept.
+        /// folder is kept, and a later folder of the same name is keyed "name 1", "name 2", ...
         /// </summary>
         public static SortedDictionary<string, FileInfo> FindFile(string dir, string pattern, int level = 0, bool stopAtMatch = true)
         {
@@ -24,7 +25,10 @@ namespace Obraro
             foreach (string file in Scan(dir, pattern, level, stopAtMatch))
             {
                 var info = new FileInfo(file);
-                if (!result.ContainsKey(info.Directory.Name)) result.Add(info.Directory.Name, info);
+                if (result.Values.Any(x => x.DirectoryName == info.DirectoryName)) continue;
+                string key = info.Directory.Name;
+                for (int n = 1; result.ContainsKey(key); n++) key = info.Directory.Name + " " + n;
+                result.Add(key, info);
             }
             return result;
         }
@@ -48,7 +52,7 @@ namespace Obraro
             try
             {
                 result.AddRange(Directory.GetFiles(dir, pattern));
-                if (level < MaxSearchLevel && !(stopAtMatch && result.Count > 0))
+                if (level < MaxSearchLevel && !(stopAtMatch && level > 0 && result.Count > 0))
                 {
                     foreach (string subDir in Directory.GetDirectories(dir))
                     {
