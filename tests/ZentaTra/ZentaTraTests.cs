@@ -1,3 +1,4 @@
+extern alias IxnoDex;
 extern alias ZentaTra;
 using System;
 using System.Drawing;
@@ -13,8 +14,8 @@ namespace Suite.Tests.ZentaTra
 {
     /// <summary>
     /// The viewer's logic that runs without WPF: tag contact lists, mail form settings, the
-    /// protection code check and WebP images. Reports stay offline (the internet check points at a
-    /// missing file), but still look their code up in the table.
+    /// protection code check, WebP images and the shipped wall's grid. Reports stay offline (the
+    /// internet check points at a missing file), but still look their code up in the table.
     /// </summary>
     public class ZentaTraTests : IDisposable
     {
@@ -81,6 +82,17 @@ namespace Suite.Tests.ZentaTra
             File.WriteAllText(path, "<Configuratie ProtectionCode=\"ABC\"><Item naam=\"1\" /></Configuratie>");
             Assert.False(CodeReader.CheckCode(path));
             Assert.False(CodeReader.CheckCode(Path.Combine(_dir, "missing.xml")));
+        }
+
+        [Fact]
+        public void ShippedWallHasAGridSpotForEachTile()
+        {
+            // ZentaTra's own ConfigReader names WPF types, so the menu's reader of the same wall
+            // file stands in; the grid of xSize by ySize spots must hold the tiles (spotNum > 0).
+            var wall = new IxnoDex::IxnoDex.ZentaTraConfigReader(Path.Combine(AppContext.BaseDirectory,
+                "..", "..", "..", "006_ZentaTra", "data", "ConfigFile.xml"), _dir);
+            Assert.Equal(2, wall.ItemCount);
+            Assert.Equal(wall.ItemCount, wall.SizeX * wall.SizeY);
         }
 
         [DllImport("libwebp.so.7")]
