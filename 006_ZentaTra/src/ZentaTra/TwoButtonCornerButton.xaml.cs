@@ -22,8 +22,13 @@ namespace Obraro
         public TwoButtonCornerButton()
         {
             InitializeComponent();
-            Button.VerticalAlignment = this.VerticalAlignment;
-            Button.HorizontalAlignment = this.HorizontalAlignment;
+            // The markup sets this control's alignment after the constructor, so the inner
+            // button takes it once loaded.
+            Loaded += (s, e) =>
+            {
+                Button.VerticalAlignment = this.VerticalAlignment;
+                Button.HorizontalAlignment = this.HorizontalAlignment;
+            };
             t = new System.Timers.Timer();
             t.AutoReset = true;
             t.Interval = 3000;
@@ -59,8 +64,9 @@ namespace Obraro
         private void SetSize(int value)
         {
             _size = value;
-            Button.Width = _size * SystemParameters.PrimaryScreenHeight / 768;
+            Button.Width = Button.Height = _size * SystemParameters.PrimaryScreenHeight / 768;
             SlideButton.Width = _size * 2 * SystemParameters.PrimaryScreenHeight / 768;
+            SlideButton.Height = Button.Height;
             SlideButton.Margin = new Thickness(-_size * 3, 0, 0, 0);
 
             Button.Margin = new Thickness(0);

@@ -732,32 +732,20 @@ namespace ZentaTra
         {
             string currentPath = Directory.GetCurrentDirectory();
             currentPath = ZentaTraToolbox.GetCurrentPath();
-            // Both images must exist or the template images stay as they are. FindName returns
-            // null until a button's template has been applied.
+            // Both images beside the exe replace the packed placeholders. ImageSources applies
+            // the button templates before it sets the images.
+            string imgPath = "pack://application:,,,/Resources";
             string testPath = currentPath + "/Resources";
             if (Directory.Exists(testPath))
             {
                 if (File.Exists(currentPath + "/Resources/sluit.png") && File.Exists(currentPath + "/Resources/sluit2.png"))
                 {
-                    Uri imgUri = new Uri(currentPath + "/Resources/sluit.png", UriKind.Absolute);
-                    ImageSource imgSource = new BitmapImage(imgUri);
-                    Button imgButton = bLayer.btnLeft.Button;
-                    Image image = imgButton.Template.FindName("ButImg", imgButton) as Image;
-                    image.Source = imgSource;
-                    imgButton = bLayer.btnRight.Button;
-                    image = imgButton.Template.FindName("ButImg", imgButton) as Image;
-                    image.Source = imgSource;
-                    imgUri = new Uri(currentPath + "/Resources/sluit2.png", UriKind.Absolute);
-                    imgSource = new BitmapImage(imgUri);
-                    imgButton = bLayer.btnLeft.SlideButton;
-                    image = imgButton.Template.FindName("ButImg", imgButton) as Image;
-                    image.Source = imgSource;
-                    imgButton = bLayer.btnRight.SlideButton;
-                    image = imgButton.Template.FindName("ButImg", imgButton) as Image;
-                    image.Source = imgSource;
+                    imgPath = testPath;
                 }
             }
-            // Slide buttons are hidden whether or not images were loaded.
+            bLayer.ImageSources(new BitmapImage(new Uri(imgPath + "/sluit.png", UriKind.Absolute)),
+                new BitmapImage(new Uri(imgPath + "/sluit2.png", UriKind.Absolute)));
+            // Slide buttons stay hidden until their corner button is tapped.
             bLayer.btnLeft.SlideButton.Visibility = Visibility.Hidden;
             bLayer.btnRight.SlideButton.Visibility = Visibility.Hidden;
         }
