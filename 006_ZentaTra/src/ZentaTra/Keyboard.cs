@@ -88,7 +88,8 @@ namespace ZentaTra
                             HorizontalContentAlignment = HorizontalAlignment.Center,
                             VerticalContentAlignment = VerticalAlignment.Center,
                             FontSize = 20 * _scaleFactor,
-                            Margin = new Thickness(-8, -8, -11, -10)
+                            Margin = new Thickness(-8, -8, -11, -10),
+                            Focusable = false // the field typed into keeps the focus
                         };
                         if (str == "–") btnKey.Margin = new Thickness(-8, 0, -8, -12);
                         keyBorder.Child = btnKey;

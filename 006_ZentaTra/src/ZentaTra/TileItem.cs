@@ -752,6 +752,9 @@ namespace ZentaTra
                     }
                     mailForm.button.Opacity=0;
                 }
+                // The on-screen keyboard closes with the tile whose field it types into.
+                if (MainControl.VirtualKeyboard.tbInput!=null && SubItemList.ContainsKey(MainControl.VirtualKeyboard.tbInput))
+                    MainControl.VirtualKeyboardItem.Visibility=Visibility.Collapsed;
                 if (TextObject!=null)
                 {
                     if (TextObject.Visibility==Visibility.Visible)
@@ -1541,16 +1544,21 @@ namespace ZentaTra
 
         private void NBox_GotFocus(object sender, RoutedEventArgs e)
         {
-            // Only SurfaceTextBox fields are routed to the on-screen keyboard. Captions are plain
-            // TextBoxes.
+            // Only SurfaceTextBox fields are routed to the on-screen keyboard, which then shows.
+            // Captions are plain TextBoxes.
             SurfaceTextBox n = sender as SurfaceTextBox;
             if (n != null)
             {
                 MainControl.VirtualKeyboard.tbInput=n;
+                MainControl.VirtualKeyboardItem.Opacity=1;
+                MainControl.VirtualKeyboardItem.Visibility=Visibility.Visible;
             }
         }
         private void NBox_LostFocus(object sender, RoutedEventArgs e)
         {
+            // Leaving the field that the keyboard types into hides the keyboard.
+            if (sender==MainControl.VirtualKeyboard.tbInput)
+                MainControl.VirtualKeyboardItem.Visibility=Visibility.Collapsed;
             TextBox n = sender as TextBox;
             if (n != null)
             {
