@@ -732,20 +732,31 @@ namespace ZentaTra
         {
             string currentPath = Directory.GetCurrentDirectory();
             currentPath = ZentaTraToolbox.GetCurrentPath();
-            // Both images beside the exe replace the packed placeholders. ImageSources applies
-            // the button templates before it sets the images.
-            string imgPath = "pack://application:,,,/Resources";
+            // Both images must exist beside the exe, else the packed placeholders are shown.
+            // FindName returns null until a button's template has been applied.
             string testPath = currentPath + "/Resources";
-            if (Directory.Exists(testPath))
-            {
-                if (File.Exists(currentPath + "/Resources/sluit.png") && File.Exists(currentPath + "/Resources/sluit2.png"))
-                {
-                    imgPath = testPath;
-                }
-            }
-            bLayer.ImageSources(new BitmapImage(new Uri(imgPath + "/sluit.png", UriKind.Absolute)),
-                new BitmapImage(new Uri(imgPath + "/sluit2.png", UriKind.Absolute)));
-            // Slide buttons stay hidden until their corner button is tapped.
+            if (!File.Exists(testPath + "/sluit.png") || !File.Exists(testPath + "/sluit2.png")) currentPath = "pack://application:,,,";
+            Uri imgUri = new Uri(currentPath + "/Resources/sluit.png", UriKind.Absolute);
+            ImageSource imgSource = new BitmapImage(imgUri);
+            Button imgButton = bLayer.btnLeft.Button;
+            imgButton.ApplyTemplate();
+            Image image = imgButton.Template.FindName("ButImg", imgButton) as Image;
+            image.Source = imgSource;
+            imgButton = bLayer.btnRight.Button;
+            imgButton.ApplyTemplate();
+            image = imgButton.Template.FindName("ButImg", imgButton) as Image;
+            image.Source = imgSource;
+            imgUri = new Uri(currentPath + "/Resources/sluit2.png", UriKind.Absolute);
+            imgSource = new BitmapImage(imgUri);
+            imgButton = bLayer.btnLeft.SlideButton;
+            imgButton.ApplyTemplate();
+            image = imgButton.Template.FindName("ButImg", imgButton) as Image;
+            image.Source = imgSource;
+            imgButton = bLayer.btnRight.SlideButton;
+            imgButton.ApplyTemplate();
+            image = imgButton.Template.FindName("ButImg", imgButton) as Image;
+            image.Source = imgSource;
+            // Slide buttons are hidden whether or not images were loaded.
             bLayer.btnLeft.SlideButton.Visibility = Visibility.Hidden;
             bLayer.btnRight.SlideButton.Visibility = Visibility.Hidden;
         }
