@@ -282,7 +282,8 @@ namespace Obraro
         }
 
         /// <summary>
-        /// isSilent suppresses the error report. keepPrevResult is only passed on to ConfigChecker.
+        /// isSilent suppresses the error report, and a silent failure ends Kwis all the same.
+        /// keepPrevResult is only passed on to ConfigChecker.
         /// </summary>
         private static void DoCheckMode(bool isSilent, bool keepPrevResult)
         {
@@ -299,6 +300,10 @@ namespace Obraro
                 if (!isSilent)
                 {
                     ReportFout(ex.Message);
+                }
+                else
+                {
+                    Application.Current.Shutdown();
                 }
             }
         }
