@@ -50,6 +50,7 @@ namespace ObmeVia
 		public enumLanvaTorDb LanvaTorDB { get { return _webQueryInfo == null ? enumLanvaTorDb.Production : _webQueryInfo.LanvaTorDB(); } }
 		public string Host { get { return _webQueryInfo == null ? "www.telemetry-portal.example" : _webQueryInfo.LanvaTorHost; } }
 		public string GetHttpsUrl(string path) { return WebQueryInfo.GetHttpsUrl(Host, path); }
+		public string UploadUpdateFileUrl { get { return _webQueryInfo == null ? AppPars.Web.UrlPathUploadUpdateFile : _webQueryInfo.UploadUpdateFileUrl; } }
 
 		public bool IsNetwerkError { get; private set; }
 		public bool IsUSBerror { get; set; }

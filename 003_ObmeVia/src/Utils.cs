@@ -1453,6 +1453,11 @@ namespace ObmeVia
             return size;
         }
 
+        /// <summary>
+        /// The probe's address: appSettings InternetCheckUrl of ObmeVia.exe.config, else the written one.
+        /// </summary>
+        internal static string InternetCheckUrl = System.Configuration.ConfigurationManager.AppSettings["InternetCheckUrl"] ?? "http://google.com/generate_204";
+
         public static bool CheckForInternetConnection()
         {
             bool isReachable = false;
@@ -1462,7 +1467,7 @@ namespace ObmeVia
                 {
                     // Any exception, such as a timeout or DNS failure, counts as having no
                     // connection. The response body is not read.
-                    using (var stream = client.OpenRead("http://google.com/generate_204"))
+                    using (var stream = client.OpenRead(InternetCheckUrl))
                     {
                         isReachable = true;
                     }

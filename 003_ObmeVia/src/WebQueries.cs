@@ -24,7 +24,7 @@ namespace ObmeVia
     public static XmlQryUploadUpdateFile UploadUpdateFile(string fullPackageID, string packageVersion, string pathFromRoot, string filePath, FlagBase flag)
     {
       XmlQryUploadUpdateFile qryResult = null;
-      string address = AppPars.Web.UrlPathUploadUpdateFile;
+      string address = flag.UploadUpdateFileUrl;
 
       try
       {

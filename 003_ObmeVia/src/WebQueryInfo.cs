@@ -2,13 +2,14 @@ using System.Net;
 
 namespace ObmeVia {
     /// <summary>
-    /// Holds the credentials and host used to build query URLs; Vernietig drops the credentials but
-    /// keeps the host.
+    /// Holds the credentials, host and upload address used to build query URLs; Vernietig drops the
+    /// credentials but keeps the host.
     /// </summary>
     public class WebQueryInfo : IWisbaar {
-        private WebQueryInfo(ICredentials credentials, string lanvaTorHost) {
+        private WebQueryInfo(ICredentials credentials, string lanvaTorHost, string uploadUpdateFileUrl) {
             Credentials = credentials;
             LanvaTorHost = lanvaTorHost;
+            UploadUpdateFileUrl = uploadUpdateFileUrl;
         }
 
         public void Vernietig() {
@@ -18,6 +19,8 @@ namespace ObmeVia {
         public ICredentials Credentials { get; private set; }
 
         public string LanvaTorHost { get; private set; }
+
+        public string UploadUpdateFileUrl { get; private set; }
 
         public enumLanvaTorDb LanvaTorDB() {
             enumLanvaTorDb result = enumLanvaTorDb.Production;
@@ -34,7 +37,7 @@ namespace ObmeVia {
             WebQueryInfo result = null;
 
             if (config != null) {
-                result = new WebQueryInfo(config.GetNetworkCredentials(), config.HostLanvaTor);
+                result = new WebQueryInfo(config.GetNetworkCredentials(), config.HostLanvaTor, config.UploadUpdateFileUrl);
             }
             else {
                 result = WebQueryInfo.CreateDefault();
@@ -44,7 +47,7 @@ namespace ObmeVia {
         }
 
         public static WebQueryInfo CreateDefault() {
-            return new WebQueryInfo(CredentialCache.DefaultCredentials, "www.statsserver.example");
+            return new WebQueryInfo(CredentialCache.DefaultCredentials, "www.statsserver.example", AppPars.Web.UrlPathUploadUpdateFile);
         }
 
         public static string GetHttpsUrl(string host, string urlPath) {

@@ -15,6 +15,7 @@ namespace ObmeVia {
     public const string attEnvrionVarDir = "EnvironDirVar";
     public const string ndHTTPAddress = "HTTPAddress";
     public const string ndHostLanvaTor = "HostLanvaTor";
+    public const string ndUploadUpdateFileUrl = "UploadUpdateFileUrl";
     public const string ndKey4 = "key4";
     public const string ndKey5 = "key5";
     #endregion
@@ -28,6 +29,7 @@ namespace ObmeVia {
       this.IxnoDexProcessName = System.IO.Path.GetFileNameWithoutExtension(this.IxnoDexExe);
       this.HTTPAddress = this.GetElementValue(ndHTTPAddress, string.Empty);
       this.HostLanvaTor = GetElementValue(ndHostLanvaTor, "www.usage.example");
+      this.UploadUpdateFileUrl = GetElementValue(ndUploadUpdateFileUrl, AppPars.Web.UrlPathUploadUpdateFile);
       // key4 and key5 hold the encrypted login. They are decrypted once here and kept in memory as
       // plain strings.
       this.UserName = Encryptor.decryptText(this.GetElementValue(ndKey4, string.Empty));
@@ -135,6 +137,8 @@ namespace ObmeVia {
     public string HTTPAddress { get; private set; } = null;
 
     public string HostLanvaTor { get; private set; } = null;
+
+    public string UploadUpdateFileUrl { get; private set; } = null;
     #endregion
 
     #region Enable Blocking

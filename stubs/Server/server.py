@@ -47,14 +47,18 @@ def package_versions(server, form, files):
 
 
 def upload_update_file(server, form, files):
-    """mon_upload_update_file: stores the file under files/<packageid>/<packageversion>/<pathfromroot>."""
+    """mon_upload_update_file: stores the posted file under
+    files/<packageid>/<packageversion>/<pathfromroot>/<file name> (pathfromroot is its folder, empty at the root)."""
     rel = form.get("pathfromroot", "").replace("\\", "/").strip("/")
-    target = os.path.normpath(os.path.join(server.root, "files", form.get("packageid", ""), form.get("packageversion", ""), rel))
-    if not rel or not target.startswith(os.path.join(server.root, "files")) or not files:
+    name, data = next(iter(files.items()), ("", b""))
+    name = os.path.basename(name.replace("\\", "/"))
+    base = os.path.join(server.root, "files")
+    target = os.path.normpath(os.path.join(base, form.get("packageid", ""), form.get("packageversion", ""), rel, name))
+    if not name or not target.startswith(base + os.sep):
         return 200, b"<result_upload><result>error</result><message>no file or path</message></result_upload>"
     os.makedirs(os.path.dirname(target), exist_ok=True)
     with open(target, "wb") as f:
-        f.write(next(iter(files.values())))
+        f.write(data)
     return 200, b"<result_upload><result>success</result><message>stored</message></result_upload>"
 
 
@@ -89,7 +93,14 @@ def upload_snapshot(storage):
 
 
 def download_xml(server, form, files):
-    """mon_download_xml: the snapshot stored for package, language and version (action = storage)."""
+    """mon_download_xml: the snapshot stored for package, language and version (action = storage);
+    for an empty version, the highest version stored for that package and language."""
+    if not form.get("version") and form.get("action"):
+        folder = os.path.join(server.root, "snapshots", os.path.basename(form["action"]))
+        prefix = "%s_%s[" % (form.get("package", ""), form.get("language", ""))
+        versions = [n[len(prefix):-5] for n in (os.listdir(folder) if os.path.isdir(folder) else []) if n.startswith(prefix) and n.endswith("].xml")]
+        if versions:
+            form = dict(form, version=max(versions, key=lambda v: [int(x) if x.isdigit() else -1 for x in v.split(".")]))
     path = snapshot_path(server, form, form.get("action", ""))
     if not form.get("action") or not os.path.isfile(path):
         return 200, b"<data><result>empty</result></data>"

@@ -25,7 +25,7 @@ namespace Suite.Tests.ObmeVia
             Encryptor.encryptTextFile(login);
             var keys = File.ReadAllLines(login);
             File.WriteAllText(Path.Combine(data, "monitorconfig.xml"), "<dev><ixnoDex>IxnoDex.exe</ixnoDex><key4>" + keys[0] + "</key4><key5>" + keys[1] +
-                "</key5><HTTPAddress>" + host + "files/</HTTPAddress><HostLanvaTor>" + host.Replace("http://", "").Replace("https://", "") + "</HostLanvaTor></dev>");
+                "</key5><HTTPAddress>" + host + "files/</HTTPAddress><HostLanvaTor>" + host.Replace("http://", "").Replace("https://", "") + "</HostLanvaTor><UploadUpdateFileUrl>" + host + "script/mon_upload_update_file.php</UploadUpdateFileUrl></dev>");
             return root;
         }
 

@@ -105,7 +105,7 @@ namespace Obraro
                 {
                     // Any exception from this request, including a timeout or redirect failure,
                     // counts as offline.
-                    using (client.OpenRead("http://google.com/generate_204"))
+                    using (client.OpenRead(ObmeVia.Utils.InternetCheckUrl))
                     {
                         return true;
                     }
