@@ -19,11 +19,11 @@ namespace ObmeVia
 
 		public StatusDispatcher MsgSender { get; private set; }
 
-		public ProcessSnapshot(BackgroundWorker bw, string serviceTag, string location, bool isTesting)
+		public ProcessSnapshot(BackgroundWorker bw, string serviceTag, string location, bool isTesting, ToolReport report = null)
 		{
 			_bw = bw;
 			IsTestMode = isTesting;
-			MsgSender = new StatusDispatcher(enumMonitorProcess.Snapshot, bw, null);
+			MsgSender = new StatusDispatcher(enumMonitorProcess.Snapshot, bw, report);
 			_updater = new Updater(MsgSender, serviceTag, location, isTesting);
 		}
 

@@ -56,9 +56,11 @@ namespace ObmeVia
       // Anything other than "true", compared through Lib.IsGelijk, counts as false, including a
       // missing argument.
       bool flag = Lib.IsGelijk(Lib.GetItemFromIndex<string>(args, 4, "false"), "true");
-      ProcessSnapshot processSnapshot = new ProcessSnapshot(bw, serviceTag, monitorConfigPath, isTesting);
+      ToolReport toolReport = new ToolReport("Check", AppPars.IO.GetRootOnwijsDirectory(monitorConfigPath));
+      ProcessSnapshot processSnapshot = new ProcessSnapshot(bw, serviceTag, monitorConfigPath, isTesting, toolReport);
       processSnapshot.StartSilentCheck(itemFromIndex, flag);
       Wisser.RuimOp<ProcessSnapshot>(processSnapshot);
+      toolReport.SaveAs(this.DefaultReportPath);
     }
   }
 }
