@@ -733,30 +733,12 @@ namespace ZentaTra
             string currentPath = Directory.GetCurrentDirectory();
             currentPath = ZentaTraToolbox.GetCurrentPath();
             // Both images must exist beside the exe, else the packed placeholders are shown.
-            // FindName returns null until a button's template has been applied.
+            // ImageSources applies each button's template before it sets the image.
             string testPath = currentPath + "/Resources";
             if (!File.Exists(testPath + "/sluit.png") || !File.Exists(testPath + "/sluit2.png")) currentPath = "pack://application:,,,";
-            Uri imgUri = new Uri(currentPath + "/Resources/sluit.png", UriKind.Absolute);
-            ImageSource imgSource = new BitmapImage(imgUri);
-            Button imgButton = bLayer.btnLeft.Button;
-            imgButton.ApplyTemplate();
-            Image image = imgButton.Template.FindName("ButImg", imgButton) as Image;
-            image.Source = imgSource;
-            imgButton = bLayer.btnRight.Button;
-            imgButton.ApplyTemplate();
-            image = imgButton.Template.FindName("ButImg", imgButton) as Image;
-            image.Source = imgSource;
-            imgUri = new Uri(currentPath + "/Resources/sluit2.png", UriKind.Absolute);
-            imgSource = new BitmapImage(imgUri);
-            imgButton = bLayer.btnLeft.SlideButton;
-            imgButton.ApplyTemplate();
-            image = imgButton.Template.FindName("ButImg", imgButton) as Image;
-            image.Source = imgSource;
-            imgButton = bLayer.btnRight.SlideButton;
-            imgButton.ApplyTemplate();
-            image = imgButton.Template.FindName("ButImg", imgButton) as Image;
-            image.Source = imgSource;
-            // Slide buttons are hidden whether or not images were loaded.
+            bLayer.ImageSources(new BitmapImage(new Uri(currentPath + "/Resources/sluit.png", UriKind.Absolute)),
+                new BitmapImage(new Uri(currentPath + "/Resources/sluit2.png", UriKind.Absolute)));
+            // The slide buttons stay hidden until their corner button is tapped.
             bLayer.btnLeft.SlideButton.Visibility = Visibility.Hidden;
             bLayer.btnRight.SlideButton.Visibility = Visibility.Hidden;
         }
