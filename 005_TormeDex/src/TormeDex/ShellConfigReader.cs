@@ -191,11 +191,13 @@ namespace TormeDex
         /// <summary>
         /// Expects languages/&lt;language&gt;/&lt;group&gt;/&lt;key&gt;. The groups are flattened
         /// into one dictionary, and the first group holding a key name wins. If the language node
-        /// is missing, the dictionary stays empty and every Translate call returns its default.
+        /// is missing, or the menu config names no language, the dictionary stays empty and every
+        /// Translate call returns its default.
         /// </summary>
         private void ReadLanguage()
         {
             dictionary = new Dictionary<string, string>();
+            if (string.IsNullOrEmpty(selLanguage)) return;
             string path = "languages/" + selLanguage;
             
             XmlNode xnode = _doc.SelectSingleNode(path);
