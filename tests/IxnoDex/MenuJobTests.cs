@@ -53,9 +53,11 @@ namespace Suite.Tests.IxnoDex
         [Fact]
         public void TheCrashHandlersCodeIsReported()
         {
+            File.WriteAllText(PathOf("offline"), ""); // the internet probe answers: reports are logged
             Utils.ConfigFilePath = PathOf("MenuConfig.xml");
             Utils.ReportFatalBug(1001, new InvalidOperationException("x"));
             Utils.ConfigFilePath = "";
+            Assert.Contains(File.ReadAllLines(PathOf("ErrorLog.dat")), l => l.StartsWith("IX " + AppVersion.ver + " - 1001 ") && l.EndsWith("(x)"));
         }
     }
 }

@@ -11,8 +11,8 @@ namespace IxnoDex
     {
         /// <summary>
         /// The config path comes first: the bug reporter, the activation check and the Main window
-        /// all read it. The monitor is started with the menu's own command line, which carries
-        /// "monitorstatus:X root monitorpath" when the monitor restarts the menu.
+        /// all read it. The monitor is started by the Main window (InitApplication), once it knows
+        /// whether the menu is new.
         /// </summary>
         protected override void OnStartup(StartupEventArgs e)
         {
@@ -21,7 +21,6 @@ namespace IxnoDex
             // The report prefix is not named anywhere in the code; "IX" is chosen here.
             BugReporter.Init("IxnoDex.exe", "IX", AppVersion.ver, Path.GetDirectoryName(Utils.ConfigFilePath));
             Utils.Init();
-            ObmeVia.MonitorStarter.Start(e.Args, ObmeVia.MonitorStarter.DoExtractMonitor);
             base.OnStartup(e);
         }
     }

@@ -216,12 +216,15 @@ namespace IxnoDex
         }
 
         /// <summary>
-        /// Deactivates the apps, whatever the flag: true when the demo check finds no demo
-        /// (CheckPreviewStatus), false when the demo is ended (DeactivateDemo). What the flag was
-        /// meant to tell apart the code leaves open; it never activates.
+        /// true when the demo check finds no demo (CheckPreviewStatus): a menu whose licence stored
+        /// in the registry is infinite or a date not before today keeps its apps, any other is
+        /// deactivated. false when the demo is ended (DeactivateDemo): always deactivated. It never
+        /// activates.
         /// </summary>
         private void DeactivateApps(bool deactivate)
         {
+            string lic = deactivate ? ReadLicenseFromRegistry() : "";
+            if (lic.ToLower() == strInfinite || (DateTime.TryParse(lic, out DateTime licDate) && licDate.Date >= DateTime.Today)) return;
             DeactivateAllApplications();
         }
 

@@ -1064,6 +1064,8 @@ namespace IxnoDex
             else {
                 if (config.MonitorEnabled)
                 {
+                    // Started with the menu's own command line once IsNewMenu is set: unpacking the monitor creates the data folder.
+                    ObmeVia.MonitorStarter.Start(Environment.GetCommandLineArgs().Skip(1).ToArray(), ObmeVia.MonitorStarter.DoExtractMonitor);
                 }
                 else
                 {
