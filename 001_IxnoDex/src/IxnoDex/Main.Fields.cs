@@ -177,17 +177,7 @@ namespace IxnoDex
 
         private void PutItemInScroller(MenuItem wItem, int index)
         {
-            wItem.Width = wItem.Height = iconSize;
-            double mm = iconSize * config.RelItemMargin;
-            wItem.vb.Margin = new Thickness(mm);
-            SetItemImageSize(wItem, iconSize - (mm * 2));
-            wItem.Index = index;
-            LstScrollItems.Add(wItem);
-            if (!config.AppModeIsUp)
-            {
-                if (index % 2 == 0) wItem.rT.Angle = 180;
-                RotateItem(wItem);
-            }
+            SetUpScrollItem(wItem, index);
             LstScrollPages[0].Children.Add(wItem);
             Canvas.SetLeft(wItem, (index / (int)numRow) * iconSize);
             Canvas.SetTop(wItem, (index % (int)numRow) * iconSize);

@@ -76,24 +76,9 @@ namespace IxnoDex {
             return elipse;
         }
         private void PutItemInScrollPage(MenuItem wItem, int index) {
-            wItem.Width = wItem.Height = iconSize;
-            double mm = iconSize * config.RelItemMargin;
-            wItem.vb.Margin = new Thickness(mm);
-            // The image size leaves room for the margin on both sides. For example, with iconSize
-            // 200 and RelItemMargin 0.1, the image gets 200 - 40 = 160.
-            SetItemImageSize(wItem, iconSize - (mm * 2));
-            wItem.Index = index;
-            // LstScrollItems must hold every placed item, because the rotate start and stop calls
-            // walk this list.
-            LstScrollItems.Add(wItem);
+            SetUpScrollItem(wItem, index);
             wItem.HorizontalAlignment = HorizontalAlignment.Left;
             wItem.VerticalAlignment = VerticalAlignment.Top;
-            // When the app mode is not "up", every even-indexed item is turned 180 degrees, so
-            // neighbouring tiles face opposite sides of the screen.
-            if (!config.AppModeIsUp) {
-                if (index % 2 == 0) wItem.rT.Angle = 180;
-                RotateItem(wItem);
-            }
             // Pages are filled in index order. For example, with numItemsPerPage 8 and numCol 4,
             // index 13 goes to page 1 at column 13 % 4 = 1 and row (13 - 8) / 4 = 1.
             int screenIndex = index / numItemsPerPage;
@@ -105,6 +90,24 @@ namespace IxnoDex {
             int yIndex = (int)(index - (screenIndex * numItemsPerPage)) / (int)numCol;
             Canvas.SetLeft(wItem, xIndex * iconSize);
             Canvas.SetTop(wItem, yIndex * iconSize);
+        }
+        private void SetUpScrollItem(MenuItem wItem, int index) {
+            wItem.Width = wItem.Height = iconSize;
+            double mm = iconSize * config.RelItemMargin;
+            wItem.vb.Margin = new Thickness(mm);
+            // The image size leaves room for the margin on both sides. For example, with iconSize
+            // 200 and RelItemMargin 0.1, the image gets 200 - 40 = 160.
+            SetItemImageSize(wItem, iconSize - (mm * 2));
+            wItem.Index = index;
+            // LstScrollItems must hold every placed item, because the rotate start and stop calls
+            // walk this list.
+            LstScrollItems.Add(wItem);
+            // When the app mode is not "up", every even-indexed item is turned 180 degrees, so
+            // neighbouring tiles face opposite sides of the screen.
+            if (!config.AppModeIsUp) {
+                if (index % 2 == 0) wItem.rT.Angle = 180;
+                RotateItem(wItem);
+            }
         }
         private void PageScroll(int dir) {
             // Item spin animations and the scroll buttons are paused for the whole slide, so a
