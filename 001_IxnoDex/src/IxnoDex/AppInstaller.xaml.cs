@@ -522,8 +522,9 @@ namespace IxnoDex
             catch (Exception e)
             {
                 Obraro.BugReporter.ReportBug(883,e);
+                viewDataFile = null;
             }
-            Succeeded = viewDataFile.ConfigValid;
+            Succeeded = viewDataFile != null && viewDataFile.ConfigValid;
 
             /* containing folder for content
              * if content is in https path, get local folder
@@ -923,8 +924,9 @@ namespace IxnoDex
             catch (Exception e)
             {
                 Obraro.BugReporter.ReportBug(883,e);
+                ttConfig = null;
             }
-            Succeeded = ttConfig.ConfigValid;
+            Succeeded = ttConfig != null && ttConfig.ConfigValid;
 
             // download background and ambient music from Download Root
             if (Succeeded)
@@ -1010,7 +1012,7 @@ namespace IxnoDex
             {
                 var dTemp = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
                 var exPath = Path.GetDirectoryName(dTemp);
-                installPath = Path.Combine(exPath, installPath);
+                installPath = Path.Combine(exPath, installPath.TrimStart('\\'));
             }
 
             var folderName = Utils.CheckForUnwantedCharacters(SelAppData.Name);
@@ -1111,10 +1113,10 @@ namespace IxnoDex
             }
             else
                 NewAppDialog.HideDialog();
-            AddAppToAppList();
         }
         private string InstallApp()
         {
+            this.InstallResult = "ok";
             var InstallResult = "ok";
             exeName = AppType() + ".exe";
             exxName = AppType() + ".exx";
