@@ -20,12 +20,17 @@ namespace IxnoDex
 
       // An existing file is loaded as it is, and keys added to langStrings later are not written
       // into it. They are served from the defaults through GetTranslation. If the load fails, _doc
-      // stays empty with no root element, so later reads and writes through DocumentElement would
-      // fail.
+      // gets an empty "Language" root in memory only, so texts fall back to the defaults and the
+      // file is left as it is.
       if (File.Exists(_xmlPath))
       {
         try { _doc.Load(_xmlPath); }
-        catch { Obraro.BugReporter.ReportBug(931, _xmlPath); }
+        catch
+        {
+          Obraro.BugReporter.ReportBug(931, _xmlPath);
+          _doc.RemoveAll();
+          _doc.AppendChild(_doc.CreateElement("Language"));
+        }
         return;
       }
 
