@@ -227,9 +227,10 @@ namespace IxnoDex
                 infoTouched = true;
                 string appPath = GetAppPath(fName);
                 string argument = "";
-                if (appPath != fName)
+                string rawPath = fName.Replace(" -", "|").Split('|')[0];
+                if (rawPath != fName)
                 {
-                    argument = fName.Replace(appPath, "");
+                    argument = fName.Replace(rawPath, "");
                 }
                 argument = argument.Replace("-http", "http");
                 if (!File.Exists(appPath))
