@@ -319,10 +319,11 @@ namespace IxnoDex
                 wItem.Volume = config.LayoutVideoVolume;
                 wItem.Play();
                 // The handler is attached each time a video starts, and MediaElements are reused.
-                // A video that has been played more than once therefore runs several handlers when
-                // it ends.
-                wItem.MediaEnded += delegate
+                // It removes itself when it runs, so each playback runs exactly one handler.
+                RoutedEventHandler onEnded = null;
+                onEnded = delegate
                 {
+                    wItem.MediaEnded -= onEnded;
                     wItem.Visibility = Visibility.Hidden;
                     AnimationCount = Math.Max(AnimationCount - 1, 0);
                     if (doAnimate)
@@ -330,6 +331,7 @@ namespace IxnoDex
                         StartVideoAnimation();
                     }
                 };
+                wItem.MediaEnded += onEnded;
             }
         }
 
