@@ -429,9 +429,14 @@ public partial class Main : System.Windows.Window
             this.LoadApps();
 
             // Create menu hier
+            this.bgWorker.DoWork -= this.BgWorker_DoWork;
+            this.bgWorker.RunWorkerCompleted -= this.BgWorker_RunWorkerCompleted;
             this.bgWorker.DoWork += new DoWorkEventHandler(this.BgWorker_DoWork);
             this.bgWorker.RunWorkerCompleted += this.BgWorker_RunWorkerCompleted;
-            this.bgWorker.RunWorkerAsync();
+            if (!this.bgWorker.IsBusy)
+            {
+                this.bgWorker.RunWorkerAsync();
+            }
 
             this.Activate();
         }
@@ -670,7 +675,7 @@ public partial class Main : System.Windows.Window
         {
             if (this.config.ShowUpdateResult)
             {
-                this.lblUpdate.Visibility = Visibility.Visible;
+                this.Dispatcher.Invoke(() => this.lblUpdate.Visibility = Visibility.Visible);
             }
 
             string dirPath = Path.GetDirectoryName(_dataDir);
@@ -727,7 +732,7 @@ public partial class Main : System.Windows.Window
                         verOnline = "v" + verOnline;
                     }
 
-                    if (string.Compare(verOnline, verCurrent) > 0 || this.config.TestUpdate)
+                    if (CompareVersions(verOnline, verCurrent) > 0 || this.config.TestUpdate)
                     {
                         this.GetMenuUpdate();
                     }
@@ -745,6 +750,16 @@ public partial class Main : System.Windows.Window
         {
             this.StartMenu();
         }
+    }
+
+    private static int CompareVersions(string a, string b)
+    {
+        if (Version.TryParse(a.TrimStart('v'), out Version? va) && Version.TryParse(b.TrimStart('v'), out Version? vb))
+        {
+            return va.CompareTo(vb);
+        }
+
+        return string.Compare(a, b);
     }
 
     /// <summary>
@@ -823,7 +838,7 @@ public partial class Main : System.Windows.Window
         proc.StartInfo.WorkingDirectory = Path.GetDirectoryName(pathTo);
         proc.Start();
 
-        this.Close();
+        this.Dispatcher.Invoke(() => this.Close());
     }
 
     /// <summary>
