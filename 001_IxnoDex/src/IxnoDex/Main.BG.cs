@@ -750,6 +750,7 @@ namespace IxnoDex
                     }
                     else
                     {
+                        File.Copy(cfgFile, cfgFilePath2, true);
                         Utils.DeleteFile(cfgFile);
                     }
 
