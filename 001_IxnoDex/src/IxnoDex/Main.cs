@@ -345,7 +345,7 @@ public partial class Main : Window, IDisposable, IComponentConnector
 		AppCanvas.Height = config.LayoutHeight;
 		// The box is scaled along the limiting screen axis, and the other side follows the
 		// layout's aspect ratio.
-		if (AppBox.Width / screenWidth < AppBox.Height / screenHeight)
+		if (AppCanvas.Width / screenWidth < AppCanvas.Height / screenHeight)
 		{
 			AppBox.Height = screenHeight * relSize;
 			AppBox.Width = AppCanvas.Width * AppBox.Height / AppCanvas.Height;
@@ -1019,8 +1019,8 @@ public partial class Main : Window, IDisposable, IComponentConnector
 			var value = registryKey2.GetValue("DisplayName");
 			if (value != null && value.ToString() == applicationName)
 			{
-				// This throws if a matching entry has no InstallLocation value.
-				return registryKey2.GetValue("InstallLocation").ToString();
+				// A matching entry without an InstallLocation value gives null.
+				return registryKey2.GetValue("InstallLocation")?.ToString();
 			}
 		}
 
