@@ -991,12 +991,15 @@ namespace IxnoDex
         /// </summary>
         public void ChangeName(SettingsItem wItem, string newName)
         {
-            int idx = wItem.Index;
+            int idx = _appNameList.IndexOf(wItem._appName);
             Main.appReader.ChangeName(wItem._appName, newName);
             Main.appReader.SaveXML();
             wItem._appName = newName;
             wItem.tbApp.Text = newName;
-            _appNameList[idx] = newName;
+            if (idx >= 0)
+            {
+                _appNameList[idx] = newName;
+            }
 
             Utils.menuChanged = true;
         }
@@ -1087,8 +1090,8 @@ namespace IxnoDex
             int step = 0;
             try
             {
-                // A failed move is only reported and the steps continue, so the item can show as
-                // deleted and leave the app list while its folder stays in place.
+                // A failed move is reported and the removal stops, so the item stays listed with
+                // its folder in place.
                 try
                 {
                     Directory.Move(datapath, tmppath);
@@ -1097,6 +1100,7 @@ namespace IxnoDex
                 catch (Exception e)
                 {
                     BugReporter.ReportBug(854, curAppName + " - From: " + datapath + " To: " + tmppath, e, "");
+                    return;
                 }
                 step = 1;
 
@@ -1125,10 +1129,20 @@ namespace IxnoDex
                 {
                     if (sMain.config.ApplistEnabled)
                     {
-                        // The index into _appNameList is used as the index into appReader, so both
-                        // lists must keep the same order. SwapItem and ChangeName keep them in
-                        // step.
+                        // The index into _appNameList, less the earlier rows already removed from
+                        // appReader, is used as the index into appReader, so both lists must keep
+                        // the same order. SwapItem and ChangeName keep them in step.
                         int k = _appNameList.IndexOf(curAppName);
+                        int removedBefore = 0;
+                        for (int j = 0; j < k && j < spApps.Children.Count; j++)
+                        {
+                            SettingsItem prev = spApps.Children[j] as SettingsItem;
+                            if (prev != null && prev.btnDelApp.Content == prev.imgRestore)
+                            {
+                                removedBefore++;
+                            }
+                        }
+                        k -= removedBefore;
                         if (k >= 0)
                         {
                             string name = Main.appReader.AppName(k);
