@@ -46,6 +46,7 @@ namespace IxnoDex
             {
                 //bestaand bestand laden
                 _pdfDoc.Load(LoadPath);
+                ConfigValid = _pdfDoc.DocumentElement != null;
             }
             else
             {
