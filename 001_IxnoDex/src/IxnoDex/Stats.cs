@@ -66,6 +66,7 @@ namespace IxnoDex
                             catch (Exception ee)
                             {
                                 // File corrupt
+                                sDoc.Close();
                                 string bErr = FixStats();
                                 // Anything but "ok" means _doc is unusable; the document is
                                 // rebuilt from scratch below after the report.
