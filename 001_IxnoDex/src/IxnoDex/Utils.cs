@@ -95,7 +95,7 @@ namespace IxnoDex
             UInt32 cbSize,
             [MarshalAs(UnmanagedType.LPStr)] String pwzMimeProposed,
             UInt32 dwMimeFlags,
-            out UInt32 ppwzMimeOut,
+            out IntPtr ppwzMimeOut,
             UInt32 dwReserverd
         );
 
@@ -244,9 +244,15 @@ namespace IxnoDex
                     // NotSupportedException (System says it can't decide your input. This is most likely caused by a image that has been altered somewhere).
                     // ArgumentException (Input is empty or couldn't be read as a valid image).
                     // Typically: ArgumentException: Stream does not support reading.
-                    string sFileType = Utils.CheckFileType(filePath);
-                    FileInfo fInfo = new FileInfo(filePath);
-                    long sFileSize = fInfo.Length;
+                    string sFileType = "";
+                    long sFileSize = 0;
+                    try
+                    {
+                        sFileType = Utils.CheckFileType(filePath);
+                        FileInfo fInfo = new FileInfo(filePath);
+                        sFileSize = fInfo.Length;
+                    }
+                    catch { }
                     
                     BugReporter.ReportBug(202, filePath + " [file type: " + sFileType + " - file size: " + sFileSize.ToString() + "]", ex, "");
                     if (img.UriSource != null && img.StreamSource != null)
@@ -616,6 +622,9 @@ namespace IxnoDex
         {
             Duration duration = new Duration(TimeSpan.FromMilliseconds(ms));
             DoubleAnimation SizeAnimation = new DoubleAnimation { From = FromValue, To = ToValue, Duration = duration };
+            SizeAnimation.Completed += (object obj, EventArgs ee) => {
+                CallBack?.Invoke();
+            };
             // Any type other than "Width" or "Height" starts no animation.
             if (type == "Width")
             {
@@ -625,9 +634,6 @@ namespace IxnoDex
             {
                 el.BeginAnimation(FrameworkElement.HeightProperty, SizeAnimation);
             }
-            SizeAnimation.Completed += (object obj, EventArgs ee) => {
-                CallBack?.Invoke();
-            };
         }
 
         public static string CheckFileType(string fPath)
@@ -648,11 +654,11 @@ namespace IxnoDex
             fs.Read(buffer, 0, (256 > fs.Length) ? (int)fs.Length : 256);
             try
             {
-                uint mimetype;
+                IntPtr mimetype;
                 // FindMimeFromData allocates the returned string with CoTaskMemAlloc. It is copied
                 // into a managed string and then freed, and that order must be kept.
                 FindMimeFromData(0, null, buffer, 256, null, 0, out mimetype, 0);
-                System.IntPtr mimeTypePtr = new IntPtr(mimetype);
+                System.IntPtr mimeTypePtr = mimetype;
                 string mime = Marshal.PtrToStringUni(mimeTypePtr);
                 Marshal.FreeCoTaskMem(mimeTypePtr);
 
@@ -1830,6 +1836,11 @@ namespace IxnoDex
             catch (Exception ex)
             {
                 BugReporter.ReportBug(13, appPath, ex, "");
+                Main.grdBlock.Visibility = Visibility.Collapsed;
+                Main.mWindow.Topmost = true;
+                Main.mWindow.IsHitTestVisible = true;
+                Main.mWindow.IsEnabled = true;
+                callback?.Invoke();
                 return;
             }
         }
@@ -1993,7 +2004,7 @@ namespace IxnoDex
             string p = Path.Combine(Path.GetDirectoryName(Utils.ConfigFilePath), "Shutdown.log");
             // WriteThrough sends each line to disk at once, so the entry survives an abrupt
             // shutdown.
-            using (FileStream IO = new FileStream(p, FileMode.OpenOrCreate, System.IO.FileAccess.Write, FileShare.ReadWrite, 1024, FileOptions.WriteThrough))
+            using (FileStream IO = new FileStream(p, FileMode.Append, System.IO.FileAccess.Write, FileShare.ReadWrite, 1024, FileOptions.WriteThrough))
             {
                 using (StreamWriter writer = new StreamWriter(IO))
                 {
