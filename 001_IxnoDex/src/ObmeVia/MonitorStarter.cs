@@ -607,9 +607,15 @@ namespace ObmeVia
                 // The exe is loaded in a temporary domain so that unloading the domain releases
                 // the file again.
                 AppDomain temp = AppDomain.CreateDomain("TempDomein");
-                var cls = (MonitorVersionFinder)temp.CreateInstanceAndUnwrap(typeof(MonitorVersionFinder).Assembly.FullName, typeof(MonitorVersionFinder).FullName);
-                versionString = cls.GetVersion(filePath);
-                AppDomain.Unload(temp);
+                try
+                {
+                    var cls = (MonitorVersionFinder)temp.CreateInstanceAndUnwrap(typeof(MonitorVersionFinder).Assembly.FullName, typeof(MonitorVersionFinder).FullName);
+                    versionString = cls.GetVersion(filePath);
+                }
+                finally
+                {
+                    AppDomain.Unload(temp);
+                }
             }
             catch
             {
@@ -767,9 +773,9 @@ namespace ObmeVia
                 }
                 else
                 {
-                    // Arguments are joined with spaces and not quoted, so an argument that
-                    // contains a space splits into several.
-                    string argsString = string.Join(" ", args);
+                    // Arguments are joined with spaces; an argument that contains a space is
+                    // quoted so that it stays one argument.
+                    string argsString = string.Join(" ", args.Select(a => (a != null && a.Contains(" ")) ? Kootjes(a) : a));
                     try
                     {
                         LogDebugRegel("StartProcess", "Start monitor: " + filePad + " " + argsString);
