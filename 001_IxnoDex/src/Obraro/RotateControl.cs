@@ -71,12 +71,13 @@ namespace Obraro
         /// </summary>
         readonly double ppd;
         public double Orientation { get; set; }
+        private double _centeredShift;
 
         public RotateControl()
         {
             InitializeComponent();
             ImageCanvas = new Canvas();
-            ppd = System.Windows.PresentationSource.FromVisual(this).CompositionTarget.TransformToDevice.M11;
+            ppd = VisualTreeHelper.GetDpi(this).PixelsPerDip;
             this.Loaded += RotateControl_Loaded;
         }
 
@@ -181,8 +182,16 @@ namespace Obraro
             {
                 BugReporter.ReportBug(601, ex);
             }
-            // Each Loaded adds one more handler. StopRotating removes only one.
+            // Any earlier handler is removed first, so each Loaded leaves exactly one attached.
+            CompositionTarget.Rendering -= CompositionTarget_Rendering;
             CompositionTarget.Rendering += CompositionTarget_Rendering;
+            this.Unloaded -= RotateControl_Unloaded;
+            this.Unloaded += RotateControl_Unloaded;
+        }
+
+        private void RotateControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            CompositionTarget.Rendering -= CompositionTarget_Rendering;
         }
 
         /// <summary>
@@ -234,7 +243,8 @@ namespace Obraro
                             // Turns back by half the arc the text covers so the text sits centred
                             // on Orientation. For example, text filling a quarter of the circle
                             // shifts by 45 degrees.
-                            Orientation = Orientation - (180 * _relTextWidth);
+                            Orientation = Orientation + _centeredShift - (180 * _relTextWidth);
+                            _centeredShift = 180 * _relTextWidth;
                         }
                         _rcImage.RenderTransform = new RotateTransform(Orientation, _rcImage.Height / 2, _rcImage.Width / 2);
                         if (Shadow)
@@ -406,6 +416,7 @@ namespace Obraro
                 else
                 {
                     ImageCanvas.Children.Add(textblock);
+                    _textList.Add(textblock);
                 }
             }
             // Layout is computed only when _secondRun is false. The Text setter clears it again
@@ -619,8 +630,11 @@ namespace Obraro
                 // The setter takes the middle point and stores the top-left corner, while the
                 // getter returns that corner.
                 _center = new Point(value.X - (CircleDiameter / 2), value.Y - (CircleDiameter / 2));
-                Canvas.SetLeft(_rcImage, (Center.X - (_formattedText.Baseline)));
-                Canvas.SetTop(_rcImage, (Center.Y - (_formattedText.Baseline)));
+                if (_rcImage != null)
+                {
+                    Canvas.SetLeft(_rcImage, (Center.X - (_formattedText.Baseline)));
+                    Canvas.SetTop(_rcImage, (Center.Y - (_formattedText.Baseline)));
+                }
             }
         }
 
