@@ -86,7 +86,7 @@ public class Program
             ResourceName = dllName;
             // Satellite assemblies are looked up under "<culture>\<name>.dll"; for example, an
             // nl-NL resource of Foo becomes "nl-NL\Foo.dll".
-            if (!assemblyName.CultureInfo.Equals(System.Globalization.CultureInfo.InvariantCulture))
+            if (assemblyName.CultureInfo != null && !assemblyName.CultureInfo.Equals(System.Globalization.CultureInfo.InvariantCulture))
             {
                 ResourceName = String.Format("{0}\\{1}", assemblyName.CultureInfo, dllName);
             }
