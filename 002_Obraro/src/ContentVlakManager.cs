@@ -86,6 +86,7 @@ namespace Obraro {
             _optieFaders = Wisser.RuimopLijst(_optieFaders);
             WisPanel(_prevMain);
             Lib.Controls.Remove(_imgItemPlaatje);
+            WisPanel(_mainCanvas);
             _mainCanvas = null;
             Definition = null;
             ParentSpeler = null;
