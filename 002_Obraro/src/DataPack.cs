@@ -199,7 +199,7 @@ namespace Obraro
                     }
                 }
                 // Exactly segment.Lengte bytes are written from offset 0.
-                using (FileStream outputStream = new FileStream(pad, FileMode.OpenOrCreate, FileAccess.Write))
+                using (FileStream outputStream = new FileStream(pad, FileMode.Create, FileAccess.Write))
                 {
                     outputStream.Write(buffer, 0, segment.Lengte);
                     outputStream.Close();
@@ -668,7 +668,7 @@ namespace Obraro
                 string lDir = GetRelPad(path, false);
                 if (lDir != null)
                 {
-                    lResult = Segmenten.Where(x => Lib.IsGelijk(Path.GetDirectoryName(x.RelDir), lDir)).Select(y => GetVolledigPad(y.RelDir)).ToArray();
+                    lResult = Segmenten.Where(x => !string.IsNullOrEmpty(x.RelDir) && Lib.IsGelijk(Path.GetDirectoryName(x.RelDir), lDir)).Select(y => GetVolledigPad(y.RelDir)).ToArray();
                 }
                 else
                 {
