@@ -91,13 +91,13 @@ namespace Obraro
 
             }
 
-            return base.Equals(obj);
+            return res;
         }
 
         public override int GetHashCode()
         {
 
-            return base.GetHashCode();
+            return (SpelTellerBasisID ?? string.Empty).GetHashCode() ^ GrensWaarde.GetHashCode();
         }
 
         #endregion equality
