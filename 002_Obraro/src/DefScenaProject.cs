@@ -47,7 +47,7 @@ namespace Obraro
         }
         public string GetPropValue(string attributeName, string defaultValue)
         {
-            return XmlHelper.GetStringAttribute(this._element, attributeName);
+            return this._element.HasAttribute(attributeName) ? XmlHelper.GetStringAttribute(this._element, attributeName) : defaultValue;
         }
         public void SetPropValue(string attributeName, string value)
         {
