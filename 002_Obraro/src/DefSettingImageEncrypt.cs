@@ -55,6 +55,8 @@ namespace Obraro
 
       InputDir = XmlHelper.GetStringAttribute(node, DefSettingImageEncrypt.attInputDir, string.Empty);
 
+      VersleutelCode = XmlHelper.GetStringAttribute(node, DefSettingImageEncrypt.attVersleutelCode, string.Empty);
+
       OverschrijfOutputDir = XmlHelper.GetBoolAttributeValue(node, DefSettingImageEncrypt.attVersleutelCode, false);
 
       _outputDir = XmlHelper.GetStringAttribute(node, DefSettingImageEncrypt.attOutputDir, string.Empty);
