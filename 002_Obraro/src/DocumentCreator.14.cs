@@ -296,7 +296,7 @@ namespace Obraro
             HtmlHelper.AddTekst(div, "Bijvoorbeeld: bij een score-display moet alleen een bel-animatie gestart worden als de speler een punt behaald heeft, en niet de spelers van de andere displays.", true);
             HtmlHelper.AddLineBreak(div);
             HtmlHelper.AddTekst(div, "Deze verfijning wordt gerealiseerd door het attribuut ");
-            AddLinkToAttribuut(div, "Event", "ndSpelBellen", "Event");
+            AddLinkToAttribuut(div, "TriggerFilter", "ndSpelBellen", "TriggerFilter");
             HtmlHelper.AddTekst(div, " met de juiste filterstring te vullen.", true);
             HtmlHelper.AddLineBreak(div);
             // The name must match an entry in appInfo.ActionStrings. If it does not, no filter
