@@ -286,7 +286,7 @@ namespace Obraro
                 AddLinkToParagraaf(td, tool.ToString(), tool);
                 // The description cell replaces td, so any remark below is added to the
                 // description cell rather than the link cell.
-                td = HtmlHelper.TabCol(td, GetToolOms(tool), true);
+                td = HtmlHelper.TabCol(tr, GetToolOms(tool), true);
 
                 string opmerking = Lib.GetItemFromIndex(opmerkingen, counter, string.Empty);
 
