@@ -51,6 +51,10 @@ namespace Obraro {
     public void Vernietig() {
       _animator = Wisser.RuimOp(_animator);
       Lib.Controls.Remove(_line);
+      if (_misanor != null) {
+        BindingOperations.ClearAllBindings(this);
+        _misanor.ContainerManipulationCompleted -= _misanor_ScatterManipulationCompleted;
+      }
       _misanor = null;
       Definition = null;
     }
