@@ -815,7 +815,7 @@ namespace Obraro
 		/// <summary>
 		/// [23-09-2020]: Alleen voor de betreffende itemgroep
 		/// </summary>
-		[ActionStringKeyWord("Filter op itemgroep (= vraag=categorie = vraag-groep).", 0)] ItemGroep = enumPopUpImageTriggerFilter.Speler
+		[ActionStringKeyWord("Filter op itemgroep (= vraag=categorie = vraag-groep).", 0)] ItemGroep
 	}
 
 
