@@ -172,9 +172,9 @@ namespace Obraro
                     {
                         string lFileName = Path.GetFileName(lPad);
                         string lKopiePad = Path.Combine(data.WerkDir, lFileName);
-                        // File.Copy without overwrite throws when the name already exists in the
+                        // File.Copy with overwrite replaces a file of the same name left in the
                         // working directory.
-                        File.Copy(lPad, lKopiePad);
+                        File.Copy(lPad, lKopiePad, true);
                         data.RegisterInfo(lFileName);
                     }
                 }
