@@ -138,8 +138,8 @@ namespace Obraro
 			}
 			else
 			{
-				// A missing or unreadable file yields a null root, and then the previous lists are
-				// kept as they were.
+				// A missing or unreadable file yields a null root, which is reported as an
+				// inventory error.
 				var root = GetVraagRoot(xmlPad);
 				if (root != null)
 				{
@@ -151,6 +151,11 @@ namespace Obraro
 
 					LeesGroepen(root, _groepen, _contentPlaatjes);
 					LeesMediaItems(root, _mediaItems, _contentPlaatjes);
+				}
+				else
+				{
+					var notification = "Xml-bestand met vragen kon niet gelezen worden: " + xmlPad;
+					data.InventarisatieFout(notification);
 				}
 			}
 		}
