@@ -198,11 +198,11 @@ namespace Obraro
                 {
                     _nextHerhalingIndex++;
                 }
-                else if (_nextHerhalingIndex < XmlHelper.GetSectieHerhalingNodeCount(_nextSectieIndex + 1))
+                else if (_nextHerhalingIndex < XmlHelper.GetSectieHerhalingNodeCount(_nextSectieIndex + 1) - 1)
                 {
                     _nextHerhalingIndex++;
                 }
-                else if (_nextSectieIndex < XmlHelper.GetSectieNodeCount())
+                else if (_nextSectieIndex < XmlHelper.GetSectieNodeCount() - 1)
                 {
                     _nextHerhalingIndex = 0;
                     _nextSectieIndex++;
