@@ -1009,7 +1009,7 @@ namespace Obraro
                     Panel ctrlParent = ctrl.Parent as Panel;
                     if (ctrlParent != null)
                     {
-                        int maxIndex = ctrlParent.Children.OfType<UIElement>().Where(x => x != ctrl).Select(x => Panel.GetZIndex(x)).Max();
+                        int maxIndex = ctrlParent.Children.OfType<UIElement>().Where(x => x != ctrl).Select(x => Panel.GetZIndex(x)).DefaultIfEmpty(Panel.GetZIndex(ctrl) - 1).Max();
                         // Places the control one above the highest other z-index, so repeated
                         // calls keep raising the numbers.
                         Panel.SetZIndex(ctrl, maxIndex + 1);
@@ -1316,7 +1316,7 @@ namespace Obraro
                     else if (ctrl is ScatterViewItem)
                     {
                         ScatterViewItemBasis misanor = ctrl as ScatterViewItemBasis;
-                        result = misanor.Center;
+                        result = misanor != null ? misanor.Center : ((ScatterViewItem)ctrl).Center;
                     }
                     else
                     {
@@ -2628,10 +2628,10 @@ namespace Obraro
                     // The center is read first and restored after resizing, so the image scales
                     // around its middle.
                     Point p = Lib.Controls.GetCenter(img);
-                    BitmapImage plaatje = img.Source as BitmapImage;
+                    BitmapSource plaatje = img.Source as BitmapSource;
 
                     double ch = 1;
-                    if (img.Source != null)
+                    if (plaatje != null)
                     {
                         ch = (double)plaatje.PixelHeight / (double)plaatje.PixelWidth;
                     }
@@ -3079,7 +3079,7 @@ namespace Obraro
                             {
                                 lijstenen.RemoveAt(index - 1);
                                 lijstenen.RemoveAt(index - 1);
-                                index--;
+                                index -= 2;
                             }
 
                         }
@@ -4067,8 +4067,8 @@ namespace Obraro
                     index = tekst.IndexOf(start, index, StringComparison.CurrentCultureIgnoreCase);
                     if (index > -1)
                     {
-                        // eind is searched from the beginning of the start token.
-                        int einde = tekst.IndexOf(eind, index, StringComparison.CurrentCultureIgnoreCase);
+                        // eind is searched from just after the start token.
+                        int einde = tekst.IndexOf(eind, index + start.Length, StringComparison.CurrentCultureIgnoreCase);
                         if (einde > -1)
                         {
                             // Example: "a[x]b" with "[" and "]" gives "x", with index 1.
