@@ -349,7 +349,7 @@ namespace Obraro
                 }
                 string belCode = Migrator.CreateSpelBelDef(sectieNode, dirPad, true, eventType.ToString(), "speler", 0, pars);
                 data.RegisterNodeComment(sectieNode, "Spelbeldefinitie gecreeerd: " + Lib.Kootjes(belCode));
-                XmlNodeList templateNodes = sectieNode.SelectNodes("//SpelerTemplate");
+                XmlNodeList templateNodes = sectieNode.SelectNodes(".//SpelerTemplate");
                 foreach (XmlNode templateNode in templateNodes)
                 {
                     if (Migrator.SetOrAddCodeToAttribute(templateNode, "SpelBelCodes", belCode, true))
