@@ -12,6 +12,7 @@ namespace Obraro
     public class MisanorFunctionAction : ActionItem
     {
         private bool _startIsHitTestVisible;
+        private bool _hitTestChanged;
 
         private ScatterViewItem _misanor;
         private fProcessFunction _processFunctie;
@@ -25,6 +26,7 @@ namespace Obraro
         {
             _startIsHitTestVisible = _misanor.IsHitTestVisible;
             _misanor.IsHitTestVisible = false;
+            _hitTestChanged = true;
             base.StartAction(klokSecPart);
         }
         protected override void OnCompleted()
@@ -32,6 +34,7 @@ namespace Obraro
             if (_misanor!= null)
             {
                 _misanor.IsHitTestVisible = _startIsHitTestVisible;
+                _hitTestChanged = false;
             }
             base.OnCompleted(); 
         }
@@ -45,6 +48,11 @@ namespace Obraro
         }
         public override void Close()
         {
+            if (_misanor != null && _hitTestChanged)
+            {
+                _misanor.IsHitTestVisible = _startIsHitTestVisible;
+                _hitTestChanged = false;
+            }
             // With _misanor cleared, later ticks and completion leave the item untouched.
             _misanor = null;
             base.Close();
