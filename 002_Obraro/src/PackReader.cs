@@ -255,7 +255,7 @@ namespace Obraro
             bool b = false;
             if (_curPack != null)
             {
-                _curPack.TryUnpack(pad);
+                b = _curPack.TryUnpack(pad);
             }
             return b;
         }
