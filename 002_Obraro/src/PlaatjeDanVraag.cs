@@ -106,7 +106,7 @@ namespace Obraro
             RegisterTemplate(RootTemplateName,      GetRootTemplateTekst(), new string[] { "aantalgroepen", "groeppipestring", "aantalstapels" });
             RegisterTemplate(cNameMediaItemRegels,  GetMediaItemRegelsTemplateTekst(), new string[] { "medianaam", "vraagplaatje" });
             RegisterTemplate(cNameGroepRegels,      GetGroepRegelsTemplateTekst(), new string[] { "plaatje" });
-            RegisterTemplate(cNameItemRegels,       GetItemRegelsTemplateTekst(), new string[] { "medianaam", "plaatje", "vraag", "optie0", "optie1", "optie2", "optie3" });
+            RegisterTemplate(cNameItemRegels,       GetItemRegelsTemplateTekst(), new string[] { "medianaam", "plaatje", "vraag", "optie0", "optie1", "optie2", "optie3", "waarde0", "waarde1", "waarde2" });
         }
 
         /// <summary>
@@ -213,7 +213,7 @@ namespace Obraro
                     foreach (var item in groep.Items)
                     {
                         // Values are matched by position to the registered item field names:
-                        // medianaam, plaatje, vraag, optie0 to optie3. Opties and Waarden must
+                        // medianaam, plaatje, vraag, optie0 to optie3, waarde0 to waarde2. Opties and Waarden must
                         // each hold at least four entries, or the indexing throws before this
                         // item's row is added.
                         var itemData = new[]{   
@@ -359,17 +359,17 @@ _{ITEMREGELS}_
         // -------------------------------------------------------------------------------------------------------
         private static string GetItemRegelsTemplateTekst()
         {
-            // The Waarde values are fixed in this text. optie0 always gets 1 and the others 0, so
-            // the first option of each input item is scored as the best answer. The fourth Optie
+            // The Waarde values of the first three options are taken from the input item, so the
+            // option with the highest value is scored as the best answer. The fourth Optie
             // always holds "#".
             return
              //  In een Speler kan breedte&hoogte en dus maat-array gevarieerd worden via: StatusFilmOfPlaatje/StatusOpties/StatusUitleg regels.
             @"        
         <Item MediaNaam=""_{medianaam}_"" Plaatje=""_{plaatje}_"">
             <Vraag>_{vraag}_</Vraag>
-            <Optie Waarde=""1"">_{optie0}_</Optie>
-            <Optie Waarde=""0"">_{optie1}_</Optie>
-            <Optie Waarde=""0"">_{optie2}_</Optie>
+            <Optie Waarde=""_{waarde0}_"">_{optie0}_</Optie>
+            <Optie Waarde=""_{waarde1}_"">_{optie1}_</Optie>
+            <Optie Waarde=""_{waarde2}_"">_{optie2}_</Optie>
             <Optie Waarde=""0"">#</Optie>    
         </Item>
         ";
