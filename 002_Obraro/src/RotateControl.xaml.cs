@@ -19,6 +19,7 @@ namespace Obraro
         {
             this.InitializeComponent();
             ImageCanvas = new Canvas();
+            RenderCanvas = new Canvas();
             Loaded += RotateControl_Loaded;
         }
 
@@ -67,8 +68,11 @@ namespace Obraro
 
         void RotateControl_Loaded(object sender, RoutedEventArgs e)
         {
-            RotateCanvas.Children.Add(ImageCanvas);
-            CompositionTarget.Rendering += CompositionTarget_Rendering;
+            if (!RotateCanvas.Children.Contains(ImageCanvas))
+                RotateCanvas.Children.Add(ImageCanvas);
+            CompositionTarget.Rendering -= CompositionTarget_Rendering;
+            if (_firstRun || _animationTime != 0)
+                CompositionTarget.Rendering += CompositionTarget_Rendering;
         }
 
         #region startrender
@@ -563,6 +567,12 @@ namespace Obraro
             }
             set
             {
+                // Before the first frame only the text is stored; that frame builds the letters.
+                if (_formattedText == null)
+                {
+                    _text = value;
+                    return;
+                }
                 // Rebuilds all letters from scratch. In live mode _secondRun skips the static
                 // layout, because the rendering handler places the letters each frame.
                 _textList.Clear();
@@ -604,6 +614,7 @@ namespace Obraro
                         textblock.FontFamily = _font;
                     }
                     ExportToPng(RenderCanvas, _text + "-" + _font.Source + "-" + _fontSize.ToString() + _color.ToString());
+                    if (_runAsImage) Text = _text;
                 }
             }
         }
@@ -630,6 +641,7 @@ namespace Obraro
                         textblock.FontSize = _fontSize;
                     }
                     ExportToPng(RenderCanvas, _text + "-" + _font.Source + "-" + _fontSize.ToString()+  _color.ToString());
+                    if (_runAsImage) Text = _text;
                 }
             }
         }
@@ -652,6 +664,7 @@ namespace Obraro
                         textblock.Foreground = _color;
                     }
                     ExportToPng(RenderCanvas, _text + "-" + _font.Source + "-" + _fontSize.ToString() + _color.ToString());
+                    if (_runAsImage) Text = _text;
                 }
             }
         }
