@@ -248,7 +248,8 @@ namespace Obraro
 						var cropBitmap = new System.Windows.Media.Imaging.CroppedBitmap(source, new System.Windows.Int32Rect((int)ptOpBitmap.X, (int)ptOpBitmap.Y, 1, 1));
 						// get colour bytes (BGRA)
 						byte[] pixel = new byte[4];
-						cropBitmap.CopyPixels(pixel, 4, 0);
+						var bgraBitmap = new System.Windows.Media.Imaging.FormatConvertedBitmap(cropBitmap, System.Windows.Media.PixelFormats.Bgra32, null, 0);
+						bgraBitmap.CopyPixels(pixel, 4, 0);
 						// alpha waarde
 						safeRet = (pixel[3] == 0);
 					}
