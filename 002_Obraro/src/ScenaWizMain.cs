@@ -121,7 +121,7 @@ namespace Obraro
         {
             // BackgroundWorker raises this on the thread that started it, here the UI thread, so
             // controls can be updated.
-            string szPad = e.Result as string;
+            string szPad = e.Error == null ? e.Result as string : null;
             _waitObject.Sluit();
             EnableTabs(true);
             ToonLogFile(szPad);
