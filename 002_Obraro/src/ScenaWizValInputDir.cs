@@ -91,6 +91,10 @@ namespace Obraro
           validatedInput = Validator.ValidatedInputDirectory;
         }
       }
+      else
+      {
+        _lastInputDir = "";
+      }
 
       string feedback = string.Empty;
       bool isError = false;
