@@ -17,8 +17,8 @@ namespace Obraro
     #endregion
 
     /// <summary>
-    /// The last directory that passed every check. The same text is accepted again without
-    /// re-checking the prefix or the disk.
+    /// The last directory that passed every check. The same text is accepted again only while
+    /// it still lies under the default root and exists on disk.
     /// </summary>
     private string _lastOkDir = string.Empty;
 
@@ -82,7 +82,9 @@ namespace Obraro
       {
         WriteFeedback("Output directory is verplicht.", true);
       }
-      else if (Lib.IsGelijk(doelDir, _lastOkDir))
+      else if (Lib.IsGelijk(doelDir, _lastOkDir)
+               && Lib.BegintMet(doelDir, ScenaWizMain.GetDefaultOutputDir(Validator.CurProjectCode))
+               && Directory.Exists(doelDir))
       {
         // unchanged
         WriteFeedback("Output directory correct.", false);
