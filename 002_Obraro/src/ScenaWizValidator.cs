@@ -315,6 +315,7 @@ namespace Obraro
       else
       {
         ValidatedInputDirectory = inputDirectory;
+        ValidatedThemaFile = Wisser.RuimOp<DataPack>(ValidatedThemaFile);
         ValidatedThemaFile = ThemaFileManager.CreateThemaDataPack(ValidatedInputDirectory);
       }
     }
