@@ -1253,10 +1253,10 @@ namespace Obraro
             bool result = false;
             if (sectieNode != null && Lib.IsGelijk(sectieNode.LocalName, "Sectie"))
             {
-                // The XPath begins with //, so it selects Herhaling nodes anywhere in the owner
-                // document. The section counts as standard when any of them has IsLeeg false or no
+                // The XPath begins with .//, so it selects Herhaling nodes anywhere below this
+                // section. The section counts as standard when any of them has IsLeeg false or no
                 // IsLeeg attribute, since a missing attribute defaults to false.
-                var herhalingNodes = sectieNode.SelectNodes("//Herhaling").Cast<System.Xml.XmlNode>();
+                var herhalingNodes = sectieNode.SelectNodes(".//Herhaling").Cast<System.Xml.XmlNode>();
                 bool heeftHerhaling = herhalingNodes.Select(x => XmlHelper.GetBoolAttributeValue(x, "IsLeeg", false)).Where(b => !b).Count() > 0;
                 result = heeftHerhaling;
             }
@@ -1626,7 +1626,7 @@ namespace Obraro
                 while (index < paramAantal - 1)
                 {
                     index += 1;
-                    result += (result.Length > 0) ? "|" : String.Empty;
+                    result += (index > 0) ? "|" : String.Empty;
                     result += Parameters[index].StandaardWaarde;
                 }
             }
