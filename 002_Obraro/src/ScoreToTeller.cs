@@ -71,7 +71,8 @@ namespace Obraro
 
 			foreach (DefGroepTeller def in this._groepTellers)
 			{
-				DoProcessGroep(def, groepNaam);
+				if (isGoed)
+					DoProcessGroep(def, groepNaam);
 			}
 		}
 
@@ -107,10 +108,10 @@ namespace Obraro
 			// Elke keer dat een antwoord in een groep goedgekeurd wordt: met 1 verhogen
 			if (groep != string.Empty)
 			{
-				// Each pair of definition player index and group counts once for the life of this
-				// object; for example, index 1 and group "A" give key "1_A". An empty group never
-				// counts.
-				string key = def.SpelerIndex.ToString() + "_" + groep;
+				// Each combination of counter, definition player index and group counts once for the
+				// life of this object; for example, counter "T", index 1 and group "A" give key
+				// "T_1_A". An empty group never counts.
+				string key = def.TellerID + "_" + def.SpelerIndex.ToString() + "_" + groep;
 
 				if (this._groepenGoedBeantwoord.IndexOf(key) == -1)
 				{
