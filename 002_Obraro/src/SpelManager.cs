@@ -45,6 +45,11 @@ namespace Obraro
         public void Vernietig()
         {
             CurFase = enumSpelFase.StartLevel;
+            if (_timer != null)
+            {
+                _timer.Stop();
+                _timer.Tick -= _timer_Tick;
+            }
             _timer = null;
             Parent = null;
             _wiel = null;
