@@ -22,6 +22,7 @@ namespace Obraro
     /// </summary>
     public SpelVragen(DefWiel def)
     {
+      Defintion = def;
       _ondergronden.Add(Lib.Images.LeesBitmapImage(def.Stapels.Plaatje0));
       _ondergronden.Add(Lib.Images.LeesBitmapImage(def.Stapels.Plaatje1));
       _ondergronden.Add(Lib.Images.LeesBitmapImage(def.Stapels.PlaatjeN));
