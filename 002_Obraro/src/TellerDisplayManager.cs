@@ -84,9 +84,9 @@ namespace Obraro
 		{
 			if (_img != null && _bmps.Count > 0)
 			{
-				// Only the upper end is clamped. With 3 images, value 5 shows image 2 and value 0
+				// Both ends are clamped. With 3 images, value 5 shows image 2 and value 0
 				// shows image 0.
-				int imgIndex = Math.Min(_curValue, _bmps.Count - 1);//bij 0 blijft ie de eerste staan (die hoort leeg te zijn)
+				int imgIndex = Math.Max(0, Math.Min(_curValue, _bmps.Count - 1));//bij 0 blijft ie de eerste staan (die hoort leeg te zijn)
 				_img.Source = _bmps[imgIndex];
 			}
 
