@@ -20,7 +20,11 @@ namespace Obraro
                 // The script must declare a type named Calc outside any namespace, with a public
                 // method F. TellerStatus invokes F without a target, passing Dictionary<string,
                 // int>, and casts the result to int.
-                result = assembly.GetType("Calc").GetMethod("F");
+                System.Type calcType = assembly.GetType("Calc");
+                if (calcType != null)
+                {
+                    result = calcType.GetMethod("F");
+                }
             }
             return result;
         }
