@@ -101,7 +101,7 @@ namespace Obraro
                     List<string> regLijst = scenario.GetRecordTokenKeys(key);
                     string temp = GetTemplateTekst(key, result._templates);
                     List<string> temp1 = GetTokenKeysFromTekst(temp, templateNamen, enumScenarioTokenFilter.AlleenRecordTokens);
-                    IEnumerable<string> temp2 = temp1.Where((x) => Lib.BevatString(regLijst, x));
+                    IEnumerable<string> temp2 = temp1.Where((x) => !Lib.BevatString(regLijst, x));
                     // The scenario's own keys go first so they keep field indexes 0 to n-1; keys
                     // taken from the text are only appended after them.
                     List<string> newRegLijst = new List<string>();
