@@ -289,7 +289,7 @@ namespace TortaRio
             }
             else if (value < minSize)
             {
-                gefinal = value;
+                gefinal = minSize;
             }
             else
                 gefinal = value;
