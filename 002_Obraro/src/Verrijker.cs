@@ -127,15 +127,15 @@ namespace Obraro
                 if (tot > vanaf)
                 {
                     //index-ranges veiligheidscheck
-                    int vanaf1 = Math.Max(0, vanaf);
+                    int vanaf1 = Math.Min(Math.Max(0, vanaf), result.Length);
                     // Length is clamped so the slice stops at the end of the name; (0,50) on a
                     // 13-character name returns all 13.
-                    int tot1 = Math.Min(tot - vanaf1, result.Length - vanaf1);
+                    int tot1 = Math.Max(0, Math.Min(tot - vanaf1, result.Length - vanaf1));
                     result = result.Substring(vanaf1, tot1);
                 }
                 else if (tot == -1)
                 {
-                    int vanaf1 = Math.Max(0, vanaf);
+                    int vanaf1 = Math.Min(Math.Max(0, vanaf), result.Length);
                     result = result.Substring(vanaf1);
                 }
                 else
