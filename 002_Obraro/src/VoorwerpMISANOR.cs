@@ -151,7 +151,7 @@ namespace Obraro
             if (_def.MaxSize > 0)
             {
                 MaxWidth = Math.Max(Width, _def.MaxSize);
-                MaxHeight = Math.Max(Width, _def.MaxSize);
+                MaxHeight = Math.Max(Height, _def.MaxSize);
             }
 
             Voorwerpen.AddGeluidHandlers(this);
@@ -166,6 +166,7 @@ namespace Obraro
             }
             else
             {
+                InitRanglijst();
                 TekenXamlRanglijst(voorwerpen);
             }
             InitRanglijst();
