@@ -53,6 +53,7 @@ namespace Obraro
                 // handlers switch, rather than touch down and up directly.
                 misanor.PreviewTouchDown += misanor_PreviewTouchDown;
                 misanor.PreviewTouchMove += toets_PreviewTouchMove;
+                misanor.PreviewTouchUp += toets_PreviewTouchUp;
                 misanor.ContainerActivated += toets_ContainerActivated;
                 misanor.ContainerDeactivated += toets_ContainerDeactivated;
 
@@ -120,6 +121,20 @@ namespace Obraro
                         misanor.ReleaseAllTouchCaptures();
                     }
                 }
+            }
+        }
+
+        private static void toets_PreviewTouchUp(object sender, TouchEventArgs e)
+        {
+            VoorwerpMISANOR misanor = sender as VoorwerpMISANOR;
+            if (misanor != null)
+            {
+                // Lifting the finger ends the press even while it is still over the picture.
+                if (misanor.IsContainerActive)
+                {
+                    misanor.IsContainerActive = false;
+                }
+                misanor.ReleaseTouchCapture(e.TouchDevice);
             }
         }
 
