@@ -250,7 +250,7 @@ namespace Obraro
                 _verplaatsingTicker.Stop(true);
                 Wisser.RuimOp(_verplaatsingTicker);
                 // Resumes turning with the period that was active before the move.
-                StartTurning(OmloopTijdWiel); // het moet wel blijven draaien
+                StartTurning(DraaiRichtingWiel * OmloopTijdWiel); // het moet wel blijven draaien
             }
         }
 
