@@ -25,7 +25,11 @@ namespace Obraro
                         // The script must declare a public type named exactly ControlFiller,
                         // outside any namespace, with a public method GetMappings. An overloaded
                         // GetMappings makes GetMethod throw AmbiguousMatchException.
-                        methodeInf = assembly.GetType("ControlFiller").GetMethod("GetMappings");
+                        System.Type fillerType = assembly.GetType("ControlFiller");
+                        if (fillerType != null)
+                        {
+                            methodeInf = fillerType.GetMethod("GetMappings");
+                        }
                     }
                     else
                     {
