@@ -129,8 +129,8 @@ namespace ObmeVia
                 if (deepestDirElement != null)
                 {
                     result = deepestDirElement;
-                    // Segments are split on '/' only.
-                    List<string> subDirList = Path.GetDirectoryName(relFilePad).Split('/').ToList();
+                    // Segments are split on both '/' and '\'.
+                    List<string> subDirList = Path.GetDirectoryName(relFilePad).Split('/', '\\').ToList();
                     while ((subDirList.Count() > 0) &&
                         (deepestDirElement != null))
                     {
