@@ -924,8 +924,8 @@ namespace ObmeVia
 
         /// <summary>
         /// Updates all button states and status fields from the manager. Buttons are configured
-        /// before the status texts, and a null manager disables them. VulMonitorMode reads the
-        /// manager without a null check.
+        /// before the status texts, and a null manager disables them. VulMonitorMode leaves the
+        /// mode box empty for a null manager.
         /// </summary>
         public void VulInitResult(UpdateManager manager)
         {
@@ -1153,7 +1153,11 @@ namespace ObmeVia
                 String tekst = "";
                 SolidColorBrush brush = Brushes.Transparent;
 
-                if (manager.IsResponsiveToIxnoDex)
+                if (manager == null)
+                {
+                    tekst = "";
+                }
+                else if (manager.IsResponsiveToIxnoDex)
                 {
                     brush = Brushes.LightGreen;
                     tekst = "Responsive" + (manager.IsPause ? " (stopped)" : "");
