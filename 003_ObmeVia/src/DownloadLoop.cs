@@ -379,10 +379,14 @@ namespace ObmeVia {
             // Busy is set before the task starts so the next tick cannot start a second task.
             Busy = true;
             Task werktaak = Task.Run(() => WerkTaak(token), token);
-            // If the task throws or is cancelled before it starts, Busy stays true, and the loop
-            // never completes or starts work again.
-            await werktaak;
-            Busy = false;
+            // If the task throws or is cancelled before it starts, the exception is swallowed and
+            // Busy is still cleared, so the loop can complete or start work again.
+            try {
+                await werktaak;
+            } catch {
+            } finally {
+                Busy = false;
+            }
         }
 
         /// <summary>
