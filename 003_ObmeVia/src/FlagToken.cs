@@ -48,9 +48,8 @@ namespace ObmeVia {
         /// Geeft de status terug van het CancellationToken.
         /// </summary>
         public override bool IsCancelled {
-            // Only updated when CanContinue is read. If CanContinue was never read after a cancel,
-            // this stays false.
-            get { return _tokenCancelled; }
+            // Also reads the token itself, so a cancel is reported even if CanContinue was not read.
+            get { return _tokenCancelled || _token.IsCancellationRequested; }
         }
     }
 }
