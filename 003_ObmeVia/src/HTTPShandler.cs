@@ -100,7 +100,7 @@ namespace ObmeVia
         public static Task<bool> DoDownloadTask(ICredentials credentials, string url, string targetPath, CancellationToken token)
         {
             var tcs = new TaskCompletionSource<bool>();
-            ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+            ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
             ServicePointManager.MaxServicePointIdleTime = 15000;
             using (var wc = new WebClient())
