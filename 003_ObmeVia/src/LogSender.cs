@@ -209,7 +209,14 @@ namespace ObmeVia
                     // passed along is not positive.
                     if ((header.UpdateTaskType == enumUpdateTaskType.patch))
                     {
-                        SendPatchFile(sendlogID, flag);
+                        try
+                        {
+                            SendPatchFile(sendlogID, flag);
+                        }
+                        catch (Exception error)
+                        {
+                            StatusDispatcher.SendBug(_msgSender, enumBugCode.UpdateLogSend, string.Empty, error, 1);
+                        }
                     }
 
                     // The result is saved into the header so that ReadSendList and CanArchive can
