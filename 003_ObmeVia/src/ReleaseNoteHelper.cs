@@ -155,9 +155,9 @@ namespace ObmeVia
             List<string> pathListOfKeptApps2 = dictKept2AppNodes.Keys.ToList();
             Dictionary<string, XElement> dictKept2MenuNodes = new Dictionary<string, XElement>();
             // The kept-app keys are passed as the "changed apps" argument, so UPD counts kept apps
-            // with file changes, not files. NEW counts paths of new menus that lie inside each
+            // with file changes, not files. NEW counts paths of new apps that lie inside each
             // kept menu, and DEL counts apps removed under it.
-            string strMenuTabel = CreateMenuChangeTabel(dictKeptMenuNodes, pathListOfNewMenus,
+            string strMenuTabel = CreateMenuChangeTabel(dictKeptMenuNodes, pathListOfNewApps,
                 pathListOfKeptApps2, pathListOfDeletedApps,
                 dictKept2MenuNodes);
 
