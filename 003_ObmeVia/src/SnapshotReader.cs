@@ -104,15 +104,15 @@ namespace ObmeVia
         }
 
         /// <summary>
-        /// The lookup lowercases relPath but the index keys are not lowercased, so only paths that
-        /// are all lowercase in the index can be found.
+        /// The lookup tries relPath as given first and then its lowercase form, so index keys with
+        /// their case kept can be found.
         /// </summary>
         public static XElement GetAppNode(Dictionary<string, XElement> dict, string relPath)
         {
             XElement retval = null;
             if (dict != null && !String.IsNullOrEmpty(relPath))
             {
-                string tmpPad = relPath.ToLower();
+                string tmpPad = dict.ContainsKey(relPath) ? relPath : relPath.ToLower();
                 if (dict.ContainsKey(tmpPad))
                 {
                     retval = dict[tmpPad];
