@@ -118,7 +118,7 @@ namespace ObmeVia {
             if (!string.IsNullOrEmpty(downloadMap)) {
                 _sizeDownload = Utils.BytesInDir(downloadMap);
             }
-            if (!string.IsNullOrEmpty(dataDir)) {
+            if (Directory.Exists(dataDir)) {
                 //
                 _sizeZentaTra = 0;
                 string zentatraMap = FindFirstSubDir(dataDir, "Zentatra");
