@@ -66,6 +66,8 @@ namespace ObmeVia
 		/// </summary>
 		protected void _worker_snapshot_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			if (e.Error != null)
+				UpdateCore.ReportBug(this, true, enumBugCode.TopLevelException, enumMonitorProcess.ToolOnly, this.ToolName, e.Error);
 			this.DisposeLoopWorker(this._worker);
 			if (this._toolMain != null)
 				this._toolMain.Exit();
