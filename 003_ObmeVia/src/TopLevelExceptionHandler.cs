@@ -97,9 +97,9 @@ namespace ObmeVia
 			{
 				sb.Append(er.GetType().Name+ ": " + er.Message + Environment.NewLine);
 				sb.Append("executable: " + Utils.GetExePath() + Environment.NewLine);
-				// StackTrace is null for an exception that was never thrown, so ToString() throws
-				// here; the callers' catch blocks then drop the write or the send.
-				sb.Append(Environment.NewLine + er.StackTrace.ToString() + Environment.NewLine);
+				// StackTrace is null for an exception that was never thrown; it is then appended
+				// as an empty string.
+				sb.Append(Environment.NewLine + er.StackTrace + Environment.NewLine);
 				er = er.InnerException;
 			}
 
