@@ -71,7 +71,10 @@ namespace ObmeVia
                 _headerLog.ProcessMode(isManual);
                 _headerLog.Save();
                 //Graphics
-                MonitorWindow.VulLogStatus(_manager.DebugWindow, _headerLog.LogKey, false);
+                if (_manager != null)
+                {
+                    MonitorWindow.VulLogStatus(_manager.DebugWindow, _headerLog.LogKey, false);
+                }
             }
             _headerLog = null;
             _detailLog = String.Empty;
@@ -137,7 +140,10 @@ namespace ObmeVia
                 // File.AppendText, which does not create folders.
                 Lib.IO.CreateFileDir(log.FilePath);
                 //Graphics
-                MonitorWindow.VulLogStatus(_manager.DebugWindow, log.LogKey, true);
+                if (_manager != null)
+                {
+                    MonitorWindow.VulLogStatus(_manager.DebugWindow, log.LogKey, true);
+                }
             }
             return log;
         }
