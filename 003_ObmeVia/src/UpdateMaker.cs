@@ -556,7 +556,8 @@ namespace ObmeVia
       CreateReleaseNotes(refSnapshot, snapshot, versionFile, report, flag);
 
       //- maak een batch bestand om alles te verzenden
-      if ((snapshotSourceType == enumSnapshotSourceType.localfiles) || (snapshotSourceType == enumSnapshotSourceType.db_release))
+      if ((snapshotSourceType == enumSnapshotSourceType.localfiles) || (snapshotSourceType == enumSnapshotSourceType.db_release)
+        || (snapshotSourceType == enumSnapshotSourceType.db_update))
       {
         CreateBatchFile(versionFile, targetDir, rootOnwijsDirectory, report, flag);
       }
@@ -718,8 +719,9 @@ namespace ObmeVia
       return result;
     }
 
-    private void UploadFiles(XmlVersionFile versionFile, ToolReport report, FlagBase flag)
+    private bool UploadFiles(XmlVersionFile versionFile, ToolReport report, FlagBase flag)
     {
+      bool result = false;
       if (versionFile != null)
       {
         //Methode in UploadManager gebruikt versionFile.FilePath om bestandspaden op te bouwen,
@@ -772,7 +774,9 @@ namespace ObmeVia
         // The 30 is only printed as text here and does not limit anything in this class.
         teller = um.RepeatCount.ToString() + " repeats (max " + 30.ToString() + ").";
         report.AddSumLine(teller, false);
+        result = !um.IsAborted;
       }
+      return result;
     }
 
 
@@ -1389,13 +1393,14 @@ namespace ObmeVia
           string releaseNotes = CreateReleaseNotes(refSnapshot, snapshot, versionFile, report, flag);
 
           //2) Uploaden to database + filesserver + locken versies
-          DoUploadPackage(snapshot, versionFile, releaseNotes, report, flag);
+          if (DoUploadPackage(snapshot, versionFile, releaseNotes, report, flag))
+          {
+            //3) Set new update version to versionfile in rootOnwijsDirectory
+            RevisionToVersionFile(versionFile, rootOnwijsDirectory, report, flag);
 
-          //3) Set new update version to versionfile in rootOnwijsDirectory
-          RevisionToVersionFile(versionFile, rootOnwijsDirectory, report, flag);
-
-          string logmessage = UpdateName(versionFile.CreateUpdateType, true) + " " + versionFile.GetReleaseKey() + " is uploaded succesfully.";
-          report.AddSumLine(logmessage, false);
+            string logmessage = UpdateName(versionFile.CreateUpdateType, true) + " " + versionFile.GetReleaseKey() + " is uploaded succesfully.";
+            report.AddSumLine(logmessage, false);
+          }
           report.AddSumLine("(For details see: " + ToolReport.DefaultLogPath() + ")", false);
         }
       }
@@ -1421,10 +1426,11 @@ namespace ObmeVia
         {
           // Files are only uploaded after the database record is in place, so a failed record
           // leaves no orphan files on the server.
-          UploadFiles(versionFile, report, flag);
+          result = UploadFiles(versionFile, report, flag) && flag.CanContinue;
         }
       }
-      // Always returns false.
+      // Returns true only when the snapshot upload succeeded, the file upload was not aborted and
+      // the run was not stopped.
       return result;
     }
 
