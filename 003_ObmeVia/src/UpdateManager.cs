@@ -29,6 +29,7 @@ namespace ObmeVia
 
         private LoopInterrupt _loopInterrupt;
         private DateTime _lastInstallSign;
+        private System.Windows.Threading.Dispatcher _uiDispatcher;
 
         #region properties
         //getter/setter
@@ -156,6 +157,7 @@ namespace ObmeVia
 
             // Both waiters run on their own pool tasks, because WaitOne blocks until the named
             // event is set.
+            this._uiDispatcher = System.Windows.Threading.Dispatcher.CurrentDispatcher;
             Task.Factory.StartNew(this.WaitForShutDown);
             Task.Factory.StartNew(this.WaitForInstall);
 
@@ -239,7 +241,7 @@ namespace ObmeVia
         {
             // If the copy did not start, normal operation resumes: either the loop for the menu or
             // a new inventory.
-            if (!((bool)e.Result))
+            if ((e.Error != null) || !((bool)e.Result))
             {
                 this.ContinueAfterRestartAbort();
             }
@@ -329,9 +331,9 @@ namespace ObmeVia
         }
         public void StartInstallFromWaitHandle()
         {
-            // Invoke runs DoStartInstall synchronously on the dispatcher of the thread making this
-            // call.
-            System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(() =>
+            // Invoke runs DoStartInstall synchronously on the dispatcher of the thread that
+            // created this manager.
+            this._uiDispatcher.Invoke(() =>
             {
                 this.DoStartInstall();
             });
@@ -1077,12 +1079,15 @@ namespace ObmeVia
             // remember the previous state
             StuurVlag prev = this.CtrlFlag;
 
-            if (initResult.InitHasError)
+            if ((initResult != null) && initResult.InitHasError)
             {
                 this.SchrijfDebugRegel(initResult.InitErrMsg);
             }
             this.CtrlFlag = initResult;
-            this.IsIxnoDexIsActive = initResult.IsActiefIxnoDex;
+            if (initResult != null)
+            {
+                this.IsIxnoDexIsActive = initResult.IsActiefIxnoDex;
+            }
 
             if (initResult == null)
             {
