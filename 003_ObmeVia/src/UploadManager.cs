@@ -71,6 +71,7 @@ namespace ObmeVia
               this.ProcessRepeat(report);
             }
           }
+          result = ok;
           // Executables and libraries get an extra 200 ms pause, even when the loop ended through
           // an abort.
           if (Lib.IO.IsExe(relPath) || Lib.IO.IsDll(relPath))
