@@ -119,13 +119,13 @@ namespace ObmeVia
 
                     if (Lib.LijstBevatString(AppPars.cSollaviaApps, fileName))
                     {
-                        if (string.IsNullOrEmpty(appVersion)) appVersion = GetSollaviaAppVersion2(a);
+                        if (string.IsNullOrEmpty(appVersion)) appVersion = GetSollaviaAppVersion(a);
                         if (string.IsNullOrEmpty(appVersion)) appVersion = GetSollaviaAppVersion2(a);
                         if (string.IsNullOrEmpty(appVersion)) appVersion = GetSpelVersion(a);
                     }
                     else
                     {
-                        if (string.IsNullOrEmpty(appVersion)) appVersion = GetSollaviaAppVersion2(a);
+                        if (string.IsNullOrEmpty(appVersion)) appVersion = GetSollaviaAppVersion(a);
                         if (string.IsNullOrEmpty(appVersion)) appVersion = GetSollaviaAppVersion2(a);
                         if (string.IsNullOrEmpty(appVersion)) appVersion = GetSpelVersion(a);
                     }
@@ -290,30 +290,44 @@ namespace ObmeVia
         {
             string resultVersion = string.Empty;
 
+            AppDomain appDomain = null;
             try
             {
-                AppDomain appDomain = AppDomain.CreateDomain("TempDomeinMonitor");
+                appDomain = AppDomain.CreateDomain("TempDomeinMonitor");
                 string f = typeof(AppVersionFinder).Assembly.FullName;
                 AppVersionFinder proxy = (AppVersionFinder)appDomain.CreateInstanceAndUnwrap(f, typeof(AppVersionFinder).FullName);
                 resultVersion = proxy.GetMonitorVersion(path);
-                AppDomain.Unload(appDomain);
             }
             catch { resultVersion = string.Empty; }
+            finally
+            {
+                if (appDomain != null)
+                {
+                    try { AppDomain.Unload(appDomain); } catch { }
+                }
+            }
             return resultVersion;
         }
         public static string DoGetSpelVersion(string path)
         {
             string resultVersion = string.Empty;
 
+            AppDomain appDomain = null;
             try
             {
-                AppDomain appDomain = AppDomain.CreateDomain("TempDomein");
+                appDomain = AppDomain.CreateDomain("TempDomein");
                 string f = typeof(AppVersionFinder).Assembly.FullName;
                 AppVersionFinder proxy = (AppVersionFinder)appDomain.CreateInstanceAndUnwrap(f, typeof(AppVersionFinder).FullName);
                 resultVersion = proxy.GetAppExeVersion(path);
-                AppDomain.Unload(appDomain);
             }
             catch { resultVersion = string.Empty; }
+            finally
+            {
+                if (appDomain != null)
+                {
+                    try { AppDomain.Unload(appDomain); } catch { }
+                }
+            }
             return resultVersion;
         }
 
