@@ -659,7 +659,8 @@ namespace ObmeVia
         ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
         string address = flag.GetHttpsUrl("/script/php/mon_setupdatelog.php");
-        address = flag.GetHttpsUrl("/script/php/mon_setupdatelog_dev.php");
+        if (flag.IsTestMode)
+          address = flag.GetHttpsUrl("/script/php/mon_setupdatelog_dev.php");
 
         using (WebClient webClient = new WebClient())
         {
