@@ -163,7 +163,7 @@ namespace ObmeVia
     /// <summary>
     /// De package versie waarop de package is gebaseerd.
     /// </summary>
-    public string PackageVersion { get { return GetStringAttribute(RootNode, attVersion, string.Empty); } set { if (RootNode.Attribute(attOrgVersion) == null) SetStringAttribute(RootNode, attOrgVersion, PackageVersion); SetStringAttribute(RootNode, attVersion, value); } }
+    public string PackageVersion { get { return GetStringAttribute(RootNode, attVersion, string.Empty); } set { if (RootNode.Attribute(attOrgVersion) == null) SetStringAttribute(RootNode, attOrgVersion, string.IsNullOrEmpty(PackageVersion) ? value : PackageVersion); SetStringAttribute(RootNode, attVersion, value); } }
 
     /// <summary>
     /// De originele versie van het package.
