@@ -643,10 +643,13 @@ namespace ObmeVia
                         // shown in the menu table.
                         string regSealCodeInUpdatePackage = SealCalculator.CalcSeal(dirNode);
 
-                        // targetMenu must not be null here. An app directory cannot be the root
-                        // when called from CreateTableMenu, and CreateTableApp passes a
+                        // targetMenu is null when no menu directory lies above this app directory
+                        // in CreateTableMenu; the app is then skipped. CreateTableApp passes a
                         // placeholder menu for this reason.
-                        targetMenu.AddApp(regStatus, appcodeFromXml, countryCodeFromXml, appVersionFromXml, appName, appDir, exeFileName, exeVersion, regSealCodeOriginal, regInvalidReason, regSealCodeInUpdatePackage);
+                        if (targetMenu != null)
+                        {
+                            targetMenu.AddApp(regStatus, appcodeFromXml, countryCodeFromXml, appVersionFromXml, appName, appDir, exeFileName, exeVersion, regSealCodeOriginal, regInvalidReason, regSealCodeInUpdatePackage);
+                        }
                     }
                 }
             }
