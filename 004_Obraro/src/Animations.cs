@@ -177,8 +177,9 @@ namespace Obraro
             }
             if (_callBack != null)
             {
-                _callBack();
+                var callBack = _callBack;
                 _callBack = null;
+                callBack();
             }
         }
     }
