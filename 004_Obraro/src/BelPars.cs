@@ -186,9 +186,10 @@ namespace Obraro
         {
             //sizeAttributen converteren indien nodig..
             double fact = 1d / ScaleHelper.SizeScaleFactor;
+            if (SchaalSize != 0) fact *= 100d / SchaalSize;
 
-            // SchaalSize is written but radii and widths are stored with that scaling already
-            // applied, so reading the file back applies SchaalSize a second time unless it is 100.
+            // SchaalSize is written and radii and widths are stored without that scaling, so
+            // reading the file back applies SchaalSize once.
             WriteAttribute<double>(node, DefSpelBellen.attSchaalSize, SchaalSize);
             WriteAttribute<bool>(node, DefSpelBellen.attSchaalIsComponentBased, SchaalIsComponentBased);
                         
@@ -202,8 +203,8 @@ namespace Obraro
             WriteAttribute<bool>(node, DefSpelBellen.attRichtingIsRelatief, RichtingIsRelatief);
 
             // Radii are divided by the size scale factor and truncated to int, so fractions are
-            // lost: with a factor of 1.5, Straal 451 is written as 300. The width fields below are
-            // written without this conversion.
+            // lost: with a factor of 1.5 and SchaalSize 100, Straal 451 is written as 300. The
+            // width fields below get the same conversion.
             WriteAttribute<int>(node, DefSpelBellen.attStartStraal, (int)(fact * StartStraal));
             WriteAttribute<int>(node, DefSpelBellen.attStraal, (int)(fact * Straal));
             WriteAttribute<int>(node, DefSpelBellen.attVariatieStraal, (int)(fact * VariatieStraal));
@@ -217,11 +218,11 @@ namespace Obraro
             WriteAttribute<double>(node, DefSpelBellen.attStartTijdDelta, StartTijdDelta);
 
             WriteAttribute<double>(node, DefSpelBellen.attBreedteHoogteRatio, BreedteHoogteRatio);
-            WriteAttribute<double>(node, DefSpelBellen.attBelBreedte, BelBreedte);
-            WriteAttribute<double>(node, DefSpelBellen.attStartBelBreedte, StartBelBreedte);
-            WriteAttribute<double>(node, DefSpelBellen.attVariatieGrootte, VariatieGrootte);
+            WriteAttribute<double>(node, DefSpelBellen.attBelBreedte, fact * BelBreedte);
+            WriteAttribute<double>(node, DefSpelBellen.attStartBelBreedte, fact * StartBelBreedte);
+            WriteAttribute<double>(node, DefSpelBellen.attVariatieGrootte, fact * VariatieGrootte);
             WriteAttribute<bool>(node, DefSpelBellen.attGrootteIsRandom, GrootteIsRandom);
-            WriteAttribute<double>(node, DefSpelBellen.attBelBreedteDelta, BelBreedteDelta);
+            WriteAttribute<double>(node, DefSpelBellen.attBelBreedteDelta, fact * BelBreedteDelta);
 
             WriteAttribute<double>(node, DefSpelBellen.attRotatieHoek, RotatieHoek);
             WriteAttribute<double>(node, DefSpelBellen.attVariatieRotatieHoek, VariatieRotatieHoek);
@@ -294,14 +295,14 @@ namespace Obraro
         }
 
         /// <summary>
-        /// After an earlier Scale, the factor is taken against the already scaled Straal but
-        /// applied to the cached originals, so the result differs from newStraalValue.
+        /// After an earlier Scale, the factor is taken against the cached original Straal and
+        /// applied to the cached originals, so the result equals newStraalValue.
         /// </summary>
         public void ScaleToStraal(double newStraalValue)
         {
             // Straal of 0, as SetScore sets it, gives an infinite or NaN factor here and in every
             // scaled size.
-            double fact = newStraalValue / Straal;
+            double fact = newStraalValue / (double.IsNaN(_orgStraal) ? Straal : _orgStraal);
             Scale(fact);
         }
 
