@@ -119,12 +119,19 @@ namespace Obraro
             {
                 using (FileStream inputStream = new FileStream(fullPad, FileMode.Open, FileAccess.Read))
                 {
-                    // The cast limits a file to int range; a single Read call is assumed to fill
-                    // the whole buffer.
+                    // The cast limits a file to int range; Read is repeated until the whole
+                    // buffer is filled.
                     int lengte = (int)inputStream.Length;
 
                     byte[] buffer = new byte[lengte];
-                    inputStream.Read(buffer, 0, lengte);
+                    int gelezen = 0;
+                    while (gelezen < lengte)
+                    {
+                        int n = inputStream.Read(buffer, gelezen, lengte - gelezen);
+                        if (n == 0)
+                            break;
+                        gelezen += n;
+                    }
                     inputStream.Close();
 
                     bufferSegment = new BufferSegment(resourceFileName, relPad, startIndex,
