@@ -838,6 +838,13 @@ namespace Obraro
                     XmlNode teller = DefSpelTeller.GetSpelTellerNode(section, id);
                     isGevonden = (teller != null);
                 }
+
+                //// zoek in de SpelTellers op rootniveau
+                if (!isGevonden)
+                {
+                    XmlElement spelTellers = XmlHelper.GetChild(XmlHelper.GetRootNode(curNode), DefSpelTeller.ndSpelTellers);
+                    isGevonden = (DefSpelTeller.GetSpelTellerNode(spelTellers, id) != null);
+                }
             }
             return isGevonden;
         }
