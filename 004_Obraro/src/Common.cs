@@ -219,9 +219,9 @@ namespace Obraro
                     // add a character and then tab in a single press.
                     ProcessToetsValue(invoerCanvas, value, context);
                     ProcessToetsCommando(invoerCanvas, commando, context);
-                    // Refreshing after every press re-evaluates keys whose CheckDisplayIndices
-                    // depend on field lengths that this press may have changed.
-                    invoerCanvas.SetVisibleAndEnableToetsen();
+                    // Refreshing after a press that leaves a field active re-evaluates keys whose
+                    // CheckDisplayIndices depend on field lengths that this press may have changed.
+                    if (invoerCanvas.CurInvoerDisplayIndex > -1) invoerCanvas.SetVisibleAndEnableToetsen();
                 }
             }
         }
@@ -334,7 +334,7 @@ namespace Obraro
 
         public InvoerPadCanvas(int maxShiftNr, int startInvoerIndex)
         {
-            CurInvoerDisplayIndex = 0;
+            CurInvoerDisplayIndex = -1;
             CurShiftNr = 0;
             MaxShiftNr = maxShiftNr;
             StartInvoerIndex = startInvoerIndex;
@@ -448,6 +448,8 @@ namespace Obraro
         public void DoTabStart()
         {
             DoTab(StartInvoerIndex);
+            // Keys grayed out by a finished Return get their state back when input starts again.
+            SetVisibleAndEnableToetsen();
         }
 
         // Bepaal volgende invoerveld, bepaal default Shift en actief wordenwaarde
