@@ -19,6 +19,8 @@ namespace Obraro
 		private double _trgBreedte;
 		/// <summary> De target hoogte.</summary>
 		private double _trgHoogte;
+		/// <summary> Verhouding hoogte/breedte bij de start.</summary>
+		private double _hoogteBreedte;
 		/// <summary> Target Opaciteit</summary>
 		private double _trgOpacity;
 
@@ -141,12 +143,12 @@ namespace Obraro
 
 				double tegenvoortgang = 1 - voortgangEased;
 
-				// Relative width, 1 at the end; multiplying by the stored target width and height
-				// keeps the aspect ratio of the start.
-				double breedte = (_trgBreedte - tegenvoortgang * _deltaSize) / _trgBreedte;
+				// Absolute width, the target width at the end; multiplying by the stored
+				// height/width ratio keeps the aspect ratio of the start.
+				double breedte = _trgBreedte - tegenvoortgang * _deltaSize;
 				// bekijk hoe we de relatieve breedte 'breedte' kunnen weergeven waarin hoogte/breedte werkelijk gelijk is aan hoogte/breedte goal
-				_ctrl.Width = breedte * _trgBreedte;
-				_ctrl.Height = breedte * _trgHoogte;
+				_ctrl.Width = breedte;
+				_ctrl.Height = breedte * _hoogteBreedte;
 
 				// The angle starts at target minus delta and ends exactly on the target angle, so
 				// extra turns are spun out along the way.
@@ -180,6 +182,7 @@ namespace Obraro
 			_trgOrientatie = targetOrientatie;
 			_trgBreedte = targetBreedte;
 			_trgHoogte = hw * _trgBreedte;
+			_hoogteBreedte = hw;
 			_trgOpacity = targetOpacity;
 
 			_deltaCenter = Point.Subtract(_trgCenter, cntr);
