@@ -73,7 +73,7 @@ namespace Obraro
 
             PropertyInfo prop = GetType().GetProperty(name);
 			// An int property gets the value cut towards zero: 5.9 becomes 5.
-			prop.SetValue(this, (prop.PropertyType == typeof(int)) ? (int)doubleValue : doubleValue, null);
+			prop.SetValue(this, (prop.PropertyType == typeof(int)) ? (object)(int)doubleValue : (object)doubleValue, null);
 		}
 
 		/// <summary>
