@@ -52,14 +52,13 @@ namespace Obraro
                 result = this.SpelTellerBasisID == testDef.SpelTellerBasisID && this.GrensWaarde == testDef.GrensWaarde;
             }
 
-            // The field comparison in result is not what gets returned; equality follows
-            // base.Equals.
-            return base.Equals(obj);
+            // Equality follows the field comparison in result.
+            return result;
         }
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (SpelTellerBasisID ?? string.Empty).GetHashCode() ^ GrensWaarde.GetHashCode();
         }
 
         /// <summary>
