@@ -375,7 +375,7 @@ namespace Obraro
             
             HtmlHelper.AddLineBreak(div);
             HtmlHelper.AddTekst(div, "Deze verfijning wordt gerealiseerd door het attribuut ");
-            AddLinkToAttribuut(div, "Event", "ndSpelBellen", "Event");
+            AddLinkToAttribuut(div, "TriggerFilter", "ndSpelBellen", "TriggerFilter");
             HtmlHelper.AddTekst(div, " met de juiste filterstring te vullen.", true);
 
             HtmlHelper.AddLineBreak(div);
