@@ -67,7 +67,7 @@ namespace Obraro
             // The example datapath "gebruik/tijd/tick" is split as file/group/code, so the
             // explanation names the group 'tijd' and code 'tick'. This text must be kept in line
             // with the XML example above if either changes.
-            HtmlHelper.AddTekst(vbSpelTeller, @"Hier wordt iedere seconde de tijd geschreven naar het bestand tijd.xml onder de combinatie: groep='tijd' en code='tick'");
+            HtmlHelper.AddTekst(vbSpelTeller, @"Hier wordt iedere seconde de tijd geschreven naar het bestand gebruik.xml onder de combinatie: groep='tijd' en code='tick'");
             HtmlHelper.AddLineBreak(div);
             HtmlHelper.AddLineBreak(div);
 
