@@ -94,19 +94,19 @@ namespace Obraro
       // Creation sizes start from a tekenbreedte of 400 for W. H = 400 * 3/4 = 300. Config is
       // creation * 600/400 = 1.5, and screen is config * 1.40625, so for W: 600 * 1.40625 =
       // 843.75.
-      HtmlHelper.TabValueRij(row, new string[] { "W", "400", "600", "843,75", "Breedte van de parent container." });
+      HtmlHelper.TabValueRij(tab, new string[] { "W", "400", "600", "843,75", "Breedte van de parent container." });
       // 300 * 1.5 = 450, and 450 * 1.40625 = 632.8125, shown rounded to 632,81.
-      HtmlHelper.TabValueRij(row, new string[] { "H", "300", "450", "632,81", "Hoogte van de parent container." });
+      HtmlHelper.TabValueRij(tab, new string[] { "H", "300", "450", "632,81", "Hoogte van de parent container." });
       // 80% of 400 = 320, then 480 in config and 480 * 1.40625 = 675 on screen.
-      HtmlHelper.TabValueRij(row, new string[] { "80W", "320", "480", "675", "80% van de breedte van de parent container." });
+      HtmlHelper.TabValueRij(tab, new string[] { "80W", "320", "480", "675", "80% van de breedte van de parent container." });
       // 20% of 300 = 60, then 90 in config and 126.5625 on screen, shown as 126,56.
-      HtmlHelper.TabValueRij(row, new string[] { "20H", "60", "90", "126,56", "20% van de hoogte van de parent container." });
+      HtmlHelper.TabValueRij(tab, new string[] { "20H", "60", "90", "126,56", "20% van de hoogte van de parent container." });
       // The constant is applied at creation size before scaling: 400 - 20 = 380, then 570 in
       // config and 801.5625 on screen. So the margin of 20 also grows with both scalings.
-      HtmlHelper.TabValueRij(row, new string[] { "100W;-20", "380", "570", "801,56", "Breedte van de parent container min een constante marge van 20." });
+      HtmlHelper.TabValueRij(tab, new string[] { "100W;-20", "380", "570", "801,56", "Breedte van de parent container min een constante marge van 20." });
       // 320 - 60 + 4 = 264, then 396 in config and 556.875 on screen. This value is truncated to
       // 556,87, while the other rows round.
-      HtmlHelper.TabValueRij(row, new string[] { "80W;-20H;4", "264", "396", "556,87", "80% van de breedte van de parent container, min 20% van de hoogte van de parent container, plus een constante marge van 4." });
+      HtmlHelper.TabValueRij(tab, new string[] { "80W;-20H;4", "264", "396", "556,87", "80% van de breedte van de parent container, min 20% van de hoogte van de parent container, plus een constante marge van 4." });
 
 
 
