@@ -48,9 +48,9 @@ namespace Obraro
           // Voorwerp node instead, and only once.
           if (node.IsVoorwerpRef)
           {
-            if (!node.Parent.HasVoorwerpNode)
+            if (!root.HasVoorwerpNode)
             {
-              node.Parent.Children.Add(voorwerp);
+              root.Children.Add(voorwerp);
             }
           }
           else
