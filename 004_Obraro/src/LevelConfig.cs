@@ -153,11 +153,11 @@ namespace Obraro
                 {
                     _nextHerhalingIndex++;
                 }
-                else if (_nextHerhalingIndex < XmlHelper.GetSectieHerhalingNodeCount(_nextSectieIndex + 1))
+                else if (_nextHerhalingIndex + 1 < XmlHelper.GetSectieHerhalingNodeCount(_nextSectieIndex + 1))
                 {
                     _nextHerhalingIndex++;
                 }
-                else if (_nextSectieIndex < XmlHelper.GetSectieNodeCount())
+                else if (_nextSectieIndex + 1 < XmlHelper.GetSectieNodeCount())
                 {
                     _nextHerhalingIndex = 0;
                     _nextSectieIndex++;
