@@ -191,6 +191,7 @@ namespace Obraro
 
         // migratie root-node-naam van <Herhaling> naar <Oefening>
         MigreerRootNodeToOefening(root, data);
+        if (root != null) root = root.OwnerDocument.DocumentElement;
 
         // config conversien naar schonere versies.
         string configPad = SchrijfConfig(root, data);
@@ -534,11 +535,11 @@ namespace Obraro
           data.RegisterSection("Migratie root-node");
           data.RegisterInfo("Rootnode hernoemd van " + Lib.Kootjes(root.LocalName) + " naar " + Lib.Kootjes(journaalNaam) + ".");
 
-          // The element is renamed by rewriting its serialized XML. Replace acts on every
-          // occurrence of "<Name" and "Name>" in the text, not only on the root tags.
+          // The element is renamed by rewriting its serialized XML. Only the opening and
+          // closing tags of the root itself are rewritten.
           string xml = root.OuterXml;
-          xml = xml.Replace("<" + root.LocalName, "<" + journaalNaam);
-          xml = xml.Replace(root.LocalName + ">", journaalNaam + ">");
+          xml = "<" + journaalNaam + xml.Substring(root.Name.Length + 1);
+          if (xml.EndsWith("</" + root.Name + ">")) xml = xml.Substring(0, xml.Length - root.Name.Length - 3) + "</" + journaalNaam + ">";
 
           XmlDocument doc = root.OwnerDocument;
           doc.RemoveChild(root);
@@ -1143,7 +1144,7 @@ namespace Obraro
       {
       }
       else
-      if (rootOfSectie.ParentNode == null)
+      if (rootOfSectie.ParentNode == null || rootOfSectie.ParentNode is XmlDocument)
       {
         resultaat = true;
       }
