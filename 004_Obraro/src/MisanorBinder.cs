@@ -108,6 +108,7 @@ namespace Obraro
 		/// </summary>
 		public void CreateBind(FrameworkElement src)
 		{
+			BindingOperations.ClearBinding(this, SourceWidthProperty);
 			BindingOperations.ClearAllBindings(this);
 
 			this.SourceCtrl = null;
