@@ -11,6 +11,7 @@ namespace Obraro
     public class MisanorFunctionAction : ActionItem
     {
         private bool _startIsHitTestVisible;
+        private bool _hitTestDisabled;
         private ScatterViewItem _misanor;
         private fProcessFunction _processFunctie;
 
@@ -25,6 +26,7 @@ namespace Obraro
         {
             _startIsHitTestVisible = _misanor.IsHitTestVisible;
             _misanor.IsHitTestVisible = false;
+            _hitTestDisabled = true;
 
             base.StartAction(klokSecPart);
         }
@@ -35,6 +37,7 @@ namespace Obraro
             {
                 _misanor.IsHitTestVisible = _startIsHitTestVisible;
             }
+            _hitTestDisabled = false;
 
             base.OnCompleted();
         }
@@ -49,6 +52,11 @@ namespace Obraro
 
         public override void Close()
         {
+            if (_misanor != null && _hitTestDisabled)
+            {
+                _misanor.IsHitTestVisible = _startIsHitTestVisible;
+                _hitTestDisabled = false;
+            }
             // Dropping the item makes later ticks and completion skip the element.
             _misanor = null;
             base.Close();
