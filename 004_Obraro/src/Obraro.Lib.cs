@@ -947,9 +947,9 @@ namespace Obraro
           Panel parent = ctrl.Parent as Panel;
           if (parent != null)
           {
-            // Max() throws when the control is the only child. Panel.GetZIndex gives 0 for
-            // children without a value.
-            int maxZIndex = parent.Children.OfType<UIElement>().Where(x => x != ctrl).Select(x => Panel.GetZIndex(x)).Max();
+            // An only child gets z-index 1, since the empty sequence defaults to 0.
+            // Panel.GetZIndex gives 0 for children without a value.
+            int maxZIndex = parent.Children.OfType<UIElement>().Where(x => x != ctrl).Select(x => Panel.GetZIndex(x)).DefaultIfEmpty().Max();
             Panel.SetZIndex(ctrl, maxZIndex + 1);
           } // if         
         } // if
@@ -1721,8 +1721,7 @@ namespace Obraro
           
           if (childType == null)
           {
-            // Recursion happens only into children that are not T. A T with the wrong name is
-            // neither matched nor searched below.
+            // Children that are not T, and T children with another name, are searched below.
             foundChild = FindChild<T>(child, childName);
 
             if (foundChild != null) break;
@@ -1735,6 +1734,8 @@ namespace Obraro
               foundChild = (T)child;
               break;
             }
+            foundChild = FindChild<T>(child, childName);
+            if (foundChild != null) break;
           }
           else
           {
@@ -1840,9 +1841,8 @@ namespace Obraro
         double extraOrientation = Lib.Controls.GetOrientation(targetParent) - Lib.Controls.GetOrientation(orgParent);
         Point newCenter = orgParent.TransformToVisual(targetParent).Transform(center);
 
-        // Remove(FrameworkElement) calls the ruimop overload with true, so IWisbaar controls are
-        // cleaned up before they are added to the new canvas.
-        Lib.Controls.Remove(ctrl);
+        // The control is only taken off its old canvas, so it keeps its state and Tag.
+        orgParent.Children.Remove(ctrl);
         targetParent.Children.Add(ctrl);
         Lib.Controls.SetCenter(ctrl, newCenter);
         Lib.Controls.SetOrientation(ctrl, orientation - extraOrientation);
@@ -2357,7 +2357,7 @@ namespace Obraro
         if (ObraroFile.Exists(plaatjePad))
         {
           BitmapImage image = LeesBitmapImage(plaatjePad, breedte);
-          images.Add(image);
+          if (image != null) { images.Add(image); }
         }
         else if (ObraroDirectory.Exists(plaatjePad))
         {
@@ -2542,14 +2542,14 @@ namespace Obraro
         if (img != null)
         {
           Point center = Controls.GetCenter(img);
-          BitmapImage src = img.Source as BitmapImage;
+          BitmapSource src = img.Source as BitmapSource;
           double factor = 1;
-          // This checks Source, but a non-BitmapImage source leaves src null and throws. Setting
-          // Source back to src also drops any other kind of source.
-          if (img.Source != null) { factor = (double)src.PixelHeight / (double)src.PixelWidth; }
+          // Any BitmapSource gives its pixel ratio. Other sources keep factor 1 and are left in
+          // place.
+          if (src != null) { factor = (double)src.PixelHeight / (double)src.PixelWidth; }
           img.Width = breedte;
           img.Height = factor * breedte;
-          img.Source = src;
+          if (src != null) { img.Source = src; }
           Controls.SetCenter(img, center);
         } // if
       }
@@ -2815,10 +2815,10 @@ namespace Obraro
 
           if (pad2.Length >= pad1.Length)
           {
-            // This is a plain prefix test, so "C:\data" also matches "C:\database". Equal paths
-            // give true.
+            // This is a prefix test that must end at a directory boundary, so "C:\data" does not
+            // match "C:\database". Equal paths give true.
             string sub = pad2.Substring(0, pad1.Length);
-            isGelijk = IsGelijk(pad1, sub);
+            isGelijk = IsGelijk(pad1, sub) && (pad2.Length == pad1.Length || pad2[pad1.Length] == Path.DirectorySeparatorChar || pad1.EndsWith(Path.DirectorySeparatorChar.ToString()));
           } // if
         } // if
 
@@ -2842,10 +2842,10 @@ namespace Obraro
             i++;
             if (i > 0)
             {
-              // Each ".." removes itself and the segment before it, and i goes back one. For
+              // Each ".." removes itself and the segment before it, and i goes back two. For
               // example, a\b\..\c becomes a\c. A leading ".." at index 0 is kept, and "..." counts
               // as a match because of Contains.
-              if (lijst[i] == "..") { lijst.RemoveAt(i - 1); lijst.RemoveAt(i - 1); i--; }
+              if (lijst[i] == "..") { lijst.RemoveAt(i - 1); lijst.RemoveAt(i - 1); i -= 2; }
             } // if
           } // while
           result = string.Join("\\", lijst);
@@ -3354,13 +3354,14 @@ namespace Obraro
           } // while
 
           List<T> rest = new List<T>();
+          List<T> pool = new List<T>(lijst);
           int aantalRest = aantal % lijst.Count();
           while (rest.Count() < aantalRest)
           {
-            T item = RandomItem(lijst);
-            // The rest is drawn without repeats using Contains. With duplicate values in the list,
-            // fewer distinct values than aantalRest exist, and this loop never ends.
-            if (!rest.Contains(item)) { rest.Add(item); resLijst.Add(item); }
+            T item = RemoveRandomItem(pool);
+            // The rest is drawn without repeats by taking items out of a copy of the list, so each
+            // list entry is picked at most once.
+            rest.Add(item); resLijst.Add(item);
           } // while
         } // if
 
@@ -3858,9 +3859,9 @@ namespace Obraro
 
           if (index > -1)
           {
-            // The end is searched from the start token's position, not after it. An eind that also
-            // matches start finds the start token itself, and Substring then throws.
-            int eindPos = tekst.IndexOf(eind, index, StringComparison.CurrentCultureIgnoreCase);
+            // The end is searched after the start token, so an eind equal to start finds the next
+            // occurrence.
+            int eindPos = tekst.IndexOf(eind, index + start.Length, StringComparison.CurrentCultureIgnoreCase);
             if (eindPos > -1) { blok = tekst.Substring(index + start.Length, eindPos - index - start.Length); }
           } // if
         } // if
