@@ -491,7 +491,7 @@ namespace Obraro {
             var def = Definition;
             var w = def.Breedte(tekenBreedte, hw);
             var h = def.Hoogte(tekenBreedte, hw);
-            var Ctrl = new System.Windows.Controls.Canvas {
+            Ctrl = new System.Windows.Controls.Canvas {
                 Width = w,
                 Height = h
             };
