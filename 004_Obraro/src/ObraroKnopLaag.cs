@@ -175,7 +175,7 @@ namespace Obraro
                 foreach (TouchImage im in laag.Items)
                 {
                     Point pi = GetImagePoint(laag, im, pos);
-                    if (!Lib.Images.IsTransparantOfErbuiten(pos, im))
+                    if (!Lib.Images.IsTransparantOfErbuiten(pi, im))
                     {
                         img = im;
                         break;
@@ -217,7 +217,7 @@ namespace Obraro
 
         private void ObraroKnopLaag_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
-            TouchImage image = sender as TouchImage;
+            TouchImage image = GetImageFromPos(this, e.GetPosition(this));
             if (image != null)
             {
                 Point p = e.GetPosition(image);
