@@ -136,7 +136,7 @@ namespace Obraro
 
             this.Children.Clear();
 
-            if (tekst != string.Empty)
+            if (!string.IsNullOrEmpty(tekst))
             {
                 if (this.IsSingleLine)
                 {
@@ -315,6 +315,7 @@ namespace Obraro
             {
                 this._ctrlOpmaak.FontSize -= 1.0;
 
+                this.MaxRegelLengte = 0;
                 nlines = InventLines(woorden, isSpace);
                 actualRegelhoogte = nlines * this._ctrlOpmaak.FontSize;
             }
@@ -323,15 +324,15 @@ namespace Obraro
         }
 
         /// <summary>
-        /// Shrinks from DefaultRegelHoogte in steps of 1 until the whole text fits the width, with
-        /// no lower bound on the size. Always reports one line.
+        /// Shrinks from DefaultRegelHoogte in steps of 1 until the whole text fits the width,
+        /// stopping once the size is no longer above 1. Always reports one line.
         /// </summary>
         private double CalcRegelHoogte(string tekst)
         {
             this._ctrlOpmaak.FontSize = this.DefaultRegelHoogte + 1.0;
 
             double totalLength = double.MaxValue;
-            while (totalLength > this.TekstVlakBreedte)
+            while (this._ctrlOpmaak.FontSize > 1.0 && totalLength > this.TekstVlakBreedte)
             {
                 this._ctrlOpmaak.FontSize -= 1.0;
                 totalLength = MeasureStringWidth(tekst);
@@ -357,7 +358,7 @@ namespace Obraro
             {
                 n++;
                 string testString = candidate + " " + woorden[n];
-                double w = MeasureStringWidth(testString + "X");
+                double w = MeasureStringWidth(testString.Trim() + "X");
 
                 if (w > this.TekstVlakBreedte ||
                     (n > 0 && isSpace[n - 1] == enumTekstSplitter.newline))
@@ -372,9 +373,8 @@ namespace Obraro
                 }
                 else
                 {
-                    // This reads the separator after the current word, where wrapTekst reads the
-                    // one before it.
-                    string space = (isSpace[n] == enumTekstSplitter.spatie && candidate != string.Empty) ? " " : string.Empty;
+                    // Like wrapTekst, this reads the separator before the current word.
+                    string space = (n > 0 && isSpace[n - 1] == enumTekstSplitter.spatie) ? " " : string.Empty;
                     candidate = candidate + space + woorden[n];
                 }
             }
