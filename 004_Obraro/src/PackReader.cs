@@ -74,7 +74,7 @@ namespace Obraro
     private static byte[] cEmptyBuffer = new byte[0];
 
     private static string _baseDirPad = StartupPars.DataDir;
-    private static List<BufferSegment> _segmenten;
+    private static List<BufferSegment> _segmenten = new List<BufferSegment>();
     private static FileStream _inputStream = null;
 
     #region Functions
