@@ -50,12 +50,11 @@ namespace Obraro
             IsStarted = true;
             _vervolgIndex = -1;
             Parent.RemoveSourceBinding();       //Het image wordt van tijd tot tijd opnieuw gebonden. Tijdens een aniamtie mag dat niet zo zijn.
-            StartVolgendeAnimatie();
-            // The enabled state is saved after the first animation has been started; if that
-            // animation finishes at once, the end step runs first and restores a value that has
-            // not been saved yet.
+            // The enabled state is saved before the first animation has been started, so the end
+            // step always restores a saved value.
             _enabledBijStart = Parent.IsEnabled;        //De animatie erf de controles
             Parent.Enable(false);
+            StartVolgendeAnimatie();
         }
 
         /// <summary>
@@ -133,13 +132,16 @@ namespace Obraro
                         if (aniItem != null)
                         {
                             _animaties.Add(aniItem);
-                            // If no animation is created for a definition, the callback is never
-                            // handed out and the sequence stops here: IsDone stays false and the
-                            // parent stays disabled.
+                            // If no animation is created for a definition, the callback is called
+                            // directly below so the sequence goes on.
                             actieAanFinish = null;
                         }
                     }
                 }
+            }
+            if (actieAanFinish != null)
+            {
+                actieAanFinish();
             }
         }
     }
