@@ -339,6 +339,10 @@ namespace Obraro
                     DoStartViewbox(pos, orientatie, breedte, opacity, callBack);
                 }
             }
+            if (callBack != null)
+            {
+                callBack();
+            }
         }
 
         /// <summary>
