@@ -71,7 +71,14 @@ namespace Obraro
                     migrator.StartSpecializedActions(curRoot, data);
 
                     // Sla de config op in het werkdir
-                    SchrijfConfig(curRoot, checkResult);
+                    try
+                    {
+                        SchrijfConfig(curRoot, checkResult);
+                    }
+                    catch (IOException e)
+                    {
+                        data.InfoLines.Add("X   " + e.Message);
+                    }
                 }
             }
 
@@ -104,7 +111,11 @@ namespace Obraro
             // not end up in the published file.
             root = XmlHelper.AddSchemaToXml(root, SchemaCreator.cConfigSchemaFileName);
             XmlHelper.RemoveCurDirInfo(root);
-            XmlHelper.SaveDocument(nieuwPad, root);
+            string errorString = XmlHelper.SaveDocument(nieuwPad, root);
+            if (errorString != string.Empty)
+            {
+                throw new IOException(errorString);
+            }
         }
 
         private static void AddLogNode(XmlNode mutatieLogNode, MetaAppInfo appInfo)
