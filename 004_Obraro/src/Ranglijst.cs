@@ -122,9 +122,9 @@ namespace Obraro
                             TotalScoreCount++;
                             foreach (var curScore in NewScores.Values)
                             {
-                                // Each file score of equal or higher value pushes a new score down
-                                // one place. This holds whatever the sort direction is.
-                                if (curScore.Value <= newScore.Value)
+                                // Each file score of equal or better value pushes a new score down
+                                // one place. Better means lower when the smallest score is on top.
+                                if (KleinsteScoreBoven ? curScore.Value >= newScore.Value : curScore.Value <= newScore.Value)
                                 {
                                     curScore.Rank++;
                                 }
