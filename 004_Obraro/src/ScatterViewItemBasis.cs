@@ -249,10 +249,11 @@ namespace Obraro
                 if (0 < pos.X && pos.X < src.PixelWidth && 0 < pos.Y && pos.Y < src.PixelHeight)
                 {
                     CroppedBitmap cb = new CroppedBitmap(src, new Int32Rect((int)(pos.X), (int)(pos.Y), 1, 1));
+                    FormatConvertedBitmap fcb = new FormatConvertedBitmap(cb, PixelFormats.Bgra32, null, 0);
                     byte[] pixels = new byte[4];
-                    // Reads 4 bytes for the one pixel, assuming 32 bits per pixel with alpha as
+                    // Reads 4 bytes for the one pixel, converted to 32 bits per pixel with alpha as
                     // the fourth byte.
-                    cb.CopyPixels(pixels, 4, 0);
+                    fcb.CopyPixels(pixels, 4, 0);
                     IsTransparantOfErbuiten = pixels[3] == 0;
                 }
                 else
