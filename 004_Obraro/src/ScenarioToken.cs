@@ -40,17 +40,16 @@ namespace Obraro
         public static string TokenToKey(string token)
         {
             string result = string.Empty;
-            // Input of 4 characters or fewer, the two markers' combined length, gives an empty
-            // key, so "_{}_" and "ab" both yield "". Each marker is stripped separately: "_{naam"
-            // gives "naam".
-            if (token != null && token.Length > cTokenStart.Length + cTokenEinde.Length)
+            // Null input gives an empty key, and "_{}_" yields "". Each marker is stripped
+            // separately: "_{naam" gives "naam".
+            if (token != null)
             {   
                 result = token;
-                if (token.Substring(0, cTokenStart.Length) == cTokenStart)
+                if (token.StartsWith(cTokenStart, System.StringComparison.Ordinal))
                 {
                     result = result.Substring(cTokenStart.Length);
                 }
-                if (result.Substring(result.Length - cTokenEinde.Length) == cTokenEinde)
+                if (result.EndsWith(cTokenEinde, System.StringComparison.Ordinal))
                 {
                     result = result.Substring(0, result.Length - cTokenEinde.Length);
                 }
