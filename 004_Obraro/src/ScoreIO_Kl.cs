@@ -167,9 +167,8 @@ namespace Obraro
                 string s = substString;
                 if (s.IndexOf(cCmdStart) == 0)
                     s = s.Substring(cCmdStart.Length);
-                // A string shorter than the end marker cannot match, because IndexOf then returns
-                // -1.
-                if (s.IndexOf(cCmdEind) == s.Length - cCmdEind.Length)
+                // A string shorter than the end marker is skipped by the length check.
+                if (s.Length >= cCmdEind.Length && s.IndexOf(cCmdEind) == s.Length - cCmdEind.Length)
                     s = s.Substring(0, s.Length - cCmdEind.Length);
                 if (s.IndexOf("score:") == 0)
                 {
