@@ -38,8 +38,11 @@ namespace Obraro
                 Assembly assembly = compilerResults.CompiledAssembly;
                 // The script must declare a top-level class "Calc" with a public method "F".
                 Type type   = assembly.GetType("Calc");
-                MethodInfo m = type.GetMethod("F");
-                res = new ScriptFunction(m);
+                if (type != null)
+                {
+                    MethodInfo m = type.GetMethod("F");
+                    res = new ScriptFunction(m);
+                }
             }
             return res;
         }
