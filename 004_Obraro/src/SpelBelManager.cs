@@ -319,7 +319,7 @@ namespace Obraro
         public void ProcessTrigger(int triggerEvent, string[] itemKeys, Action callBack)
         {
             // Alle geregistreerde bellen
-            var rlist = _regs.Where(x => ((int)x.Template.Definition.Event) == triggerEvent).OrderBy(t => t.Template.AnimatieTijd);
+            var rlist = _regs.Where(x => ((int)x.Template.Definition.Event) == triggerEvent).OrderByDescending(t => t.Template.AnimatieTijd);
             Action ca = callBack;
             foreach (RegSpelBellen reg in rlist)
             {
