@@ -225,7 +225,7 @@ namespace Obraro
             {
                 string postFix = splits[splits.Length - 1];
                 double tempValue;
-                if (double.TryParse(postFix, out tempValue))
+                if (double.TryParse(postFix, out tempValue) && tempValue > 0)
                 {
                     _spriteInterval = tempValue / 1000;
                 }
