@@ -121,15 +121,14 @@ namespace Obraro
     }
 
     /// <summary>
-    /// Builds a path resolved against ExeDir, but the existence test uses the value exactly as it
-    /// was given.
+    /// Builds a path resolved against ExeDir and tests whether that folder exists.
     /// </summary>
     private static bool IsBestaandeDirectory(string value)
     {
       string path = value;
       if (!Path.IsPathRooted(path))
         path = Path.Combine(StartupPars.ExeDir, value);
-      return Directory.Exists(value);
+      return Directory.Exists(path);
     }
 
     /// <summary>
