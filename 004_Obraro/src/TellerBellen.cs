@@ -60,7 +60,7 @@ namespace Obraro
                             var item = Bellen.Create(subPad);
                             // Settings not read from the subfolder come from the XML file next to
                             // the main folder.
-                            if (!item.IsXmlRead)
+                            if (item != null && !item.IsXmlRead)
                             {
                                 item.ReadXml(xmlPad);
                             }
