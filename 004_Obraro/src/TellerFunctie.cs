@@ -17,8 +17,11 @@ namespace Obraro {
 
             if (!r.Errors.HasErrors) {
                 Assembly a = r.CompiledAssembly;
-                // Throws if the script compiles but has no type named Calc.
-                result = a.GetType("Calc").GetMethod("F");
+                // Stays null if the script compiles but has no type named Calc.
+                var t = a.GetType("Calc");
+                if (t != null) {
+                    result = t.GetMethod("F");
+                }
             }
             return result;
         }
