@@ -104,8 +104,10 @@ namespace Obraro {
                     var tellerID = System.IO.Path.GetFileNameWithoutExtension(filePad).ToLower();
                     MethodInfo methodInfo = TellerFunctie.Create(filePad);
                     // Two files with the same name but different extensions or case give the same
-                    // key and make Add throw; a failed compilation is stored as null.
-                    _tellerFuncs.Add(tellerID, methodInfo);
+                    // key; the first compiled function is kept, and a failed compilation is stored as null.
+                    if (!_tellerFuncs.ContainsKey(tellerID) || _tellerFuncs[tellerID] == null) {
+                        _tellerFuncs[tellerID] = methodInfo;
+                    }
                 }
             }
         }
