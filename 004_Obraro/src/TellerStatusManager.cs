@@ -138,7 +138,7 @@ namespace Obraro
                         if (value != oldValue)
                         {
                             string veldTellerID = TellerManager.GetIndexedTellerID(tellerID, veldIndex);
-                            Parent.OnTellerVeldUpdate(tellerID, value, oldValue);
+                            Parent.OnTellerVeldUpdate(veldTellerID, value, oldValue);
                         }
                     }
                 }
