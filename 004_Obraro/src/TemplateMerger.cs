@@ -521,9 +521,13 @@ namespace Obraro
               // Zit 'm in, verhoog teller.
               if (incFaDi >= 0 && incFaDi < curAfdeling.Length)
               {
-                // Raising one level leaves deeper levels untouched. With [1,3], a $X> line gives
-                // [2,3] and does not reset the 3.
+                // Raising one level resets the deeper levels to 0. With [1,3], a $X> line gives
+                // [2,0].
                 curAfdeling[incFaDi] = curAfdeling[incFaDi] + 1;
+                for (var j = incFaDi + 1; j < curAfdeling.Length; j++)
+                {
+                  curAfdeling[j] = 0;
+                }
               }
             }
             else if (IsCommentaar(regel))
@@ -555,7 +559,7 @@ namespace Obraro
                 if (huidigIndex < 0 && laatsteIndex >= 0)
                 {
                   // Zelfde vorige index met doorregelen
-                  RegelNaarRecord(curMergeRecord, laatsteIndex, regel);
+                  curMergeRecord.Add(laatsteIndex, regel);
                 }
                 else
                 {
@@ -701,18 +705,29 @@ namespace Obraro
             // Wanneer de afdeling niet gelijk aan laatst geschreven -> Afdelingsmarkering plaatsen
 
             // Als er nog een afdelingsmarker uitgeschreven 
-            //   (er dus afdelingmarkering gemaakt moet worden en dit niet de eerste afdeling is)
-            // Dan schrijven we een regel zonder records waarbij in het aantal keer de parentteken wordt opgenomen
-            //   dat het verschil tussen de afdelingen heeft
-            if ((lastWrittenAfdeling != null) && (GetAfdelingVerschil(lastWrittenAfdeling, record.Afdeling) != -1))
+            //   (er dus afdelingmarkering gemaakt moet worden, ook voor het eerste record)
+            // Dan schrijven we per verhoging een regel zonder records waarbij het aantal keer de parentteken
+            //   het level aangeeft, vanaf het level waar de afdelingen verschillen
+            var vorigeAfdeling = lastWrittenAfdeling ?? new int[0];
+            // Diepte
+            var diepte = GetAfdelingVerschil(vorigeAfdeling, record.Afdeling);
+            if (diepte != -1)
             {
-              // Diepte
-              var diepte = GetAfdelingVerschil(lastWrittenAfdeling, record.Afdeling);
-              // Onderliggende afdelingsmarkering
-              var aftag  = cAfdelingMarker + new string(cParentChar, Math.Max(0,diepte - 1));
+              var level = diepte - 1;
+              while (level < record.Afdeling.Length - 1)
+              {
+                level += 1;
+                // Deeper levels restart at 0 when read back
+                var vanaf = (level == diepte) ? Lib.GetItemFromIndex(vorigeAfdeling, level, 0) : 0;
+                // Onderliggende afdelingsmarkering
+                var aftag  = cAfdelingMarker + new string(cParentChar, level);
 
-              // Onderliggende afdeling schrijven
-              writer.WriteLine(aftag);
+                // Onderliggende afdeling schrijven
+                for (var n = vanaf; n < record.Afdeling[level]; n++)
+                {
+                  writer.WriteLine(aftag);
+                }
+              }
             }
 
             // Maak een kopie van de afdeling
