@@ -142,14 +142,14 @@ namespace Obraro
         // Normal mode
         if (tot > vanaf)
         {
-          var start     = Math.Max(0, vanaf);
-          int len       = Math.Min(tot - start, filteredFileName.Length - start);
+          var start     = Math.Min(Math.Max(0, vanaf), filteredFileName.Length);
+          int len       = Math.Max(0, Math.Min(tot - start, filteredFileName.Length - start));
           filteredFileName     = filteredFileName.Substring(start, len);
         }
         // Naar het einde
         else if (tot == -1)
         {
-          var start     = Math.Max(0, vanaf);
+          var start     = Math.Min(Math.Max(0, vanaf), filteredFileName.Length);
           filteredFileName     = filteredFileName.Substring(start);
         }
         // Altijd leeg
