@@ -89,14 +89,13 @@ namespace Obraro
             Pars = pars;
             Org = org;
             // A duration of 0 or less applies the target state at once and calls the callback
-            // synchronously. The height is scaled by the ratio of current width to target width,
-            // and the width itself is not set.
+            // synchronously. The width and height are set to the target size.
             if (duur <= 0)
             {
                 _curVoorwerp.Center = center;
                 _curVoorwerp.Orientation = orientation;
-                double newScale = _curVoorwerp.Width / breedte;
-                _curVoorwerp.Height *= newScale;
+                _curVoorwerp.Width = breedte;
+                _curVoorwerp.Height = hoogte;
                 _curVoorwerp.Opacity = opacity;
 
                 callBack();
