@@ -184,6 +184,7 @@ namespace Obraro {
             if (_def.XamlControlFile != string.Empty) {
                 TekenXamlControl(voorwerpen);
             } else {
+                InitRanglijst();
                 TekenXamlRanglijst(voorwerpen);
             }
             InitRanglijst();
