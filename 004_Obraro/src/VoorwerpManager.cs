@@ -1268,12 +1268,14 @@ namespace Obraro
         public bool StatusToLevelEinde(bool isUitgespeeld)
         {
             bool wasAlIsLevelEinde = false;
-            // Play time is added to the SpeelTijdInMs counter on every call, also while postponing
-            // and also when the level had already ended, so each repeated call adds the full time
-            // since the start again. Example: a start at 10:00:00.000 and a call at 10:00:02.500
-            // adds 2500.
+            // Play time is added to the SpeelTijdInMs counter only when the level really ends, not
+            // while postponing and not when the level had already ended. Example: a start at
+            // 10:00:00.000 and a call at 10:00:02.500 adds 2500.
             int speelTijdInMs = (int)((DateTime.Now - _startTijd).TotalMilliseconds);
-            IncreaseTeller("SpeelTijdInMs", speelTijdInMs);
+            if (_isPostponingLevelEinde == false && IsLevelEinde == false)
+            {
+                IncreaseTeller("SpeelTijdInMs", speelTijdInMs);
+            }
 
             // als we postponen, dan wachten totdat de pauzetijd of de geanimeerde actie klaar is
             if (_isPostponingLevelEinde == true)
@@ -1286,7 +1288,7 @@ namespace Obraro
             else
             {
                 // Only the first transition to level end does the work below; later calls return
-                // false and change no state except the play time counter.
+                // false and change no state.
                 if (IsLevelEinde == false)
                 {
                     IsLevelEinde = true;
