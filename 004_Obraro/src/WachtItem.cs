@@ -25,15 +25,15 @@ namespace Obraro
         }
 
         /// <summary>
-        /// Only lengthens the wait: the new value replaces the total wait time when it exceeds what
+        /// Only lengthens the wait: the new value replaces the remaining wait time when it exceeds what
         /// is left. With a wait of 1.0 and 0.4 elapsed, 0.5 gives no change and 0.8 sets the total
-        /// to 0.8.
+        /// to 1.2.
         /// </summary>
         public void VerhoogWachtTijd(double duur)
         {
             if (duur > (this._wachttijd - this._verstreken))
             {
-                this._wachttijd = duur;
+                this._wachttijd = this._verstreken + duur;
             }
         }
 
