@@ -1377,7 +1377,7 @@ ndSectie + "[" + sectieNr.ToString() + "]/" +
                 }
                 else
                 {
-                    pad = pad.Substring(_PlaceHolderCurDir.Length);
+                    pad = pad.Substring(_PlaceHolderCurDir.Length).TrimStart('\\');
                     pad = Path.Combine(GetCurDir(node), pad);
                 }
             }
@@ -1678,10 +1678,10 @@ ndSectie + "[" + sectieNr.ToString() + "]/" +
             if (node != null)
             {
                 string naam = node.LocalName;
-                string xpad = "preceding-sibling";
+                string xpad = "preceding-sibling::*";
                 if (sameName)
                 {
-                    xpad = xpad + "::" + naam;
+                    xpad = "preceding-sibling::" + naam;
                 }
                 result = node.SelectNodes(xpad).Count;
             }
