@@ -21,29 +21,36 @@ namespace Obraro
         private double _slPosition = 0;
         private double _minValue = 0;
         private double _maxValue = 100;
+        private double _pendingValue = double.NaN;
 
         public Slider()
         {
             InitializeComponent();
             Loaded += Slider_Loaded;
+            slBar.SizeChanged += (s, e) => { if (!double.IsNaN(_pendingValue)) Value = _pendingValue; };
         }
 
         private void Slider_Loaded(object sender, RoutedEventArgs e)
         {
             _buttonSize = slButton.ActualHeight;
-            Value = Value; // set position when actual size is known
+            Value = double.IsNaN(_pendingValue) ? Value : _pendingValue; // set position when actual size is known
         }
         
         public double Value
         {
-            // The getter maps over the bar's ActualWidth, while the setter maps over Width minus
-            // the button size. They agree only when Width is set explicitly. With Width 300,
-            // ButtonSize 40, range 0–100, setting 50 gives position 130. An unset Width is NaN, so
-            // the setter then leaves the button where it is.
+            // The getter and the setter both map over the bar's ActualWidth. A value set before
+            // the bar has been laid out (or while it is collapsed) is held and applied once the
+            // bar has its size.
             get => _slPosition * Range / slBar.ActualWidth + MinValue;
             set
             {
-                _slPosition = (value - MinValue) * (Width - slBar.Margin.Left*2) / Range;
+                if (slBar.ActualWidth == 0)
+                {
+                    _pendingValue = value;
+                    return;
+                }
+                _pendingValue = double.NaN;
+                _slPosition = (value - MinValue) * slBar.ActualWidth / Range;
                 if (!double.IsNaN(_slPosition))
                 {
                     slButton.Margin = new Thickness(_slPosition, 0, 0, 0);
