@@ -46,7 +46,7 @@ namespace TormeDex
                 authRequest.Password = password;
             }
 
-            selectedAccesspoint.ConnectAsync(authRequest, overwriteSettings, null);
+            selectedAccesspoint.Connect(authRequest, overwriteSettings);
 
             if(selectedAccesspoint.IsConnected)
             {
