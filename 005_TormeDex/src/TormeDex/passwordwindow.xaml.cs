@@ -62,6 +62,13 @@ namespace TormeDex
             // blocking wait below.
             this.Dispatcher.Invoke(() => { }, System.Windows.Threading.DispatcherPriority.ContextIdle);
             AccessPoint selectedAP = ConnectionHandler.SearchForAccessPoint(this.selectedNetworkName, this.wifi);
+            if (selectedAP == null)
+            {
+                connectButton.Visibility = Visibility.Visible;
+                cancelButton.Visibility = Visibility.Visible;
+                lReader.Translate(LblStatus, "wrongPasswordLabel");
+                return;
+            }
             AuthRequest authRequest = new AuthRequest(selectedAP);
             authRequest.Password = passwordBox.Password;
             // Passing true overwrites any saved profile with this password. Connect runs on a pool
