@@ -117,6 +117,7 @@ namespace TormeDex
             catch(Exception ex)
             {
                 Obraro.BugReporter.ReportBug(922, selectedNetworkName, ex);
+                buttonBox.Visibility = Visibility.Visible;
             }
         }
 
