@@ -143,6 +143,7 @@ namespace SoundControls
         /// </summary>
         void _sv_TouchChanged(object sender, TouchEventArgs e)
         {
+            if (!ReferenceEquals(sender, _sv)) return;
             if (e.TouchDevice.GetIsTagRecognized() == true)
             {
 
@@ -183,7 +184,7 @@ namespace SoundControls
                                 _sd.SoundMixer.AudioEndpointVolume.MasterVolumeLevelScalar = (float)Math.Round(_sd.LastValue);
                                 _sd.LastValue = newVal = (float)Math.Round(_sd.LastValue);
                                 UpdateLines(_sd.LastValue);
-                                _sd.DeltaOrientation = _sd.SoundMixer.AudioEndpointVolume.MasterVolumeLevelScalar - e.TouchDevice.GetOrientation(_sv);
+                                _sd.DeltaOrientation = _sd.SoundMixer.AudioEndpointVolume.MasterVolumeLevelScalar * 360 - e.TouchDevice.GetOrientation(_sv);
                             }
                         }
                         catch (Exception exc)
@@ -206,6 +207,7 @@ namespace SoundControls
         /// </summary>
         void _sv_TouchUp(object sender, TouchEventArgs e)
         {
+            if (!ReferenceEquals(sender, _sv)) return;
             if (e.TouchDevice.GetIsTagRecognized() == true)
             {
                 if (e.TouchDevice.GetTagData().Value == 254)
@@ -234,6 +236,7 @@ namespace SoundControls
         /// </summary>
         void _sv_TouchDown(object sender, TouchEventArgs e)
         {
+            if (!ReferenceEquals(sender, _sv)) return;
             if (e.TouchDevice.GetIsTagRecognized() == true)
             {
                 Console.WriteLine(e.TouchDevice.GetTagData().Value);
