@@ -113,7 +113,7 @@ namespace WebP
         public static extern int WebPEncode(ref WebPConfig config,
                                                         ref WebPPicture picture);
 
-        [DllImport("libwebp32.dll")]
+        [DllImport("libwebp32.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern void WebPPictureFree(ref WebPPicture picture);
 
         [DllImport("libwebp32.dll",CallingConvention = CallingConvention.Cdecl)]
