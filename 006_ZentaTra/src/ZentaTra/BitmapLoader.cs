@@ -83,6 +83,16 @@ namespace ZentaTra
             {
                 // Unzip file
                 loadImage.Source = ImagePacker.UnpackFile(filePath);
+
+                if (CallBack1 != null)
+                {
+                    CallBack1();
+                }
+
+                if (CallBack2 != null)
+                {
+                    CallBack2(param);
+                }
             }
             else
             {
@@ -90,7 +100,7 @@ namespace ZentaTra
                 BackgroundWorker worker = new BackgroundWorker();
                 // Runs on a pool thread and touches no UI; it only hands a MemoryStream, or the
                 // caught exception, back through e.Result. Any extension ending in "x" instead
-                // takes the unpack branch synchronously, and no callback runs there.
+                // takes the unpack branch synchronously, and its callbacks run there.
                 worker.DoWork += (s, e) =>
                     {
                         var URI = e.Argument as Uri;
@@ -141,6 +151,8 @@ namespace ZentaTra
                         // only act if download result is a memorystream
                         if (Result != null)
                         {
+                            try
+                            {
                             // rotate image if EXIF data says so
                             Rotation rot = Rotation.Rotate0;
                             // This decode only reads the orientation property; the bitmap shown is
@@ -190,6 +202,12 @@ namespace ZentaTra
                             }
 
                             Result.Close();
+                            }
+                            catch (Exception)
+                            {
+                                // The data could not be decoded as an image; the image is left as it was.
+                                Result.Close();
+                            }
                         }
 
                         // Each call uses its own worker, which is disposed once its result is
