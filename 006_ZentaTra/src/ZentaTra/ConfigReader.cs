@@ -65,10 +65,10 @@ namespace ZentaTra
                 {
                     this.BaseDir = Path.GetDirectoryName(ConfigFilePath);
                     // Style is merged before data. A path containing 'defaultstyle' never loads a
-                    // style, and a data.xml reader never loads data; these checks stop the nested
-                    // readers from loading themselves again.
+                    // style, and neither a data.xml reader nor a style reader loads data; these
+                    // checks stop the nested readers from loading themselves again.
                     if (!ConfigFilePath.ToLower().Contains("defaultstyle")) LoadStyle();
-                    if (!ConfigFilePath.ToLower().Contains("data.xml")) LoadData();
+                    if (!ConfigFilePath.ToLower().Contains("data.xml") && !Path.GetFileName(ConfigFilePath).ToLower().Contains("style")) LoadData();
                 }
             }
             else
@@ -1506,25 +1506,25 @@ namespace ZentaTra
             /// the first one)
 
             // First save and read the config file
-            SaveXML(this._configFilePath);
+            SaveXML(this._configFilePath, true);
 
-            // Every line is rewritten as plain text. Capitalised True/False become lower case, and
-            // the words center, left, right, top and bottom are capitalised wherever they occur on
-            // a line, inside attribute values and text as well.
+            // Every line is rewritten as plain text. Attribute values that are exactly True/False
+            // become lower case, and attribute values that are exactly center, left, right, top or
+            // bottom are capitalised.
             List<string> Lines = new List<string>();
             StreamReader SchemaReader = new StreamReader(this._configFilePath);
             string Line;
             while ((Line = SchemaReader.ReadLine()) != null)
             {
                 // correct boolean writing
-                Line = Line.Replace("False", "false");
-                Line = Line.Replace("True", "true");
+                Line = Line.Replace("=\"False\"", "=\"false\"");
+                Line = Line.Replace("=\"True\"", "=\"true\"");
                 // correct exceptions: alginment values
-                Line = Line.Replace("center", "Center");
-                Line = Line.Replace("left", "Left");
-                Line = Line.Replace("right", "Right");
-                Line = Line.Replace("top", "Top");
-                Line = Line.Replace("bottom", "Bottom");
+                Line = Line.Replace("=\"center\"", "=\"Center\"");
+                Line = Line.Replace("=\"left\"", "=\"Left\"");
+                Line = Line.Replace("=\"right\"", "=\"Right\"");
+                Line = Line.Replace("=\"top\"", "=\"Top\"");
+                Line = Line.Replace("=\"bottom\"", "=\"Bottom\"");
                 Lines.Add(Line);
             }
             SchemaReader.Close();
