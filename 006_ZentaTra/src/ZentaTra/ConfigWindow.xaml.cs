@@ -25,8 +25,10 @@ namespace ZentaTra
         private void ConfigWindow_Loaded(object sender, RoutedEventArgs e)
         {
             // Read from a fixed network share each time the window loads; if the file cannot be
-            // opened, the exception leaves this Loaded handler uncaught.
+            // opened, the settings box is left empty.
             string path = "//fileserver.example/ObraroData/### ZentaTra ###/ConfigSettings.rtf";
+            try
+            {
             using (System.IO.FileStream config = System.IO.File.OpenRead(path))
             {
                 // The range spans the whole document, so Load replaces everything already in the
@@ -38,6 +40,13 @@ namespace ZentaTra
                 // The stream is always parsed as RTF, whatever the file name.
                 textRange.Load(config, DataFormats.Rtf);
             }  
+            }
+            catch (System.IO.IOException)
+            {
+            }
+            catch (System.UnauthorizedAccessException)
+            {
+            }
         }
     }
 }
