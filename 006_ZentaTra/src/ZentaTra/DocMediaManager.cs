@@ -322,8 +322,11 @@ namespace ZentaTra
             }
 
             // This swaps back to the play button; dmPlaying and dmPaused are left as they were.
-            dmPlayButton[thisOne].Visibility = System.Windows.Visibility.Visible;
-            dmPauseButton[thisOne].Visibility = System.Windows.Visibility.Hidden;
+            if (thisOne > -1)
+            {
+                dmPlayButton[thisOne].Visibility = System.Windows.Visibility.Visible;
+                dmPauseButton[thisOne].Visibility = System.Windows.Visibility.Hidden;
+            }
         }
     }
 }
