@@ -277,10 +277,18 @@ namespace ZentaTra
             string w1 = System.IO.Path.Combine(folder, System.IO.Path.GetFileNameWithoutExtension(filePath) + ".webp");
             if(System.IO.File.Exists(w1))
             {
-                byte[] imageInputData = System.IO.File.ReadAllBytes(w1);
-                WebP.clsWebP MyClsWebP = new WebP.clsWebP();
-                System.Drawing.Bitmap bmp = MyClsWebP.Decode(imageInputData);
-                result = Convert(bmp);
+                try
+                {
+                    byte[] imageInputData = System.IO.File.ReadAllBytes(w1);
+                    WebP.clsWebP MyClsWebP = new WebP.clsWebP();
+                    System.Drawing.Bitmap bmp = MyClsWebP.Decode(imageInputData);
+                    result = Convert(bmp);
+                }
+                catch (Exception e)
+                {
+                    Obraro.BugReporter.ReportBug(202, w1, e);
+                    return ErrorImage(returnErrorImage);
+                }
             }
             else
             {
