@@ -2364,6 +2364,7 @@ namespace ZentaTra
         { get { return _fwdButton; } }
 
         private Image _docImg;
+        private XpsDocument _xpsDoc;
 
         private List<double> _pagePos=new List<double>();
 
@@ -2377,13 +2378,13 @@ namespace ZentaTra
                 if (DocType=="XPS")
                 {
                     // The XPS file is MediaPath with "." and DocType appended, for example
-                    // name.XPS. The package is closed once the page sequence has been taken. The
-                    // back button starts dimmed, as at the first page.
+                    // name.XPS. The package stays open while the viewer shows it and is closed by
+                    // clearDoc. The back button starts dimmed, as at the first page.
                     XpsDocument doc=new XpsDocument(MediaPath + "." + DocType, FileAccess.Read);
                     var docV=DocViewer;
                     docV.Document=doc.GetFixedDocumentSequence();
                     docV.FitToWidth();
-                    doc.Close();
+                    _xpsDoc=doc;
                     ((UIElement)_backButton).Opacity=0.3;
                 }
                 else
@@ -2510,6 +2511,7 @@ namespace ZentaTra
                 if (DocType=="XPS")
                 {
                     DocViewer.Document=null;
+                    if (_xpsDoc!=null) { _xpsDoc.Close(); _xpsDoc=null; }
                 }
                 else
                     if (DocType=="JPG" || DocType=="PNG")
@@ -3612,6 +3614,8 @@ namespace ZentaTra
                 SolidColorBrush b1= new SolidColorBrush();
                 b1.Color = (Color)ColorConverter.ConvertFromString("#20FFFFFF");
                 brdOption[i].Background = b1;
+                brdOption[i].TouchDown-=QuizBorderTouchDown;
+                brdOption[i].MouseDown-=QuizBorderMouseDown;
                 brdOption[i].TouchDown+=QuizBorderTouchDown;
                 brdOption[i].MouseDown+=QuizBorderMouseDown;
             }
