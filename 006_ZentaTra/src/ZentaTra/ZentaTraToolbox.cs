@@ -229,7 +229,7 @@ namespace ZentaTra
                     noteId = 1;
                 else
                     noteId = 2;
-                var UpdateUrl = @"http://updates.example/zentatra/download/ZentaTra.exe";
+                var UpdateUrl = @"https://updates.example/zentatra/download/ZentaTra.exe";
                 var DownloadLatestNote = "\n\nGo to " + UpdateUrl + " for more information";
                 // Note 0 shows nothing and lets the app carry on.
                 if (noteId > 0)
@@ -746,9 +746,9 @@ namespace ZentaTra
         public static ImageType GetFileImageTypeFromHeader(string file)
         {
             byte[] fileHdr;
-            // The two-argument FileStream constructor asks for read and write access, so a
-            // read-only or locked file throws here.
-            using (FileStream fs = new FileStream(@file, FileMode.Open))
+            // The stream asks for read access only and shares the file with other writers, so a
+            // read-only or open file can still be read here.
+            using (FileStream fs = new FileStream(@file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 // Files under 11 bytes return Unknown even if their first bytes match a signature.
                 if (fs.Length < 11)
