@@ -134,6 +134,14 @@ namespace Suite.Tests.IxnoDex
             Assert.Equal(LanguageReader.langStrings["No"], reader.GetTranslation("No"));
             Assert.Equal("", reader.GetTranslation("No", false));
         }
+
+        [Fact]
+        public void AMalformedFileFallsBackToTheDefaultTexts()
+        {
+            File.WriteAllText(PathOf("Language-de.xml"), "<Language Yes='Ja'");
+            var reader = new LanguageReader(PathOf("Language-de.xml"));
+            Assert.Equal(LanguageReader.langStrings["Yes"], reader.GetTranslation("Yes"));
+        }
     }
 
     public class StatsTests : MenuTestBase
@@ -273,6 +281,19 @@ namespace Suite.Tests.IxnoDex
             string monitor = PathOf("obmevia.exe");
             File.WriteAllText(monitor, "");
             Assert.Equal(monitor, MonitorStarter.GetMonitorExePad(new[] { MonitorStarter.cmdMonitorStatus + ":1", Dir, monitor }));
+        }
+
+        [Fact]
+        public void ARestartedMonitorGetsAFolderWithASpaceAsOneArgument()
+        {
+            string folder = PathOf("Program Files");
+            string monitor = PathOf("monitor.sh");
+            File.WriteAllText(monitor, "#!/bin/sh\nprintf '%s\\n' \"$@\" > " + PathOf("args.tmp") + " && mv " + PathOf("args.tmp") + " " + PathOf("args") + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + monitor).WaitForExit();
+            string[] args = { MonitorStarter.cmdMonitorStatus + ":1", folder, monitor };
+            MonitorStarter.Start(args, p => false);
+            for (int i = 0; i < 100 && !File.Exists(PathOf("args")); i++) System.Threading.Thread.Sleep(50);
+            Assert.Equal(args, File.ReadAllLines(PathOf("args")));
         }
 
         [Fact]
