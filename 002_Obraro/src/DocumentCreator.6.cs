@@ -457,7 +457,7 @@ namespace Obraro
             HtmlHelper.VbCode(adv, @"
     <SpelTeller BasisID=""tijd"" Event=""SysteemTeller"" SysteemTeller=""TijdVerstrekenInSec"" DataPad=""gebruik/tijd/tick"" >
 ");
-            HtmlHelper.AddTekst(adv, "Hier wordt iedere seconde de tijd geschreven naar het bestand tijd.xml onder de combinatie: groep='tijd' en code='tick'");
+            HtmlHelper.AddTekst(adv, "Hier wordt iedere seconde de tijd geschreven naar het bestand gebruik.xml onder de combinatie: groep='tijd' en code='tick'");
             HtmlHelper.AddLineBreak(div);
 
             HtmlHelper.AddLineBreak(div);
