@@ -118,7 +118,15 @@ namespace Obraro
                 {
                     int lLengte = (int)inputStream.Length;
                     byte[] lNuBuffer = new byte[lLengte];
-                    inputStream.Read(lNuBuffer, 0, lLengte);
+                    // Read is repeated until the whole buffer is filled.
+                    int lGelezen = 0;
+                    while (lGelezen < lLengte)
+                    {
+                        int n = inputStream.Read(lNuBuffer, lGelezen, lLengte - lGelezen);
+                        if (n == 0)
+                            break;
+                        lGelezen += n;
+                    }
                     inputStream.Close();
                     lResult = new BufferSegment(resourceFileName, relPad, startIndex, lLengte, lNuBuffer);
                 }
