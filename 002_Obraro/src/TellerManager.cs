@@ -139,10 +139,13 @@ namespace Obraro
                     string tellerID = System.IO.Path.GetFileNameWithoutExtension(file).ToLower();
                     MethodInfo fun = TellerFunctie.Create(file);
 
-                    // Dictionary.Add throws on a duplicate key, so two files whose names differ
-                    // only in extension or case stop reading. A script that failed to compile is
+                    // Two files whose names differ only in extension or case give the same key;
+                    // the first compiled function is kept. A script that failed to compile is
                     // stored as null, and GetTellerFunctie then returns null for it.
-                    _tellerFuncs.Add(tellerID, fun);
+                    if (!_tellerFuncs.ContainsKey(tellerID) || _tellerFuncs[tellerID] == null)
+                    {
+                        _tellerFuncs[tellerID] = fun;
+                    }
                 }
             }
         }
