@@ -1874,7 +1874,7 @@ namespace Obraro
         {
             this._isPostponingLevelEinde = false;
             // Replays the recorded ending once postponing stops. If the level had already ended,
-            // StatusToLevelEinde only adds play time and returns false.
+            // StatusToLevelEinde changes nothing and returns false.
             if (this._postponeVlagIsLevelEinde)
             {
                 this.StatusToLevelEinde(this._postponeVlagIsUitgespeeld);
@@ -1890,10 +1890,13 @@ namespace Obraro
         public bool StatusToLevelEinde(bool isUitgespeeld)
         {
             var afgehandeld = false;
-            // The elapsed time is added to SpeelTijdInMs before the postpone and already-ended
-            // checks, so this happens on every call, including postponed and repeated ones.
+            // The elapsed time is added to SpeelTijdInMs only when the level really ends, not
+            // while postponing and not when the level had already ended.
             var speelduurInMs = (int)(DateTime.Now - this._startTijd).TotalMilliseconds;
-            this.IncreaseTeller("SpeelTijdInMs", speelduurInMs);
+            if (!this._isPostponingLevelEinde && !this.IsLevelEinde)
+            {
+                this.IncreaseTeller("SpeelTijdInMs", speelduurInMs);
+            }
             // Postponing only records the outcome and never ends the level here. The uitgespeeld
             // flag is ORed, so one won ending among several postponed calls makes the replayed
             // ending a won one.
