@@ -1,4 +1,6 @@
 extern alias Kwis;
+using System;
+using System.IO;
 using System.Xml;
 using Kwis::Obraro;
 using Xunit;
@@ -76,5 +78,32 @@ namespace Suite.Tests.Kwis
             Assert.Equal("de kat miauwt", node.GetAttribute("Tekst"));
         }
 
+        [Fact]
+        public void UnpackingOverALongerFileLeavesOnlyThePackedBytes()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "kwis_pack_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            try
+            {
+                string bron = Path.Combine(dir, "bron.xml");
+                File.WriteAllText(bron, "<Vragen />");
+                var segment = BufferSegment.CreateFromFile(bron, "resources.dat", "vragen.xml", 0);
+                File.WriteAllBytes(Path.Combine(dir, "resources.dat"), segment.EmptyBuffer());
+                var index = new XmlDocument();
+                index.AppendChild(index.CreateElement("Index"));
+                segment.AddToTree(index.DocumentElement);
+                index.Save(Path.Combine(dir, "index.xml"));
+                // A scenario run unpacks its theme files over the output of an earlier run.
+                string doel = Path.Combine(dir, "vragen.xml");
+                File.WriteAllText(doel, "<Vragen><Groep Naam=\"oud\" /></Vragen>");
+
+                Assert.True(DataPack.Create(dir, "resources.dat", "index.xml").TryUnpack("vragen.xml", doel, true));
+                Assert.Equal("<Vragen />", File.ReadAllText(doel));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
     }
 }
