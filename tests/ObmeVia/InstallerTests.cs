@@ -58,5 +58,15 @@ namespace Suite.Tests.ObmeVia
             Assert.Equal(enumVersionStatus.done, XmlVersionFile.Read(Path.Combine(download, "version.xml"), true).GetStatus());
             Assert.Equal("1.1.0.0", XmlVersionFile.GetPackageVersion(root));
         }
+
+        [Fact]
+        public void SizeLineOfARootWithoutDataFolderLeavesOutTheZentaTraSize()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            Directory.CreateDirectory(Path.Combine(root, "Download"));
+            var line = new SystemInfo(root, "TESTTAG", Path.Combine(root, "IxnoDex.exe")).GetLogLine(true);
+            Assert.Contains("Size of download directory", line);
+            Assert.DoesNotContain("zentatra", line);
+        }
     }
 }
