@@ -118,5 +118,31 @@ namespace Suite.Tests.ObmeVia
                 server.Kill();
             }
         }
+
+        [Fact]
+        public void UploadThatCannotReachTheServerIsNotReportedAsUploaded()
+        {
+            var probe = Utils.InternetCheckUrl;
+            try
+            {
+                Utils.InternetCheckUrl = "https://127.0.0.1:9/generate_204";
+                var maker = InstallerTests.CreateRoot("1.0.0.0", "https://127.0.0.1:9/");
+                var refs = NewDir();
+                File.WriteAllText(Path.Combine(maker, "a.txt"), "old");
+                var reference = WriteSnapshot(maker, Path.Combine(refs, "Reference.xml"), "1.0.0.0", "a.txt");
+                File.WriteAllText(Path.Combine(maker, "a.txt"), "new text");
+                var current = WriteSnapshot(maker, Path.Combine(refs, "Snapshot.xml"), "1.0.0.0", "a.txt");
+                var tool = new ProcessSnapshot(null, "TESTTAG", Path.Combine(maker, "data", "monitorconfig.xml"), true);
+                var output = NewDir();
+                tool.CreatePackageUpdate(enumSnapshotSourceType.localfiles, reference, current, string.Empty, output, "1.1.0.0", new ToolReport("test", maker));
+                var upload = new ToolReport("test", maker);
+                tool.UploadUpdate(Path.Combine(output, "wk_NL", "1.1.0.0", "version.xml"), upload);
+                Assert.DoesNotContain("is uploaded succesfully", upload.GetSummaryText());
+            }
+            finally
+            {
+                Utils.InternetCheckUrl = probe;
+            }
+        }
     }
 }
