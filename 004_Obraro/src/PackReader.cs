@@ -203,8 +203,9 @@ namespace Obraro
           // The cast truncates lengths beyond int range, so only files under 2 GB are read whole.
           int lengthInt = (int)inputStream.Length;     // Lengte als int
           byte[] bufferout = new byte[lengthInt]; // De buffer
-          // A single Read call is relied on to fill the whole array.
-          inputStream.Read(bufferout, 0, lengthInt);  // Lezen naar array byte
+          // Read is repeated until the whole array is filled.
+          int gelezen = 0, n;
+          while (gelezen < lengthInt && (n = inputStream.Read(bufferout, gelezen, lengthInt - gelezen)) > 0) gelezen += n;
           inputStream.Close();
           buffer = bufferout;
         }
@@ -245,7 +246,8 @@ namespace Obraro
         var bufferPos = segment.StartIndex;            //De start van de te lezen bufferpos
         // Seeking on the shared stream moves its position, so reads through it must not overlap.
         inputStream.Seek(bufferPos, SeekOrigin.Begin); //Naar beginpositie springen.
-        inputStream.Read(buffer, 0, segment.Lengte);   //Bufferdata lezen
+        int gelezen = 0, n;
+        while (gelezen < segment.Lengte && (n = inputStream.Read(buffer, gelezen, segment.Lengte - gelezen)) > 0) gelezen += n;   //Bufferdata lezen
       }
 
       return buffer;
