@@ -151,11 +151,11 @@ namespace Obraro
 
 				double tegenvoortgang = 1 - voortgangEased;
 
-				// Relative width, 1 at the end; times target width and height it keeps the ratio.
-				double breedte = (_trgBreedte - tegenvoortgang * _deltaSize) / _trgBreedte;
+				// Absolute width, the target width at the end; times the item's ratio it keeps the ratio.
+				double breedte = _trgBreedte - tegenvoortgang * _deltaSize;
 				// bekijk hoe we de relatieve breedte 'breedte' kunnen weergeven waarin hoogte/breedte werkelijk gelijk is aan hoogte/breedte goal
-				_misanor.Width = breedte * _trgBreedte;
-				_misanor.Height = breedte * _trgHoogte;
+				_misanor.Width = breedte;
+				_misanor.Height = breedte * _misanor.HWratio;
 
 				double hoek = _trgOrientatie - tegenvoortgang * (_deltaOrientatie);
 				_misanor.Orientation = hoek;
