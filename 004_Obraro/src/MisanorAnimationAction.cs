@@ -29,6 +29,7 @@ namespace Obraro
         private double _startOrientation;
         private double _startOpacity;
         private bool _startIsHitTestVisible;
+        private bool _hitTestDisabled;
 
         private ScatterViewItem _misanor;
 
@@ -44,6 +45,7 @@ namespace Obraro
             // completion.
             _startIsHitTestVisible = _misanor.IsHitTestVisible;
             _misanor.IsHitTestVisible = false;
+            _hitTestDisabled = true;
 
             // Start values are read at StartAction, not at construction, so earlier chained
             // animations are taken into account.
@@ -96,6 +98,7 @@ namespace Obraro
 
                 _misanor.IsHitTestVisible = _startIsHitTestVisible;
             }
+            _hitTestDisabled = false;
 
             base.OnCompleted();
         }
@@ -137,7 +140,12 @@ namespace Obraro
 
         public override void Close()
         {
-            
+            // Closed while running: touch is given back, since OnCompleted will not run.
+            if (_misanor != null && _hitTestDisabled)
+            {
+                _misanor.IsHitTestVisible = _startIsHitTestVisible;
+                _hitTestDisabled = false;
+            }
 
             base.Close();
         }
