@@ -153,5 +153,14 @@ namespace Suite.Tests.KlikSpel
             Assert.Equal(4, ScoreIO.GetIntStartWaarde("_{TELLER:x}_", 4));
             Assert.Equal("abc", ScoreIO.GetTekstStartWaarde("abc", ""));
         }
+
+        [Fact]
+        public void TheCheckFindsARootCounterReferencedOutsideAnySection()
+        {
+            XmlElement root = Xml("<Oefening><SpelTellers><SpelTeller BasisID='Score'/></SpelTellers><Voorwerp SpelTellerBasisID='Score'/><Sectie/></Oefening>");
+            var data = (CheckData)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(CheckData));
+            Assert.True(data.RegistreerSpelTellerVerwijzing(root.SelectSingleNode("Voorwerp"), "Score"));
+            Assert.False(data.RegistreerSpelTellerVerwijzing(root.SelectSingleNode("Voorwerp"), "Tijd"));
+        }
     }
 }
