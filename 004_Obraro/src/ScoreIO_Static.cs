@@ -274,6 +274,11 @@ namespace Obraro
                     ScriptFunction function = voorwerpen.GetRankScriptFunction(naam, voorwerp.XamlDir);
                     // The top list, or the new scores in the dictionary's own order.
                     List<RangScore> toBeProcessed = isTopItems ? voorwerpen.RankingScores.GetTopList() : voorwerpen.RankingScores.NewScores.Values.ToList();
+                    // Without a usable script (missing file, no class Calc) no line is made.
+                    if (function == null)
+                    {
+                        toBeProcessed.Clear();
+                    }
 
                     foreach (var item in toBeProcessed)
                     {
