@@ -89,5 +89,19 @@ namespace Suite.Tests.KlikSpel
             using (var versie = typeof(StartupPars).Assembly.GetManifestResourceStream("Obraro.Versie.txt"))
                 Assert.Contains("V4.3.05", new StreamReader(versie).ReadToEnd());
         }
+
+        [Fact]
+        public void TheCounterFunctionsAreBuiltWhenTwoFilesShareAName()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "tellerfuncs_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "punten.cs"), "using System.Collections.Generic; public class Calc { public static int F(Dictionary<string, int> t) { return 4; } }");
+            File.WriteAllText(Path.Combine(dir, "punten.txt"), "notities");
+            // Create goes on to make the counters, which reach the WPF objects; the functions are
+            // read first, by Readfunctions.
+            var tellers = (TellerManager)Activator.CreateInstance(typeof(TellerManager), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { dir }, null);
+            typeof(TellerManager).GetMethod("Readfunctions", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tellers, new object[] { dir });
+            Assert.Equal(4, (int)tellers.GetTellerFunctie("punten").Invoke(null, new object[] { new System.Collections.Generic.Dictionary<string, int>() }));
+        }
     }
 }
