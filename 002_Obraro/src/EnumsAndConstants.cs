@@ -1469,7 +1469,7 @@ namespace Obraro
 		/// [11-10-2020]: Selecteer op basis van de naam van de file
 		/// </summary>
 		[ActionStringKeyWord("Selecteer op basis van de filenaam van de iteratie-slag.", 1)]
-		[ActionStringPar(1, "Naam", enumActionStringDataType.integer, "", "De gezochte filenaam.")]
+		[ActionStringPar(1, "Naam", enumActionStringDataType.tekst, "", "De gezochte filenaam.")]
 		[ActionStringPar(2, "IndexVanaf", enumActionStringDataType.integer, "-1", "Vergelijk alleen substring NA de opgegeven waarde wordt vergeleken. Let op: -1 = start vergelijking altijd bij begin.")]
 		[ActionStringPar(3, "IndexTot", enumActionStringDataType.integer, "-1", "Vergelijk alleen substring TOT de opgegeven waarde wordt vergeleken. Let op: -1 = vergelijking (sub)string altijd tot het einde.")]
 		[ActionStringPar(4, "MetExtensie", enumActionStringDataType.boolean, "false", "True als filenaam inclusief extensie is.")]
