@@ -299,7 +299,9 @@ namespace Obraro
                         {
                             int lLengte = (int)inputStream.Length;
                             byte[] lNuBuffer = new byte[lLengte];
-                            inputStream.Read(lNuBuffer, 0, lLengte);
+                            // Read is repeated until the whole buffer is filled.
+                            int lGelezen = 0, n;
+                            while (lGelezen < lLengte && (n = inputStream.Read(lNuBuffer, lGelezen, lLengte - lGelezen)) > 0) lGelezen += n;
                             inputStream.Close();
                             lResult = lNuBuffer;
                         }
@@ -337,7 +339,8 @@ namespace Obraro
             {
                 int startIndex = segment.StartIndex;
                 inputStream.Seek(startIndex, SeekOrigin.Begin);
-                inputStream.Read(lResult, 0, segment.Lengte);
+                int lGelezen = 0, n;
+                while (lGelezen < segment.Lengte && (n = inputStream.Read(lResult, lGelezen, segment.Lengte - lGelezen)) > 0) lGelezen += n;
             }
             return lResult;
         }
