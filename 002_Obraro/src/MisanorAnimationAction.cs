@@ -17,6 +17,7 @@ namespace Obraro
         private double _startOrientation;
         private double _startOpacity;
         private bool _startIsHitTestVisible;
+        private bool _hitTestChanged;
         private ScatterViewItem _misanor;
         private Vector _centerDelta = new Vector(0, 0);
         private double _widthDelta = 0;
@@ -43,6 +44,7 @@ namespace Obraro
             // OnCompleted restores the value it had.
             _startIsHitTestVisible = _misanor.IsHitTestVisible;
             _misanor.IsHitTestVisible = false;
+            _hitTestChanged = true;
             // The start state is read at StartAction, not at construction, so a chained animation
             // starts from where the previous one ended.
             _startCenter = _misanor.Center;
@@ -98,6 +100,7 @@ namespace Obraro
                     _misanor.Opacity = (double)EndOpacity;
                 }
                 _misanor.IsHitTestVisible = _startIsHitTestVisible;
+                _hitTestChanged = false;
             }
             base.OnCompleted();
         }
@@ -135,6 +138,12 @@ namespace Obraro
         }
         public override void Close()
         {
+            // Closed while running: touch is given back, since OnCompleted will not run.
+            if (_misanor != null && _hitTestChanged)
+            {
+                _misanor.IsHitTestVisible = _startIsHitTestVisible;
+                _hitTestChanged = false;
+            }
             base.Close();
         }
     }
