@@ -248,7 +248,7 @@ namespace Obraro
             // Without a merger no records are added, and the templates get no data.
             if (merger != null)
             {
-                // Parameter vulling t.a.v. van maat-array's, enz. (issue 282). Past plaatjes door de media-items, maar dat is alleen vertical distributie (en dan alleen als het vraag-plaatje leidend is t.o.v. de rest).
+                // Parameter vulling t.a.v. van maat-array's, enz. Past plaatjes door de media-items, maar dat is alleen vertical distributie (en dan alleen als het vraag-plaatje leidend is t.o.v. de rest).
 
                 // Property bepalen.
                 string delen = _groepen.Count().ToString();
