@@ -399,7 +399,7 @@ namespace Obraro
                 {
                     som += XmlHelper.GetDoubleAttributeValue(node, "Breedte", 300.0);
                 }
-                actiefBreedte = (double)som / actiefAantal;
+                actiefBreedte = som / actiefAantal;
             }
             double templateBreedte = 448;
             xpad = "//SpelerTemplate";
@@ -411,8 +411,7 @@ namespace Obraro
             }
             // The Actief width cancels out, so the result is 0.75 × template width. A width of 448
             // gives 336.
-            double breedte = (double)0.75 * (double)(templateBreedte / actiefBreedte) * (double)actiefBreedte;
-            return breedte;
+            return 0.75 * (templateBreedte / actiefBreedte) * actiefBreedte;
         }
 
         /// <summary>
