@@ -155,7 +155,7 @@ namespace TormeDex
             if (shellconfig.ShowVideoCall == false)
                 GrdVideoCall.Visibility = Visibility.Collapsed;
 
-            if ((bool)shellconfig.ShowRotateButton == false)
+            if (shellconfig.ShowRotateButton == false)
                 GrdRotate.Visibility = Visibility.Collapsed;
 
             if (shellconfig.ShowCloseButton == false)
@@ -593,7 +593,7 @@ namespace TormeDex
         private void RotateButton_click(object sender, RoutedEventArgs e)
         {
             // rotate using windows apis
-            if ((bool)shellconfig.RotateWindows)
+            if (shellconfig.RotateWindows)
             {
                 if (!isRotated)
                 {

@@ -3304,7 +3304,7 @@ namespace ZentaTra
             ConfigSlider SL = (ConfigSlider)e.Source;
             if (SL != null)
             {
-                double fs = (double)SL.Value;
+                double fs = SL.Value;
                 config.OpenTime = (int)fs;
             }
         }
@@ -4323,7 +4323,7 @@ namespace ZentaTra
             Vector from = Point.Subtract(_startMousePos, dragMISANOR.Center);
             Vector to = Point.Subtract(p, dragMISANOR.Center);
 
-            double scale = (double)to.Length / (double)from.Length;
+            double scale = to.Length / from.Length;
             double rotat = Vector.AngleBetween(from, to);
             dragMISANOR.Orientation = _startOrientation + rotat;
             _rotatie.Angle = dragMISANOR.Orientation;

@@ -2084,7 +2084,7 @@ namespace ZentaTra
                 if (_config.TitlePlaceHolder!="")
                 {
                     _tbTitle.Text=_config.TitlePlaceHolder;
-                    _tbTitle.FontSize=(double)_config.TitlePlaceHolderFontSize;
+                    _tbTitle.FontSize=_config.TitlePlaceHolderFontSize;
                 }
                 else
                     _tbTitle.Opacity=0;
@@ -2151,7 +2151,7 @@ namespace ZentaTra
             if (_config.TitlePlaceHolder!="")
             {
                 _tbTitle.Text=_config.TitlePlaceHolder;
-                _tbTitle.FontSize=(double)_config.TitlePlaceHolderFontSize;
+                _tbTitle.FontSize=_config.TitlePlaceHolderFontSize;
             }
             else
                 ZentaTraToolbox.FadeObj(_tbTitle, _config.TitleOpacity, 0, 0.25);
