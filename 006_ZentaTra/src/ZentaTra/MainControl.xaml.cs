@@ -3261,8 +3261,7 @@ namespace ZentaTra
             ConfigSlider SL = (ConfigSlider)e.Source;
             if (SL != null)
             {
-                var bs = SL.Value;
-                config.TileButtonSize = (int)bs;
+                config.TileButtonSize = (int)SL.Value;
                 double jj = config.TileButtonSize * ItemToolbox.scaleFactor;
                 IEnumerable<Button> btns = FindVisualChildren<Button>(scatter);
                 foreach (Button b in btns)
@@ -3280,8 +3279,7 @@ namespace ZentaTra
             ConfigSlider SL = (ConfigSlider)e.Source;
             if (SL != null)
             {
-                var fs = SL.Value;
-                config.FontSize = (int)fs;
+                config.FontSize = (int)SL.Value;
                 ZentaTraToolbox.textSize = config.FontSize * ItemToolbox.scaleFactor;
 
                 foreach (object obj in scatter.Items)
@@ -3304,8 +3302,7 @@ namespace ZentaTra
             ConfigSlider SL = (ConfigSlider)e.Source;
             if (SL != null)
             {
-                double fs = SL.Value;
-                config.OpenTime = (int)fs;
+                config.OpenTime = (int)SL.Value;
             }
         }
 

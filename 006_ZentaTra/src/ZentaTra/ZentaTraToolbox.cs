@@ -442,11 +442,9 @@ namespace ZentaTra
             // The config flags are overwritten by whether the thumbs and fullSize folders exist,
             // so the folders decide.
             ItemToolbox.hasThumbs = config.hasThumbs;
-            string TmpS = Path.Combine(config.ContentDir, "thumbs");
-            ItemToolbox.hasThumbs = Directory.Exists(TmpS);
+            ItemToolbox.hasThumbs = Directory.Exists(Path.Combine(config.ContentDir, "thumbs"));
             ItemToolbox.hasFullSize = config.hasFullSize;
-            string TmpS2 = Path.Combine(config.ContentDir, "fullSize");
-            ItemToolbox.hasFullSize = Directory.Exists(TmpS2);
+            ItemToolbox.hasFullSize = Directory.Exists(Path.Combine(config.ContentDir, "fullSize"));
             ItemToolbox.maxSize = config.MaxSize;
             openTime = config.OpenTime;
             textType = config.GetTextType;
