@@ -440,7 +440,7 @@ namespace ZentaTra
 
             ItemToolbox.listScaler = 1.6;
             if (ItemToolbox.maxSize == 0) ItemToolbox.maxSize = Math.Max(screenWidth, screenHeight);
-            ItemToolbox.scaleFactor = Math.Min(screenWidth / 1024, screenHeight / 768);
+            ItemToolbox.scaleFactor = Math.Min(screenWidth / refWidth, screenHeight / refHeight);
             // Example: a FontSize of 16 with scaleFactor 1 gives a textSize of 12.
             ZentaTraToolbox.textSize = config.FontSize * 0.75 * ItemToolbox.scaleFactor;
             screenCenter = new Point(screenWidth / 2, screenHeight / 2);
@@ -695,7 +695,7 @@ namespace ZentaTra
                 Color = System.Windows.Media.Color.FromArgb(0xff, 0xff, 0xff, 0xff),
                 Direction = 0.0,
                 ShadowDepth = 0.0,
-                BlurRadius = config.GlowSize * screenWidth / 1024,
+                BlurRadius = config.GlowSize * screenWidth / refWidth,
                 Opacity = 0.0,
                 RenderingBias = RenderingBias.Quality
             };
@@ -709,13 +709,13 @@ namespace ZentaTra
         /// </summary>
         private Ellipse AddRing(Image imgButton)
         {
-            double imgMargin = config.RingMargin * screenWidth / 1024;
+            double imgMargin = config.RingMargin * screenWidth / refWidth;
             double imgSize = imgButton.Width + imgMargin * 2;
             Ellipse ell = new Ellipse()
             {
                 Stroke = Brushes.White,
                 Fill = Brushes.Black,
-                StrokeThickness = config.RingThickness * screenWidth / 1024,
+                StrokeThickness = config.RingThickness * screenWidth / refWidth,
                 
                 Width = imgSize,
                 Height = imgSize,
