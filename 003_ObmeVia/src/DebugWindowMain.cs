@@ -1252,7 +1252,7 @@ namespace ObmeVia
         /// </summary>
         public void AddLogRegel(string regel)
         {
-            if (_curLogRegels.Count() >= 500)
+            if (_curLogRegels.Count() >= AppPars.MaxLogRegels)
             {
                 // Drops half the buffer at once rather than one line per call, so the full text
                 // rebuild happens only once every 250 lines.

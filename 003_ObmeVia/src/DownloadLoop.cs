@@ -282,7 +282,7 @@ namespace ObmeVia {
                     // If the quick check fails, the updater waits for a connection. If it still
                     // finds none, the next try is in 300 ticks.
                     IsConnectionFound = _updater.WachtOpInternetConnectie();
-                    CounterInternetConnection = IsConnectionFound ? -1 : 300;
+                    CounterInternetConnection = IsConnectionFound ? -1 : AppPars.IntervalInternetConnection;
                 }
             }
         }
@@ -303,7 +303,7 @@ namespace ObmeVia {
                 }
                 currentMonitorState = IsUpdateEnabled;
                 // Rechecks every 300 ticks, whatever the result.
-                CounterUpdateEnabled = 300;
+                CounterUpdateEnabled = AppPars.IntervalCheckUpdateEnabled;
             }
             return currentMonitorState;
         }
@@ -314,7 +314,7 @@ namespace ObmeVia {
                     // After a USB update is found, logs go out after 5 ticks.
                     CounterSendLogs = 5;
                 }
-                CounterUsbUpdate = 10;
+                CounterUsbUpdate = AppPars.IntervalUSBupdate;
             }
         }
         private void DoCheckDownload(FlagToken flag) {
@@ -423,7 +423,7 @@ namespace ObmeVia {
             // ticks.
             if (flag.IsNetwerkError) {
                 IsConnectionFound = false;
-                CounterInternetConnection = 15;
+                CounterInternetConnection = AppPars.IntervalInternetConnectionShort;
             }
             if (flag.IsCancelled) {
                 _updater.SendDebugMessage("Work task externally cancelled.", false);

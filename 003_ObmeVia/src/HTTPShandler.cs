@@ -701,7 +701,7 @@ namespace ObmeVia
                     flag.MsgSender.SendLogRegel(updateInfo, enumUpdateTaskType.download, updateInfo.Route, new[] { txt }, enumLogRegelPriority.Normal);
                 }
                 int i = 0;
-                while (flag.CanContinue && i < 4)
+                while (flag.CanContinue && i < AppPars.MaxDownloadRestarts)
                 {
                     List<string> files = versionFile.LijstUpdatedFilesEnExes();
                     List<string> exes = versionFile.LijstUpdatedExes();
@@ -721,12 +721,11 @@ namespace ObmeVia
                             string countText = countNotDone.ToString() + " file" + (countNotDone > 1 ? "s" : "") + " failed.";
                             _msgSender.SendDebugLine("The download process of " + countText);
                         }
-                        if (flag.CanContinue && (i < 4)) // nieuwe poging als continu nog steeds OK
+                        if (flag.CanContinue && (i < AppPars.MaxDownloadRestarts)) // nieuwe poging als continu nog steeds OK
                         {
-                            const int sleepInSeconds = 15;
-                            string logMessage = "Waiting " + sleepInSeconds.ToString() + " seconds before try number " + (i + 1).ToString() + ".";
+                            string logMessage = "Waiting " + AppPars.PauseBetweenDownloadAttempts.ToString() + " seconds before try number " + (i + 1).ToString() + ".";
                             _msgSender.SendDebugLine(logMessage);
-                            Task<bool> taakWachten = Utils.WachtTaak(sleepInSeconds, flag.Token);
+                            Task<bool> taakWachten = Utils.WachtTaak(AppPars.PauseBetweenDownloadAttempts, flag.Token);
                             taakWachten.Wait();
                         }
                     }

@@ -24,11 +24,11 @@ namespace ObmeVia
             if (taskType == enumUpdateTaskType.download)  // Freespace
             {
                 // For example, a 1 GB update needs more than 2 GB free, as well as the 10% share.
-                cancontinue = _systemInfo.PercFree >= 10d && _systemInfo.SizeFree > (2 * updateinfo.UpdateSize);
+                cancontinue = _systemInfo.PercFree >= AppPars.MinPrecFreeDiskSpace && _systemInfo.SizeFree > (2 * updateinfo.UpdateSize);
             }
             else if (taskType == enumUpdateTaskType.usbcopy)  // Freespace
             {
-                cancontinue = _systemInfo.PercFree >= 10d && _systemInfo.SizeFree > (2 * updateinfo.UpdateSize);
+                cancontinue = _systemInfo.PercFree >= AppPars.MinPrecFreeDiskSpace && _systemInfo.SizeFree > (2 * updateinfo.UpdateSize);
             }
             else if (taskType == enumUpdateTaskType.snapshot)   // geen testen
             {
@@ -37,11 +37,11 @@ namespace ObmeVia
             {
                 // For example, total 100, free 30, update 15 gives 15, which passes. Exactly 10
                 // fails. An update larger than the free space gives a negative share and fails.
-                cancontinue = ((100 * (_systemInfo.SizeFree - updateinfo.UpdateSize) / _systemInfo.SizeTotal) > 10 ? true : false);
+                cancontinue = ((100 * (_systemInfo.SizeFree - updateinfo.UpdateSize) / _systemInfo.SizeTotal) > AppPars.MinPrecFreeDiskSpace ? true : false);
             }
             else if (taskType == enumUpdateTaskType.install)
             {
-                cancontinue = ((100 * (_systemInfo.SizeFree - updateinfo.UpdateSize) / _systemInfo.SizeTotal) > 10 ? true : false);
+                cancontinue = ((100 * (_systemInfo.SizeFree - updateinfo.UpdateSize) / _systemInfo.SizeTotal) > AppPars.MinPrecFreeDiskSpace ? true : false);
             }
             else if (taskType == enumUpdateTaskType.restart)   // geen testen
             {

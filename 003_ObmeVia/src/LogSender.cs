@@ -193,7 +193,7 @@ namespace ObmeVia
                 // flag's token. If the wait returns false, this log is skipped without being
                 // marked and stays in the outbox; the loop goes on only while the flag still
                 // allows it.
-                Task<bool> task= Utils.WachtTaak(2.0, flag.Token);
+                Task<bool> task= Utils.WachtTaak(AppPars.PauseBetweenSendingLogs, flag.Token);
                 task.Wait();
 
                 if (task.Result)

@@ -596,12 +596,12 @@ namespace ObmeVia
         /// </summary>
         public bool CanSendLog()
         {
-            if (CounterTrySend >= 3 && Lib.DateExceedsPeriod(DateLastFailedSend, 3))
+            if (CounterTrySend >= AppPars.MaxTrySendUpdateLogCount && Lib.DateExceedsPeriod(DateLastFailedSend, AppPars.RetrySendUpdateLogPeriod))
             {
                 CounterTrySend = 0;
             }
             // Sending needs a valid suffix, fewer than 3 attempts and no earlier success.
-            return (HasSuffix && CounterTrySend < 3 && !IsSendSuccess);
+            return (HasSuffix && CounterTrySend < AppPars.MaxTrySendUpdateLogCount && !IsSendSuccess);
         }
 
         public bool CanArchive()

@@ -1090,7 +1090,7 @@ namespace ObmeVia
         public bool IsAborted
         {
             get { 
-                return HasUnexpectedError || (this.FailedDownloadCount >= 3);
+                return HasUnexpectedError || (this.FailedDownloadCount >= AppPars.MaxDownloadRefSnapshotCount);
             }
         }
 

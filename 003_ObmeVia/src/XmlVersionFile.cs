@@ -271,12 +271,12 @@ namespace ObmeVia
             // failed download (in whatever unit Lib.DateExceedsPeriod uses). Successful downloads
             // also raise the count, so three in a row block downloading in the same way as
             // failures.
-            if (DownloadCount >= 3 && Lib.DateExceedsPeriod(DateLastFailedDownload, 3))
+            if (DownloadCount >= AppPars.MaxDownloadCount && Lib.DateExceedsPeriod(DateLastFailedDownload, AppPars.RetryDownloadPeriod))
             {
                 // This reset is saved at once, so merely asking CanDownload can write the file.
                 ResetDownloadCount(true);
             }
-            return (DownloadCount < 3);
+            return (DownloadCount < AppPars.MaxDownloadCount);
         } 
     
         public static void ChangeStatus(PackageUpdateInfo updateInfo, enumVersionStatus status)
@@ -946,7 +946,7 @@ namespace ObmeVia
         {
             XElement logNode = GetOrCreateChild(ndSystemInfoLog);
             string dateLastLog = XmlFileBase.GetStringAttribute(logNode, attDateLastSystemInfoLog, string.Empty);
-            if (Lib.DateExceedsPeriod(dateLastLog, 1))
+            if (Lib.DateExceedsPeriod(dateLastLog, AppPars.SendSystemUpdateLogPeriod))
             {
                 logNode.SetAttributeValue(attDateLastSystemInfoLog, Lib.GetDateTimeString());
                 logNode.Value = "0";
@@ -961,7 +961,7 @@ namespace ObmeVia
             int count = Lib.StringToInt(logNode.Value, -1);
             // Sending is allowed for counts 0, 1 and 2, so three failed sends within the period
             // stop further attempts until the period runs out.
-            return count >= 0 && count < 3;
+            return count >= 0 && count < AppPars.MaxTrySendSystemInfoLogCount;
         }
 
         public void RegisterSendSystemInfoLog(bool success, bool save)
@@ -993,7 +993,7 @@ namespace ObmeVia
             string lastDate = GetElementValue(ndInsufficientDiskSpaceDate, string.Empty);
             // The date is set only when the period has passed, so a warning is reported at most
             // once per period. The file is saved whether or not anything changed.
-            bool rV = Lib.DateExceedsPeriod(lastDate, 3);
+            bool rV = Lib.DateExceedsPeriod(lastDate, AppPars.InsufficientDiskSpaceLogPeriod);
             if (rV)
             {
                 SetElementValue(ndInsufficientDiskSpaceDate, Lib.GetDateTimeString());
@@ -1046,7 +1046,7 @@ namespace ObmeVia
         public bool RegisterInterruptedRestart(bool save)
         {
             string lastDate = GetElementValue(ndRestartInterruptDate, string.Empty);
-            bool rV = Lib.DateExceedsPeriod(lastDate, 3);
+            bool rV = Lib.DateExceedsPeriod(lastDate, AppPars.RestartInterruptLogPeriod);
             if (rV)
             {
                 SetElementValue(ndRestartInterruptDate, Lib.GetDateTimeString());
@@ -1367,7 +1367,7 @@ namespace ObmeVia
                 // the patch was created (by PatchCreateDate, not the send date). The cancellation
                 // is written to the document but not saved here, so a later Save is needed to keep
                 // it.
-                if (Lib.DateExceedsPeriod(PatchCreateDate, 7))
+                if (Lib.DateExceedsPeriod(PatchCreateDate, AppPars.MaxPatchApprovalWaitPeriod))
                 {
                     SetApproval(enumVersionApproveStatus.cancelled);
                     rV = enumVersionApproveStatus.cancelled;
