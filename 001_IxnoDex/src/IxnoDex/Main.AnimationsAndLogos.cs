@@ -438,7 +438,7 @@ namespace IxnoDex
                 if (config.SideStopLogo)
                 {
                     StopLogo1.Source = img1;
-                    StopLogo1.Width = (double)config.StopLogoSize;
+                    StopLogo1.Width = config.StopLogoSize;
                     StopLogo1.Opacity = config.StopLogoOpacity;
                     StopLogo1.Margin = new Thickness(-20 + config.StopLogoMargin);
                     StopLogo1.Visibility = Visibility.Visible;
@@ -447,7 +447,7 @@ namespace IxnoDex
                     StopLogo1.PreviewTouchDown += StopLogo_PreviewTouchDown;
                     StopLogo1.PreviewMouseDown += StopLogo_PreviewMouseDown;
                     StopLogo2.Source = img1;
-                    StopLogo2.Width = (double)config.StopLogoSize;
+                    StopLogo2.Width = config.StopLogoSize;
                     StopLogo2.Opacity = config.StopLogoOpacity;
                     StopLogo2.Margin = new Thickness(-20 + config.StopLogoMargin);
                     StopLogo2.Visibility = Visibility.Visible;
@@ -459,20 +459,20 @@ namespace IxnoDex
                 else
                 {
                     StopLogoBottom.Source = img1;
-                    StopLogoBottom.Width = (double)config.StopLogoSize;
+                    StopLogoBottom.Width = config.StopLogoSize;
                     StopLogoBottom.Opacity = config.StopLogoOpacity;
                     // The margin is a quarter of the logo width plus the configured margin. A 200
                     // px logo with margin 0 gets 50 px on every side.
-                    StopLogoBottom.Margin = new Thickness((double)((double)StopLogoBottom.Width / 4) + config.StopLogoMargin);
+                    StopLogoBottom.Margin = new Thickness(StopLogoBottom.Width / 4 + config.StopLogoMargin);
                     StopLogoBottom.Visibility = Visibility.Visible;
                     StopLogoBottom.PreviewTouchUp += StopLogo_PreviewTouchUp;
                     StopLogoBottom.PreviewMouseUp += StopLogo_PreviewMouseUp;
                     StopLogoBottom.PreviewTouchDown += StopLogo_PreviewTouchDown;
                     StopLogoBottom.PreviewMouseDown += StopLogo_PreviewMouseDown;
                     StopLogoTop.Source = img1;
-                    StopLogoTop.Width = (double)config.StopLogoSize;
+                    StopLogoTop.Width = config.StopLogoSize;
                     StopLogoTop.Opacity = config.StopLogoOpacity;
-                    StopLogoTop.Margin = new Thickness((double)((double)StopLogoTop.Width / 4) + config.StopLogoMargin);
+                    StopLogoTop.Margin = new Thickness(StopLogoTop.Width / 4 + config.StopLogoMargin);
                     StopLogoTop.PreviewTouchUp += StopLogo_PreviewTouchUp;
                     StopLogoTop.PreviewMouseUp += StopLogo_PreviewMouseUp;
                     StopLogoTop.PreviewTouchDown += StopLogo_PreviewTouchDown;
@@ -673,22 +673,22 @@ namespace IxnoDex
                 // with size 100 becomes 100x50.
                 if (ImgWidth > ImgHeight)
                 {
-                    layoutImage.Width = (double)iSize;
-                    layoutImage.Height = (double)iSize * ImgHeight / ImgWidth;
+                    layoutImage.Width = iSize;
+                    layoutImage.Height = iSize * ImgHeight / ImgWidth;
                 }
                 else
                 {
-                    layoutImage.Width = (double)iSize * ImgWidth / ImgHeight;
-                    layoutImage.Height = (double)iSize;
+                    layoutImage.Width = iSize * ImgWidth / ImgHeight;
+                    layoutImage.Height = iSize;
                 }
                 ImgWidth = layoutImage.Width;
                 ImgHeight = layoutImage.Height;
 
-                layoutImage.Opacity = (double)iOpacity;
+                layoutImage.Opacity = iOpacity;
                 // The stored position is the logo's centre, so half the size is subtracted to get
                 // the top-left corner.
-                Canvas.SetLeft(layoutImage, (int)(xPos - (double)ImgWidth / 2.0));
-                Canvas.SetTop(layoutImage, (int)(yPos - (double)ImgHeight / 2.0));
+                Canvas.SetLeft(layoutImage, (int)(xPos - ImgWidth / 2.0));
+                Canvas.SetTop(layoutImage, (int)(yPos - ImgHeight / 2.0));
 
                 var layoutRT = new RotateTransform
                 {
@@ -700,7 +700,7 @@ namespace IxnoDex
                 {
                     iAngle = Utils.randGen.Next(0, 360);
                 }
-                layoutRT.Angle = (int)iAngle;
+                layoutRT.Angle = iAngle;
                 layoutImage.RenderTransform = layoutRT;
                 if (rotTime != 0)
                 {
@@ -751,7 +751,7 @@ namespace IxnoDex
                     // untouchable.
                     if (Utils.NormalizePath(wFilename) == Utils.NormalizePath(dataDir))
                     {
-                        layoutImage.Opacity = ((double)iOpacity / 2.0);
+                        layoutImage.Opacity = (iOpacity / 2.0);
                         layoutImage.IsHitTestVisible = false;
                     }
                     AddLogoShadow(layoutImage, tt);

@@ -210,7 +210,7 @@ namespace IxnoDex
                     FileStream resFileStream = System.IO.File.Create(filePath, (int)stream.Length);
 
                     byte[] bytes = new byte[stream.Length];
-                    stream.Read(bytes, 0, (int)bytes.Length);
+                    stream.Read(bytes, 0, bytes.Length);
 
                     resFileStream.Write(bytes, 0, bytes.Length);
                     resFileStream.Close();
