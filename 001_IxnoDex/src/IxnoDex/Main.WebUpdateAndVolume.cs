@@ -1125,7 +1125,6 @@ public partial class Main : System.Windows.Window
                 this.config.Volume = sControl.Volume;
             }
 
-            double vol = (double)this.config.Volume;
             this.veVolume1.Value = (int)this.config.Volume;
             this.veVolume2.Value = (int)this.config.Volume;
 
