@@ -31,7 +31,6 @@ namespace IxnoDex
         {
             if (wCanvas == null)
                 wCanvas = AppCanvas;
-            bool SpaceText = false;
             Viewbox? newViewbox;
             string? LogoText = config.LogoText(tt);
             if (LogoText.Contains(strSubstTitle))

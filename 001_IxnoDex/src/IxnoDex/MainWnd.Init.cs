@@ -234,7 +234,6 @@ namespace IxnoDex
         private void ShowHideTaskBar(string HideOrShow)
         {
             IntPtr hwndTB = FindWindow("Shell_traywnd", "");
-            bool success = true;
             if (HideOrShow == "Hide")
             {
                 SetWindowPos(hwndTB, 0, 0, 0, 0, 0, SWP_HIDEWINDOW);

@@ -786,7 +786,7 @@ namespace IxnoDex
                                     {
                                         Utils.DeleteFile(xmlPath);
                                     }
-                                    catch (Exception MoveEx) { }
+                                    catch (Exception) { }
                                     // The temp file is moved into place only when the old file is
                                     // really gone and the temp file exists. Otherwise the method
                                     // returns false.
