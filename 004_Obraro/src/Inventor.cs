@@ -147,7 +147,7 @@ namespace Obraro
     /// </summary>
     private static MetaConfigNode GetRoot(List<MetaConfigNode> lijst)
     {
-      MetaConfigNode metaConfigNode = (MetaConfigNode) null;
+      MetaConfigNode metaConfigNode = null;
       foreach (MetaConfigNode metaConfigNode1 in lijst)
       {
         if (metaConfigNode1.IsRoot)
@@ -217,7 +217,7 @@ namespace Obraro
     /// </summary>
     private static MetaConfigNode GetVoorwerpNode(List<MetaConfigNode> lijst)
     {
-      MetaConfigNode metaConfigNode = (MetaConfigNode) null;
+      MetaConfigNode metaConfigNode = null;
       foreach (MetaConfigNode metaConfigNode1 in lijst)
       {
         if (metaConfigNode1.NodeName == "Voorwerp" && !metaConfigNode1.IsVoorwerpRef)
@@ -229,7 +229,7 @@ namespace Obraro
 
     private static MetaConfigNode GetIncludeNode(List<MetaConfigNode> lijst)
     {
-      MetaConfigNode metaConfigNode = (MetaConfigNode)null;
+      MetaConfigNode metaConfigNode = null;
       foreach (MetaConfigNode metaConfigNode1 in lijst)
       {
         if (metaConfigNode1.NodeName == "Include")
@@ -246,8 +246,8 @@ namespace Obraro
     private static void AddKohn(List<MetaConfigNode> lijst)
     {
       List<MetaConfigNode> metaConfigNodeList = new List<MetaConfigNode>();
-      MetaConfigNode metaConfigNode1 = (MetaConfigNode) null;
-      MetaConfigNode metaConfigNode2 = (MetaConfigNode) null;
+      MetaConfigNode metaConfigNode1 = null;
+      MetaConfigNode metaConfigNode2 = null;
       foreach (MetaConfigNode metaConfigNode3 in lijst)
       {
         if (metaConfigNode3.NodeName == "Herhaling")
@@ -269,7 +269,7 @@ namespace Obraro
           }
         }
       }
-      lijst.AddRange((IEnumerable<MetaConfigNode>) metaConfigNodeList);
+      lijst.AddRange(metaConfigNodeList);
     }
 
     private static void ReadNodeInfoFromMember(enumXmlType xmlType, MemberInfo m, List<MetaConfigNode> lijst)
@@ -320,7 +320,7 @@ namespace Obraro
     {
       string str = string.Empty;
       FieldInfo fieldInfo = m as FieldInfo;
-      if (fieldInfo != (FieldInfo) null)
+      if (fieldInfo != null)
       {
         // The member is passed as the target instance, so this only works for static fields.
         object obj = fieldInfo.GetValue(m);
@@ -338,7 +338,7 @@ namespace Obraro
     {
       string index1 = string.Empty;
       FieldInfo field;
-      if ((field = attribute.GetType().GetField(parName)) != (FieldInfo) null)
+      if ((field = attribute.GetType().GetField(parName)) != null)
       {
         object obj = field.GetValue(attribute);
         if (obj != null)
@@ -347,7 +347,7 @@ namespace Obraro
       else
       {
         PropertyInfo property;
-        if ((property = attribute.GetType().GetProperty(parName)) != (PropertyInfo) null)
+        if ((property = attribute.GetType().GetProperty(parName)) != null)
         {
           object index2 = property.GetValue(attribute, new object[0]);
           if (index2 != null)
@@ -365,7 +365,7 @@ namespace Obraro
     {
       string[] strArray = new string[0];
       FieldInfo field;
-      if ((field = attribute.GetType().GetField(parName)) != (FieldInfo) null)
+      if ((field = attribute.GetType().GetField(parName)) != null)
       {
         object obj = field.GetValue(attribute);
         if (obj != null)
@@ -374,7 +374,7 @@ namespace Obraro
       else
       {
         PropertyInfo property;
-        if ((property = attribute.GetType().GetProperty(parName)) != (PropertyInfo) null)
+        if ((property = attribute.GetType().GetProperty(parName)) != null)
         {
           object index = property.GetValue(attribute, new object[0]);
           if (index != null)
@@ -416,14 +416,14 @@ namespace Obraro
     {
       object obj = string.Empty;
       FieldInfo field;
-      if ((field = attribute.GetType().GetField(parName)) != (FieldInfo) null)
+      if ((field = attribute.GetType().GetField(parName)) != null)
       {
         obj = field.GetValue(attribute);
       }
       else
       {
         PropertyInfo property;
-        if ((property = attribute.GetType().GetProperty(parName)) != (PropertyInfo) null)
+        if ((property = attribute.GetType().GetProperty(parName)) != null)
           obj = property.GetValue(attribute, new object[0]);
       }
       return obj;

@@ -30,7 +30,7 @@ namespace Obraro
       schemaRoot.SetAttribute("targetNamespace", nameSpace);
       schemaRoot.SetAttribute("xmlns", nameSpace);
       schemaRoot.SetAttribute("elementFormDefault", "qualified");
-      xmlDocument.AppendChild((XmlNode) schemaRoot);
+      xmlDocument.AppendChild(schemaRoot);
       SchemaCreator.DoSetEvaluatieVersie(schemaRoot, versieString);
       SchemaCreator.AddBoolType(schemaRoot);
       MetaAppInfo schemaInfo = MetaAppInfo.Create();
@@ -118,7 +118,7 @@ namespace Obraro
     /// </summary>
     private static MetaConfigNode GetInclude(MetaConfigNode root)
     {
-      MetaConfigNode metaConfigNode = (MetaConfigNode) null;
+      MetaConfigNode metaConfigNode = null;
       int index = root.Children.Count;
       while (index > 0)
       {
@@ -192,7 +192,7 @@ namespace Obraro
       // root's child and Template itself gets an optional Template attribute.
       if (xmlType == 0 && parent.OwnerDocument.DocumentElement != parent && definition.NodeName != "Template")
       {
-        SchemaCreator.AddAttrib(xmlElement1, (MetaAtribNode) null, "Template", appInfo);
+        SchemaCreator.AddAttrib(xmlElement1, null, "Template", appInfo);
       }
       foreach (MetaAtribNode attrib in definition.Attribs)
         SchemaCreator.AddAttrib(xmlElement1, attrib, appInfo);
@@ -204,7 +204,7 @@ namespace Obraro
       {
         XmlElement local_6 = xmlElement1.OwnerDocument.CreateElement("xs", "anyAttribute", _nameSpaceSchema);
         local_6.SetAttribute("processContents", "skip");
-        xmlElement1.AppendChild((XmlNode) local_6);
+        xmlElement1.AppendChild(local_6);
       }
       // Returns the choice element, not the xs:element, so children nest inside the choice.
       return xmlElement2;
@@ -265,7 +265,7 @@ namespace Obraro
         // ahead of the attribute element.
         SchemaCreator.AddWaardenType(xmlElement, attrib.Opties, attrib.OptiesUitleg);
       }
-      targetElement.AppendChild((XmlNode)xmlElement);
+      targetElement.AppendChild(xmlElement);
 
       AddActionStringComment(targetElement, xmlElement, attrib, appInfo);
     }
@@ -281,7 +281,7 @@ namespace Obraro
     /// </summary>
     private static XmlElement AddWaardenType(XmlElement targetElement, string[] opties, string[] toelichtingen)
     {
-      XmlElement xmlElement = (XmlElement) null;
+      XmlElement xmlElement = null;
       if (opties != null && opties.Length != 0)
       {
         xmlElement = SchemaCreator.addXsElement(targetElement, "simpleType");
@@ -307,7 +307,7 @@ namespace Obraro
     private static XmlElement addXsElement(XmlElement parent, string name)
     {
       XmlElement xmlElement = parent.OwnerDocument.CreateElement("xs", name, _nameSpaceSchema);
-      parent.AppendChild((XmlNode) xmlElement);
+      parent.AppendChild(xmlElement);
       return xmlElement;
     }
 
@@ -336,10 +336,10 @@ namespace Obraro
     private static XmlElement AddAnnotation(XmlElement parent, string tekst)
     {
       XmlElement xmlElement = parent.OwnerDocument.CreateElement("xs", "annotation", _nameSpaceSchema);
-      parent.AppendChild((XmlNode) xmlElement);
+      parent.AppendChild(xmlElement);
       XmlElement local_1 = xmlElement.OwnerDocument.CreateElement("xs", "documentation", _nameSpaceSchema);
       local_1.InnerText = tekst;
-      xmlElement.AppendChild((XmlNode) local_1);
+      xmlElement.AppendChild(local_1);
       return xmlElement;
     }
 
@@ -350,13 +350,13 @@ namespace Obraro
       XmlNode local_0 = parent.SelectSingleNode("annotation");
       if (local_0 == null)
       {
-        local_0 = (XmlNode) parent.OwnerDocument.CreateElement("xs", "annotation", _nameSpaceSchema);
+        local_0 = parent.OwnerDocument.CreateElement("xs", "annotation", _nameSpaceSchema);
         parent.AppendChild(local_0);
       }
       XmlNode local_1 = local_0.SelectSingleNode("appinfo");
       if (local_1 == null)
       {
-        local_1 = (XmlNode) local_0.OwnerDocument.CreateElement("xs", "appinfo", _nameSpaceSchema);
+        local_1 = local_0.OwnerDocument.CreateElement("xs", "appinfo", _nameSpaceSchema);
         local_0.AppendChild(local_1);
       }
       local_1.InnerText = tekst;
@@ -372,7 +372,7 @@ namespace Obraro
           SchemaCreator.AddAttrib(xmlElement, attrib, attributeName, appInfo);
         }
         string attributeName1 = child.NodeName + "_Template";
-        SchemaCreator.AddAttrib(xmlElement, (MetaAtribNode) null, attributeName1, appInfo);
+        SchemaCreator.AddAttrib(xmlElement, null, attributeName1, appInfo);
         SchemaCreator.AddDefaultAttribs(xmlElement, child, appInfo);
       }
     }
