@@ -336,25 +336,25 @@ namespace Obraro
     /// </summary>
     public static string GetParValue(object attribute, string parName)
     {
-      string index1 = string.Empty;
+      string str = string.Empty;
       FieldInfo field;
       if ((field = attribute.GetType().GetField(parName)) != null)
       {
         object obj = field.GetValue(attribute);
         if (obj != null)
-          index1 = obj.ToString();
+          str = obj.ToString();
       }
       else
       {
         PropertyInfo property;
         if ((property = attribute.GetType().GetProperty(parName)) != null)
         {
-          object index2 = property.GetValue(attribute, new object[0]);
-          if (index2 != null)
-            index1 = index2.ToString();
+          object obj = property.GetValue(attribute, new object[0]);
+          if (obj != null)
+            str = obj.ToString();
         }
       }
-      return index1;
+      return str;
     }
 
     /// <summary>
@@ -376,9 +376,9 @@ namespace Obraro
         PropertyInfo property;
         if ((property = attribute.GetType().GetProperty(parName)) != null)
         {
-          object index = property.GetValue(attribute, new object[0]);
-          if (index != null)
-            strArray = index as string[];
+          object obj = property.GetValue(attribute, new object[0]);
+          if (obj != null)
+            strArray = obj as string[];
         }
       }
       return strArray;

@@ -202,9 +202,9 @@ namespace Obraro
       // Template accepts any attribute without validation.
       if (definition.NodeName == "Template")
       {
-        XmlElement local_6 = xmlElement1.OwnerDocument.CreateElement("xs", "anyAttribute", _nameSpaceSchema);
-        local_6.SetAttribute("processContents", "skip");
-        xmlElement1.AppendChild(local_6);
+        XmlElement anyAttribute = xmlElement1.OwnerDocument.CreateElement("xs", "anyAttribute", _nameSpaceSchema);
+        anyAttribute.SetAttribute("processContents", "skip");
+        xmlElement1.AppendChild(anyAttribute);
       }
       // Returns the choice element, not the xs:element, so children nest inside the choice.
       return xmlElement2;
@@ -337,9 +337,9 @@ namespace Obraro
     {
       XmlElement xmlElement = parent.OwnerDocument.CreateElement("xs", "annotation", _nameSpaceSchema);
       parent.AppendChild(xmlElement);
-      XmlElement local_1 = xmlElement.OwnerDocument.CreateElement("xs", "documentation", _nameSpaceSchema);
-      local_1.InnerText = tekst;
-      xmlElement.AppendChild(local_1);
+      XmlElement documentation = xmlElement.OwnerDocument.CreateElement("xs", "documentation", _nameSpaceSchema);
+      documentation.InnerText = tekst;
+      xmlElement.AppendChild(documentation);
       return xmlElement;
     }
 
@@ -347,19 +347,19 @@ namespace Obraro
     {
       // The XPath has no namespace, so it does not find the xs:annotation; a new annotation is
       // added each call.
-      XmlNode local_0 = parent.SelectSingleNode("annotation");
-      if (local_0 == null)
+      XmlNode annotation = parent.SelectSingleNode("annotation");
+      if (annotation == null)
       {
-        local_0 = parent.OwnerDocument.CreateElement("xs", "annotation", _nameSpaceSchema);
-        parent.AppendChild(local_0);
+        annotation = parent.OwnerDocument.CreateElement("xs", "annotation", _nameSpaceSchema);
+        parent.AppendChild(annotation);
       }
-      XmlNode local_1 = local_0.SelectSingleNode("appinfo");
-      if (local_1 == null)
+      XmlNode appinfo = annotation.SelectSingleNode("appinfo");
+      if (appinfo == null)
       {
-        local_1 = local_0.OwnerDocument.CreateElement("xs", "appinfo", _nameSpaceSchema);
-        local_0.AppendChild(local_1);
+        appinfo = annotation.OwnerDocument.CreateElement("xs", "appinfo", _nameSpaceSchema);
+        annotation.AppendChild(appinfo);
       }
-      local_1.InnerText = tekst;
+      appinfo.InnerText = tekst;
     }
 
     private static void AddDefaultAttribs(XmlElement xmlElement, MetaConfigNode metaNode, MetaAppInfo appInfo)
