@@ -136,8 +136,8 @@ public partial class Main : Window, IDisposable, IComponentConnector
 			// 48 px corner radius.
 			brdMessage1.Width = brdMessage2.Width = screenWidth / 2.5;
 			brdMessage1.Height = brdMessage2.Height = screenWidth / 20.0;
-			var num = brdMessage1.Height / 2.0;
-			var radius = new CornerRadius(num, num, num, num);
+			var halfHeight = brdMessage1.Height / 2.0;
+			var radius = new CornerRadius(halfHeight, halfHeight, halfHeight, halfHeight);
 			brdMessage1.CornerRadius = brdMessage2.CornerRadius = radius;
 			brdMessage1.Background = brdMessage2.Background = col;
 			SetMessageMargin();
@@ -251,66 +251,66 @@ public partial class Main : Window, IDisposable, IComponentConnector
 
 	private void CreateRandomPoints()
 	{
-		var num = screenWidth * config.RelAppAreaSize + config.AppAreaPadding * 2.0;
-		var num2 = screenHeight * config.RelAppAreaSize + config.AppAreaPadding * 2.0;
-		AppBox.Width = num;
-		AppBox.Height = num2;
-		AppCanvas.Width = num;
-		AppCanvas.Height = num2;
-		iconSize = Math.Min(config.IconSize, num / Math.Sqrt(_itemcount));
-		var flag = false;
-		var num3 = 0;
+		var areaWidth = screenWidth * config.RelAppAreaSize + config.AppAreaPadding * 2.0;
+		var areaHeight = screenHeight * config.RelAppAreaSize + config.AppAreaPadding * 2.0;
+		AppBox.Width = areaWidth;
+		AppBox.Height = areaHeight;
+		AppCanvas.Width = areaWidth;
+		AppCanvas.Height = areaHeight;
+		iconSize = Math.Min(config.IconSize, areaWidth / Math.Sqrt(_itemcount));
+		var allPlaced = false;
+		var failedPasses = 0;
 		// Each pass rebuilds every point from scratch; a pass fails when any single item finds no
 		// free spot within 1000 tries.
-		while (!flag)
+		while (!allPlaced)
 		{
-			flag = true;
+			allPlaced = true;
 			randomPoints = new List<Point>();
 			// Half the icon diagonal keeps a rotated icon inside the area. For iconSize 200 the
 			// margin is 141 px on each side.
-			var num4 = (int)(iconSize * Math.Sqrt(2.0) / 2.0);
+			var edgeMargin = (int)(iconSize * Math.Sqrt(2.0) / 2.0);
 			for (var i = 0; i < _itemcount; i++)
 			{
 				randomPoints.Add(new Point(0.0, 0.0));
-				var flag2 = false;
-				var num5 = 0;
-				while (!flag2 && num5 < 1000)
+				var placed = false;
+				var tries = 0;
+				while (!placed && tries < 1000)
 				{
-					flag2 = true;
+					placed = true;
 					// Random.Next throws if the upper bound is below the lower, so the area must
 					// be wider and taller than one icon diagonal.
-					var num6 = randGen.Next(num4, (int)num - num4) + config.AppAreaPadding;
-					var num7 = randGen.Next(num4, (int)num2 - num4) + config.AppAreaPadding;
-					randomPoints[i] = new Point(num6, num7);
+					var x = randGen.Next(edgeMargin, (int)areaWidth - edgeMargin) + config.AppAreaPadding;
+					var y = randGen.Next(edgeMargin, (int)areaHeight - edgeMargin) + config.AppAreaPadding;
+					randomPoints[i] = new Point(x, y);
 					for (var k = 0; k < i; k++)
 					{
 						// A candidate is rejected if it lies too close to any earlier point, with
 						// the minimum gap scaled by RelIconDistance.
 						if (Utils.GetDistance(randomPoints[k], randomPoints[i]) < iconSize * config.RelIconDistance)
 						{
-							flag2 = false;
+							placed = false;
 						}
 					}
 
-					num5++;
+					tries++;
 				}
 
-				if (!flag2)
+				if (!placed)
 				{
-					flag = false;
+					allPlaced = false;
 					break;
 				}
 			}
 
 			// After every second failed pass the icon shrinks by 10%, so the loop ends once icons
 			// are small enough to fit.
-			if (!flag)
+			if (!allPlaced)
 			{
-				num3++;
-				if (num3 > 1)
+				failedPasses++;
+				if (failedPasses > 1)
 				{
 					iconSize *= 0.9;
-					num3 = 0;
+					failedPasses = 0;
 				}
 			}
 		}
@@ -318,24 +318,24 @@ public partial class Main : Window, IDisposable, IComponentConnector
 		// The final size is 1.5 times the size used for spacing, so placed icons may overlap one
 		// another.
 		iconSize *= 1.5;
-		var num8 = 0.0;
-		var num9 = 0.0;
-		foreach (var point2 in randomPoints)
+		var centroidX = 0.0;
+		var centroidY = 0.0;
+		foreach (var point in randomPoints)
 		{
-			num8 += point2.X;
-			num9 += point2.Y;
+			centroidX += point.X;
+			centroidY += point.Y;
 		}
 
 		// With no visible items the count is zero and the centroid becomes NaN.
-		num8 /= randomPoints.Count;
-		num9 /= randomPoints.Count;
+		centroidX /= randomPoints.Count;
+		centroidY /= randomPoints.Count;
 		// This moves the centroid of the points to the area centre and turns each point into the
 		// top-left corner of its icon.
 		for (var j = 0; j < randomPoints.Count; j++)
 		{
-			var num10 = randomPoints[j].X + num / 2.0 - num8 - iconSize / 2.0;
-			var num11 = randomPoints[j].Y + num2 / 2.0 - num9 - iconSize / 2.0;
-			randomPoints[j] = new Point(num10, num11);
+			var left = randomPoints[j].X + areaWidth / 2.0 - centroidX - iconSize / 2.0;
+			var top = randomPoints[j].Y + areaHeight / 2.0 - centroidY - iconSize / 2.0;
+			randomPoints[j] = new Point(left, top);
 		}
 	}
 
@@ -359,7 +359,7 @@ public partial class Main : Window, IDisposable, IComponentConnector
 
 	private void ShowFiles()
 	{
-		var num = 0;
+		var step = 0;
 		try
 		{
 			doAnimate = false;
@@ -377,7 +377,7 @@ public partial class Main : Window, IDisposable, IComponentConnector
 				AnimatedItem.rT.BeginAnimation(RotateTransform.CenterXProperty, null);
 				AnimatedItem.rT.BeginAnimation(RotateTransform.CenterYProperty, null);
 				AnimatedItem.rT.BeginAnimation(RotateTransform.AngleProperty, null);
-				num = 1;
+				step = 1;
 				AppAniCanvas.Children.Clear();
 				AppCanvas.Children.Remove(AnimatedItem);
 				AnimationCount = Math.Max(AnimationCount - 1, 0);
@@ -385,13 +385,13 @@ public partial class Main : Window, IDisposable, IComponentConnector
 		}
 		catch (Exception ex)
 		{
-			BugReporter.ReportBug(321, " [Step: " + num + "]", ex);
+			BugReporter.ReportBug(321, " [Step: " + step + "]", ex);
 		}
 
 		try
 		{
 			AppCanvas.Children.Clear();
-			num = 2;
+			step = 2;
 			if (itemList != null)
 			{
 				foreach (var menuItem in itemList)
@@ -400,14 +400,14 @@ public partial class Main : Window, IDisposable, IComponentConnector
 				}
 			}
 
-			num = 3;
+			step = 3;
 			// An empty call at ContextIdle waits until pending layout and render work has finished
 			// before the next step.
 			Dispatcher.Invoke((Action)delegate { }, DispatcherPriority.ContextIdle);
 		}
 		catch (Exception ex2)
 		{
-			BugReporter.ReportBug(322, " [Step: " + num + "]", ex2);
+			BugReporter.ReportBug(322, " [Step: " + step + "]", ex2);
 		}
 
 		try
@@ -415,9 +415,9 @@ public partial class Main : Window, IDisposable, IComponentConnector
 			// Hidden apps stay in the lists. They are only left out of the count that sizes the
 			// layout.
 			_itemcount = appPathList.Count;
-			foreach (var text in appNameList)
+			foreach (var appName in appNameList)
 			{
-				if (config.IsAppHidden(text))
+				if (config.IsAppHidden(appName))
 				{
 					_itemcount--;
 				}
@@ -425,7 +425,7 @@ public partial class Main : Window, IDisposable, IComponentConnector
 		}
 		catch (Exception ex3)
 		{
-			BugReporter.ReportBug(323, " [Step: " + num + "]", ex3);
+			BugReporter.ReportBug(323, " [Step: " + step + "]", ex3);
 		}
 
 		try
@@ -569,30 +569,30 @@ public partial class Main : Window, IDisposable, IComponentConnector
 
 	private void ShuffleApps()
 	{
-		var num = -1;
-		var num2 = -1;
+		var first = -1;
+		var second = -1;
 		try
 		{
 			// The three lists are swapped at the same indexes so that name, path and icon stay
 			// aligned.
 			for (var i = 0; i < appNameList.Count * 10; i++)
 			{
-				num = randGen.Next(appNameList.Count);
-				num2 = randGen.Next(appNameList.Count);
-				var text = appNameList[num];
-				appNameList[num] = appNameList[num2];
-				appNameList[num2] = text;
-				text = appPathList[num];
-				appPathList[num] = appPathList[num2];
-				appPathList[num2] = text;
-				text = appIconList[num];
-				appIconList[num] = appIconList[num2];
-				appIconList[num2] = text;
+				first = randGen.Next(appNameList.Count);
+				second = randGen.Next(appNameList.Count);
+				var swap = appNameList[first];
+				appNameList[first] = appNameList[second];
+				appNameList[second] = swap;
+				swap = appPathList[first];
+				appPathList[first] = appPathList[second];
+				appPathList[second] = swap;
+				swap = appIconList[first];
+				appIconList[first] = appIconList[second];
+				appIconList[second] = swap;
 			}
 		}
 		catch (Exception e)
 		{
-			BugReporter.ReportBug(324, num + " - " + num2 + " - " + appNameList.Count, e);
+			BugReporter.ReportBug(324, first + " - " + second + " - " + appNameList.Count, e);
 		}
 	}
 
@@ -672,18 +672,18 @@ public partial class Main : Window, IDisposable, IComponentConnector
 	{
 		try
 		{
-			var text = config.PackageVersion;
-			if (!text.Contains(config.PackageCountry))
+			var version = config.PackageVersion;
+			if (!version.Contains(config.PackageCountry))
 			{
-				text = config.PackageCountry + "-" + text;
+				version = config.PackageCountry + "-" + version;
 			}
 
-			if (!text.StartsWith(config.PackageID))
+			if (!version.StartsWith(config.PackageID))
 			{
-				text = config.PackageID + "-" + text;
+				version = config.PackageID + "-" + version;
 			}
 
-			lblMenuVersion2.Content = lblMenuVersion1.Content = lblMenuVersion.Content = text;
+			lblMenuVersion2.Content = lblMenuVersion1.Content = lblMenuVersion.Content = version;
 			if (config.ThreeSixtyInterface)
 			{
 				lblMenuVersion2.Visibility = lblMessage2.Visibility = Visibility.Visible;
@@ -704,23 +704,23 @@ public partial class Main : Window, IDisposable, IComponentConnector
 		{
 			// Each hidden side button frees 80 px, so the date margin falls from 320 to as little
 			// as 80.
-			var num = 320;
+			var dateMargin = 320;
 			if (!config.ModeVisible)
 			{
-				num -= 80;
+				dateMargin -= 80;
 			}
 
 			if (!config.ShutDownVisible)
 			{
-				num -= 80;
+				dateMargin -= 80;
 			}
 
 			if (!config.SwitchBackVisible)
 			{
-				num -= 80;
+				dateMargin -= 80;
 			}
 
-			lblDate1.Margin = lblDate2.Margin = new Thickness(num, 32.0, num, 32.0);
+			lblDate1.Margin = lblDate2.Margin = new Thickness(dateMargin, 32.0, dateMargin, 32.0);
 			if (config.ThreeSixtyInterface)
 			{
 				lblDate2.Visibility = Visibility.Visible;
@@ -738,13 +738,13 @@ public partial class Main : Window, IDisposable, IComponentConnector
 	{
 		if (config.ShowDate)
 		{
-			var text = Utils.ParseDate(DateTime.Now);
+			var dateText = Utils.ParseDate(DateTime.Now);
 			if (config.ShowTime)
 			{
-				text = Utils.ParseTime(DateTime.Now, false, config.ShowSeconds) + "  -  " + text;
+				dateText = Utils.ParseTime(DateTime.Now, false, config.ShowSeconds) + "  -  " + dateText;
 			}
 
-			lblDate2.Content = lblDate1.Content = text;
+			lblDate2.Content = lblDate1.Content = dateText;
 		}
 		else
 		{
@@ -767,12 +767,12 @@ public partial class Main : Window, IDisposable, IComponentConnector
 
 		CloseButtonsLayer.Size = config.CloseButtonSize;
 		var path = Path.Combine(Utils.GetCurrentPath(), "resources");
-		var text = Path.Combine(path, "Sluit.png");
-		var text2 = Path.Combine(path, "Sluit2.png");
-		if (File.Exists(text) && File.Exists(text2))
+		var pathA = Path.Combine(path, "Sluit.png");
+		var pathB = Path.Combine(path, "Sluit2.png");
+		if (File.Exists(pathA) && File.Exists(pathB))
 		{
-			var imgA = new BitmapImage(new Uri(text));
-			var imgB = new BitmapImage(new Uri(text2));
+			var imgA = new BitmapImage(new Uri(pathA));
+			var imgB = new BitmapImage(new Uri(pathB));
 			CloseButtonsLayer.ImageSources(imgA, imgB);
 		}
 
@@ -886,20 +886,20 @@ public partial class Main : Window, IDisposable, IComponentConnector
 		{
 			try
 			{
-				var num = 0;
-				while (num < processesByName.Length)
+				var index = 0;
+				while (index < processesByName.Length)
 				{
-					var handle = processesByName[num].MainWindowHandle;
+					var handle = processesByName[index].MainWindowHandle;
 					var placement = GetPlacement(handle);
-					var text = placement.showCmd.ToString();
+					var showState = placement.showCmd.ToString();
 					// Windows that are hidden or in another show state are left alone.
-					if (text is "Normal" or "Maximized" or "Minimized")
+					if (showState is "Normal" or "Maximized" or "Minimized")
 					{
 						ShowWindow(handle, 1);
 						SetForegroundWindow(handle);
 					}
 
-					num++;
+					index++;
 					continue;
 				}
 
@@ -928,20 +928,20 @@ public partial class Main : Window, IDisposable, IComponentConnector
 		{
 			try
 			{
-				var flag = true;
+				var noneShown = true;
 				for (var i = 0; i < processesByName.Length; i++)
 				{
 					var handle = processesByName[i].MainWindowHandle;
 					var placement = GetPlacement(handle);
-					var text = placement.showCmd.ToString();
-					if (text is "Normal" or "Maximized")
+					var showState = placement.showCmd.ToString();
+					if (showState is "Normal" or "Maximized")
 					{
 						SetForegroundWindow(handle);
-						flag = false;
+						noneShown = false;
 					}
 				}
 
-				if (flag)
+				if (noneShown)
 				{
 					BGAppReturn();
 					return;
@@ -1013,14 +1013,14 @@ public partial class Main : Window, IDisposable, IComponentConnector
 			return null;
 		}
 
-		foreach (var text in registryKey.GetSubKeyNames())
+		foreach (var subKeyName in registryKey.GetSubKeyNames())
 		{
-			var registryKey2 = registryKey.OpenSubKey(text);
-			var value = registryKey2.GetValue("DisplayName");
+			var subKey = registryKey.OpenSubKey(subKeyName);
+			var value = subKey.GetValue("DisplayName");
 			if (value != null && value.ToString() == applicationName)
 			{
 				// A matching entry without an InstallLocation value gives null.
-				return registryKey2.GetValue("InstallLocation")?.ToString();
+				return subKey.GetValue("InstallLocation")?.ToString();
 			}
 		}
 
@@ -1034,10 +1034,10 @@ public partial class Main : Window, IDisposable, IComponentConnector
 			return;
 		}
 
-		var intPtr = FindWindowByCaption(IntPtr.Zero, "Charm Bar");
+		var charmBar = FindWindowByCaption(IntPtr.Zero, "Charm Bar");
 		// The window found by that caption is moved to the top of the z-order without moving or
 		// resizing it.
-		SetWindowPos(intPtr, -1, 0, 0, 0, 0, 3U);
+		SetWindowPos(charmBar, -1, 0, 0, 0, 0, 3U);
 		NextAnimation();
 	}
 
@@ -1066,30 +1066,30 @@ public partial class Main : Window, IDisposable, IComponentConnector
 
 	public string GetAniType()
 	{
-		var text = config.AnimationType;
+		var aniType = config.AnimationType;
 		if (config.CircleLayout)
 		{
-			text = "Circle";
+			aniType = "Circle";
 		}
 
 		// Only "Rotate" is changed: in app mode it becomes "Grow", and the inner Video and Grow
 		// checks can never match.
-		if (text == "Rotate")
+		if (aniType == "Rotate")
 		{
 			if (config.AppModeIsUp)
 			{
-				if (text != "Video")
+				if (aniType != "Video")
 				{
-					text = "Grow";
+					aniType = "Grow";
 				}
 			}
-			else if (text == "Grow")
+			else if (aniType == "Grow")
 			{
-				text = "Rotate";
+				aniType = "Rotate";
 			}
 		}
 
-		return text;
+		return aniType;
 	}
 
 	public MenuItem FindNewItem()
@@ -1098,10 +1098,10 @@ public partial class Main : Window, IDisposable, IComponentConnector
 		var menuItem = curItem;
 		try
 		{
-			var num = 0;
+			var tries = 0;
 			// The loop tries up to 1000 times to pick a different item that is on screen. If none
 			// is found, the current item is used again.
-			while (menuItem == curItem && num < 1000)
+			while (menuItem == curItem && tries < 1000)
 			{
 				var index = Utils.RandRange(0, itemList.Count);
 				menuItem = itemList[index];
@@ -1110,7 +1110,7 @@ public partial class Main : Window, IDisposable, IComponentConnector
 					menuItem = curItem;
 				}
 
-				num++;
+				tries++;
 			}
 
 			try
