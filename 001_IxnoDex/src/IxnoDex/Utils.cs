@@ -857,12 +857,12 @@ namespace IxnoDex
             {
                 if (File.Exists(xmlPath))
                     Utils.DeleteFile(xmlPath);
-                string text = xmlDoc.InnerXml;
+                string xml = xmlDoc.InnerXml;
                 try
                 {
                     // The file is read back and parsed after writing, so a truncated or broken
                     // file returns false even though the write itself succeeded.
-                    File.WriteAllText(xmlPath, text);
+                    File.WriteAllText(xmlPath, xml);
                     result = Utils.TestXmlFile(xmlPath);
                     // A successful write resets the failure counter. Each exception adds one to
                     // it, and SaveXML reads the counter.
