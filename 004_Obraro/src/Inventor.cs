@@ -83,8 +83,8 @@ namespace Obraro
     /// </summary>
     public static enumXmlType GetXmlType(MemberInfo m, object attribute)
     {
-      string str1 = Inventor.GetParValue(attribute, "XmlType");
-      return Inventor.GetEnumFromNaam<enumXmlType>(str1);
+      string xmlTypeNaam = Inventor.GetParValue(attribute, "XmlType");
+      return Inventor.GetEnumFromNaam<enumXmlType>(xmlTypeNaam);
     }
     #endregion
 
@@ -148,11 +148,11 @@ namespace Obraro
     private static MetaConfigNode GetRoot(List<MetaConfigNode> lijst)
     {
       MetaConfigNode metaConfigNode = null;
-      foreach (MetaConfigNode metaConfigNode1 in lijst)
+      foreach (MetaConfigNode node in lijst)
       {
-        if (metaConfigNode1.IsRoot)
+        if (node.IsRoot)
         {
-          metaConfigNode = metaConfigNode1;
+          metaConfigNode = node;
           break;
         }
       }
@@ -218,10 +218,10 @@ namespace Obraro
     private static MetaConfigNode GetVoorwerpNode(List<MetaConfigNode> lijst)
     {
       MetaConfigNode metaConfigNode = null;
-      foreach (MetaConfigNode metaConfigNode1 in lijst)
+      foreach (MetaConfigNode node in lijst)
       {
-        if (metaConfigNode1.NodeName == "Voorwerp" && !metaConfigNode1.IsVoorwerpRef)
-          metaConfigNode = metaConfigNode1;
+        if (node.NodeName == "Voorwerp" && !node.IsVoorwerpRef)
+          metaConfigNode = node;
       }
       return metaConfigNode;
     }
@@ -230,10 +230,10 @@ namespace Obraro
     private static MetaConfigNode GetIncludeNode(List<MetaConfigNode> lijst)
     {
       MetaConfigNode metaConfigNode = null;
-      foreach (MetaConfigNode metaConfigNode1 in lijst)
+      foreach (MetaConfigNode node in lijst)
       {
-        if (metaConfigNode1.NodeName == "Include")
-          metaConfigNode = metaConfigNode1;
+        if (node.NodeName == "Include")
+          metaConfigNode = node;
       }
       return metaConfigNode;
     }
@@ -246,26 +246,26 @@ namespace Obraro
     private static void AddKohn(List<MetaConfigNode> lijst)
     {
       List<MetaConfigNode> metaConfigNodeList = new List<MetaConfigNode>();
-      MetaConfigNode metaConfigNode1 = null;
-      MetaConfigNode metaConfigNode2 = null;
-      foreach (MetaConfigNode metaConfigNode3 in lijst)
+      MetaConfigNode voorwerp = null;
+      MetaConfigNode herhaling = null;
+      foreach (MetaConfigNode node in lijst)
       {
-        if (metaConfigNode3.NodeName == "Herhaling")
-          metaConfigNode2 = metaConfigNode3;
-        if (metaConfigNode3.NodeName == "Voorwerp" && !metaConfigNode3.IsVoorwerpRef)
-          metaConfigNode1 = metaConfigNode3;
+        if (node.NodeName == "Herhaling")
+          herhaling = node;
+        if (node.NodeName == "Voorwerp" && !node.IsVoorwerpRef)
+          voorwerp = node;
       }
-      if (metaConfigNode1 != null && metaConfigNode2 != null)
+      if (voorwerp != null && herhaling != null)
       {
-        for (MetaConfigNode parent = metaConfigNode2.Parent; parent != null; parent = parent.Parent)
+        for (MetaConfigNode parent = herhaling.Parent; parent != null; parent = parent.Parent)
         {
-          bool flag = false;
+          bool hasVoorwerp = false;
           foreach (MetaConfigNode node in parent.Children)
-            flag = flag || node.NodeName == "Voorwerp";
-          if (!flag)
+            hasVoorwerp = hasVoorwerp || node.NodeName == "Voorwerp";
+          if (!hasVoorwerp)
           {
-            MetaConfigNode metaConfigNode3 = metaConfigNode1.CloneToParent(parent);
-            metaConfigNodeList.Add(metaConfigNode3);
+            MetaConfigNode clone = voorwerp.CloneToParent(parent);
+            metaConfigNodeList.Add(clone);
           }
         }
       }
@@ -278,8 +278,8 @@ namespace Obraro
       {
         if (attribute.GetType().Name == "NdAttribute")
         {
-          enumXmlType xmlType1 = Inventor.GetXmlType(m, attribute);
-          if (xmlType1 == xmlType)
+          enumXmlType attributeXmlType = Inventor.GetXmlType(m, attribute);
+          if (attributeXmlType == xmlType)
           {
             MetaConfigNode metaConfigNode = new MetaConfigNode(m, attribute);
             lijst.Add(metaConfigNode);
