@@ -89,12 +89,12 @@ namespace Obraro
       string str = string.Empty;
       if (root != null)
       {
-        XmlElement childFromName = SchemaCreator.GetChildFromName(root, "annotation");
-        if (childFromName != null)
+        XmlElement annotation = SchemaCreator.GetChildFromName(root, "annotation");
+        if (annotation != null)
         {
-          XmlElement childFromName2 = SchemaCreator.GetChildFromName(childFromName, "appinfo");
-          if (childFromName2 != null)
-            str = childFromName2.InnerText;
+          XmlElement appinfo = SchemaCreator.GetChildFromName(annotation, "appinfo");
+          if (appinfo != null)
+            str = appinfo.InnerText;
         }
       }
       return str;
@@ -143,8 +143,8 @@ namespace Obraro
     {
       foreach (MetaConfigNode definition in metaNode.Children)
       {
-        XmlElement schemaNode1 = SchemaCreator.AddElementWithChilds(xmlType, schemaNode, definition, appInfo);
-        SchemaCreator.TraverseNodes(xmlType, schemaNode1, definition, include, appInfo);
+        XmlElement childSchemaNode = SchemaCreator.AddElementWithChilds(xmlType, schemaNode, definition, appInfo);
+        SchemaCreator.TraverseNodes(xmlType, childSchemaNode, definition, include, appInfo);
         if (include != null)
         {
           if (!SchemaCreator.ContainsInclude(schemaNode))
@@ -155,74 +155,74 @@ namespace Obraro
 
     private static bool ContainsInclude(XmlNode node)
     {
-      bool flag = false;
-      foreach (XmlNode node1 in node.ChildNodes)
+      bool found = false;
+      foreach (XmlNode child in node.ChildNodes)
       {
-        if (node1.Name == "xs:element")
+        if (child.Name == "xs:element")
         {
-          XmlElement xmlElement = node1 as XmlElement;
+          XmlElement xmlElement = child as XmlElement;
           if (xmlElement != null && (xmlElement.HasAttribute("name") && xmlElement.GetAttribute("name") == "Include"))
           {
-            flag = true;
+            found = true;
             break;
           }
         }
       }
-      return flag;
+      return found;
     }
 
     private static XmlElement AddElementWithChilds(enumXmlType xmlType, XmlElement parent, MetaConfigNode definition, MetaAppInfo appInfo)
     {
-      XmlElement attribRoot1 = SchemaCreator.addXsElement(parent, "element");
+      XmlElement element = SchemaCreator.addXsElement(parent, "element");
       if (definition.Uitleg != string.Empty)
       {
         string tekst = definition.Uitleg;
-        SchemaCreator.AddAnnotation(attribRoot1, tekst);
+        SchemaCreator.AddAnnotation(element, tekst);
       }
-      attribRoot1.SetAttribute("name", definition.NodeName);
-      XmlElement xmlElement1 = SchemaCreator.addXsElement(attribRoot1, "complexType");
+      element.SetAttribute("name", definition.NodeName);
+      XmlElement complexType = SchemaCreator.addXsElement(element, "complexType");
       if (definition.HasContent)
       {
-        xmlElement1.SetAttribute("mixed", "true");
+        complexType.SetAttribute("mixed", "true");
       }
-      XmlElement xmlElement2 = SchemaCreator.addXsElement(xmlElement1, "choice");
-      xmlElement2.SetAttribute("minOccurs", "0");
-      xmlElement2.SetAttribute("maxOccurs", "unbounded");
+      XmlElement choice = SchemaCreator.addXsElement(complexType, "choice");
+      choice.SetAttribute("minOccurs", "0");
+      choice.SetAttribute("maxOccurs", "unbounded");
       // Compares against enum value 0, whichever member that is. Every element except the schema
       // root's child and Template itself gets an optional Template attribute.
       if (xmlType == 0 && parent.OwnerDocument.DocumentElement != parent && definition.NodeName != "Template")
       {
-        SchemaCreator.AddAttrib(xmlElement1, null, "Template", appInfo);
+        SchemaCreator.AddAttrib(complexType, null, "Template", appInfo);
       }
       foreach (MetaAtribNode attrib in definition.Attribs)
-        SchemaCreator.AddAttrib(xmlElement1, attrib, appInfo);
+        SchemaCreator.AddAttrib(complexType, attrib, appInfo);
       // Attributes of all descendants are flattened onto this element as Child_Attr and
       // Child_Template, so defaults can be set higher up in the tree.
-      SchemaCreator.AddDefaultAttribs(xmlElement1, definition, appInfo);
+      SchemaCreator.AddDefaultAttribs(complexType, definition, appInfo);
       // Template accepts any attribute without validation.
       if (definition.NodeName == "Template")
       {
-        XmlElement anyAttribute = xmlElement1.OwnerDocument.CreateElement("xs", "anyAttribute", _nameSpaceSchema);
+        XmlElement anyAttribute = complexType.OwnerDocument.CreateElement("xs", "anyAttribute", _nameSpaceSchema);
         anyAttribute.SetAttribute("processContents", "skip");
-        xmlElement1.AppendChild(anyAttribute);
+        complexType.AppendChild(anyAttribute);
       }
       // Returns the choice element, not the xs:element, so children nest inside the choice.
-      return xmlElement2;
+      return choice;
     }
 
     private static void AddAttrib(XmlElement targetElement, MetaAtribNode attrib, string attributeName, MetaAppInfo appInfo)
     {
       // An empty name falls back to the attribute's own name. When attrib is null, a name must be
       // passed in.
-      string attributeName1 = attributeName == string.Empty ? attrib.AttribuutName : attributeName;
+      string name = attributeName == string.Empty ? attrib.AttribuutName : attributeName;
       // The first attribute with a given name wins. Later duplicates, including flattened
       // defaults, are skipped.
-      if (!SchemaCreator.CanAddAttribute(targetElement, attributeName1))
+      if (!SchemaCreator.CanAddAttribute(targetElement, name))
       {
         return;
       }
       XmlElement xmlElement = targetElement.OwnerDocument.CreateElement("xs", "attribute", _nameSpaceSchema);
-      xmlElement.SetAttribute("name", attributeName1);
+      xmlElement.SetAttribute("name", name);
       if (attrib != null)
       {
         if (attrib.AttribuutType == enumAttType.Bool)
@@ -287,17 +287,17 @@ namespace Obraro
         xmlElement = SchemaCreator.addXsElement(targetElement, "simpleType");
         XmlElement parent = SchemaCreator.addXsElement(xmlElement, "restriction");
         parent.SetAttribute("base", "xs:string");
-        int num = -1;
+        int optieIndex = -1;
         foreach (string optie in opties)
         {
-          ++num;
-          XmlElement xmlElement2 = SchemaCreator.addXsElement(parent, "enumeration");
-          xmlElement2.SetAttribute("value", optie);
-          if (toelichtingen != null && num < toelichtingen.Length)
+          ++optieIndex;
+          XmlElement enumeration = SchemaCreator.addXsElement(parent, "enumeration");
+          enumeration.SetAttribute("value", optie);
+          if (toelichtingen != null && optieIndex < toelichtingen.Length)
           {
-            string tekst = toelichtingen[num];
+            string tekst = toelichtingen[optieIndex];
             if (tekst != null)
-              SchemaCreator.AddAnnotation(xmlElement2, tekst);
+              SchemaCreator.AddAnnotation(enumeration, tekst);
           }
         }
       }
@@ -325,11 +325,11 @@ namespace Obraro
         "true",
         "false"
       }, null);
-      XmlElement xmlElement2 = SchemaCreator.addXsElement(parent, "simpleType");
-      XmlElement xmlElement3 = SchemaCreator.addXsElement(xmlElement2, "restriction");
-      xmlElement3.SetAttribute("base", "xs:string");
-      XmlElement xmlElement4 = SchemaCreator.addXsElement(xmlElement3, "pattern");
-      xmlElement4.SetAttribute("value", "True|TRUE|False|FALSE|ja|Ja|JA|nee|Nee|NEE");
+      XmlElement patternType = SchemaCreator.addXsElement(parent, "simpleType");
+      XmlElement restriction = SchemaCreator.addXsElement(patternType, "restriction");
+      restriction.SetAttribute("base", "xs:string");
+      XmlElement pattern = SchemaCreator.addXsElement(restriction, "pattern");
+      pattern.SetAttribute("value", "True|TRUE|False|FALSE|ja|Ja|JA|nee|Nee|NEE");
       return xmlElement;
     }
 
@@ -371,28 +371,28 @@ namespace Obraro
           string attributeName = child.NodeName + "_" + attrib.AttribuutName;
           SchemaCreator.AddAttrib(xmlElement, attrib, attributeName, appInfo);
         }
-        string attributeName1 = child.NodeName + "_Template";
-        SchemaCreator.AddAttrib(xmlElement, null, attributeName1, appInfo);
+        string templateAttributeName = child.NodeName + "_Template";
+        SchemaCreator.AddAttrib(xmlElement, null, templateAttributeName, appInfo);
         SchemaCreator.AddDefaultAttribs(xmlElement, child, appInfo);
       }
     }
 
     private static bool CanAddAttribute(XmlElement xmlElement, string name)
     {
-      bool flag = true;
+      bool canAdd = true;
       foreach (XmlNode node in xmlElement.ChildNodes)
       {
         if (node.LocalName == "attribute")
         {
-          XmlElement xmlElement1 = node as XmlElement;
-          if (xmlElement1.HasAttribute("name") && xmlElement1.GetAttribute("name") == name)
+          XmlElement attribute = node as XmlElement;
+          if (attribute.HasAttribute("name") && attribute.GetAttribute("name") == name)
           {
-            flag = false;
+            canAdd = false;
             break;
           }
         }
       }
-      return flag;
+      return canAdd;
     }
 
     private static XmlElement GetChildFromName(XmlElement parent, string localName)
