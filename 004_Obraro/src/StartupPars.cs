@@ -66,10 +66,10 @@ namespace Obraro
       // static constructor.
       StartupPars.InitMainWindow(Settings.ScreenType, Settings.TopMostType);
       StartupPars.InitMouse(Settings.MouseEnabledType);
-      string str = StartupPars.ProcessArguments(commandLineArgs);
+      string commandlinePad = StartupPars.ProcessArguments(commandLineArgs);
       // Throws when no config file is found, so the lines after it do not run and InitSuccesvol
       // stays false.
-      StartupPars.BepaalPadConfigFile(str);
+      StartupPars.BepaalPadConfigFile(commandlinePad);
       StartupPars.EvalApplicationMode();
       FontLoader.Init(XmlHelper.ConfigRoot);
       StartupPars.MainWindowHasTitle = !XmlHelper.GetTitelBalkIsOnzichtbaar();
@@ -92,7 +92,7 @@ namespace Obraro
     /// </summary>
     private static string ProcessArguments(string[] commandLineArgs)
     {
-      string str = string.Empty;
+      string commandlinePad = string.Empty;
       int result = 0;
       foreach (string commandLineArg in commandLineArgs)
       {
@@ -112,12 +112,12 @@ namespace Obraro
         }
         else
         {
-          if (commandLineArg.EndsWith(".xml", StringComparison.OrdinalIgnoreCase) && str == string.Empty)
-            str = commandLineArg;
+          if (commandLineArg.EndsWith(".xml", StringComparison.OrdinalIgnoreCase) && commandlinePad == string.Empty)
+            commandlinePad = commandLineArg;
         }
       }
 
-      return str;
+      return commandlinePad;
     }
 
     /// <summary>
@@ -398,10 +398,10 @@ namespace Obraro
       try
       {
         Stream manifestResourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream("Obraro." + filePad);
-        string str1 = new StreamReader(manifestResourceStream).ReadToEnd();
-        string str2 = Path.Combine(Path.GetTempPath(), "Versie.txt");
-        File.WriteAllText(str2, str1);
-        System.Diagnostics.Process.Start("notepad.exe", str2);
+        string versieTekst = new StreamReader(manifestResourceStream).ReadToEnd();
+        string tempPad = Path.Combine(Path.GetTempPath(), "Versie.txt");
+        File.WriteAllText(tempPad, versieTekst);
+        System.Diagnostics.Process.Start("notepad.exe", tempPad);
       }
       catch (Exception ex)
       {
@@ -497,8 +497,8 @@ namespace Obraro
             if (Settings.AppMode != enumAppMode.geen)
               StartupPars.ReportFout("Geen config file gevonden.");
             
-            string str = "geen configfile gevonden.";
-            throw new Exception(str);
+            string melding = "geen configfile gevonden.";
+            throw new Exception(melding);
           }
         }
       }
@@ -510,27 +510,27 @@ namespace Obraro
     /// </summary>
     private static bool ReadShortCutFile()
     {
-      bool flag = false;
-      string str = Path.Combine(StartupPars.ExeDir, StartupPars.mcConfigShortCut);
-      if (ObraroFile.Exists(str))
+      bool gevonden = false;
+      string shortCutPad = Path.Combine(StartupPars.ExeDir, StartupPars.mcConfigShortCut);
+      if (ObraroFile.Exists(shortCutPad))
       {
         string innerText = string.Empty;
         try
         {
           XmlDocument xmlDocument = new XmlDocument();
-          xmlDocument.Load(str);
+          xmlDocument.Load(shortCutPad);
           innerText = xmlDocument.DocumentElement.InnerText;
         }
         catch (Exception ex)
         {
-          string str1 = "Fout bij lezen Config.ShortCut.xml: \r\n" + ex.Message;
-          throw new Exception(str1);
+          string melding = "Fout bij lezen Config.ShortCut.xml: \r\n" + ex.Message;
+          throw new Exception(melding);
         }
         // A path that does not resolve to a config returns false, so the caller moves on to the
         // default folder.
-        flag = StartupPars.CheckPadForConfig(innerText);
+        gevonden = StartupPars.CheckPadForConfig(innerText);
       }
-      return flag;
+      return gevonden;
     }
 
     /// <summary>
@@ -540,13 +540,13 @@ namespace Obraro
     /// </summary>
     private static bool CheckPadForConfig(string pad)
     {
-      bool flag = false;
+      bool gevonden = false;
       if (ObraroFile.Exists(pad) && Path.GetExtension(pad).ToUpper() == ".XML")
-        flag = StartupPars.ProcessConfigFilePad(pad);
+        gevonden = StartupPars.ProcessConfigFilePad(pad);
       if (ObraroFile.Exists(Path.Combine(pad, StartupPars.ConfigFileNameQualified())))
       {
         StartupPars.ProcessConfigFilePad(Path.Combine(pad, StartupPars.ConfigFileNameQualified()));
-        flag = true;
+        gevonden = true;
       }
       else
       {
@@ -554,17 +554,17 @@ namespace Obraro
         // tried.
         if (pad == string.Empty && File.Exists(Path.Combine(StartupPars.ExeDir, StartupPars.mcConfig)))
         {
-          string path1 = Path.Combine(StartupPars.ExeDir, StartupPars.mcConfig);
-          StartupPars.ProcessConfigFilePad(path1);
-          flag = true;
+          string exeConfigPad = Path.Combine(StartupPars.ExeDir, StartupPars.mcConfig);
+          StartupPars.ProcessConfigFilePad(exeConfigPad);
+          gevonden = true;
         }
         else if (ObraroFile.Exists(Path.Combine(pad, StartupPars.mcConfig)))
         {
           StartupPars.ProcessConfigFilePad(Path.Combine(pad, StartupPars.mcConfig));
-          flag = true;
+          gevonden = true;
         }
       }
-      return flag;
+      return gevonden;
     }
 
     private static bool ProcessConfigFilePad(string value)
