@@ -157,10 +157,10 @@ namespace Obraro
             this.Pars = XmlHelper.CreateDefLijst<DefPopUpImagePar>(node, "Par");
             string xmlWithParValues = GetXmlWithDefaultParValues(_rawXml, this.Pars);
 
-            // TekstToNode swallows parse errors; if the substituted XML is not well formed, node2
-            // is null and Fill receives null.
-            XmlElement node2 = TekstToNode(xmlWithParValues);
-            Fill(node2);
+            // TekstToNode swallows parse errors; if the substituted XML is not well formed,
+            // nodeWithParValues is null and Fill receives null.
+            XmlElement nodeWithParValues = TekstToNode(xmlWithParValues);
+            Fill(nodeWithParValues);
         }
         public const string cTriggerFilterActionStringNaam = "PopUpImageTriggerFilter";
 
@@ -298,8 +298,8 @@ namespace Obraro
                 {
                     if (element.HasAttribute(DefPopUpImage.attPopUpImageID))
                     {
-                        string popUpImageID2 = element.GetAttribute(DefPopUpImage.attPopUpImageID);
-                        if (popUpImageID2.IsGelijk(popUpImageID))
+                        string elementID = element.GetAttribute(DefPopUpImage.attPopUpImageID);
+                        if (elementID.IsGelijk(popUpImageID))
                         {
                             result = element;
                             break;
@@ -376,8 +376,8 @@ namespace Obraro
                 {
                     if (element.HasAttribute(DefPopUpImage.attPopUpImageID))
                     {
-                        string popUpImageID2 = element.GetAttribute(DefPopUpImage.attPopUpImageID);
-                        if (popUpImageID2.IsGelijk(popUpImageID))
+                        string elementID = element.GetAttribute(DefPopUpImage.attPopUpImageID);
+                        if (elementID.IsGelijk(popUpImageID))
                         {
                             aantal++;
                         }
@@ -497,15 +497,15 @@ namespace Obraro
                         }
                         else
                         {
-                            int index2 = tellers.GetTellerWaarde(tellerWaarde, -1);
-                            if (index2 < 0)
+                            int veldIndex = tellers.GetTellerWaarde(tellerWaarde, -1);
+                            if (veldIndex < 0)
                             {
                                 parValueToBeSubst = defaultValue;
                             }
                             else
                             {
-                                string tellerID2 = tellerWaarde + "[" + index2.ToString() + "]";
-                                parValueToBeSubst = tellers.GetTellerVeldTekst(tellerID2, defaultValue);
+                                string veldTellerID = tellerWaarde + "[" + veldIndex.ToString() + "]";
+                                parValueToBeSubst = tellers.GetTellerVeldTekst(veldTellerID, defaultValue);
                             }
                         }
                     }
@@ -532,8 +532,8 @@ namespace Obraro
             catch
             {
             }
-            XmlElement node2 = doc.DocumentElement;
-            return node2;
+            XmlElement node = doc.DocumentElement;
+            return node;
         }
         /// <summary>
         /// Requires a TriggerFilter with an enum type; if there is none, nothing is processed. For
