@@ -69,16 +69,16 @@ namespace Obraro
       string attribute = XmlHelper.GetStringAttribute(configInfo.CurrentHerhalingNode, "ID", string.Empty);
       stringBuilder.AppendLine("      HerhalingID = " + attribute);
       stringBuilder.AppendLine("=====================================");
-      int num = 0;
+      int aantal = 0;
       // The counter names are sorted so that logs can be compared between runs. The count is
       // padded to two digits, for example "07 tellers."
-      foreach (string str in curLevel.Voorwerpen.GetTellerLijst().OrderBy(x => x))
+      foreach (string tellerID in curLevel.Voorwerpen.GetTellerLijst().OrderBy(x => x))
       {
-        ++num;
-        enumTellerType tellerType = curLevel.Voorwerpen.GetTellerType(str);
-        stringBuilder.AppendLine("  \"" + str + "\"  (" + tellerType.ToString() + ")");
+        ++aantal;
+        enumTellerType tellerType = curLevel.Voorwerpen.GetTellerType(tellerID);
+        stringBuilder.AppendLine("  \"" + tellerID + "\"  (" + tellerType.ToString() + ")");
       }
-      stringBuilder.AppendLine(num.ToString("00") + " tellers.");
+      stringBuilder.AppendLine(aantal.ToString("00") + " tellers.");
       stringBuilder.AppendLine("");
       stringBuilder.AppendLine("");
       stringBuilder.AppendLine("");
