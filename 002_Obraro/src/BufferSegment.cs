@@ -118,15 +118,7 @@ namespace Obraro
                 {
                     int lLengte = (int)inputStream.Length;
                     byte[] lNuBuffer = new byte[lLengte];
-                    // Read is repeated until the whole buffer is filled.
-                    int lGelezen = 0;
-                    while (lGelezen < lLengte)
-                    {
-                        int n = inputStream.Read(lNuBuffer, lGelezen, lLengte - lGelezen);
-                        if (n == 0)
-                            break;
-                        lGelezen += n;
-                    }
+                    Lib.IO.VulBuffer(inputStream, lNuBuffer, lLengte);
                     inputStream.Close();
                     lResult = new BufferSegment(resourceFileName, relPad, startIndex, lLengte, lNuBuffer);
                 }

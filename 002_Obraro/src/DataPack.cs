@@ -299,9 +299,7 @@ namespace Obraro
                         {
                             int lLengte = (int)inputStream.Length;
                             byte[] lNuBuffer = new byte[lLengte];
-                            // Read is repeated until the whole buffer is filled.
-                            int lGelezen = 0, n;
-                            while (lGelezen < lLengte && (n = inputStream.Read(lNuBuffer, lGelezen, lLengte - lGelezen)) > 0) lGelezen += n;
+                            Lib.IO.VulBuffer(inputStream, lNuBuffer, lLengte);
                             inputStream.Close();
                             lResult = lNuBuffer;
                         }
@@ -339,8 +337,7 @@ namespace Obraro
             {
                 int startIndex = segment.StartIndex;
                 inputStream.Seek(startIndex, SeekOrigin.Begin);
-                int lGelezen = 0, n;
-                while (lGelezen < segment.Lengte && (n = inputStream.Read(lResult, lGelezen, segment.Lengte - lGelezen)) > 0) lGelezen += n;
+                Lib.IO.VulBuffer(inputStream, lResult, segment.Lengte);
             }
             return lResult;
         }

@@ -2988,6 +2988,16 @@ namespace Obraro
         }
         public static class IO
         {
+            /// <summary>
+            /// Reads until lengte bytes are in buffer or the stream ends; a single Read may return
+            /// fewer bytes than asked.
+            /// </summary>
+            public static void VulBuffer(System.IO.Stream stream, byte[] buffer, int lengte)
+            {
+                int gelezen = 0, n;
+                while (gelezen < lengte && (n = stream.Read(buffer, gelezen, lengte - gelezen)) > 0) gelezen += n;
+            }
+
             public static string SuffixToFileName(string filepath, string suffix)
             {
                 string result = string.Empty;

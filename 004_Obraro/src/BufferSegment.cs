@@ -119,19 +119,12 @@ namespace Obraro
             {
                 using (FileStream inputStream = new FileStream(fullPad, FileMode.Open, FileAccess.Read))
                 {
-                    // The cast limits a file to int range; Read is repeated until the whole
+                    // The cast limits a file to int range; VulBuffer reads until the whole
                     // buffer is filled.
                     int lengte = (int)inputStream.Length;
 
                     byte[] buffer = new byte[lengte];
-                    int gelezen = 0;
-                    while (gelezen < lengte)
-                    {
-                        int n = inputStream.Read(buffer, gelezen, lengte - gelezen);
-                        if (n == 0)
-                            break;
-                        gelezen += n;
-                    }
+                    Lib.IO.VulBuffer(inputStream, buffer, lengte);
                     inputStream.Close();
 
                     bufferSegment = new BufferSegment(resourceFileName, relPad, startIndex,

@@ -2766,6 +2766,16 @@ namespace Obraro
     public static class IO
     {
       /// <summary>
+      /// Reads until lengte bytes are in buffer or the stream ends; a single Read may return fewer
+      /// bytes than asked.
+      /// </summary>
+      public static void VulBuffer(Stream stream, byte[] buffer, int lengte)
+      {
+        int gelezen = 0, n;
+        while (gelezen < lengte && (n = stream.Read(buffer, gelezen, lengte - gelezen)) > 0) gelezen += n;
+      }
+
+      /// <summary>
       /// F.IO
       /// </summary>
       /// <param name="filepath"></param>

@@ -203,9 +203,7 @@ namespace Obraro
           // The cast truncates lengths beyond int range, so only files under 2 GB are read whole.
           int lengthInt = (int)inputStream.Length;     // Lengte als int
           byte[] bufferout = new byte[lengthInt]; // De buffer
-          // Read is repeated until the whole array is filled.
-          int gelezen = 0, n;
-          while (gelezen < lengthInt && (n = inputStream.Read(bufferout, gelezen, lengthInt - gelezen)) > 0) gelezen += n;
+          Lib.IO.VulBuffer(inputStream, bufferout, lengthInt);
           inputStream.Close();
           buffer = bufferout;
         }
@@ -246,8 +244,7 @@ namespace Obraro
         var bufferPos = segment.StartIndex;            //De start van de te lezen bufferpos
         // Seeking on the shared stream moves its position, so reads through it must not overlap.
         inputStream.Seek(bufferPos, SeekOrigin.Begin); //Naar beginpositie springen.
-        int gelezen = 0, n;
-        while (gelezen < segment.Lengte && (n = inputStream.Read(buffer, gelezen, segment.Lengte - gelezen)) > 0) gelezen += n;   //Bufferdata lezen
+        Lib.IO.VulBuffer(inputStream, buffer, segment.Lengte);   //Bufferdata lezen
       }
 
       return buffer;
