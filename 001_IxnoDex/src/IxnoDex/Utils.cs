@@ -1821,10 +1821,7 @@ namespace IxnoDex
                     p.WaitForExit();
                     p.Close();
 
-                    Main.grdBlock.Visibility = Visibility.Collapsed;
-                    Main.mWindow.Topmost = true;
-                    Main.mWindow.IsHitTestVisible = true;
-                    Main.mWindow.IsEnabled = true;
+                    ReleaseMainWindow();
                     if (el != null)
                     {
                         // The optional element fades back in over 2 seconds, and the callback runs
@@ -1836,13 +1833,21 @@ namespace IxnoDex
             catch (Exception ex)
             {
                 BugReporter.ReportBug(13, appPath, ex, "");
-                Main.grdBlock.Visibility = Visibility.Collapsed;
-                Main.mWindow.Topmost = true;
-                Main.mWindow.IsHitTestVisible = true;
-                Main.mWindow.IsEnabled = true;
+                ReleaseMainWindow();
                 callback?.Invoke();
                 return;
             }
+        }
+
+        /// <summary>
+        /// Gives the menu back after a started app has ended or failed to start.
+        /// </summary>
+        private static void ReleaseMainWindow()
+        {
+            Main.grdBlock.Visibility = Visibility.Collapsed;
+            Main.mWindow.Topmost = true;
+            Main.mWindow.IsHitTestVisible = true;
+            Main.mWindow.IsEnabled = true;
         }
 
         public static bool DoKillExplorer()
