@@ -206,6 +206,15 @@ namespace Suite.Tests.IxnoDex
         }
 
         [Fact]
+        public void AZentaTraConfigOfItemElementsIsCountedAndRead()
+        {
+            var reader = new ZentaTraConfigReader(Source("items", "<Configuratie><Item soort='video' content='a.mp4' still='a.jpg'/></Configuratie>"), PathOf("items"));
+            Assert.Equal(1, reader.ItemCount);
+            Assert.Equal("video", reader.GetItemType(1));
+            Assert.Equal("a.jpg", reader.GetStillFileName(1));
+        }
+
+        [Fact]
         public void ARemoteZentaTraConfigIsSavedWithItsKey()
         {
             string source = Source("remote", "<Configuratie ContentDir='C'/>");

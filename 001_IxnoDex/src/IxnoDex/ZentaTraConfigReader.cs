@@ -169,9 +169,10 @@ namespace IxnoDex
 
         private XmlElement GetTile(int nr)
         {
-            // XPath positions start at 1, so nr 1 is the first ScatterViewItem and nr 0 matches
-            // nothing.
-            var query = ndConfig + "//" + ndMISANOR + "[" + nr + "]";
+            // XPath positions start at 1, so nr 1 is the first ScatterViewItem (or Item, in a config
+            // without ScatterViewItems, as ItemCount counts) and nr 0 matches nothing.
+            var tile = _ttDoc.SelectSingleNode(ndConfig + "//" + ndMISANOR) != null ? ndMISANOR : ndMISANOR2;
+            var query = ndConfig + "//" + tile + "[" + nr + "]";
             var el = (XmlElement) _ttDoc.SelectSingleNode(query);
             return el;
         }
@@ -267,9 +268,10 @@ namespace IxnoDex
         {
             get
             {
-                // Counts ScatterViewItem elements at any depth under Configuratie.
+                // Counts ScatterViewItem elements at any depth under Configuratie, or Item
+                // elements when there are none.
                 var nodelist = _ttDoc.SelectNodes(ndConfig + "//" + ndMISANOR);
-                if (nodelist == null)
+                if (nodelist.Count == 0)
                 {
                     nodelist = _ttDoc.SelectNodes(ndConfig + "//" + ndMISANOR2);
                 }
