@@ -420,7 +420,8 @@ namespace Obraro
                 }
             }
             // Layout is computed only when _secondRun is false. The Text setter clears it again
-            // for image mode, so only non-image text changes skip this.
+            // for image mode and for text that does not rotate, so only text changes of rotating
+            // non-image text skip this.
             if (!_secondRun)
             {
                 double spaceTaken = 0;
@@ -678,9 +679,10 @@ namespace Obraro
                 ImageCanvas.Children.Clear();
                 RenderCanvas.Children.Clear();
 
-                // In image mode layout is recomputed and _firstRun makes the next frame rebuild
-                // the image. Otherwise the letters keep the first layout's positions.
-                _secondRun = true;
+                // Layout is skipped only while the frame handler places the letters itself
+                // (rotating, not as image). In image mode layout is recomputed and _firstRun makes
+                // the next frame rebuild the image.
+                _secondRun = AnimationTime != 0 && _allowRotate;
                 _text = value;
                 if (RunAsImage)
                 {
