@@ -57,6 +57,14 @@ namespace Obraro
 
       }
 
+      /// <summary>
+      /// A copy that a question can give its own layout without changing the item's option.
+      /// </summary>
+      public DefOptie Kopie()
+      {
+         return (DefOptie)MemberwiseClone();
+      }
+
       #endregion
 
       #endregion

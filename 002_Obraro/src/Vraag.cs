@@ -76,11 +76,11 @@ namespace Obraro
     }
 
     /// <summary>
-    /// Only options without OptieVastePlaats move, and only among their own slots. Each moved
-    /// option takes the OptieMaatArray of the slot it lands in, so the layout stays tied to the
-    /// position. Example: A is fixed and B, C, D sit at 1 to 3; shuffled slots [3,1,2] put B at 3,
-    /// C at 1 and D at 2, while A stays at 0. swapList keeps the original order because Opties is
-    /// overwritten inside the loop.
+    /// Only options without OptieVastePlaats move, and only among their own slots. A copy of each
+    /// moved option takes the OptieMaatArray of the slot it lands in, so the layout stays tied to
+    /// the position and the item's own options keep theirs. Example: A is fixed and B, C, D sit at
+    /// 1 to 3; shuffled slots [3,1,2] put B at 3, C at 1 and D at 2, while A stays at 0. swapList
+    /// keeps the original order because Opties is overwritten inside the loop.
     /// </summary>
     private void ShudOpties()
     {
@@ -95,7 +95,7 @@ namespace Obraro
       {
         var i1 = correctIndexes[index];
         var i2 = mooiArraysUitwendig[index];
-        var sw = swapList[i1];
+        var sw = swapList[i1].Kopie();
         this.Opties[i2] = sw;
         sw.OptieMaatArray = maatArraysInwendig[i2];
       }

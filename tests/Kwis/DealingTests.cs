@@ -99,5 +99,19 @@ namespace Suite.Tests.Kwis
                 Assert.Single(Deel(doc, doc.SelectNodes("//Groep").Count, hoogte));
             }
         }
+
+        [Fact]
+        public void EveryQuestionFromAnItemKeepsTheLayoutOfEachSlot()
+        {
+            var slots = Enumerable.Range(0, 4).Select(i => new double[] { 200, 126 + 46 * i, 320, 52 }).ToArray();
+            var item = Def<DefItem>();
+            item.Opties = slots.Select(s => Def<DefOptie>("OptieMaatArray", s)).ToList();
+            // The levels of a section build their questions again from the same items.
+            for (int n = 0; n < 10; n++)
+            {
+                Assert.Equal(slots, new Vraag(item, Def<HerhalingDef>("SchudOpties", true)).Opties.Select(o => o.OptieMaatArray));
+                Assert.Equal(slots, new Vraag(item, Def<HerhalingDef>()).Opties.Select(o => o.OptieMaatArray));
+            }
+        }
     }
 }
