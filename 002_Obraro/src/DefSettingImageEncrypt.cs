@@ -26,6 +26,9 @@ namespace Obraro
     [AttStd("ndImageEncrypt", "Code die gebruikt wordt voor de versleuteling.", enumAttType.String, Verplicht=true)]
     public const string attVersleutelCode = "VersleutelCode";
 
+    [AttStd("ndImageEncrypt", "Als deze vlag op true staat, wordt de inhoud van de outputdirectory ZONDER DEZE TE WISSEN overschreven.", enumAttType.Bool, DefaultValue=false)]
+    public const string attOverschrijfOutputDir = "OverschrijfOutputDir";
+
     /// <summary>
     /// Always themafile, the same mode as the theme-file tool.
     /// </summary>
@@ -57,7 +60,7 @@ namespace Obraro
 
       VersleutelCode = XmlHelper.GetStringAttribute(node, DefSettingImageEncrypt.attVersleutelCode, string.Empty);
 
-      OverschrijfOutputDir = XmlHelper.GetBoolAttributeValue(node, DefSettingImageEncrypt.attVersleutelCode, false);
+      OverschrijfOutputDir = XmlHelper.GetBoolAttributeValue(node, DefSettingImageEncrypt.attOverschrijfOutputDir, false);
 
       _outputDir = XmlHelper.GetStringAttribute(node, DefSettingImageEncrypt.attOutputDir, string.Empty);
 
