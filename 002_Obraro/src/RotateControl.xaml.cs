@@ -255,10 +255,11 @@ namespace Obraro
                 else { ImageCanvas.Children.Add(textblock); }
             }
 
-            // The static layout is only computed when _secondRun is false: on the first build, and
-            // for every text in image mode, where the bitmap is a snapshot of these positions.
-            // After a Text change in live mode, the rendering handler places the letters each
-            // frame instead.
+            // The static layout is only computed when _secondRun is false: on the first build, for
+            // every text in image mode, where the bitmap is a snapshot of these positions, and for
+            // text that does not turn.
+            // After a Text change while the text turns live, the rendering handler places the
+            // letters each frame instead.
             if (!_secondRun)
             {
                 double eigenBreedte = 0;
@@ -573,12 +574,12 @@ namespace Obraro
                     _text = value;
                     return;
                 }
-                // Rebuilds all letters from scratch. In live mode _secondRun skips the static
-                // layout, because the rendering handler places the letters each frame.
+                // Rebuilds all letters from scratch. While the text turns live, _secondRun skips
+                // the static layout, because the rendering handler places the letters each frame.
                 _textList.Clear();
                 ImageCanvas.Children.Clear();
                 RenderCanvas.Children.Clear();
-                _secondRun = true;
+                _secondRun = _animationTime != 0 && _allowRotate;
                 _text = value;
                 if (_runAsImage)
                 {

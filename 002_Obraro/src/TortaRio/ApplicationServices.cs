@@ -1,6 +1,6 @@
 // Part of TortaRio, Kwis's replacement of the Microsoft Surface SDK: the Surface shell's window
-// events, which the engine's TickReceiver (linked from 004_Obraro) unhooks and hooks again. Without
-// a Surface shell nothing raises them.
+// events, which the engine's TickReceiver (linked from 004_Obraro) hooks on load and unhooks on
+// close. Without a Surface shell nothing raises them.
 using System;
 
 namespace TortaRio
