@@ -1056,9 +1056,9 @@ namespace Obraro
         // start from the root.
         if (value != string.Empty)  // overslaan van lege waarde is relevant voor laatste vraag/antwoord/scorereactie-vraag
         {
-          // "_$_" in the query is replaced by the raw value. For example, //Vraag[@ID='_$_'] with
-          // value 7 becomes //Vraag[@ID='7'].
-          string s = attrib.XPathFK.Replace("_$_", value);
+          // '_$_' in the query is replaced by the value through XPathLiteral. For example,
+          // //Vraag[@ID='_$_'] with value 7 becomes //Vraag[@ID='7'].
+          string s = attrib.XPathFK.Replace("'_$_'", XPathLiteral(value));
           result = configNode.SelectNodes(s).Count > 0;
         }
       }

@@ -2,6 +2,7 @@ extern alias KlikSpel;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Xml;
 using KlikSpel::Obraro;
 using Xunit;
@@ -161,6 +162,20 @@ namespace Suite.Tests.KlikSpel
             var data = (CheckData)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(CheckData));
             Assert.True(data.RegistreerSpelTellerVerwijzing(root.SelectSingleNode("Voorwerp"), "Score"));
             Assert.False(data.RegistreerSpelTellerVerwijzing(root.SelectSingleNode("Voorwerp"), "Tijd"));
+        }
+
+        public const string ndTellerDisplay = "TellerDisplay";
+        [AttStd("ndTellerDisplay", "Groep", enumAttType.String, XPathFK = "ancestor::Sectie/Groepen/Groep[@Naam='_$_']")]
+        public const string attItemGroep = "ItemGroep";
+
+        [Fact]
+        public void TheCheckFindsAGroupWhoseNameHoldsAnApostrophe()
+        {
+            FieldInfo nd = typeof(RulesTests).GetField(nameof(ndTellerDisplay)), att = typeof(RulesTests).GetField(nameof(attItemGroep));
+            var attrib = new MetaAtribNode(att, att.GetCustomAttributes(typeof(AttStdAttribute), false)[0], new MetaConfigNode(nd, new NdAttribute("", "", enumKardinaliteit.Onbepaald)));
+            XmlElement root = Xml("<Sectie><Groepen><Groep Naam=\"Jan's\"/></Groepen><TellerDisplay ItemGroep=\"Jan's\"/></Sectie>");
+            // A group not found would be reported on data, here null.
+            ConfigChecker.CheckFK((XmlElement)root.SelectSingleNode("TellerDisplay"), attrib, null);
         }
     }
 }
