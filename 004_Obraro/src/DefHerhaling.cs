@@ -77,14 +77,14 @@ namespace Obraro
 			CombineerDoorStapelen = XmlHelper.GetBoolAttributeValue(herhalingNode, attCombineerDoorStapelen, false);
 			CombineerDoorPlakken = XmlHelper.GetBoolAttributeValue(herhalingNode, attCombineerDoorPlakken, false);
 			// When neither flag is true, pick exactly one: an explicit CombineerDoorPlakken
-			// attribute (set to false) switches to sticking, otherwise stacking is used, so at
+			// attribute (set to false) switches to stacking, otherwise sticking is used, so at
 			// least one combination mode is always on.
 			if ((!CombineerDoorStapelen) && (!CombineerDoorPlakken))
 			{
 				if (herhalingNode.HasAttribute(attCombineerDoorPlakken)) 
-					CombineerDoorPlakken = true;
-				else
 					CombineerDoorStapelen = true;
+				else
+					CombineerDoorPlakken = true;
 			}
 			TegelSize = XmlHelper.GetSizeAttribute(herhalingNode, attTegelSize, cDefaultTegelSize);
 			AantalKoppels = XmlHelper.GetIntAttributeValue(herhalingNode, attAantalkoppels, 1);
