@@ -6,7 +6,7 @@ namespace Obraro
   public static class TestStartUp
   {
     /// <summary>
-    /// Nothing happens until the window's content has rendered. The window is not shown here, and
+    /// Nothing happens until the window's content has rendered. The window is shown here, and
     /// only the last callback is kept.
     /// </summary>
     public static void Start(Action callBack)
@@ -14,6 +14,7 @@ namespace Obraro
       w = new Window();
       _callBack = callBack;
       w.ContentRendered += w_ContentRendered;
+      w.Show();
     }
 
     private static Window w;
