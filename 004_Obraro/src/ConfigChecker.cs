@@ -2027,7 +2027,7 @@ namespace Obraro
     /// <summary>
     /// Rebuilds the pop-up from its recorded raw text with the call's arguments and checks the
     /// image path that results. Calls without arguments, or pop-ups without raw text, are skipped.
-    /// A conversion rewrites the attribute on the calling node.
+    /// A conversion rewrites the Plaatje attribute of the pop-up node, not the call.
     /// </summary>
     private static void CheckPopUpImagePlaatje(string popUpImageCall, XmlNode popUpImageNode, XmlElement configNode, MetaAtribNode attrib, CheckData data)
     {
@@ -2044,7 +2044,7 @@ namespace Obraro
 
           if (!TestPad(pad2, enumPadSoort.File, data))
           {
-            if (!TryConvert(pad2, configNode, attrib, data))
+            if (!TryConvert(pad2, (XmlElement)popUpImageNode, DefPopUpImage.ndPopUpImage, DefPopUpImage.attPlaatje, data))
             {
               string msg = "Aanroep " + Lib.Kootjes(popUpImageCall) + " genereert een PopUpImage met het niet bestaande plaatje: " + pad2;
               string value = XmlHelper.GetStringAttribute(configNode, attrib.AttribuutName, string.Empty);
