@@ -2305,8 +2305,8 @@ namespace ZentaTra
             int selNum = randGen.Next(0, spotNum);
             int bc = 0;
             // Jukebox branch. It draws a jukebox tile (numbers from 1, so minus one), never draws the same one twice
-            // in a row, and skips open, just-moved, last-idled, recently opened, non-animating and
-            // hidden tiles.
+            // in a row (unless it holds one tile), and skips open, just-moved, last-idled, recently
+            // opened, non-animating and hidden tiles. After 1000 draws it gives up.
             if (JukeboxRunning)
             {
                 selNum = Jukebox[randGen.Next(0, Jukebox.Count)] - 1;
@@ -2315,7 +2315,7 @@ namespace ZentaTra
                 while (!doLoop)
                 {
                     selNum = Jukebox[randGen.Next(0, Jukebox.Count)] - 1;
-                    while (selNum == oom) selNum = Jukebox[randGen.Next(0, Jukebox.Count)] - 1;
+                    while (selNum == oom && Jukebox.Count > 1) selNum = Jukebox[randGen.Next(0, Jukebox.Count)] - 1;
                     oom = selNum;
                     doLoop = true;
                     bc++;
@@ -2328,7 +2328,7 @@ namespace ZentaTra
                     else if (lstOpen.Contains(selNum)) doLoop = false;
                     else if (!tileList[selNum].DoIdleAnimation) doLoop = false;
                     else if (tileList[selNum].Visibility != System.Windows.Visibility.Visible) doLoop = false;
-                    else if (bc > 1000) doLoop = false;
+                    if (bc > 1000) doLoop = true;
                 }
             }
             else
