@@ -827,8 +827,8 @@ namespace ZentaTra
 
         private Color AverageColor(System.Windows.Media.Imaging.BitmapImage bmp)
         {
-            //-- Convert to WritableBitmap
-            WriteableBitmap wbmp = new WriteableBitmap(bmp);
+            //-- Convert to a 32-bit BGR WritableBitmap, the 4 bytes per pixel read below
+            WriteableBitmap wbmp = new WriteableBitmap(new FormatConvertedBitmap(bmp, PixelFormats.Bgr32, null, 0));
 
             //-- Calculate stride of source
             int width = wbmp.PixelWidth;
