@@ -1866,6 +1866,9 @@ namespace ZentaTra
 
             if (!System.IO.Directory.Exists(config.ContentDir) )
                 config.ContentDir = GetContentDir();
+            // A cancelled folder dialog leaves no folder, and a folder without images (other than
+            // the background) leaves no tiles: with nothing to show, the program closes.
+            if (config.ContentDir == "") CloseApp();
 
             string filter = ".jpg;.png;.bmp;.jpx,.pnx";
             var files = System.IO.Directory
@@ -1883,7 +1886,8 @@ namespace ZentaTra
                     files[ll + 1] = backFile;
                 }
             }
-            if (files[files.Length - 1] == backFile) Array.Resize(ref files, files.Length - 1);
+            if (files.Length > 0 && files[files.Length - 1] == backFile) Array.Resize(ref files, files.Length - 1);
+            if (files.Length == 0) CloseApp();
             // AutoFill repeats the whole file list as often as it fits, then fills the remainder
             // with distinct random files. For example, 5 files on a 4×3 grid give two full copies
             // (10) plus 2 distinct random picks.
