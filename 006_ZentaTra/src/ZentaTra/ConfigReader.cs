@@ -577,7 +577,7 @@ namespace ZentaTra
                 CreateAttInfo(attBorderThickness, annBorderThickness, defBorderThickness),
                 CreateAttInfo(attStartRandom, annStartRandom, defStartRandom),
                 CreateAttInfo(attVertical, annVertical, defVertical),
-                CreateAttInfo(attVertical, annAllVertical, defAllVertical),
+                CreateAttInfo(attAllVertical, annAllVertical, defAllVertical),
                 CreateAttInfo(attCloseButtons, annCloseButtons, defCloseButtons),
                 CreateAttInfo(attCloseButtonSize, annCloseButtonSize, defCloseButtonSize),
                 CreateAttInfo(attShowName, annShowName, defShowName),
@@ -2504,15 +2504,15 @@ namespace ZentaTra
             set { SetBool(attVertical, value); }
         }
 
-        /// attribute Vertical = AllVertical
-        const string attAllVertical = "Vertical";
+        /// attribute AllVertical = AllVertical
+        const string attAllVertical = "AllVertical";
         const string annAllVertical = "Special mode for upright screens, where all unopened tiles are oriented right side up on startup." +
                                    " Used in combination with Vertical mode.";
         const string defAllVertical = "[If undefined, the setting for Vertical is used.]";
         public bool AllVertical
         {
-            get { return GetBool(attVertical, IsVertical); }
-            set { SetBool(attVertical, value); }
+            get { return GetBool(attAllVertical, IsVertical); }
+            set { SetBool(attAllVertical, value); }
         }
 
         /// attribute defCloseButtons = closeknoppen
