@@ -37,8 +37,10 @@ namespace ZentaTra
         /// <param name="CallBack">Method to do after the image is loaded</param>
         public static void Load(Image loadImage, string fPath, Action CallBack)
         {
-            // LocalPath in the final overload needs an absolute Uri, so fPath must resolve to one.
-            Load(loadImage, new Uri(fPath, UriKind.RelativeOrAbsolute), CallBack, null, 0);
+            // LocalPath in the final overload needs an absolute Uri, so a relative fPath is taken
+            // from the working folder.
+            Uri imageUri = new Uri(fPath, UriKind.RelativeOrAbsolute);
+            Load(loadImage, imageUri.IsAbsoluteUri ? imageUri : new Uri(Path.GetFullPath(fPath)), CallBack, null, 0);
         }
 
         /// <summary>
