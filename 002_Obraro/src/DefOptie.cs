@@ -60,7 +60,7 @@ namespace Obraro
       /// <summary>
       /// A copy that a question can give its own layout without changing the item's option.
       /// </summary>
-      public DefOptie Kopie()
+      public DefOptie Clone()
       {
          return (DefOptie)MemberwiseClone();
       }

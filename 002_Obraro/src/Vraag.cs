@@ -95,7 +95,7 @@ namespace Obraro
       {
         var i1 = correctIndexes[index];
         var i2 = mooiArraysUitwendig[index];
-        var sw = swapList[i1].Kopie();
+        var sw = swapList[i1].Clone();
         this.Opties[i2] = sw;
         sw.OptieMaatArray = maatArraysInwendig[i2];
       }
