@@ -114,7 +114,7 @@ namespace Obraro
         #endregion
 
         #region Vars
-        public static void Swap<T>(T obj1, T obj2)
+        public static void Swap<T>(ref T obj1, ref T obj2)
         {
             T dummy = obj1;
             obj1 = obj2;

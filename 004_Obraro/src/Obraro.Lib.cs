@@ -132,10 +132,8 @@ namespace Obraro
     /// <summary>
     /// F.Algmeen
     /// </summary>
-    public static void Swap<T>(T obj1, T obj2)
+    public static void Swap<T>(ref T obj1, ref T obj2)
     {
-      // The parameters are passed by value, so only the local copies are exchanged. The caller's
-      // variables are left as they were.
       T tempObj = obj1;
       obj1 = obj2;
       obj2 = tempObj;

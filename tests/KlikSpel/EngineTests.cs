@@ -21,5 +21,13 @@ namespace Suite.Tests.KlikSpel
             lijst.FinishAddingScores();
             Assert.Equal(11, lijst.NewScores["nieuw"].Rank);
         }
+
+        [Fact]
+        public void SwapExchangesTheCallersValues()
+        {
+            string a = "a", b = "b";
+            Lib.Swap(ref a, ref b);
+            Assert.Equal("ba", a + b);
+        }
     }
 }

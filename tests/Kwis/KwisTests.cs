@@ -79,6 +79,14 @@ namespace Suite.Tests.Kwis
         }
 
         [Fact]
+        public void SwapExchangesTheCallersValues()
+        {
+            string a = "a", b = "b";
+            Lib.Swap(ref a, ref b);
+            Assert.Equal("ba", a + b);
+        }
+
+        [Fact]
         public void UnpackingOverALongerFileLeavesOnlyThePackedBytes()
         {
             string dir = Path.Combine(Path.GetTempPath(), "kwis_pack_" + Guid.NewGuid().ToString("N"));

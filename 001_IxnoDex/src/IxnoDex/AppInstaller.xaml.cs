@@ -41,6 +41,7 @@ namespace IxnoDex
         private string InstallResult = "ok";
 
         List<string> DownloadFileList;
+        private bool extraFilesRead;
 
         private string StrStartDownload = "Ready to download";
         private readonly string _dataFolder = "data";
@@ -397,11 +398,12 @@ namespace IxnoDex
             var fName = AppType() + ".txt";
 
             // do download
+            extraFilesRead = false;
             var res = Obraro.WebUtils.DownloadFile(fName, sourcePath, installPath, fName, ReadExtraFiles);
 
-            // let it wait until file downloaded
+            // let it wait until file downloaded and read
             var count = 0;
-            while (DownloadFileList.Count == 0 && count < 100)
+            while (!extraFilesRead && count < 100)
             {
                 // wait for stream to load
                 Thread.Sleep(100);
@@ -409,7 +411,7 @@ namespace IxnoDex
 
                 count++;
                 Console.WriteLine(count);
-                if (count > 100)
+                if (count >= 100)
                 {
                     InstallResult = "fail";
                     Obraro.BugReporter.ReportBug(422, AppType() + " [" + installPath + "]");
@@ -438,6 +440,7 @@ namespace IxnoDex
                     if (fileList.Count > 0)
                         ProcessExtraFiles(fileList);
                 }
+                extraFilesRead = true;
 
                 // remove extra files file
                 try

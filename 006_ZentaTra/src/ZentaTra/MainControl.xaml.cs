@@ -3876,9 +3876,9 @@ namespace ZentaTra
             {
                 using (SpeechSynthesizer speaker = new SpeechSynthesizer() { Volume = 100, Rate = 1 })
                 {
-                    // Selects the second installed voice by index. strVoices is filled only by
-                    // InitSpeech, which runs when SpeechEnabled is on.
-                    speaker.SelectVoice(strVoices[1]);
+                    // Selects the second installed voice by index; with a single voice, that one
+                    // speaks. strVoices is filled only by InitSpeech, which runs when SpeechEnabled is on.
+                    if (strVoices.Count > 1) speaker.SelectVoice(strVoices[1]);
                     speaker.Speak(txt);
                     txt = string.Empty;
                 }
